@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+
+public class SpawnerScript : PimpedMonoBehaviour
+{
+	[Hovertip("Objects in the scene that we want to deactivate at startup and then reactivate a the player enters a triggerbox")]
+	public GameObject[] objectsToSpawn;
+	
+	[Hovertip("How long we wait, after startup, to deactivate the objects that we're going to 'spawn'.  Usually you'll just want this to be 0.  That said, we'll keep the actor activatedfor at least the first frame.")]
+	public float TimeUntilInitialDeactivateAfterFirstFrame;
+	
+	void Start() 
+	{
+		StartCoroutine( DeactivateSpawnableObjects() );
+	}
+	
+	public IEnumerator DeactivateSpawnableObjects()
+	{
+		//we wait at least one frame, or else our actor will disappear frame 1 of the game
+		yield return null;
+		
+		yield return new WaitForSeconds(TimeUntilInitialDeactivateAfterFirstFrame);
+		foreach(GameObject myObject in objectsToSpawn)
+		{
+			if(myObject != null)
+			{
+				myObject.SetActive(false);
+			}
+		}
+	}
+	
+	public void ActivateSpawnableObjects()
+	{
+		foreach(GameObject spawnedObject in objectsToSpawn)
+		{
+			if(spawnedObject != null)
+			{	
+				spawnedObject.SetActive(true);
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using RootMotion.FinalIK;
+
+public class TAGRiderBodyArea : MonoBehaviour
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StickyBombAttachScript : PimpedMonoBehaviour {
+	
+	[HovertipAttribute("When C4 attaches, it should take on the position and rotation of this transform.")]
+	public Transform AttachTransform;
+	
+	
+	public Transform GetAttachTransform() {
+		return AttachTransform;
+	}
+}
