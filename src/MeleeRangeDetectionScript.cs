@@ -25,7 +25,7 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 		aiBikeController.bikeDifficultyDebug = myDifficulty;
 		switch(myDifficulty)
 		{
-			case (AIBikeController.AIDifficulty.Noob):
+			case (AIBikeController.AIDifficulty.Easy):
 			
 				timeToWaitBasedOnDifficulty = 0.45f;
 				timeToWaitForDeflectCheckBasedOnDifficulty = 99999;
@@ -75,7 +75,7 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 			
 			if(myDifficulty == AIBikeController.AIDifficulty.PerfectDeflect)
 			{
-				if( (meleeCombatScript.currentlyDeflecting == false) && meleeCombatScriptOfBikeInRange.currentlyExecutingAMove && meleeCombatScriptOfBikeInRange.attackTypeEnumBeingExecuted == MeleeCombatScript.AttackType.NormalLeftAttack)
+				if( (meleeCombatScript.currentlyDeflecting == false) && meleeCombatScriptOfBikeInRange.currentlyExecutingAMove && meleeCombatScriptOfBikeInRange.attackTypeEnumBeingExecuted == MeleeCombatScript.AttackTypeEnum.NORMAL_ATTACK)
 				{
 					inputController.deflectPressed = true;
 					yield return new WaitForSeconds(0.1f);
@@ -85,7 +85,7 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 			}
 			else
 			{
-				if(meleeCombatScript.currentlyExecutingAMove == false && meleeCombatScript.currentlyDeflecting == false && meleeCombatScriptOfBikeInRange.currentlyExecutingAMove && meleeCombatScriptOfBikeInRange.attackTypeEnumBeingExecuted == MeleeCombatScript.AttackType.NormalLeftAttack)
+				if(meleeCombatScript.currentlyExecutingAMove == false && meleeCombatScript.currentlyDeflecting == false && meleeCombatScriptOfBikeInRange.currentlyExecutingAMove && meleeCombatScriptOfBikeInRange.attackTypeEnumBeingExecuted == MeleeCombatScript.AttackTypeEnum.NORMAL_ATTACK)
 				{
 					inputController.deflectPressed = true;
 					yield return new WaitForSeconds(0.1f);

@@ -23,7 +23,7 @@ public class ModularCombatScript : PimpedMonoBehaviour {
     //if the player wants to roll.
     protected void ShiftPhysicalWeaponToAppropriateHand(MeleeCombatScript.AttackSide newAttackSide)
     {
-        if (newAttackSide == MeleeCombatScript.AttackSide.Right)
+        if (newAttackSide == MeleeCombatScript.AttackSide.RIGHT)
         {
             Transform currentWeaponTrans = myWeaponSelectionScript.GetCurrentSelectedWeapon().PhysicalWeaponObject.transform;
             Transform newWeaponTransform = myWeaponSelectionScript.GetRightHandWeaponTransform();

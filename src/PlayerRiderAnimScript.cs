@@ -343,7 +343,7 @@ public class PlayerRiderAnimScript : PimpedMonoBehaviour {
 	
 	// use this to set which speed category we're swinging the weapon triggerun
 	void SetAppropriateSpeedTrigger(MeleeWeapon.MeleeWeaponAttackSpeed currentWeaponSpeedCategory){
-		if(currentWeaponSpeedCategory == MeleeWeapon.MeleeWeaponAttackSpeed.VERYSLOW){
+		if(currentWeaponSpeedCategory == MeleeWeapon.MeleeWeaponAttackSpeed.VERY_SLOW){
 			myAnimator.SetTrigger(verySlowWeaponParm);
 		} else if (currentWeaponSpeedCategory == MeleeWeapon.MeleeWeaponAttackSpeed.SLOW){
 			myAnimator.SetTrigger(slowWeaponParm);

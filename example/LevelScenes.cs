@@ -1,0 +1,13 @@
+// The level scenes that RROverseerScript.levelNames names.
+using UnityEngine;
+
+public static class LevelScenes
+{
+    public static void BuildAlphaDressRehersal()
+    {
+    }
+
+    public static void BuildWinterLevelTesting()
+    {
+    }
+}

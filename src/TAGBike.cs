@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//marks a motorcycle's collider.
+public class TAGBike : PimpedMonoBehaviour {
+}

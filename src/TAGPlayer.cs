@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//marks the actor (bike) of a human player.
+public class TAGPlayer : PimpedMonoBehaviour {
+}

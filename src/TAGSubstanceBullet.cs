@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//a bullet (GunCombatScript adds it to what fires ray-traced shots).
+public class TAGSubstanceBullet : TAGSubstance {
+}

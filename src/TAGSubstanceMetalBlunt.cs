@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//blunt metal: metal bats, metal armour.
+public class TAGSubstanceMetalBlunt : TAGSubstance {
+}

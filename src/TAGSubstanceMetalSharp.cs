@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//sharp metal: swords, spears, axes.
+public class TAGSubstanceMetalSharp : TAGSubstance {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//the metal body of a car.
+public class TAGSubstanceMetalVehicle : TAGSubstance {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//a police baton.
+public class TAGSubstancePoliceBatonWeapon : TAGSubstance {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+//a wooden weapon: wooden bats, clubs.
+public class TAGSubstanceWoodWeapon : TAGSubstance {
+}

@@ -1,0 +1,6 @@
+// Stand-in for Unity 4 Standard Assets (Pro) image effects (Unity Technologies): BloomAndLensFlares, a camera effect switched on and off; draws nothing.
+using UnityEngine;
+
+public class BloomAndLensFlares : MonoBehaviour
+{
+}

@@ -1,0 +1,669 @@
+// Stand-in for Unity 4's UnityEngine: Physics (queries against the colliders' bounds, and the fixed step), RaycastHit, Collision.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+
+        public Rigidbody rigidbody
+        {
+            get { return collider != null ? collider.attachedRigidbody : null; }
+        }
+
+        // As in Unity: the hit rigidbody's transform, else the collider's.
+        public Transform transform
+        {
+            get
+            {
+                Rigidbody body = rigidbody;
+                if (body != null)
+                {
+                    return body.transform;
+                }
+                return collider != null ? collider.transform : null;
+            }
+        }
+    }
+
+    // What OnCollisionEnter/Stay/Exit receive: the other collider and its body.
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+
+        public Transform transform
+        {
+            get { return rigidbody != null ? rigidbody.transform : collider.transform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; }
+        }
+    }
+
+    // Plain physics: every collider is its world bounds (Collider.bounds). Queries test those boxes
+    // (a cast grows each box by the cast shape's box); a collider a query starts inside is not hit,
+    // as in Unity. Each fixed step moves the bodies, then sends the trigger and collision messages of
+    // the overlapping pairs and pushes moving bodies out of what they collide with.
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+
+        static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f, 0f);
+        static Vector3 gravityValue = DefaultGravity;
+
+        // ignoredLayers[a] has bit b set when layers a and b do not collide.
+        static readonly int[] ignoredLayers = new int[32];
+        static readonly HashSet<Pair> ignoredPairs = new HashSet<Pair>();
+        // The pairs in contact after the last step, and whether each was a trigger contact.
+        static Dictionary<Pair, Contact> contacts = new Dictionary<Pair, Contact>();
+
+        public static Vector3 gravity
+        {
+            get { return gravityValue; }
+            set { gravityValue = value; }
+        }
+
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            Engine.FixedStepHooks.Add(Simulate);
+            Engine.ResetHooks.Add(ResetState);
+        }
+
+        // ---- queries ----
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit hit;
+            return Raycast(origin, direction, out hit, distance, layerMask);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo,
+            float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return First(CastAll(origin, Vector3.zero, direction, distance, layerMask), out hitInfo);
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers)
+        {
+            return CastAll(origin, Vector3.zero, direction, distance, layerMask).ToArray();
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit hit;
+            return Linecast(start, end, out hit, layerMask);
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
+        {
+            Vector3 line = end - start;
+            return Raycast(start, line, out hitInfo, line.magnitude, layerMask);
+        }
+
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo,
+            float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return First(CastAll(origin, new Vector3(radius, radius, radius), direction, distance, layerMask), out hitInfo);
+        }
+
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction,
+            float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return CastAll(origin, new Vector3(radius, radius, radius), direction, distance, layerMask).ToArray();
+        }
+
+        // The capsule from point1 to point2 is swept as its box.
+        public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo,
+            float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            Vector3 half = Abs(point2 - point1) * 0.5f + new Vector3(radius, radius, radius);
+            return First(CastAll((point1 + point2) * 0.5f, half, direction, distance, layerMask), out hitInfo);
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+        {
+            List<Collider> found = new List<Collider>();
+            foreach (Collider c in LiveColliders())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                {
+                    continue;
+                }
+                Bounds b = c.bounds;
+                if ((Clamp(position, b.min, b.max) - position).sqrMagnitude <= radius * radius)
+                {
+                    found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        {
+            Pair pair = new Pair(collider1, collider2);
+            if (ignore)
+            {
+                ignoredPairs.Add(pair);
+            }
+            else
+            {
+                ignoredPairs.Remove(pair);
+            }
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore)
+            {
+                ignoredLayers[layer1] |= 1 << layer2;
+                ignoredLayers[layer2] |= 1 << layer1;
+            }
+            else
+            {
+                ignoredLayers[layer1] &= ~(1 << layer2);
+                ignoredLayers[layer2] &= ~(1 << layer1);
+            }
+        }
+
+        static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)
+        {
+            hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+            return hits.Count > 0;
+        }
+
+        // Sweeps a box of half size `half` from origin; hits sorted by distance, nearest first.
+        static List<RaycastHit> CastAll(Vector3 origin, Vector3 half, Vector3 direction, float distance, int layerMask)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            float length = direction.magnitude;
+            if (length < 1e-6f || distance < 0f)
+            {
+                return hits;
+            }
+            Vector3 dir = direction / length;
+            foreach (Collider c in LiveColliders())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                {
+                    continue;
+                }
+                Bounds b = c.bounds;
+                float enter;
+                int axis;
+                if (!Slab(origin, dir, b.min - half, b.max + half, out enter, out axis) || enter < 0f || enter > distance)
+                {
+                    continue;
+                }
+                Vector3 normal = Vector3.zero;
+                normal[axis] = dir[axis] > 0f ? -1f : 1f;
+                RaycastHit hit = new RaycastHit();
+                hit.collider = c;
+                hit.distance = enter;
+                hit.normal = normal;
+                hit.point = Clamp(origin + dir * enter, b.min, b.max);
+                hits.Add(hit);
+            }
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+            return hits;
+        }
+
+        // Ray against box (slab test): where the line enters (negative when the origin is inside) and
+        // the axis of the face it enters by. False when the ray misses or the box is behind it.
+        static bool Slab(Vector3 origin, Vector3 dir, Vector3 min, Vector3 max, out float enter, out int axis)
+        {
+            enter = float.NegativeInfinity;
+            float exit = float.PositiveInfinity;
+            axis = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = origin[i];
+                float d = dir[i];
+                if (Mathf.Abs(d) < 1e-9f)
+                {
+                    if (o < min[i] || o > max[i])
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (min[i] - o) / d;
+                float t2 = (max[i] - o) / d;
+                if (t1 > t2)
+                {
+                    float swap = t1;
+                    t1 = t2;
+                    t2 = swap;
+                }
+                if (t1 > enter)
+                {
+                    enter = t1;
+                    axis = i;
+                }
+                if (t2 < exit)
+                {
+                    exit = t2;
+                }
+                if (enter > exit)
+                {
+                    return false;
+                }
+            }
+            return exit >= 0f;
+        }
+
+        // A wheel is grounded when a solid collider (not its own body's, not another wheel) is below
+        // its centre within its radius plus its suspension distance, or holds the centre.
+        internal static bool WheelGround(WheelCollider wheel)
+        {
+            if (!IsLive(wheel))
+            {
+                return false;
+            }
+            Rigidbody own = wheel.attachedRigidbody;
+            Vector3 origin = wheel.transform.TransformPoint(wheel.center);
+            Vector3 down = -wheel.transform.up;
+            float reach = wheel.bounds.extents.y + wheel.suspensionDistance;
+            int layer = wheel.gameObject.layer;
+            foreach (Collider c in LiveColliders())
+            {
+                if (c == wheel || c.isTrigger || c is WheelCollider || IgnoredLayers(layer, c.gameObject.layer))
+                {
+                    continue;
+                }
+                if (own != null && c.attachedRigidbody == own)
+                {
+                    continue;
+                }
+                Bounds b = c.bounds;
+                float enter;
+                int axis;
+                if (Slab(origin, down, b.min, b.max, out enter, out axis) && enter <= reach)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // ---- the fixed step ----
+
+        internal static void Simulate(float dt)
+        {
+            List<Collider> colliders = LiveColliders();
+            List<Rigidbody> bodies = LiveBodies();
+
+            // Grounded wheels drive and brake their bodies.
+            foreach (Collider c in colliders)
+            {
+                WheelCollider wheel = c as WheelCollider;
+                Rigidbody body = wheel != null ? wheel.attachedRigidbody : null;
+                if (body == null || body.isKinematic || wheel.radius <= 0f || !WheelGround(wheel))
+                {
+                    continue;
+                }
+                Vector3 heading = wheel.Heading;
+                body.AddForce(heading * (wheel.motorTorque / wheel.radius));
+                if (wheel.brakeTorque > 0f)
+                {
+                    float along = Vector3.Dot(body.velocity, heading);
+                    float mass = body.mass > 0f ? body.mass : 1f;
+                    float stop = Mathf.Min(Mathf.Abs(along), wheel.brakeTorque / wheel.radius / mass * dt);
+                    body.velocity -= heading * (Mathf.Sign(along) * stop);
+                }
+            }
+
+            // Move the bodies (inertia from the size of their colliders' bounds).
+            Dictionary<Rigidbody, Bounds> extent = new Dictionary<Rigidbody, Bounds>();
+            foreach (Collider c in colliders)
+            {
+                Rigidbody body = c.attachedRigidbody;
+                if (body == null)
+                {
+                    continue;
+                }
+                Bounds b;
+                if (extent.TryGetValue(body, out b))
+                {
+                    b.Encapsulate(c.bounds);
+                    extent[body] = b;
+                }
+                else
+                {
+                    extent[body] = c.bounds;
+                }
+            }
+            foreach (Rigidbody body in bodies)
+            {
+                Bounds b;
+                body.Integrate(dt, extent.TryGetValue(body, out b) ? b.size : Vector3.one);
+            }
+
+            // Overlapping pairs (sweep along x), then push-outs in that order.
+            List<Entry> entries = new List<Entry>();
+            Dictionary<Rigidbody, List<Entry>> byBody = new Dictionary<Rigidbody, List<Entry>>();
+            foreach (Collider c in colliders)
+            {
+                Bounds b = c.bounds;
+                Entry e = new Entry { collider = c, body = c.attachedRigidbody, min = b.min, max = b.max };
+                entries.Add(e);
+                if (e.body != null)
+                {
+                    List<Entry> list;
+                    if (!byBody.TryGetValue(e.body, out list))
+                    {
+                        list = new List<Entry>();
+                        byBody[e.body] = list;
+                    }
+                    list.Add(e);
+                }
+            }
+            entries.Sort((p, q) => p.min.x.CompareTo(q.min.x));
+
+            List<KeyValuePair<Pair, Contact>> found = new List<KeyValuePair<Pair, Contact>>();
+            for (int i = 0; i < entries.Count; i++)
+            {
+                Entry a = entries[i];
+                for (int j = i + 1; j < entries.Count && entries[j].min.x <= a.max.x; j++)
+                {
+                    Entry b = entries[j];
+                    Contact contact = MakeContact(a, b);
+                    if (contact != null)
+                    {
+                        found.Add(new KeyValuePair<Pair, Contact>(new Pair(a.collider, b.collider), contact));
+                    }
+                }
+            }
+
+            Dictionary<Pair, Contact> now = new Dictionary<Pair, Contact>();
+            foreach (KeyValuePair<Pair, Contact> item in found)
+            {
+                if (!item.Value.trigger)
+                {
+                    PushOut(item.Value.a, item.Value.b, byBody);
+                }
+                now[item.Key] = item.Value;
+            }
+
+            // Messages: Enter / Stay for the pairs now in contact, Exit for those that parted.
+            Dictionary<Pair, Contact> before = contacts;
+            contacts = now;
+            foreach (KeyValuePair<Pair, Contact> item in now)
+            {
+                Contact old;
+                if (before.TryGetValue(item.Key, out old) && old.trigger == item.Value.trigger)
+                {
+                    Notify(item.Value, "Stay");
+                    continue;
+                }
+                if (old != null && IsLive(old.a.collider) && IsLive(old.b.collider))
+                {
+                    Notify(old, "Exit");
+                }
+                Notify(item.Value, "Enter");
+            }
+            foreach (KeyValuePair<Pair, Contact> item in before)
+            {
+                if (!now.ContainsKey(item.Key) && IsLive(item.Value.a.collider) && IsLive(item.Value.b.collider))
+                {
+                    Notify(item.Value, "Exit");
+                }
+            }
+        }
+
+        static void ResetState()
+        {
+            gravityValue = DefaultGravity;
+            for (int i = 0; i < ignoredLayers.Length; i++)
+            {
+                ignoredLayers[i] = 0;
+            }
+            ignoredPairs.Clear();
+            contacts = new Dictionary<Pair, Contact>();
+        }
+
+        // The contact two overlapping colliders make, or null (apart, same body, both static, ignored,
+        // or a collision with no moving body).
+        static Contact MakeContact(Entry a, Entry b)
+        {
+            if (a.body == null && b.body == null || a.body != null && a.body == b.body)
+            {
+                return null;
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                if (a.max[i] < b.min[i] || b.max[i] < a.min[i])
+                {
+                    return null;
+                }
+            }
+            Collider ca = a.collider;
+            Collider cb = b.collider;
+            if (IgnoredLayers(ca.gameObject.layer, cb.gameObject.layer) || ignoredPairs.Contains(new Pair(ca, cb)))
+            {
+                return null;
+            }
+            bool trigger = ca.isTrigger || cb.isTrigger;
+            if (!trigger && !Moving(a.body) && !Moving(b.body))
+            {
+                return null;
+            }
+            Vector3 va = a.body != null ? a.body.velocity : Vector3.zero;
+            Vector3 vb = b.body != null ? b.body.velocity : Vector3.zero;
+            return new Contact { a = a, b = b, trigger = trigger, relativeVelocity = vb - va };
+        }
+
+        // Moves the moving body (or both, half each) out along the axis of least overlap and takes
+        // away its velocity into the other.
+        static void PushOut(Entry a, Entry b, Dictionary<Rigidbody, List<Entry>> byBody)
+        {
+            bool moveA = Moving(a.body);
+            bool moveB = Moving(b.body);
+            int axis = -1;
+            float best = 0f;
+            for (int i = 0; i < 3; i++)
+            {
+                float up = b.max[i] - a.min[i];   // moves a to the + side of b
+                float down = a.max[i] - b.min[i]; // moves a to the - side of b
+                if (up < 0f || down < 0f)
+                {
+                    return; // already apart after an earlier push
+                }
+                float d = up <= down ? up : -down;
+                if (axis < 0 || Mathf.Abs(d) < Mathf.Abs(best))
+                {
+                    axis = i;
+                    best = d;
+                }
+            }
+            Vector3 normal = Vector3.zero; // from b towards a
+            normal[axis] = best >= 0f ? 1f : -1f;
+            float depth = Mathf.Abs(best);
+            float shareA = moveA && moveB ? 0.5f : (moveA ? 1f : 0f);
+            if (moveA)
+            {
+                Shift(a.body, normal * (depth * shareA), byBody);
+                a.body.velocity = RemoveInto(a.body.velocity, normal);
+            }
+            if (moveB)
+            {
+                Shift(b.body, normal * -(depth * (1f - shareA)), byBody);
+                b.body.velocity = RemoveInto(b.body.velocity, -normal);
+            }
+        }
+
+        static Vector3 RemoveInto(Vector3 velocity, Vector3 normal)
+        {
+            float into = Vector3.Dot(velocity, normal);
+            return into < 0f ? velocity - normal * into : velocity;
+        }
+
+        static void Shift(Rigidbody body, Vector3 delta, Dictionary<Rigidbody, List<Entry>> byBody)
+        {
+            body.transform.position += delta;
+            foreach (Entry e in byBody[body])
+            {
+                e.min += delta;
+                e.max += delta;
+            }
+        }
+
+        // Sends OnTrigger<phase>(Collider) or OnCollision<phase>(Collision) to both sides.
+        static void Notify(Contact contact, string phase)
+        {
+            Collider ca = contact.a.collider;
+            Collider cb = contact.b.collider;
+            if (contact.trigger)
+            {
+                Send(ca, contact.a.body, "OnTrigger" + phase, cb);
+                Send(cb, contact.b.body, "OnTrigger" + phase, ca);
+                return;
+            }
+            if (ca is WheelCollider || cb is WheelCollider)
+            {
+                return; // a wheel's contact is its own business, as in Unity
+            }
+            Send(ca, contact.a.body, "OnCollision" + phase,
+                new Collision { collider = cb, rigidbody = contact.b.body, relativeVelocity = contact.relativeVelocity });
+            Send(cb, contact.b.body, "OnCollision" + phase,
+                new Collision { collider = ca, rigidbody = contact.a.body, relativeVelocity = -contact.relativeVelocity });
+        }
+
+        // To the collider's object, and to its body's object when that is another one.
+        static void Send(Collider self, Rigidbody body, string message, object arg)
+        {
+            if (self == null)
+            {
+                return;
+            }
+            GameObject go = self.gameObject;
+            if (go.activeInHierarchy)
+            {
+                go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            }
+            if (body != null && body.gameObject != go && body.gameObject.activeInHierarchy)
+            {
+                body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        // ---- helpers ----
+
+        static bool Moving(Rigidbody body)
+        {
+            return body != null && !body.isKinematic;
+        }
+
+        static bool IgnoredLayers(int layer1, int layer2)
+        {
+            return (ignoredLayers[layer1] & (1 << layer2)) != 0;
+        }
+
+        internal static Vector3 Clamp(Vector3 p, Vector3 min, Vector3 max)
+        {
+            return new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
+        }
+
+        static Vector3 Abs(Vector3 v)
+        {
+            return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
+        }
+
+        static bool IsLive(Collider c)
+        {
+            return c != null && c.enabled && c.gameObject.activeInHierarchy && c.HasShape;
+        }
+
+        // The colliders that take part: enabled, with a shape, on active objects of the scene.
+        static List<Collider> LiveColliders()
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (GameObject go in Engine.SceneObjects)
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (Collider c in go.GetComponents<Collider>())
+                {
+                    if (c.enabled && c.HasShape)
+                    {
+                        list.Add(c);
+                    }
+                }
+            }
+            return list;
+        }
+
+        static List<Rigidbody> LiveBodies()
+        {
+            List<Rigidbody> list = new List<Rigidbody>();
+            foreach (GameObject go in Engine.SceneObjects)
+            {
+                if (go.activeInHierarchy)
+                {
+                    list.AddRange(go.GetComponents<Rigidbody>());
+                }
+            }
+            return list;
+        }
+
+        class Entry
+        {
+            public Collider collider;
+            public Rigidbody body;
+            public Vector3 min;
+            public Vector3 max;
+        }
+
+        class Contact
+        {
+            public Entry a;
+            public Entry b;
+            public bool trigger;
+            public Vector3 relativeVelocity; // b's velocity minus a's
+        }
+
+        // An unordered pair of colliders.
+        struct Pair : System.IEquatable<Pair>
+        {
+            readonly Collider first;
+            readonly Collider second;
+
+            public Pair(Collider a, Collider b)
+            {
+                first = a;
+                second = b;
+            }
+
+            public bool Equals(Pair other)
+            {
+                return ReferenceEquals(first, other.first) && ReferenceEquals(second, other.second)
+                    || ReferenceEquals(first, other.second) && ReferenceEquals(second, other.first);
+            }
+
+            public override bool Equals(object obj)
+            {
+                return obj is Pair && Equals((Pair)obj);
+            }
+
+            public override int GetHashCode()
+            {
+                return RuntimeHelpers.GetHashCode(first) ^ RuntimeHelpers.GetHashCode(second);
+            }
+        }
+    }
+}
