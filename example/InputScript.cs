@@ -1,5 +1,6 @@
 // The example's input script: one command a line, `<frame> <command> [arguments]`; `#` starts a comment.
-// Input commands act before their frame runs; show and print report after it ran. The run ends at an
+// Input commands act before their frame runs; show and print report after it ran. The first scene is
+// loaded after frame 0's input (so a pad can be plugged in before the game starts). The run ends at an
 // `end`, when the game quits, or after the last command.
 //
 //   key <KeyCode>                press a key (down in that frame, released in the next)
@@ -78,6 +79,7 @@ public class InputScript
                 Command c = ordered[next++];
                 if (!IsReport(c.verb)) Apply(c, releaseKeys, releaseButtons, releasePads, output);
             }
+            if (frame == 0) Game.LoadFirstScene();
             Engine.Frame();
             bool stop = Engine.QuitRequested;
             for (int i = first; i < next; i++)

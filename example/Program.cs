@@ -18,7 +18,7 @@ public static class Program
             return 2;
         }
         InputScript script = InputScript.Parse(File.ReadAllLines(args[0]));
-        Game.Start();
+        Game.Prepare();
         script.Run(Console.Out);
         return 0;
     }
