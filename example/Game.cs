@@ -9,6 +9,7 @@ public static class Game
     public static void Prepare()
     {
         Engine.Reset();
+        ProjectSettings.Apply();
         Scenes.RegisterAll();
     }
 

@@ -7,22 +7,51 @@ public class Car : PimpedMonoBehaviour {
 	
 	[Hovertip("The AI script that drives this car.")]
 	public UnityCarAIControlScript carAIScript;
+	[Hovertip("The fastest this car may rise (meters a second), so that bumps and bikes don't send it flying.  Explosions lift the limit.")]
+	public float maxUpwardsVelocity = 4.0f;
 	[HideInInspector]
 	public Transform thisCarTransform;
+	[HideInInspector]
+	public bool limitYVelocity = true;
 	
-	public void PermanentlyDisableWheelColliders() {
-		// filled in issue 11
+	Rigidbody carRigidbody;
+	
+	void Awake() {
+		thisCarTransform = transform;
+		carRigidbody = rigidbody;
 	}
 	
+	void FixedUpdate() {
+		if (limitYVelocity && !carRigidbody.isKinematic && carRigidbody.velocity.y > maxUpwardsVelocity) {
+			Vector3 limitedVelocity = carRigidbody.velocity;
+			limitedVelocity.y = maxUpwardsVelocity;
+			carRigidbody.velocity = limitedVelocity;
+		}
+	}
+	
+	//Popped tyres: the car lies on its body and can't drive any more (until it is repaired in the pool)
+	public void PermanentlyDisableWheelColliders() {
+		foreach (WheelCollider wheel in carAIScript.carControl.frontWheels) {
+			wheel.enabled = false;
+		}
+		foreach (WheelCollider wheel in carAIScript.carControl.rearWheels) {
+			wheel.enabled = false;
+		}
+	}
+	
+	//The front wheels stay where they are, whatever the driver does
 	public void PermanentlyDisableSteering() {
-		// filled in issue 11
+		carAIScript.carControl.steeringDisabled = true;
 	}
 	
 	public void TemporarilyDisableEngine(float seconds) {
-		// filled in issue 11
+		carAIScript.carControl.engineDisabledUntil = Mathf.Max(carAIScript.carControl.engineDisabledUntil, Time.time + seconds);
 	}
 	
+	//Lets the car fly (e.g. from an explosion) for a while
 	public IEnumerator DisableYVelocityLimitingForAwhile(float seconds) {
-		yield break; // filled in issue 11
+		limitYVelocity = false;
+		yield return new WaitForSeconds(seconds);
+		limitYVelocity = true;
 	}
 }

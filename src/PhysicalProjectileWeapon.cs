@@ -5,6 +5,6 @@ public class PhysicalProjectileWeapon : ProjectileWeapon {
 	
 	[Hovertip("The projectile prefab fired.")]
 	public GameObject PhysicalProjectile;
-	[Hovertip("The velocity given to a fired projectile, in the projectile's own space (x right, y up, z forward).")]
+	[Hovertip("The push a fired projectile gets on top of the bike's velocity (an acceleration for one physics step), in the projectile's own axes (x right, y up, z forward).")]
 	public Vector3 physProjectileInitForce;
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//The scene's spawn pool: hands out copies of prefabs (impact effects, weapons).
+//The scene's spawn pool: hands out copies of prefabs (impact effects, weapons) into the scene.
 public class RRSpawnPool : PimpedMonoBehaviour {
 	
 	public static RRSpawnPool rrSpawnPool;
@@ -9,11 +9,13 @@ public class RRSpawnPool : PimpedMonoBehaviour {
 		rrSpawnPool = this;
 	}
 	
+	//a copy where the prefab stands (a weapon, given as its Weapon component: the copy's Weapon is returned)
 	public Object Spawn(Object prefab) {
-		return Instantiate(prefab); // filled in issue 7
+		return Instantiate(prefab);
 	}
 	
+	//a copy at the given place (an effect)
 	public Object Spawn(Object prefab, Vector3 position, Quaternion rotation) {
-		return Instantiate(prefab, position, rotation); // filled in issue 7
+		return Instantiate(prefab, position, rotation);
 	}
 }

@@ -255,6 +255,7 @@ public class SceneControllerScript : PimpedMonoBehaviour
 		SetFieldsOfViewAndDefaultZoomForCameras();
 
         GetComponent<GUIScript>().SetupGUIScript();//Need to call this at the end of setup
+        GameHasFinishedLoadingSoWeCanStart();
     }
 
     void BuildAllAIScriptsList()
@@ -611,7 +612,7 @@ public class SceneControllerScript : PimpedMonoBehaviour
         {
             RROverseerScript.rrOverseerScript.alphaBuildLevel = 1;
         }
-        if (Input.GetKeyDown(KeyCode.H))
+        else if (Input.GetKeyDown(KeyCode.H))
         {
             RROverseerScript.rrOverseerScript.alphaBuildLevel += 1;
         }

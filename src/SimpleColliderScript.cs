@@ -12,8 +12,19 @@ public class SimpleColliderScript : PimpedMonoBehaviour {
 	}
 	
 	//where, and turned which way, an impact effect should appear when this collider is struck.  The caller passes in its own
-	//guess, which is kept if we have nothing better.
+	//guess (where the blow came from, e.g. the weapon): the effect goes onto our surface at the point nearest to it, and
+	//faces back out toward it.  If the guess is already inside us, it stays, facing out from our middle.
 	public void DetermineDefaultEffectLocationAndRotation(ref Vector3 effectLocation, ref Quaternion effectRotation) {
-		// filled in issue 6
+		Vector3 pointOnOurSurface = collider.ClosestPointOnBounds(effectLocation);
+		Vector3 outwardDirection = effectLocation - pointOnOurSurface;
+		
+		if (outwardDirection == Vector3.zero) {
+			outwardDirection = pointOnOurSurface - collider.bounds.center;
+		}
+		if (outwardDirection != Vector3.zero) {
+			effectRotation = Quaternion.LookRotation(outwardDirection);
+		}
+		
+		effectLocation = pointOnOurSurface;
 	}
 }

@@ -203,7 +203,14 @@ namespace UnityEngine
             {
                 hook();
             }
-            SendToStarted("OnGUI");
+            foreach (MonoBehaviour script in Scripts.ToArray())
+            {
+                if (script.live && script.started)
+                {
+                    GUI.BeginScript(); // GUI.depth and GUI.color belong to the GUI behaviour that runs
+                    Send(script, "OnGUI");
+                }
+            }
             Coroutine.RunDue(Coroutine.Phase.EndOfFrame);
             RunDestroys();
             RunLoads();
@@ -270,7 +277,7 @@ namespace UnityEngine
         {
             foreach (PendingDestroy d in pendingDestroys.ToArray())
             {
-                if (d.time <= Time.now)
+                if (d.time <= Time.time) // the float clock Destroy read: a double "now" may lie just below it
                 {
                     pendingDestroys.Remove(d);
                     DestroyNow(d.target);
@@ -342,6 +349,7 @@ namespace UnityEngine
                     }
                 }
             }
+            RunDestroys(); // as Unity, objects destroyed while the level loads are gone once it has loaded
         }
 
         // ---- life cycle ----

@@ -122,6 +122,12 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             Engine.ScreenList.Clear();
+            BeginScript();
+        }
+
+        // Before each script's OnGUI.
+        internal static void BeginScript()
+        {
             color = Color.white;
             depth = 0;
         }
