@@ -102,8 +102,8 @@ public class ActorPrefabs
             a.HelmetAttach = helmetAttach.transform;
             a.mainHeadCollider = headCollider;
             a.mainBodyCollider = bodyCollider;
-            a.LeftKickCollider = KickCollider("LeftKickCollider", Bone(bones, "Bip01 L Foot"));
-            a.RightKickCollider = KickCollider("RightKickCollider", Bone(bones, "Bip01 R Foot"));
+            a.LeftKickCollider = KickCollider("LeftKickCollider", Bone(bones, "Bip01 L Foot"), -1f);
+            a.RightKickCollider = KickCollider("RightKickCollider", Bone(bones, "Bip01 R Foot"), 1f);
         });
         Animator animator = Scenes.Add<Animator>(root, a => a.runtimeAnimatorController = RiderAnimations());
         Serialized.Add<PlayerRiderAnimScript>(root, r => { r.myAnimator = animator; r.allowLeaningPoses = true; });
@@ -111,6 +111,9 @@ public class ActorPrefabs
         Serialized.Add<RiderMakerScript>(root, m => m.originalRootSkeleton = skeleton);
 
         foreach (Transform t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = ProjectSettings.Ragdoll;
+        // but the feet kick bikes, which the Ragdoll layer passes through
+        RiderAttributesScript attributes = root.GetComponent<RiderAttributesScript>();
+        attributes.LeftKickCollider.gameObject.layer = attributes.RightKickCollider.gameObject.layer = 0;
         return Engine.Prefab(root);
     }
 
@@ -137,7 +140,7 @@ public class ActorPrefabs
 
     static void RagDollBone(GameObject bone)
     {
-        Scenes.Add<Rigidbody>(bone, r => { r.mass = 8f; r.isKinematic = true; });
+        Scenes.Add<Rigidbody>(bone, r => { r.mass = 8f; r.drag = 2f; r.isKinematic = true; });   // drag: a thrown rider slides to a stop (no friction here)
         if (bone.name == "Bip01") Scenes.Add<BoxCollider>(bone, c => c.size = new Vector3(0.35f, 0.25f, 0.2f));
         else if (bone.name == "Bip01 Head") Scenes.Add<SphereCollider>(bone, c => c.radius = 0.12f);
         else Scenes.Add<CapsuleCollider>(bone, c => { c.radius = 0.07f; c.height = 0.4f; });
@@ -155,12 +158,14 @@ public class ActorPrefabs
         return Scenes.Add<SphereCollider>(go, c => { c.radius = 0.2f; c.isTrigger = true; });
     }
 
-    static Collider KickCollider(string name, GameObject foot)
+    // Where the leg reaches when it kicks out to its side: from the foot to 1.6 m beside the bike, so that it meets a
+    // bike up to 2 m away (AIBikeController's kickRange).
+    static Collider KickCollider(string name, GameObject foot, float side)
     {
-        GameObject go = Scenes.Obj(name, foot, foot.transform.position);
+        GameObject go = Scenes.Obj(name, foot, foot.transform.position + new Vector3(side * 0.8f, 0f, 0f));
         Serialized.Add<KickObjScript>(go);
         Scenes.Add<TAGSubstanceShoe>(go);
-        return Scenes.Add<BoxCollider>(go, c => { c.size = new Vector3(0.6f, 0.3f, 0.4f); c.isTrigger = true; });
+        return Scenes.Add<BoxCollider>(go, c => { c.size = new Vector3(1.6f, 0.4f, 1f); c.isTrigger = true; });
     }
 
     // The animation asset's clips for the triggers the rider's scripts set, with the animation events they wait for.
@@ -172,8 +177,14 @@ public class ActorPrefabs
             new AnimationEvent(0.2f, "OnEndAttackWarmupAnim"), new AnimationEvent(0.3f, "OnAttackAtSixOrTwelveAnim"),
             new AnimationEvent(0.45f, "OnEndAttackSwingAnim"));
         c.AddClip("HighAttack", attack);
-        c.AddClip("Kick", "Kick", 0.5f);
+        c.AddClip("Kick", "Kick", 0.5f,
+            new AnimationEvent(0.15f, "OnEndAttackWarmupAnim"), new AnimationEvent(0.2f, "OnAttackAtSixOrTwelveAnim"),
+            new AnimationEvent(0.4f, "OnEndAttackSwingAnim"));
         c.AddClip("Deflect", "Block", 0.5f);
+        c.AddClip("AttackDeflected", "Deflected", 0.6f);
+        c.AddClip("AttackedHead", "Hit_Head", 0.5f);
+        c.AddClip("AttackedBody", "Hit_Body", 0.5f);
+        c.AddClip("Kicked", "Kicked", 0.5f);
         c.AddClip("HoldDroppable", "HoldDroppable", 0.4f);
         c.AddClip("DropDroppable", "DropDroppable", 0.5f, new AnimationEvent(0.25f, "OnDropBombAnim"));
         c.AddClip("AttachStickyBomb", "AttachStickyBomb", 0.8f,
@@ -243,10 +254,13 @@ public class ActorPrefabs
         bool isAI = device == InputManagerScript.EnumInputDevice.AI;
         GameObject root = Scenes.Obj(name, parent);
         root.layer = ProjectSettings.MeleeTarget;
-        Scenes.Add<Rigidbody>(root, r => { r.mass = 200f; r.angularDrag = 3f; r.interpolation = RigidbodyInterpolation.Interpolate; });
+        // angular drag 20: the AI's turning torque (BikeScriptAI) settles at a sane turn rate; it takes a third of the player's
+        // turn away each step, so BikeScript's TurnSpeed of 135 turns the player at 90 degrees a second
+        Scenes.Add<Rigidbody>(root, r => { r.mass = 200f; r.angularDrag = 20f; r.interpolation = RigidbodyInterpolation.Interpolate; });
         BoxCollider body = Scenes.Add<BoxCollider>(root, c => { c.center = new Vector3(0f, 1.1f, 0f); c.size = new Vector3(0.8f, 2.2f, 2.2f); });
         Scenes.Add<TAGSubstanceMetalMotorcycle>(root);
         Scenes.Add<TAGAcceptExplosionForce>(root);
+        Scenes.Add<TAGPlayer>(root);   // the AI game controller takes it off the AI riders
         InputManagerScript input = Serialized.Add<InputManagerScript>(root, i => i.inputDevice = device);
         PlayerResourcesScript resources = Serialized.Add<PlayerResourcesScript>(root, r => { r.MaxNitro = 100f; r.StartingNitro = 30f; });
         Serialized.Add<BikeColliderScript>(root, b => b.bikeColliders = new Collider[] { body });
@@ -254,7 +268,7 @@ public class ActorPrefabs
         GameObject instantiatePoint = Scenes.Obj("MotorcyclePrefabInstantiatePoint", root);
         WheelCollider front = Scenes.Add<WheelCollider>(Scenes.Obj("WheelFL", root, new Vector3(0f, 0.35f, 0.75f)), w => w.radius = 0.35f);
         WheelCollider rear = Scenes.Add<WheelCollider>(Scenes.Obj("WheelRL", root, new Vector3(0f, 0.35f, -0.75f)), w => w.radius = 0.35f);
-        BikeScript bike = Serialized.Add<BikeScript>(root, b => { b.inputScript = input; b.colliderFL = front; b.colliderRL = rear; });
+        BikeScript bike = Serialized.Add<BikeScript>(root, b => { b.inputScript = input; b.colliderFL = front; b.colliderRL = rear; b.TurnSpeed = 135f; });
         Serialized.Add<BikeScriptAI>(root);
 
         // the combat object: weapon selection, melee and gun combat
@@ -278,14 +292,16 @@ public class ActorPrefabs
         {
             g.myWeaponSelectionScript = weaponSelection;
             g.associatedBike = root.transform;
-            g.ShootableLayers = ProjectSettings.Mask(0, ProjectSettings.Road, ProjectSettings.Terrain, ProjectSettings.MeleeTarget,
-                ProjectSettings.Ragdoll, ProjectSettings.VehicleColliders);
+            g.decalPrefabTestDEBUG = Weapons.Decal("BulletHoleDecal");
+            // not Default (the riders' helper triggers) nor the bikes' bodies (their box holds the rider): riders, cars, ground
+            g.ShootableLayers = ProjectSettings.Mask(ProjectSettings.Road, ProjectSettings.Terrain, ProjectSettings.Ragdoll, ProjectSettings.VehicleColliders);
         });
         GeneralCombatScript general = Serialized.Add<GeneralCombatScript>(combat);
         Serialized.Add<DontHurtYourselfScript>(combat, d => d.selfColliders = new Collider[8]);
 
         // the AI (players have one too: it keeps their place on the road)
         GameObject aiObject = Scenes.Obj("AI", root);
+        Scenes.Add<SphereCollider>(aiObject, c => { c.radius = 15f; c.isTrigger = true; });   // the riders near us (AIBikeController's zone)
         AIBikeController aiController = Serialized.Add<AIBikeController>(aiObject, a =>
         {
             a.AITeam = isAI ? 1 : 0;
@@ -296,9 +312,13 @@ public class ActorPrefabs
             a.textMeshPrefab = p.aiStateTextMesh;
             a.traceDistance = 30f;
             a.applyRubberbanding = isAI;
-            a.ObstacleLayer = ProjectSettings.Mask(0, ProjectSettings.VehicleColliders);
-            a.ObstacleAndMeleeAndShootableLayers = ProjectSettings.Mask(0, ProjectSettings.VehicleColliders, ProjectSettings.MeleeTarget);
+            a.ObstacleLayer = ProjectSettings.Mask(ProjectSettings.VehicleColliders);   // the traffic (the riders' own helper triggers are on Default)
+            a.ObstacleAndMeleeAndShootableLayers = ProjectSettings.Mask(ProjectSettings.VehicleColliders, ProjectSettings.MeleeTarget);
         });
+        // beside the bike: an AI rider whose bike comes in here is close enough to kick us (KickZoneScript)
+        GameObject kickZone = Scenes.Obj("KickZone", root, new Vector3(0f, 1.1f, 0f));
+        Scenes.Add<BoxCollider>(kickZone, c => { c.size = new Vector3(2.4f, 2.2f, 1f); c.isTrigger = true; });
+        Serialized.Add<KickZoneScript>(kickZone);
         GameObject meleeRange = Scenes.Obj("MeleeRange", aiObject, new Vector3(0f, 1f, 0f));
         Scenes.Add<SphereCollider>(meleeRange, c => { c.radius = 4f; c.isTrigger = true; });
         Serialized.Add<MeleeRangeDetectionScript>(meleeRange, m => { m.aiBikeController = aiController; m.meleeCombatScript = melee; m.inputController = input; });

@@ -17,12 +17,24 @@ public static class GameState
             case "mission": return Mission();
             case "actors": return Actors();
             case "cameras": return Cameras();
-            default: return "unknown: try level, time, prefs <key>, player <n>, mission, actors, cameras";
+            case "graphics": return PauseState.Graphics();
+            case "ai": return AI();
+            case "rider": return CombatState.Rider(what[1]);
+            case "popups": return CombatState.Popups();
+            case "effects": return CombatState.Effects();
+            case "network": return Online.State();
+            case "object": return Objects(string.Join(" ", what.Skip(1)));
+            case "weapons": return WeaponState.Rider(what[1]);
+            case "bombs": return WeaponState.Bombs();
+            case "fades": return Fades();
+            case "race": return MissionState.Race();
+            case "targets": return MissionState.Targets();
+            default: return "unknown: try level, time, prefs <key>, player <n>, mission, actors, cameras, graphics, ai, rider <name>, popups, effects, network, object <name>, fades, weapons <rider>, bombs, race, targets";
         }
     }
 
     // Player n's bike as the HUD and the editor would show it: where it is and where it heads, its speed along its
-    // heading, reverse gear, nitro (on/off and what is left), fallen off.
+    // heading, reverse gear, nitro (on/off and what is left), fallen off; and his camera.
     static string Player(int n)
     {
         ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[n - 1];
@@ -31,7 +43,16 @@ public static class GameState
         return "player " + n + " position " + F(p.x) + " " + F(p.y) + " " + F(p.z)
             + " heading " + F(bike.transform.eulerAngles.y) + " speed " + F(bike.GetForwardSpeed())
             + (bike.bInReverseGear ? " reverse" : "") + " nitro " + F(player.myPlayerResourcesObj.GetCurrentNitro())
-            + (bike.bNitroOn ? " on" : " off") + (bike.bKnockedOffBike ? " knocked off" : "");
+            + (bike.bNitroOn ? " on" : " off") + (bike.bKnockedOffBike ? " knocked off" : "") + PlayerCamera(player);
+    }
+
+    // Where player n's camera is: how far behind his bike (along its heading) and above it, and where it looks.
+    static string PlayerCamera(ActorReferencesScript player)
+    {
+        Transform bike = player.myBikeScript.transform;
+        Transform camera = player.myCamera.transform;
+        Vector3 offset = camera.position - bike.position;
+        return " camera behind " + F(-Vector3.Dot(offset, bike.forward)) + " above " + F(offset.y) + " heading " + F(camera.eulerAngles.y);
     }
 
     // The overseer's level and the mission it chose; the missions of the scene controller that are switched off.
@@ -71,6 +92,62 @@ public static class GameState
             lines.Add("\n  " + c.name + (owner ? " on " + owner.name : "") + " rect (" + F(c.rect.x) + ", " + F(c.rect.y) + ", "
                 + F(c.rect.width) + ", " + F(c.rect.height) + ") depth " + F(c.depth) + (c.tag == "MainCamera" ? " MainCamera" : ""));
         }
+        return lines.Count + string.Concat(lines);
+    }
+
+    // The riders the AI game controller runs: for each AI, where he is, how far from the road's centre line (and on which
+    // side), his speed, heading, the road node ahead of him, gas and brake, what he steers by, the nearest player
+    // (ahead of him or behind, how far) and the rider he closes in on for melee or rubber-bands to (magnet); for the
+    // players, their place on the road as their AI script keeps it.
+    static string AI()
+    {
+        List<string> lines = new List<string>();
+        AIGameController game = AIGameController.AIGameControllerScript;
+        foreach (AIBikeController ai in game ? game.AllAIScripts : new List<AIBikeController>())
+        {
+            if (ai == null || !ai.gameObject.activeInHierarchy) continue;
+            BikeScript bike = ai.bikeScript;
+            Vector3 p = bike.transform.position;
+            if (ai.isPlayer)
+            {
+                lines.Add("\n  " + bike.name + " (player) position " + F(p.x) + " " + F(p.y) + " " + F(p.z) + " fromCentre " + F(ai.distanceFromCenterOfRoad)
+                    + (ai.toRightOfRoad ? " right" : " left") + " speed " + F(bike.GetForwardSpeed()) + " node " + ai.roadNodeInFrontOfBikeIndex);
+                continue;
+            }
+            string rubberBand = "";
+            if (ai.playerTransforms != null && ai.playerTransforms.Length > 0)
+            {
+                Transform player = ai.playerTransforms.OrderBy(t => (t.position - p).sqrMagnitude).First();
+                float d;
+                bool ahead = RRStaticFunctions.isTargetVector3InFrontOfTransform(bike.transform, player, null, ai.AIRoadMarkers,
+                    ai.roadNodeInFrontOfBikeIndex, ai.roadNodeBehindBikeIndex, ai.distanceFromCenterOfRoad, ai.directionToRoadCenter, out d);
+                rubberBand = " player " + player.name + (ahead ? " ahead " : " behind ") + F(d);
+            }
+            lines.Add("\n  " + bike.name + " position " + F(p.x) + " " + F(p.y) + " " + F(p.z) + " fromCentre " + F(ai.distanceFromCenterOfRoad)
+                + (ai.toRightOfRoad ? " right" : " left") + " speed " + F(bike.GetForwardSpeed()) + " heading " + F(bike.transform.eulerAngles.y)
+                + " node " + ai.roadNodeInFrontOfBikeIndex + " gas " + F(ai.inputController.gasPedal) + " brake " + F(ai.inputController.brakePedal)
+                + " steer " + (ai.currentSteeringAlgorithm ?? "none") + rubberBand
+                + " target " + (ai.targetOfMeleeCombat ? ai.targetOfMeleeCombat.name : ai.targetTransformWeAreMagneting ? ai.targetTransformWeAreMagneting.name + " (magnet)" : "none"));
+        }
+        return lines.Count + string.Concat(lines);
+    }
+
+    // An active object of the scene and its children: which of them are switched on.
+    static string Objects(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null) return "none";
+        return name + " on:" + string.Concat(go.transform.Cast<Transform>().Select(t => " " + t.name + (t.gameObject.activeSelf ? " on" : " off")));
+    }
+
+    // The fading lights and lens flares of the scene (an explosion's flash): the light's intensity, the flare's brightness.
+    static string Fades()
+    {
+        List<string> lines = new List<string>();
+        foreach (LightFadeScript f in Object.FindObjectsOfType<LightFadeScript>())
+            lines.Add("\n  " + f.transform.root.name + " " + f.name + " light " + F(f.light.intensity));
+        foreach (LensFlareFadeOutScript f in Object.FindObjectsOfType<LensFlareFadeOutScript>())
+            lines.Add("\n  " + f.transform.root.name + " " + f.name + " flare " + F(f.GetComponent<LensFlare>().brightness));
         return lines.Count + string.Concat(lines);
     }
 

@@ -15,12 +15,12 @@ public static class Hud
         gui.WeaponInventoryOverlayGUITexture = Image("WeaponDpadOverlay", 0.82f, 0.3f, 180f, 180f);
         gui.WeaponLeftGUITexture = Image(null, 0.82f, 0.22f, 60f, 60f);
         gui.WeaponUpGUITexture = Image(null, 0.87f, 0.3f, 60f, 60f);
-        gui.WeaponRightGUITexture = Image(null, 0.92f, 0.22f, 60f, 60f);
+        gui.WeaponRightGUITexture = Image(null, 0.91f, 0.22f, 60f, 60f);
         gui.dollarSignTexture = Image("DollarSign", 0.02f, 0.82f, 40f, 40f);
         gui.moneyString = Text("", 0.06f, 0.82f, 24);
         gui.blackSquareTexture = Image("BlackSquare", 0f, 0f, 1280f, 720f);
-        gui.gamePadControlsOverlayTexture = Image("GamepadControls", 0.1f, 0.05f, 1024f, 512f);
-        gui.keyboardControlsOverlayTexture = Image("KeyboardControls", 0.1f, 0.05f, 1024f, 512f);
+        gui.gamePadControlsOverlayTexture = Image("GamepadControls", 0.1f, 0.05f, 1024f, 460f);
+        gui.keyboardControlsOverlayTexture = Image("KeyboardControls", 0.1f, 0.05f, 1024f, 460f);
         gui.getBackOnTrackTexture = Image("GetBackOnTrack", 0.35f, 0.4f, 400f, 100f);
         gui.HealthMeterElements = Meter("HealthMeter", 0.02f, 0.95f);
         gui.NitroMeterElements = Meter("NitroMeter", 0.02f, 0.9f);

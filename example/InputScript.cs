@@ -16,6 +16,11 @@
 //   pad <1-4> press|down|up <A|B|X|Y|Start|Back|LeftShoulder|RightShoulder|DPadUp|DPadDown|DPadLeft|DPadRight>
 //   pad <1-4> triggers <left> <right>
 //   pad <1-4> sticks <leftX> <leftY> <rightX> <rightY>
+//   load <Scene>                 load a scene of the build, as the editor's Play with it open (at frame 0: instead of
+//                                the main menu), e.g. the streaming test: `0 load StreamTest`
+//   connect                      a client connects to the uLink server (uLink_OnPlayerConnected)
+//   place <rider> beside <rider> <metres> [<frames>]   as in the editor's scene view: a rider's bike put beside
+//                                another's (right; left for negative metres), both standing (held so for the frames)
 //   show                         print what the screen shows (the GUI calls of the frame)
 //   print <what>                 print game state: level, time, prefs <key>
 //   end                          stop
@@ -79,7 +84,7 @@ public class InputScript
                 Command c = ordered[next++];
                 if (!IsReport(c.verb)) Apply(c, releaseKeys, releaseButtons, releasePads, output);
             }
-            if (frame == 0) Game.LoadFirstScene();
+            if (frame == 0 && !ordered.Any(c => c.frame == 0 && c.verb == "load")) Game.LoadFirstScene();
             Engine.Frame();
             bool stop = Engine.QuitRequested;
             for (int i = first; i < next; i++)
@@ -121,6 +126,9 @@ public class InputScript
                 else widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
             case "pad": Pad(c.args, releasePads); break;
+            case "load": Engine.LoadScene(rest); break;
+            case "connect": uLink.Network.HostConnectPlayer(); break;
+            case "place": CombatState.Place(c.args[0], c.args[2], Number(c.args[3]), c.args.Length > 4 ? int.Parse(c.args[4]) : 0); break;
             default: throw new FormatException("unknown command: " + c.line);
         }
     }

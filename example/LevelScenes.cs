@@ -1,5 +1,6 @@
 // The level scenes that RROverseerScript.levelNames names. A level holds its road and traffic manager, the scene
-// controller object (SceneControllerScript and the level's other managers), the four player riders the scene
+// controller object (SceneControllerScript, the network prototype's server (Online.cs) and the level's other
+// managers), the four player riders the scene
 // controller lists (the overseer keeps as many as there are players), and its missions with their AI riders, in the
 // order the overseer picks them by alpha build level:
 //
@@ -83,7 +84,9 @@ public static class LevelScenes
             s.RearViewMirrorStandardDimensions = new Rect(0.35f, 0.78f, 0.3f, 0.2f);
             s.musicTracks = tracks;
             s.resetPositionDEBUG = Scenes.Obj("ResetPosition", controller, Road.Centre(Road.MarkerSpacing + 10f, bend) + Vector3.up).transform;
+            s.bikeOnlineSpawnPoints = Online.SpawnPoints(controller, bend);
         });
+        Online.Server(controller);
         Hud.Setup(Serialized.Add<GUIScript>(controller));
         Serialized.Add<QualityControlScript>(controller);
         Serialized.Add<TutorialScript>(controller, t => t.tutorialMessageFormat = Hud.Text("", 0.3f, 0.4f, 24));
@@ -91,6 +94,7 @@ public static class LevelScenes
         {
             i.bAllowImpactPauses = true;
             i.roadOnlyRayTraceMask = ProjectSettings.Mask(ProjectSettings.Road);
+            Effects.Impacts(i, controller);
         });
         Serialized.Add<AIGameController>(controller, a =>
         {
@@ -98,5 +102,6 @@ public static class LevelScenes
             a.debugDrawPathfindingIndices = false;
         });
         Serialized.Add<RRSpawnPool>(controller);
+        Pickups.Build(bend);
     }
 }

@@ -7,12 +7,12 @@ public static class Missions
 {
     static float Along(int marker) { return marker * Road.MarkerSpacing; }
 
-    // A race against AI riders to the finish line near the end of the road.
+    // A race against AI riders to the finish line 1.3 km down the road (the road goes on to 3 km).
     public static RaceMissionScript Race(string name, float bend, ActorPrefabs p, Weapon[] weapons, int racers)
     {
         GameObject container = Scenes.Obj(name + "Container");
         GameObject missionObject = Scenes.Obj(name, container);
-        GameObject finish = Zone("FinishLine", missionObject, Road.Centre(Along(28), bend));
+        GameObject finish = Zone("FinishLine", missionObject, Road.Centre(Along(13), bend));
         FinishLineRaceScript finishLine = Serialized.Add<FinishLineRaceScript>(finish);
         for (int i = 0; i < racers; i++)
         {
@@ -26,17 +26,17 @@ public static class Missions
             m.raceFinishedGUITextTop = Hud.Text("", 0.4f, 0.6f, 40);
             m.raceFinishedGUITextBottom = Hud.Text("", 0.4f, 0.5f, 24);
             m.racePositionGUITexture = Hud.Image(null, 0.9f, 0.95f, 120f, 90f);
-            m.racePositionTextures = Numbered("RacePosition", 1, 8);
+            m.racePositionTextures = Numbered("RacePosition", 1, racers + 4);   // a place for every AI racer and up to four players
             m.WaitTillDisplayRacerPositions = 5f;
         });
     }
 
-    // Kill the marked riders before they reach the escape zone.
+    // Kill the marked riders before they reach the escape zone 1.3 km down the road.
     public static KillSpecificEnemiesBeforeEscapeZoneMission KillBeforeEscape(string name, float bend, ActorPrefabs p, Weapon[] weapons)
     {
         GameObject container = Scenes.Obj(name + "Container");
         GameObject missionObject = Scenes.Obj(name, container);
-        GameObject escape = Zone("EscapeZone", missionObject, Road.Centre(Along(25), bend));
+        GameObject escape = Zone("EscapeZone", missionObject, Road.Centre(Along(13), bend));
         MissionEndZoneScript escapeZone = Serialized.Add<MissionEndZoneScript>(escape);
         Targets(container, bend, p, weapons, 3);
         return Serialized.Add<KillSpecificEnemiesBeforeEscapeZoneMission>(missionObject, m =>
@@ -77,6 +77,7 @@ public static class Missions
         MissionEndZoneScript escapeZone = Serialized.Add<MissionEndZoneScript>(escape);
         AIRider("Chaser1", container, Road.Centre(Along(1), bend) + new Vector3(-4f, 0f, 0f), AIBikeController.AIType.AttackingAI, p, weapons[0]);
         AIRider("Chaser2", container, Road.Centre(Along(1), bend) + new Vector3(4f, 0f, 0f), AIBikeController.AIType.StrongAttackAI, p, weapons[1 % weapons.Length]);
+        Ambush(container, bend, p, weapons);
         return Serialized.Add<SurvivalMissionScript>(missionObject, m =>
         {
             Common(m, container, "活着到达终点！");
@@ -128,6 +129,18 @@ public static class Missions
             AIRider("Target" + (i + 1), container, Road.Centre(Along(3) + 20f * i, bend) + new Vector3(i % 2 == 0 ? -4f : 4f, 0f, 0f),
                 AIBikeController.AIType.AttackingAI, p, weapons[i % weapons.Length]);
         }
+    }
+
+    // Riders waiting down the road with their spawner and its trigger box across the road before them: the mission hands
+    // the spawner the riders of its group, which it hides just after the start (the build has nothing that calls them
+    // back when a player rides into the box).
+    static void Ambush(GameObject container, float bend, ActorPrefabs p, Weapon[] weapons)
+    {
+        GameObject ambush = Scenes.Obj("Ambush", container);
+        GameObject spawner = Zone("AmbushSpawner", ambush, Road.Centre(Along(14), bend));
+        Serialized.Add<SpawnerScript>(spawner);
+        AIRider("Ambusher1", ambush, Road.Centre(Along(16), bend) + new Vector3(-4f, 0f, 0f), AIBikeController.AIType.StrongAttackAI, p, weapons[2 % weapons.Length]);
+        AIRider("Ambusher2", ambush, Road.Centre(Along(16), bend) + new Vector3(4f, 0f, 0f), AIBikeController.AIType.AttackingAI, p, weapons[3 % weapons.Length]);
     }
 
     static ActorReferencesScript AIRider(string name, GameObject container, Vector3 position, AIBikeController.AIType ai, ActorPrefabs p, Weapon weapon)

@@ -80,6 +80,8 @@ public static class Road
             t.VehicleLayers = ProjectSettings.Mask(ProjectSettings.VehicleColliders);
             t.GroundLayers = ProjectSettings.Mask(ProjectSettings.Road, ProjectSettings.Terrain);
             t.CarStormCloudEffect = cloudEffect;
+            t.vehiclesPool = TrafficCars.Prefabs();
+            t.vehiclesPoolCount = TrafficCars.PoolCounts();
         });
     }
 }

@@ -1,6 +1,7 @@
 // The build's scenes, as Unity's Build Settings would list them: the main menu first, then the levels
-// that RROverseerScript.levelNames names. Unity's scene files are not written: each builder creates
-// what the scene holds (objects, components, inspector values) and nothing more.
+// that RROverseerScript.levelNames names, then the streaming test and the level it streams in. Unity's scene
+// files are not written: each builder creates what the scene holds (objects, components, inspector values) and
+// nothing more.
 using System;
 using UnityEngine;
 
@@ -11,6 +12,8 @@ public static class Scenes
         Engine.RegisterScene("Demo1_Down", MainMenuScene.Build);
         Engine.RegisterScene("Alpha-dressRehersal", LevelScenes.BuildAlphaDressRehersal);
         Engine.RegisterScene("WinterLevelTesting_02", LevelScenes.BuildWinterLevelTesting);
+        Engine.RegisterScene("StreamTest", StreamTest.Build);
+        Engine.RegisterScene("StreamTestLevel", StreamTest.BuildStreamedLevel);
     }
 
     // A new scene object, under a parent if one is given.

@@ -21,7 +21,7 @@ public static class TrafficCars
     // How many of each prefab the pool holds (TrafficControllerScript2.vehiclesPoolCount).
     public static int[] PoolCounts()
     {
-        return new[] { 8, 6 };
+        return new[] { 5, 4 };
     }
 
     static GameObject Car(string name, float width, float height, float length, float mass)

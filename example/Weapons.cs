@@ -40,16 +40,19 @@ public static class Weapons
         Scenes.Add<TSubstance>(root);
         Common(weapon, name, new Vector3(0.1f, 0.1f, 1f));
 
-        // the swing's hit zones on either side of the bike, and the deflect zones just in front of the rider
-        weapon.leftSideMeleeCollider = Trigger("LeftAttackCollider", weapon, new Vector3(-1.2f, 0f, 0.3f), new Vector3(1.6f, 1.2f, range));
-        weapon.rightSideMeleeCollider = Trigger("RightAttackCollider", weapon, new Vector3(1.2f, 0f, 0.3f), new Vector3(1.6f, 1.2f, range));
-        weapon.leftSideDeflectCollider = Trigger("LeftDeflectCollider", weapon, new Vector3(-0.6f, 0.3f, 0.4f), new Vector3(0.6f, 1f, 1f));
-        weapon.rightSideDeflectCollider = Trigger("RightDeflectCollider", weapon, new Vector3(0.6f, 0.3f, 0.4f), new Vector3(0.6f, 1f, 1f));
+        // the swing's hit zones on either side of the bike, out to the weapon's range from the bike's centre line, and
+        // the deflect zones just in front of the rider
+        float reach = (0.4f + range) / 2f;
+        weapon.leftSideMeleeCollider = Trigger<TSubstance>("LeftAttackCollider", weapon, new Vector3(-reach, 0f, 0.3f), new Vector3(range - 0.4f, 1.2f, 1.6f));
+        weapon.rightSideMeleeCollider = Trigger<TSubstance>("RightAttackCollider", weapon, new Vector3(reach, 0f, 0.3f), new Vector3(range - 0.4f, 1.2f, 1.6f));
+        weapon.leftSideDeflectCollider = Trigger<TSubstance>("LeftDeflectCollider", weapon, new Vector3(-0.6f, 0.3f, 0.4f), new Vector3(0.6f, 1f, 1f));
+        weapon.rightSideDeflectCollider = Trigger<TSubstance>("RightDeflectCollider", weapon, new Vector3(0.6f, 0.3f, 0.4f), new Vector3(0.6f, 1f, 1f));
         weapon.AttackAudioSources = new AudioSource[]
         {
             Art.Sound(root, name + " Swing 1"),
             Art.Sound(root, name + " Swing 2"),
         };
+        Trail(weapon);
         return Asset(weapon);
     }
 
@@ -62,10 +65,12 @@ public static class Weapons
             w.FuseTime = fuseTime;
             w.MinTimeBetweenDrops = 1.5f;
             w.MaxExplosionBaseDamagePts = damage;
+            w.autoRearViewMirror = true;   // it is dropped behind the bike
         });
         Scenes.Add<TAGSubstanceMetalBlunt>(root);
         Scenes.Add<TCombat>(root, c => c.enabled = false);   // switched on while the weapon is selected
         Common(weapon, name, new Vector3(0.15f, 0.15f, 0.3f));
+        weapon.PhysicalWeaponDroppedRigidbody.drag = 5f;   // a dropped bomb rolls to a stop within a few metres
 
         weapon.fuseTextMesh = FuseText(name);
         weapon.fuseBurnEffect = Art.ParticlesPrefab(name + " Fuse Spark").gameObject;
@@ -87,7 +92,7 @@ public static class Weapons
         });
         Scenes.Add<TAGSubstanceMetalBlunt>(root);
         Common(weapon, "Grenade Launcher", new Vector3(0.15f, 0.2f, 0.8f));
-        weapon.MuzzleFlashPrefab = Art.ParticlesPrefab("Grenade Launcher Muzzle Flash");
+        GunParts(weapon, "Grenade Launcher");
 
         GameObject grenade = new GameObject("Grenade");
         Scenes.Add<Rigidbody>(grenade, r => r.mass = 0.5f);
@@ -95,6 +100,49 @@ public static class Weapons
         Scenes.Add<GrenadeScript>(grenade, g => g.DetonatorExplosion = Explosion("Grenade Explosion"));
         weapon.PhysicalProjectile = Engine.Prefab(grenade);
         return Asset(weapon);
+    }
+
+    // A gun whose bullets are ray traces (the pickups hold them): full-auto fires while the trigger is held.
+    public static RayTraceProjectileWeapon Gun(string name, bool fullAuto, float timeBetweenShots, float damage)
+    {
+        GameObject root = new GameObject(name);
+        RayTraceProjectileWeapon weapon = Scenes.Add<RayTraceProjectileWeapon>(root, w =>
+        {
+            w.bFullAuto = fullAuto;
+            w.MinTimeBetweenShots = timeBetweenShots;
+            w.ClipSize = fullAuto ? 30 : 7;
+            w.TotalStartingBullets = fullAuto ? 150 : 70;
+            w.RayTraceBulletDamage = damage;
+            w.RayTraceBulletForce = 200f;
+            w.autoAimPxRadiusStandard = 40f;
+        });
+        Scenes.Add<TAGSubstanceMetalBlunt>(root);
+        Common(weapon, name, new Vector3(0.1f, 0.2f, 0.4f));
+        GunParts(weapon, name);
+        return Asset(weapon);
+    }
+
+    // A gun's muzzle flash and its fire sound (the source is hidden in the inspector but saved on the prefab).
+    static void GunParts(ProjectileWeapon weapon, string name)
+    {
+        weapon.MuzzleFlashPrefab = Art.ParticlesPrefab(name + " Muzzle Flash");
+        weapon.FireAudioSource = Art.Sound(weapon.gameObject, name + " Fire");
+        weapon.FireSound = weapon.FireAudioSource.clip;
+    }
+
+    // The trail a melee weapon draws while it swings.
+    static void Trail(Weapon weapon)
+    {
+        WeaponTrail trail = Scenes.Add<WeaponTrail>(Scenes.Obj(weapon.weaponName + " Trail", weapon.PhysicalWeaponObject, new Vector3(0f, 0f, 0.5f)));
+        Scenes.Add<WeaponTrailControlScript>(weapon.gameObject, t => t.myWeaponTrail = trail);
+    }
+
+    // A decal prefab (bullet hole, scorch mark): the decal system's component on a blank object.
+    public static GameObject Decal(string name)
+    {
+        GameObject go = new GameObject(name);
+        Scenes.Add<DS_Decals>(go);
+        return Engine.Prefab(go);
     }
 
     // What every weapon holds: its name and HUD icons, the selection sound, and the physical model in the hand.
@@ -112,10 +160,12 @@ public static class Weapons
         Scenes.Add<SolidColliderScript>(model);
     }
 
-    static Collider Trigger(string name, Weapon weapon, Vector3 position, Vector3 size)
+    // An attack or deflect trigger, of the weapon's substance (what a blow against it meets).
+    static Collider Trigger<TSubstance>(string name, Weapon weapon, Vector3 position, Vector3 size) where TSubstance : TAGSubstance
     {
         GameObject go = Scenes.Obj(name, weapon.gameObject, position);
         Scenes.Add<MeleeColliderScript>(go, m => m.myWeapon = weapon);
+        Scenes.Add<TSubstance>(go);
         return Scenes.Add<BoxCollider>(go, c => { c.size = size; c.isTrigger = true; c.enabled = false; });
     }
 
@@ -137,7 +187,24 @@ public static class Weapons
             e.MaxExplosionForce = 20f;
             e.explosionAudio = Art.Sound(go, name + " Sound", false);
             e.cameraShakeCollisionLayers = ProjectSettings.Mask(ProjectSettings.MeleeTarget);
+            e.AshDecalPrefab = Decal(name + " Ash Decal");
         });
+        GameObject chunk = Art.Model(name + " Chunk", null, Vector3.zero);
+        Scenes.Add<Rigidbody>(chunk, r => r.mass = 1f);
+        Scenes.Add<BoxCollider>(chunk, c => c.size = new Vector3(0.2f, 0.2f, 0.2f));
+        Scenes.Add<ExplosionVisualsScript>(go, v =>
+        {
+            v.explosionChunk = Engine.Prefab(chunk);
+            v.bCreateHeatwavePlane = true;
+            v.heatDistortShader = Shader.Find("HeatDistort");
+            v.heatWaveTexture = Art.Texture("HeatWave");
+        });
+        // the flash: a light and a lens flare that fade out
+        GameObject flash = Scenes.Obj(name + " Flash", go);
+        Scenes.Add<Light>(flash, l => { l.intensity = 4f; l.range = 20f; });
+        Serialized.Add<LightFadeScript>(flash, f => f.IntensityDecreasePerSec = 4f);
+        Scenes.Add<LensFlare>(flash);
+        Serialized.Add<LensFlareFadeOutScript>(flash, f => f.FadeOutSpeed = 1f);
         return Engine.Prefab(go);
     }
 

@@ -401,7 +401,7 @@ public class AIGameController : PimpedMonoBehaviour
 							
 							RaycastHit hit;
 							
-							bool foundRoadMarker = Physics.Raycast(localPosv3, Vector3.down, out hit, 3000, LayerMask.NameToLayer("road"));
+							bool foundRoadMarker = Physics.Raycast(localPosv3, Vector3.down, out hit, 3000, 1 << LayerMask.NameToLayer("road"));
 							
 							if(foundRoadMarker)
 							{

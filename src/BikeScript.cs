@@ -54,7 +54,7 @@ public class BikeScript : PimpedMonoBehaviour {
 	public float ReverseGearEngageSpeed = 1f;
 	[Hovertip("How far the front wheel turns at full steer.  Only for looks: the bike turns at TurnSpeed.")]
 	public float MaxSteerAngle = 30f;
-	[Hovertip("How fast the bike turns (degrees per second) at full steer, once it goes MinForwardSpeedForFullTurn.")]
+	[Hovertip("How fast the bike turns (degrees per second) at full steer, once it goes MinForwardSpeedForFullTurn; the rigidbody's angular drag takes some of it away each physics step.")]
 	public float TurnSpeed = 90f;
 	[Hovertip("Below this speed the bike turns slower, and not at all standing still.")]
 	public float MinForwardSpeedForFullTurn = 15f;

@@ -287,7 +287,7 @@ public class BikeScriptAI : MonoBehaviour
 	
 		if (nearestPlayerBikeScript != null)
 		{
-			if (aiBikeController.targetTransformWeAreMagneting == nearestPlayerBikeScript)
+			if (aiBikeController.targetTransformWeAreMagneting == nearestPlayerBikeScript.transform)
 			{
 				isInTargetPursuit = true;
 			}

@@ -119,7 +119,11 @@ public class CarController : PimpedMonoBehaviour {
 		}
 	}
 	
+	//Upright, with a wheel on something (the wheels of a car on its side or roof touch nothing worth asking about)
 	bool isOnItsWheels() {
+		if (Vector3.Dot(carTransform.up, Vector3.up) < 0.5f) {
+			return false;
+		}
 		foreach (WheelCollider wheel in frontWheels) {
 			if (wheel.enabled && wheel.isGrounded) {
 				return true;

@@ -124,7 +124,7 @@ public class EnemyIndicatorScript : PimpedMonoBehaviour
 		
 		while(displayIndicator)
 		{
-			if (!myHealthTracker.GetIfAlive())
+			if (!associatedActor.HealthTrackerPrefab.GetIfAlive())
 			{
 				IndicatorOff();
 			}

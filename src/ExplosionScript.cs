@@ -179,7 +179,7 @@ public class ExplosionScript : PimpedMonoBehaviour
 			
 			if (colliderScript.GetHealthTrackerScript())
 			{
-				colliderScript.GetHealthTrackerScript().DamageDealtAttempt(myAssociatedWeapon.CalculateExplosionDamage(colliderThatExplosionHit.transform.position), gameObject, colliderThatExplosionHit);
+				colliderScript.GetHealthTrackerScript().DamageDealtAttempt(myAssociatedWeapon ? myAssociatedWeapon.CalculateExplosionDamage(colliderThatExplosionHit.transform.position) : 0, gameObject, colliderThatExplosionHit);
 				
 				Debug.Log("Explosion removed hp from " + colliderThatExplosionHit.name, gameObject);
 			}

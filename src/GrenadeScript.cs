@@ -11,7 +11,7 @@ public class GrenadeScript : MonoBehaviour {
     void OnCollisionEnter()
     {
         //Explode and destroy this object.
-        Instantiate(DetonatorExplosion, transform.position, new Quaternion(0, 0, 0,0));
+        Instantiate(DetonatorExplosion, transform.position, Quaternion.identity);
         transform.DetachChildren();
         Destroy(gameObject);
     }

@@ -111,7 +111,7 @@ public class HealthScriptMotoRider : HealthTrackerScript
 		yield return new WaitForSeconds (riderActionsStunnedDuration);
 		
 		//check if we should end our stun...
-		if(Time.time > momentWhenRiderActionsStunned + riderActionsStunnedDuration)
+		if(Time.time >= momentWhenRiderActionsStunned + riderActionsStunnedDuration)
 		{
 			bRiderActionsStunned = false;
 		}

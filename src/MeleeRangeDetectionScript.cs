@@ -111,7 +111,7 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 				}
 				else
 				{
-					if(transform.InverseTransformPoint(bikeInRange.position).x > 0 )
+					if(transform.InverseTransformPoint(bikeInRange.position).x < 0 )
 					{
 						inputController.leftAttackPressed = true;
 					}
@@ -128,6 +128,7 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 	
 	void OnTriggerExit(Collider other)
 	{
+		meleeCombatScript.MeleeRangeTriggerExit(other);
 		if(other.transform == bikeInRange)
 		{
 			bikeInRange = null;
@@ -137,6 +138,7 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 	MeleeCombatScript meleeCombatScriptOfBikeInRange;
 	void OnTriggerEnter(Collider other)
 	{	
+		meleeCombatScript.MeleeRangeTriggerEnter(other);
 		if(other.transform.GetComponent<ActorReferencesScript>() != null)
 		{			
 			ActorReferencesScript AIComponents = other.transform.GetComponent<ActorReferencesScript>();

@@ -590,7 +590,7 @@ public class RROverseerScript : PimpedMonoBehaviour
                     ws.AcquireNewWeapon(myWeapons[pipeIndex], false);
                     ws.SetupStartingWeapon();
 
-                    biker.HealthTrackerPrefab.SetCurrentHP(40.0f);
+                    biker.HealthTrackerPrefab.initialHP = 40.0f;
                 }
 
             }

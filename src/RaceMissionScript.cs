@@ -160,7 +160,7 @@ public class RaceMissionScript : MissionScript
         {
             for (int i = 0; i < playerActorsInScene.Length; i++)
             {
-                if (racePositionTextures.Length > playerActorsInScene[i].myAIbikeControlScript.currentRacePosition)
+                if (racePositionTextures.Length >= playerActorsInScene[i].myAIbikeControlScript.currentRacePosition)
                 {
                     racePositionGUITexture.texture = racePositionTextures[(playerActorsInScene[i].myAIbikeControlScript.currentRacePosition) - 1];
                     mainGUIScript.DrawSimpleGUITexture(playerActorsInScene[i].myCamera, racePositionGUITexture);

@@ -537,7 +537,7 @@ public class WeaponSelectionScript : PimpedMonoBehaviour
 	{	
 		yield return new WaitForSeconds(TimeToDisplayWpnAcquiredGUIMessageFor);
 		
-		if(wpnAcquiredMessageToDisplayForAwhile == wpnAcquiredMessageToDisplayForAwhile)
+		if(acquireWeaponMsgToDisplay == wpnAcquiredMessageToDisplayForAwhile)
 		{
 			isAcquireWpnMessageToDisplay = false;
 		}

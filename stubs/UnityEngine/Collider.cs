@@ -16,26 +16,70 @@ namespace UnityEngine
             set { sharedMaterial = value; }
         }
 
-        // This object's Rigidbody, else the nearest one up the parents (compound colliders).
+        // This object's Rigidbody, else the nearest one up the parents (compound colliders); looked for
+        // again only when the scene's structure changed (Engine.StructureVersion: components, parents, destroys).
         public Rigidbody attachedRigidbody
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
+                if (bodyVersion != Engine.StructureVersion)
                 {
-                    Rigidbody body = t.GetComponent<Rigidbody>();
-                    if (body != null)
-                    {
-                        return body;
-                    }
+                    attachedBody = FindBody();
+                    bodyVersion = Engine.StructureVersion;
                 }
-                return null;
+                return attachedBody;
             }
+        }
+
+        Rigidbody attachedBody;
+        int bodyVersion = -1;
+
+        Rigidbody FindBody()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                Rigidbody body = t.GetComponent<Rigidbody>();
+                if (body != null)
+                {
+                    return body;
+                }
+            }
+            return null;
         }
 
         public Bounds bounds
         {
-            get { return WorldBounds(); }
+            get
+            {
+                Vector3 c, h;
+                bool hasShape = LocalBox(out c, out h);
+                Transform t = transform;
+                t.Refresh();
+                if (t.poseStamp != boundsStamp || hasShape != boundsHasShape || !Same(c, boundsCenter) || !Same(h, boundsHalf))
+                {
+                    lastBounds = WorldBounds();
+                    boundsStamp = t.poseStamp;
+                    boundsHasShape = hasShape;
+                    boundsCenter = c;
+                    boundsHalf = h;
+                }
+                return lastBounds;
+            }
+        }
+
+        // The last bounds and what they were made from (the transform's pose stamp and the local box, which
+        // holds every shape field the bounds use): asked again with neither changed, they are not worked out again.
+        Bounds lastBounds;
+        int boundsStamp = -1;
+        bool boundsHasShape;
+        Vector3 boundsCenter, boundsHalf;
+
+        // The same floats, bit for bit.
+        static bool Same(Vector3 a, Vector3 b)
+        {
+            return System.BitConverter.SingleToInt32Bits(a.x) == System.BitConverter.SingleToInt32Bits(b.x)
+                && System.BitConverter.SingleToInt32Bits(a.y) == System.BitConverter.SingleToInt32Bits(b.y)
+                && System.BitConverter.SingleToInt32Bits(a.z) == System.BitConverter.SingleToInt32Bits(b.z);
         }
 
         public Vector3 ClosestPointOnBounds(Vector3 position)

@@ -22,6 +22,11 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();     // live, assets too
         internal static readonly List<MonoBehaviour> Scripts = new List<MonoBehaviour>(); // live, in creation order
 
+        // Bumped whenever the scene's structure changes: an object made, destroyed or turned into a prefab
+        // asset, (de)activated or given a new parent, a component added or removed. What is worked out from
+        // the structure alone (activeInHierarchy, physics' lists of colliders and bodies) is reused while it stays.
+        internal static int StructureVersion;
+
         sealed class PendingLoad
         {
             public int index;
@@ -40,7 +45,8 @@ namespace UnityEngine
         static readonly List<PendingLoad> pendingLoads = new List<PendingLoad>();
         static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
         static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        // FindMethod's results: by method name, then by script type (a loop over many scripts looks the name up once).
+        static readonly Dictionary<string, Dictionary<Type, MethodInfo>> methods = new Dictionary<string, Dictionary<Type, MethodInfo>>();
         static int building;
         static double fixedAccumulator;
 
@@ -49,7 +55,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Objects.ToArray())
+                foreach (GameObject go in ObjectsNow())
                 {
                     if (!go.isAsset && !go.destroyed)
                     {
@@ -57,6 +63,33 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // Copies of Objects and Scripts for the loops that must not see the changes made while they run,
+        // made again only when StructureVersion changed (every change to the two lists bumps it).
+        static GameObject[] objectsCopy;
+        static int objectsCopyVersion = -1;
+        static MonoBehaviour[] scriptsCopy;
+        static int scriptsCopyVersion = -1;
+
+        static GameObject[] ObjectsNow()
+        {
+            if (objectsCopyVersion != StructureVersion)
+            {
+                objectsCopy = Objects.ToArray();
+                objectsCopyVersion = StructureVersion;
+            }
+            return objectsCopy;
+        }
+
+        static MonoBehaviour[] ScriptsNow()
+        {
+            if (scriptsCopyVersion != StructureVersion)
+            {
+                scriptsCopy = Scripts.ToArray();
+                scriptsCopyVersion = StructureVersion;
+            }
+            return scriptsCopy;
         }
 
         // ---- host API ----
@@ -73,6 +106,7 @@ namespace UnityEngine
                 }
             }
             Objects.Clear();
+            StructureVersion++;
             Scripts.Clear();
             deferred.Clear();
             building = 0;
@@ -123,6 +157,7 @@ namespace UnityEngine
             foreach (GameObject go in Tree(root))
             {
                 go.isAsset = true;
+                StructureVersion++;
                 foreach (Component c in go.components)
                 {
                     if (c is MonoBehaviour && ((MonoBehaviour)c).awoken)
@@ -203,7 +238,7 @@ namespace UnityEngine
             {
                 hook();
             }
-            foreach (MonoBehaviour script in Scripts.ToArray())
+            foreach (MonoBehaviour script in ScriptsNow())
             {
                 if (script.live && script.started)
                 {
@@ -224,7 +259,7 @@ namespace UnityEngine
 
         static void RunStarts()
         {
-            foreach (MonoBehaviour script in Scripts.ToArray())
+            foreach (MonoBehaviour script in ScriptsNow())
             {
                 if (script.live && !script.started)
                 {
@@ -236,11 +271,12 @@ namespace UnityEngine
 
         static void SendToStarted(string message)
         {
-            foreach (MonoBehaviour script in Scripts.ToArray())
+            Dictionary<Type, MethodInfo> named = MethodsNamed(message);
+            foreach (MonoBehaviour script in ScriptsNow())
             {
                 if (script.live && script.started)
                 {
-                    Send(script, message);
+                    Call(script, FindMethod(named, script.GetType(), message), null);
                 }
             }
         }
@@ -337,7 +373,7 @@ namespace UnityEngine
                 Application.loadedLevel = index;
                 Application.loadedLevelName = sceneNames[index];
             }
-            MonoBehaviour[] survivors = Scripts.ToArray();
+            MonoBehaviour[] survivors = ScriptsNow();
             Build(sceneBuilders[index]);
             if (!additive)
             {
@@ -471,6 +507,7 @@ namespace UnityEngine
                 Component c = (Component)target;
                 Unload(c);
                 c.gameObject.components.Remove(c);
+                StructureVersion++;
             }
             else
             {
@@ -494,6 +531,7 @@ namespace UnityEngine
                 }
                 go.destroyed = true;
                 Objects.Remove(go);
+                StructureVersion++;
             }
             root.transform.SetParent(null, false);
         }
@@ -513,6 +551,7 @@ namespace UnityEngine
                 Scripts.Remove(script);
             }
             c.destroyed = true;
+            StructureVersion++;
         }
 
         // ---- messages ----
@@ -533,8 +572,25 @@ namespace UnityEngine
         // The script's method of that name (public or private, declared in the script's classes, 0 or 1 parameter).
         internal static MethodInfo FindMethod(Type type, string name)
         {
+            return FindMethod(MethodsNamed(name), type, name);
+        }
+
+        internal static Dictionary<Type, MethodInfo> MethodsNamed(string name)
+        {
+            Dictionary<Type, MethodInfo> named;
+            if (!methods.TryGetValue(name, out named))
+            {
+                named = new Dictionary<Type, MethodInfo>();
+                methods[name] = named;
+            }
+            return named;
+        }
+
+        // As above, with the results for that name (MethodsNamed(name)).
+        internal static MethodInfo FindMethod(Dictionary<Type, MethodInfo> named, Type type, string name)
+        {
             MethodInfo found;
-            if (methods.TryGetValue((type, name), out found))
+            if (named.TryGetValue(type, out found))
             {
                 return found;
             }
@@ -549,7 +605,7 @@ namespace UnityEngine
                     }
                 }
             }
-            methods[(type, name)] = found;
+            named[type] = found;
             return found;
         }
 
@@ -594,7 +650,7 @@ namespace UnityEngine
         // To the scripts of every active scene object.
         internal static void SendToAll(string message, object value)
         {
-            foreach (MonoBehaviour script in Scripts.ToArray())
+            foreach (MonoBehaviour script in ScriptsNow())
             {
                 if (script && script.gameObject.activeInHierarchy)
                 {

@@ -24,7 +24,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeFlag = true;
+        internal bool activeFlag = true; // a change bumps Engine.StructureVersion
         internal bool isAsset;       // a prefab asset: not in the scene, never awoken
         internal bool keepOnLoad;    // DontDestroyOnLoad (on a root)
         readonly Transform ownTransform;
@@ -42,6 +42,7 @@ namespace UnityEngine
             ownTransform = new Transform();
             Attach(ownTransform);
             Engine.Objects.Add(this);
+            Engine.StructureVersion++;
         }
 
         public GameObject(string name, params Type[] components) : this(name)
@@ -78,14 +79,46 @@ namespace UnityEngine
             get { return activeFlag; }
         }
 
-        // Active itself and all its parents, ignoring whether it is a prefab asset.
+        // Active itself and all its parents, ignoring whether it is a prefab asset (kept for as long as
+        // Engine.StructureVersion stays as it was when worked out).
         internal bool ActiveInTree
         {
             get
             {
-                Transform parent = ownTransform.parent;
-                return activeFlag && ((object)parent == null || parent.gameObject.ActiveInTree);
+                if (activeVersion != Engine.StructureVersion)
+                {
+                    Transform parent = ownTransform.parent;
+                    activeInTree = activeFlag && ((object)parent == null || parent.gameObject.ActiveInTree);
+                    activeVersion = Engine.StructureVersion;
+                }
+                return activeInTree;
             }
+        }
+
+        bool activeInTree;
+        int activeVersion = -1;
+
+        // The scripts among the components, copied for delivering messages (which must not see the changes
+        // the messages make); made again only when Engine.StructureVersion changed (a component added or removed bumps it).
+        MonoBehaviour[] scriptsCopy;
+        int scriptsCopyVersion = -1;
+
+        MonoBehaviour[] ScriptsNow()
+        {
+            if (scriptsCopyVersion != Engine.StructureVersion)
+            {
+                List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+                foreach (Component c in components)
+                {
+                    if (c is MonoBehaviour)
+                    {
+                        scripts.Add((MonoBehaviour)c);
+                    }
+                }
+                scriptsCopy = scripts.ToArray();
+                scriptsCopyVersion = Engine.StructureVersion;
+            }
+            return scriptsCopy;
         }
 
         public bool activeInHierarchy
@@ -101,6 +134,7 @@ namespace UnityEngine
             }
             bool was = activeInHierarchy;
             activeFlag = value;
+            Engine.StructureVersion++;
             Engine.ActiveChanged(this, was);
         }
 
@@ -114,6 +148,7 @@ namespace UnityEngine
             {
                 Engine.Scripts.Add((MonoBehaviour)c);
             }
+            Engine.StructureVersion++;
         }
 
         public T AddComponent<T>() where T : Component
@@ -430,12 +465,12 @@ namespace UnityEngine
             {
                 return false;
             }
-            foreach (Component c in components.ToArray())
+            Dictionary<Type, MethodInfo> named = Engine.MethodsNamed(methodName);
+            foreach (MonoBehaviour script in ScriptsNow())
             {
-                MonoBehaviour script = c as MonoBehaviour;
                 if (script)
                 {
-                    MethodInfo method = Engine.FindMethod(script.GetType(), methodName);
+                    MethodInfo method = Engine.FindMethod(named, script.GetType(), methodName);
                     if (method != null)
                     {
                         received = true;

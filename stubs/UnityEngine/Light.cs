@@ -3,7 +3,15 @@ namespace UnityEngine
 {
     public class Light : Behaviour
     {
-        public float intensity = 1f;
+        [SerializeField] float lightIntensity = 1f;
+
+        // Unity 4 keeps a light's intensity between 0 and 8.
+        public float intensity
+        {
+            get { return lightIntensity; }
+            set { lightIntensity = Mathf.Clamp(value, 0f, 8f); }
+        }
+
         public Color color = Color.white;
         public float range = 10f;
     }

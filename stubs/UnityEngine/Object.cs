@@ -191,6 +191,7 @@ namespace UnityEngine
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy.activeFlag = source.activeSelf;
+            Engine.StructureVersion++;
             copies[source] = copy;
             copies[source.transform] = copy.transform;
             copy.transform.localPosition = source.transform.localPosition;

@@ -303,7 +303,7 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            List<Collider> colliders = LiveColliders();
+            List<Collider> colliders = new List<Collider>(LiveColliders());
             List<Rigidbody> bodies = LiveBodies();
 
             // Grounded wheels drive and brake their bodies.
@@ -588,37 +588,57 @@ namespace UnityEngine
         }
 
         // The colliders that take part: enabled, with a shape, on active objects of the scene.
-        static List<Collider> LiveColliders()
+        static IEnumerable<Collider> LiveColliders()
         {
-            List<Collider> list = new List<Collider>();
+            ListScene();
+            foreach (Collider c in sceneColliders)
+            {
+                if (c.enabled && c.HasShape)
+                {
+                    yield return c;
+                }
+            }
+        }
+
+        static List<Rigidbody> LiveBodies()
+        {
+            ListScene();
+            return new List<Rigidbody>(sceneBodies);
+        }
+
+        // The colliders and bodies of the active scene objects in scene order, listed again only when
+        // the scene's structure changed (Engine.StructureVersion) since the last query.
+        static readonly List<Collider> sceneColliders = new List<Collider>();
+        static readonly List<Rigidbody> sceneBodies = new List<Rigidbody>();
+        static int listedVersion = -1;
+
+        static void ListScene()
+        {
+            if (listedVersion == Engine.StructureVersion)
+            {
+                return;
+            }
+            sceneColliders.Clear();
+            sceneBodies.Clear();
             foreach (GameObject go in Engine.SceneObjects)
             {
                 if (!go.activeInHierarchy)
                 {
                     continue;
                 }
-                foreach (Collider c in go.GetComponents<Collider>())
+                foreach (Component c in go.components)
                 {
-                    if (c.enabled && c.HasShape)
+                    if (c is Collider)
                     {
-                        list.Add(c);
+                        sceneColliders.Add((Collider)c);
+                    }
+                    else if (c is Rigidbody)
+                    {
+                        sceneBodies.Add((Rigidbody)c);
                     }
                 }
             }
-            return list;
-        }
-
-        static List<Rigidbody> LiveBodies()
-        {
-            List<Rigidbody> list = new List<Rigidbody>();
-            foreach (GameObject go in Engine.SceneObjects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    list.AddRange(go.GetComponents<Rigidbody>());
-                }
-            }
-            return list;
+            listedVersion = Engine.StructureVersion;
         }
 
         class Entry

@@ -18,6 +18,54 @@ namespace UnityEngine
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
+        // World pose cache: position, rotation and lossyScale as last worked out from the parent chain (the
+        // same sums as without it), valid while `clean`. Changing a local value or the parent makes this
+        // transform and all below it not clean (Moved) and gives them a new poseStamp, which tells caches
+        // made from the pose (a collider's bounds) that it changed.
+        bool clean;
+        internal int poseStamp;
+        Vector3 worldPos;
+        Quaternion worldRot;
+        Vector3 worldScale;
+        static int lastPoseStamp;
+
+        // Below a transform that is not clean none is clean, so marking stops there.
+        void Moved()
+        {
+            if (!clean)
+            {
+                return;
+            }
+            clean = false;
+            poseStamp = ++lastPoseStamp;
+            foreach (Transform child in children)
+            {
+                child.Moved();
+            }
+        }
+
+        internal void Refresh()
+        {
+            if (clean)
+            {
+                return;
+            }
+            if ((object)parentTransform == null)
+            {
+                worldPos = localPos;
+                worldRot = localRot;
+                worldScale = localScl;
+            }
+            else
+            {
+                parentTransform.Refresh();
+                worldPos = parentTransform.TransformPoint(localPos);
+                worldRot = parentTransform.worldRot * localRot;
+                worldScale = Multiply(parentTransform.worldScale, localScl);
+            }
+            clean = true;
+        }
+
         // ---- hierarchy ----
 
         public Transform parent
@@ -50,11 +98,14 @@ namespace UnityEngine
             {
                 newParent.children.Add(this);
             }
+            Moved();
+            Engine.StructureVersion++;
             if (worldPositionStays)
             {
                 position = pos;
                 rotation = rot;
                 localScl = (object)newParent == null ? scale : Divide(scale, newParent.lossyScale);
+                Moved();
             }
             Engine.ActiveChanged(gameObject, wasActive);
         }
@@ -124,39 +175,39 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return localPos; }
-            set { localPos = value; }
+            set { localPos = value; Moved(); }
         }
 
         public Quaternion localRotation
         {
             get { return localRot; }
-            set { localRot = value; }
+            set { localRot = value; Moved(); }
         }
 
         public Vector3 localScale
         {
             get { return localScl; }
-            set { localScl = value; }
+            set { localScl = value; Moved(); }
         }
 
         public Vector3 localEulerAngles
         {
             get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
+            set { localRot = Quaternion.Euler(value); Moved(); }
         }
 
         // ---- world pose ----
 
         public Vector3 position
         {
-            get { return (object)parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
-            set { localPos = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get { Refresh(); return worldPos; }
+            set { localPos = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); Moved(); }
         }
 
         public Quaternion rotation
         {
-            get { return (object)parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-            set { localRot = (object)parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { Refresh(); return worldRot; }
+            set { localRot = (object)parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; Moved(); }
         }
 
         public Vector3 eulerAngles
@@ -167,7 +218,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale
         {
-            get { return (object)parentTransform == null ? localScl : Multiply(parentTransform.lossyScale, localScl); }
+            get { Refresh(); return worldScale; }
         }
 
         public Vector3 forward
@@ -333,6 +384,7 @@ namespace UnityEngine
             if (relativeTo == Space.Self)
             {
                 localRot = localRot * turn;
+                Moved();
             }
             else
             {

@@ -1,0 +1,54 @@
+// What the example's `print weapons <rider>` and `print bombs` report: a rider's weapon slots as the HUD's d-pad and the
+// editor would show them, and the bombs, explosions and decals in the scene.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class WeaponState
+{
+    // The rider's three slots (the selected one marked), where the selected weapon's model is, which combat scripts are
+    // switched on, whether the rear-view mirror shows, and the "acquired" message while it is up.
+    public static string Rider(string name)
+    {
+        ActorReferencesScript a = Object.FindObjectsOfType<ActorReferencesScript>().FirstOrDefault(r => r.name == name);
+        if (a == null) return "no rider " + name;
+        WeaponSelectionScript selection = a.myWeaponSelectionScript;
+        Weapon selected = selection.GetCurrentSelectedWeapon();
+        List<string> slots = new List<string>();
+        for (int i = 0; i < selection.weaponInventory.Length; i++)
+        {
+            Weapon w = selection.weaponInventory[i];
+            slots.Add((i + 1) + " " + (w ? w.weaponName : "empty") + (selected && i == selection.GetWeaponInventorySlotSelected() ? " (selected)" : ""));
+        }
+        string hand = selected ? selected.PhysicalWeaponObject.activeSelf && selected.PhysicalWeaponObject.transform.parent
+            ? " in " + selected.PhysicalWeaponObject.transform.parent.name : " not shown" : "";
+        IEnumerable<string> on = a.myCombatObject.GetComponents<MonoBehaviour>().Concat(selected ? selected.GetComponents<MonoBehaviour>() : new MonoBehaviour[0])
+            .Where(s => s.enabled && (s is GunCombatScript || s is ModularCombatScript)).Select(s => s.GetType().Name);
+        return name + " slots " + string.Join(", ", slots) + "; holding " + (selected ? selected.weaponName + hand : "nothing")
+            + "; combat " + string.Join(" ", on.DefaultIfEmpty("melee")) + "; mirror " + (a.GetIfShowRearViewMirror() ? "on" : "off")
+            + (selection.IsWeaponAcquiredGUIMsgToDisplay() ? "; message \"" + selection.GetCurrentWeaponAcquiredGUIMessage() + "\"" : "");
+    }
+
+    // The fuse countdowns over lit bombs, the explosions that went off (where), and the decals left (how many, on what).
+    public static string Bombs()
+    {
+        IEnumerable<string> fuses = Object.FindObjectsOfType<FuseCountdownTextScript>()
+            .Select(f => "fuse " + f.GetComponent<TextMesh>().text + " at " + P(f.transform.position));
+        IEnumerable<string> explosions = Object.FindObjectsOfType<ExplosionScript>().Select(e => e.name + " at " + P(e.transform.position));
+        IEnumerable<string> decals = Object.FindObjectsOfType<DS_Decals>()
+            .GroupBy(d => d.name).Select(g => g.Key + " x" + g.Count() + " on " + string.Join(" ", g.Select(d => d.transform.root.name).Distinct()));
+        return "fuses: " + string.Join(", ", fuses.DefaultIfEmpty("none")) + "; explosions: " + string.Join(", ", explosions.DefaultIfEmpty("none"))
+            + "; decals: " + string.Join(", ", decals.DefaultIfEmpty("none"));
+    }
+
+    static string P(Vector3 p)
+    {
+        return F(p.x) + " " + F(p.y) + " " + F(p.z);
+    }
+
+    static string F(float f)
+    {
+        return f.ToString("0.#", CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,123 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AiTests
+{
+    const float Bend = 30f;                      // level 1's road (Road.Centre)
+    const float RoadHalfWidth = Road.Width / 2f;
+
+    // Level 1 for one player, play begun, the player riding up his lane.
+    static ActorReferencesScript StartRiding()
+    {
+        Play.Run("10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590", "290 axis Gas (Mouse&KeyboardOnly) 1",
+            "300 axis Steer (Mouse&KeyboardOnly) 0.3", "315 axis Steer (Mouse&KeyboardOnly) 0", "320 end");
+        return SceneControllerScript.sceneControllerScript.playerActors[0];
+    }
+
+    static AIBikeController Racer(string name)
+    {
+        return AIGameController.AIGameControllerScript.AllAIScripts.First(a => a.bikeScript.name == name);
+    }
+
+    static void Place(ActorReferencesScript rider, float alongRoad, float rightOfCentre)
+    {
+        rider.transform.position = Road.Centre(alongRoad, Bend) + new Vector3(rightOfCentre, 0f, 0f);
+        rider.transform.rotation = Quaternion.identity;
+        rider.rigidbody.velocity = Vector3.zero;
+        rider.rigidbody.angularVelocity = Vector3.zero;
+    }
+
+    static bool Swinging(AIBikeController ai)
+    {
+        return ai.CombatObject.GetComponent<MeleeCombatScript>().currentlyExecutingAMove;
+    }
+
+    [Fact]
+    public void AiRidersRaceUpTheRoadAndOneClosesInBesideThePlayerAndSwings()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController[] racers = AIGameController.AIGameControllerScript.AllAIScripts.Where(a => !a.isPlayer).ToArray();
+        Assert.Equal(5, racers.Length);
+        int[] startNodes = racers.Select(r => r.roadNodeInFrontOfBikeIndex).ToArray();
+
+        AIBikeController attacker = null;
+        for (int frame = 0; frame < 360 && attacker == null; frame++)
+        {
+            Engine.Frame();
+            Assert.All(racers, r => Assert.True(r.distanceFromCenterOfRoad < RoadHalfWidth, r.bikeScript.name + " left the road"));
+            attacker = racers.FirstOrDefault(r => Swinging(r) && r.targetOfMeleeCombat == player.transform);
+        }
+
+        Assert.NotNull(attacker);
+        Vector3 beside = player.transform.InverseTransformPoint(attacker.bikeScript.transform.position);
+        Assert.InRange(Mathf.Abs(beside.x), 0.5f, 4.5f);
+        Assert.InRange(beside.z, -6f, 6f);
+        Assert.All(racers.Zip(startNodes), r => Assert.True(r.First.roadNodeInFrontOfBikeIndex > r.Second + 5, r.First.bikeScript.name + " stayed behind"));
+    }
+
+    // Rubber-banding: an AI with the player ahead of him gives more than full gas, with the player behind him less.
+    [Fact]
+    public void RubberBandingSpeedsAnAiUpBehindThePlayerAndSlowsHimAhead()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController racer = Racer("Racer5");
+        racer.separateFromOtherAIs = false;
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+
+        Place(player, racer.bikeScript.transform.position.z + 45f, 0f);
+        Engine.Frames(20);
+        Assert.True(racer.inputController.gasPedal > 1.5f, "gas " + racer.inputController.gasPedal);
+
+        Place(player, racer.bikeScript.transform.position.z - 45f, 0f);
+        Engine.Frames(20);
+        Assert.True(racer.inputController.gasPedal < 1f, "gas " + racer.inputController.gasPedal);
+    }
+
+    // An AI put beside the road finds where the road's centre lies and rides back onto the road.
+    [Fact]
+    public void AnAiOffTheRoadSteersBackOntoIt()
+    {
+        StartRiding();
+        AIBikeController racer = Racer("Racer5");
+        Place(racer.bikeScript.GetComponent<ActorReferencesScript>(), racer.bikeScript.transform.position.z, RoadHalfWidth + 8f);
+        Engine.Frames(20);
+        Assert.True(racer.toRightOfRoad && racer.distanceFromCenterOfRoad > RoadHalfWidth, "fromCentre " + racer.distanceFromCenterOfRoad);
+
+        Engine.Frames(180);
+        Assert.True(racer.distanceFromCenterOfRoad < RoadHalfWidth - 2f, "fromCentre " + racer.distanceFromCenterOfRoad);
+    }
+
+    // The melee range trigger makes an attacking AI swing at a rider of another team, never at a team mate.
+    [Fact]
+    public void AnAiSwingsAtARiderOfAnotherTeamBesideHimButNotAtATeamMate()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController racer = Racer("Racer1");
+        ActorReferencesScript racerActor = racer.bikeScript.GetComponent<ActorReferencesScript>();
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+        Place(player, 600f, -4f);
+
+        player.AIBikeControllerScript.AITeam = racer.AITeam;
+        Place(racerActor, 600f, -2f);
+        bool swung = false;
+        for (int frame = 0; frame < 40; frame++)
+        {
+            Engine.Frame();
+            swung |= Swinging(racer);
+        }
+        Assert.False(swung);
+
+        Place(racerActor, 900f, 0f);
+        Engine.Frame();
+        player.AIBikeControllerScript.AITeam = 0;
+        Place(player, 600f, -4f);
+        Place(racerActor, 600f, -2f);
+        for (int frame = 0; frame < 40 && !swung; frame++)
+        {
+            Engine.Frame();
+            swung = Swinging(racer);
+        }
+        Assert.True(swung);
+    }
+}

@@ -1,0 +1,230 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PauseAndHudTests
+{
+    // Level 1 for one player, playing from frame ~300 (the first run's control selection is left by its start button).
+    static readonly string[] Playing = { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" };
+
+    static string Run(params string[] more)
+    {
+        return Play.Run(Playing.Concat(more).ToArray());
+    }
+
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++) Engine.Frame();
+    }
+
+    static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Frame();
+        Engine.SetKey(key, false);
+    }
+
+    static void Click(float x, float y)
+    {
+        Engine.Click(x, y);
+        Engine.Frame();
+    }
+
+    static GuiRecord Drawn(string text)
+    {
+        return Engine.ScreenList.LastOrDefault(r => r.text == text);
+    }
+
+    static ActorReferencesScript Rider(string name)
+    {
+        return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
+    }
+
+    static Collider Body(ActorReferencesScript actor)
+    {
+        return actor.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
+    }
+
+    [Fact]
+    public void EscapePausesIntoTheMenuWhoseButtonsSetGraphicsDeviceResumeAndRestart()
+    {
+        string output = Run("300 pad 1 connect", "320 key Escape", "350 click 214 555", "360 click 735 555", "361 end");
+
+        SceneControllerScript scene = SceneControllerScript.sceneControllerScript;
+        ActorReferencesScript player = scene.playerActors[0];
+        Assert.True(scene.isGamePaused && Screen.showCursor);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0.7f, CameraFade.HostCurrentColor.a, 3);
+        Assert.NotNull(Drawn("退出阿尔法"));
+        Assert.NotNull(Drawn("重新开始本关"));
+        Assert.True(Drawn("Low").selected);
+        Assert.Equal("Low", PlayerPrefs.GetString("Graphics"));
+        Assert.Equal(700f, player.myCamera.farClipPlane);
+        Assert.True(Drawn("游戏手柄 1").selected);
+        Assert.Equal("游戏手柄 1", PlayerPrefs.GetString("P1_controls"));
+        Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_1, player.myInputManager.inputDevice);
+        Assert.NotNull(Drawn("GamepadControls"));
+
+        Press(KeyCode.Escape);
+        Assert.Equal(0f, Time.timeScale);           // until the fade back (0.25 s) calls back
+        Frames(16);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(scene.isGamePaused || Screen.showCursor);
+        Assert.NotNull(Drawn("HealthMeterFill"));
+
+        Press(KeyCode.Escape);
+        Frames(5);
+        Click(114, 658);
+        Assert.True(Engine.QuitRequested);
+        Click(267, 658);
+        Assert.NotSame(scene, SceneControllerScript.sceneControllerScript);
+        Assert.Equal("Alpha-dressRehersal", Application.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("[exception]", output);
+    }
+
+    [Fact]
+    public void TheHudShowsHpNitroMoneyWeaponsMessagesPopupsAndEnemyMarkers()
+    {
+        Run("300 end");
+        ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[0];
+        GuiRecord hp = Drawn("HealthMeterFill");
+        Assert.Equal(0.9f, hp.texCoords.width, 3);
+        Assert.Equal(270f, hp.rect.width, 3);
+        Assert.Equal(0.3f, Drawn("NitroMeterFill").texCoords.width, 3);
+        Assert.NotNull(Drawn("0.00"));
+        Assert.NotNull(Drawn("Nail Bat Icon Selected"));
+
+        ActorReferencesScript racer = Rider("Racer1"), far = Rider("Racer5");
+        Renderer marker = far.GetComponentInChildren<EnemyIndicatorScript>().indicator.GetComponent<Renderer>();
+        Assert.True(marker.enabled);
+        player.HealthTrackerPrefab.DamageDealtAttempt(30f, racer.gameObject, Body(player));
+        far.HealthTrackerPrefab.ClaimCreditForKill(player.gameObject, 5f);
+        far.HealthTrackerPrefab.DamageDealtAttempt(60f, player.gameObject, Body(far));
+        Weapon launcher = Object.FindObjectOfType<WeaponListScript>().possibleMeleeWeaponsToEquip.First(w => w is ProjectileWeapon);
+        player.myWeaponSelectionScript.AcquireNewWeapon(launcher);
+        Engine.SetButton("Select Weapon 2 (Mouse&KeyboardOnly)", true);
+        Engine.Frame();
+        Engine.SetButton("Select Weapon 2 (Mouse&KeyboardOnly)", false);
+        Frames(30);
+
+        hp = Drawn("HealthMeterFill");
+        Assert.Equal(0.6f, hp.texCoords.width, 3);
+        Assert.Equal(180f, hp.rect.width, 3);
+        Assert.NotNull(Drawn("你打败" + far.nickNameForGUI));
+        Assert.NotNull(Drawn(launcher.weaponName + " acquired"));
+        Assert.NotNull(Drawn("Nail Bat Icon"));
+        Assert.NotNull(Drawn(launcher.weaponName + " Icon Selected"));
+        Assert.NotNull(Drawn("Crosshair"));
+        Assert.False(marker.enabled);
+
+        PopupIndicatorScript popup = Object.FindObjectOfType<PopupIndicatorScript>();
+        Assert.Equal("60", popup.GetComponent<TextMesh>().text);
+        Assert.Same(player.myCameraPivot.transform, popup.transform.parent);
+        float y = popup.transform.localPosition.y, alpha = popup.renderer.material.color.a;
+        Frames(10);
+        Assert.True(popup.transform.localPosition.y > y && popup.renderer.material.color.a < alpha);
+    }
+
+    [Fact]
+    public void AQueuedPromptShowsAndAPauseGamePromptHoldsTheGameUntilReturn()
+    {
+        Run("300 end");
+        TutorialScript tutorial = SceneControllerScript.sceneControllerScript.GetComponent<TutorialScript>();
+        tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按回车继续", pauseGame = true }));
+        Frames(2);
+        Assert.NotNull(Drawn("按回车继续"));
+        Assert.Equal(0f, Time.timeScale);
+
+        Press(KeyCode.Return);
+        Engine.Frame();
+        Assert.Null(Drawn("按回车继续"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(tutorial.enabled);
+    }
+
+    [Fact]
+    public void EachGraphicsPresetSetsItsQualityFarClipFogAndEffectsAndTheNextLevelStartsWithTheSavedOne()
+    {
+        Run("320 key Escape", "340 end");
+        Camera camera = SceneControllerScript.sceneControllerScript.playerActors[0].myCamera;
+        // toolbar cell x: quality level, shadow distance, anti-aliasing, far clip, fog, motion blur
+        foreach (float[] p in new[] { new[] { 314f, 3, 100, 2, 1000, 1, 1 }, new[] { 414f, 5, 250, 4, 2000, 0, 1 }, new[] { 114f, 0, 50, 0, 500, 1, 0 } })
+        {
+            Click(p[0], 555);
+            Assert.Equal(new[] { p[1], p[2], p[3], p[4], p[5], p[6] }, new[] { QualitySettings.GetQualityLevel(), QualitySettings.shadowDistance,
+                QualitySettings.antiAliasing, camera.farClipPlane, camera.GetComponent<GlobalFog>().enabled ? 1 : 0, camera.GetComponent<AmplifyMotionEffect>().enabled ? 1 : 0 });
+        }
+        Assert.Equal("VeryLow", PlayerPrefs.GetString("Graphics"));
+
+        Click(267, 658);
+        Engine.Frame();
+        Assert.Equal(500f, SceneControllerScript.sceneControllerScript.playerActors[0].myCamera.farClipPlane);
+        Assert.Equal(0, QualitySettings.GetQualityLevel());
+    }
+
+    [Fact]
+    public void APadsStartPausesAndTheDeviceGridSwitchesThatPlayersInputWhichTheNextLevelKeeps()
+    {
+        Play.Run("0 pad 1 connect", "0 pad 2 connect", "0 pad 3 connect", "0 pad 4 connect", "10 ngui PlayButton", "20 ngui TwoPlayerButton",
+            "280 click 676 590", "320 pad 1 press Start", "321 end");
+        Assert.True(SceneControllerScript.sceneControllerScript.isGamePaused);
+
+        Click(850, 650);    // player 2's column, fourth row: "游戏手柄4 "
+        ActorReferencesScript player2 = SceneControllerScript.sceneControllerScript.playerActors[1];
+        Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_4, player2.myInputManager.inputDevice);
+        Assert.Equal("游戏手柄4 ", PlayerPrefs.GetString("P2_controls"));
+        Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_1, SceneControllerScript.sceneControllerScript.playerActors[0].myInputManager.inputDevice);
+
+        Click(267, 658);
+        Engine.Frame();
+        Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_4, SceneControllerScript.sceneControllerScript.playerActors[1].myInputManager.inputDevice);
+    }
+
+    [Fact]
+    public void WithTheRearViewMirrorOutTheMetersShrinkAndKeepTheirCrop()
+    {
+        Run("300 end");
+        SceneControllerScript.sceneControllerScript.playerActors[0].myWeaponSelectionScript.ToggleWeaponRearViewMirror(true);
+        Engine.Frame();
+        GuiRecord hp = Drawn("HealthMeterFill"), nitro = Drawn("NitroMeterFill");
+        Assert.Equal(189f, hp.rect.width, 3);
+        Assert.Equal(21f, hp.rect.height, 3);
+        Assert.Equal(0.9f, hp.texCoords.width, 3);
+        Assert.Equal(63f, nitro.rect.width, 3);
+        Assert.Equal(210f, Drawn("HealthMeterBackdrop").rect.width, 3);
+    }
+
+    [Fact]
+    public void ANewWeaponMessageIsNotCutShortByTheTimerOfTheOneBefore()
+    {
+        Run("300 end");
+        WeaponSelectionScript weapons = SceneControllerScript.sceneControllerScript.playerActors[0].myWeaponSelectionScript;
+        weapons.SetWeaponAcquiredGUIMessageToDisplay("Pipe");
+        Frames(120);
+        weapons.SetWeaponAcquiredGUIMessageToDisplay("Sword");
+        Frames(150);    // the first message's 4 s are over
+        Assert.NotNull(Drawn("Sword acquired"));
+        Frames(100);
+        Assert.Null(Drawn("Sword acquired"));
+    }
+
+    [Fact]
+    public void PromptsShowOnEveryPlayersViewFilteredByPlayerOnesDeviceAndADeflectDismissesThem()
+    {
+        Play.Run("10 ngui PlayButton", "20 ngui TwoPlayerButton", "280 click 676 590", "300 end");
+        TutorialScript tutorial = SceneControllerScript.sceneControllerScript.GetComponent<TutorialScript>();
+        tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按A", gamepadOnly = true }));
+        tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按空格", keyboardOnly = true }));
+        Frames(2);
+        Assert.Equal(new[] { 216f, 576f }, Engine.ScreenList.Where(r => r.text == "按空格").Select(r => r.rect.y));
+        Assert.Null(Drawn("按A"));
+
+        Engine.SetButton("Deflect (Mouse&KeyboardOnly)", true);
+        Engine.Frame();
+        Engine.SetButton("Deflect (Mouse&KeyboardOnly)", false);
+        Engine.Frame();
+        Assert.Null(Drawn("按空格"));
+        Assert.False(tutorial.enabled);
+    }
+}
