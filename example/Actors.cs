@@ -184,7 +184,6 @@ public class ActorPrefabs
         c.AddClip("AttackDeflected", "Deflected", 0.6f);
         c.AddClip("AttackedHead", "Hit_Head", 0.5f);
         c.AddClip("AttackedBody", "Hit_Body", 0.5f);
-        c.AddClip("Kicked", "Kicked", 0.5f);
         c.AddClip("HoldDroppable", "HoldDroppable", 0.4f);
         c.AddClip("DropDroppable", "DropDroppable", 0.5f, new AnimationEvent(0.25f, "OnDropBombAnim"));
         c.AddClip("AttachStickyBomb", "AttachStickyBomb", 0.8f,
@@ -310,7 +309,7 @@ public class ActorPrefabs
             a.inputController = input;
             a.CombatObject = combat;
             a.textMeshPrefab = p.aiStateTextMesh;
-            a.traceDistance = 30f;
+            a.traceDistance = 60f;   // at 70 m/s a car seen 30 m ahead is too close to ride round
             a.applyRubberbanding = isAI;
             a.ObstacleLayer = ProjectSettings.Mask(ProjectSettings.VehicleColliders);   // the traffic (the riders' own helper triggers are on Default)
             a.ObstacleAndMeleeAndShootableLayers = ProjectSettings.Mask(ProjectSettings.VehicleColliders, ProjectSettings.MeleeTarget);

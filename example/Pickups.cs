@@ -11,7 +11,7 @@ public static class Pickups
         Weapon uzi = Weapons.Gun("Uzi", true, 0.1f, 5f);
         Weapon pistol = Weapons.Gun("Pistol", false, 0.3f, 10f);
         Row(bend, Road.MarkerSpacing + 20f, uzi, pistol, uzi, pistol);
-        Row(bend, Road.MarkerSpacing + 80f, all[6], all[10], all[7], all[6]);
+        Row(bend, Road.MarkerSpacing + 30f, all[6], all[10], all[7], all[6]);
     }
 
     // One pickup in each lane (9 m and 3 m either side of the centre line), at a distance along the road.
@@ -22,7 +22,7 @@ public static class Pickups
         {
             Vector3 position = Road.Centre(along, bend) + new Vector3(-9f + 6f * i, 1f, 0f);
             GameObject pickup = Scenes.Obj("WeaponPickup " + weapons[i].weaponName, row, position);
-            Scenes.Add<BoxCollider>(pickup, c => { c.size = new Vector3(3f, 2f, 2f); c.isTrigger = true; });
+            Scenes.Add<BoxCollider>(pickup, c => { c.size = new Vector3(4f, 2f, 2f); c.isTrigger = true; });
             Art.Model(weapons[i].weaponName + " Pickup Model", pickup, position);
             Serialized.Add<WeaponPickupScript>(pickup, w => w.AssociatedWeapon = weapons[i]);
         }

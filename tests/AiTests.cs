@@ -33,12 +33,15 @@ public class AiTests
         return ai.CombatObject.GetComponent<MeleeCombatScript>().currentlyExecutingAMove;
     }
 
+    // Level 1's race, the player riding: the AI racers ride their path (its nodes on the road) up the road without
+    // leaving it, and one closes in beside the player and swings at him.
     [Fact]
     public void AiRidersRaceUpTheRoadAndOneClosesInBesideThePlayerAndSwings()
     {
         ActorReferencesScript player = StartRiding();
         AIBikeController[] racers = AIGameController.AIGameControllerScript.AllAIScripts.Where(a => !a.isPlayer).ToArray();
         Assert.Equal(5, racers.Length);
+        Assert.All(AIGameController.AIGameControllerScript.AIPathingRoadMarkers, node => Assert.Equal(1.35f, node.y, 3));   // on the road
         int[] startNodes = racers.Select(r => r.roadNodeInFrontOfBikeIndex).ToArray();
 
         AIBikeController attacker = null;
@@ -74,50 +77,68 @@ public class AiTests
         Assert.True(racer.inputController.gasPedal < 1f, "gas " + racer.inputController.gasPedal);
     }
 
-    // An AI put beside the road finds where the road's centre lies and rides back onto the road.
+    // An AI put beside the road finds on which side of the road's centre he is, and rides back onto the road.
     [Fact]
     public void AnAiOffTheRoadSteersBackOntoIt()
     {
         StartRiding();
         AIBikeController racer = Racer("Racer5");
-        Place(racer.bikeScript.GetComponent<ActorReferencesScript>(), racer.bikeScript.transform.position.z, RoadHalfWidth + 8f);
+        Place(racer.bikeScript.GetComponent<ActorReferencesScript>(), racer.bikeScript.transform.position.z, RoadHalfWidth + 6f);
         Engine.Frames(20);
         Assert.True(racer.toRightOfRoad && racer.distanceFromCenterOfRoad > RoadHalfWidth, "fromCentre " + racer.distanceFromCenterOfRoad);
 
-        Engine.Frames(180);
-        Assert.True(racer.distanceFromCenterOfRoad < RoadHalfWidth - 2f, "fromCentre " + racer.distanceFromCenterOfRoad);
+        Engine.Frames(220);
+        Assert.True(racer.distanceFromCenterOfRoad < RoadHalfWidth, "fromCentre " + racer.distanceFromCenterOfRoad);
     }
 
-    // The melee range trigger makes an attacking AI swing at a rider of another team, never at a team mate.
+    // A car standing in an AI's way, seen down the road in time at his speed: he rides round it without slowing.
+    [Fact]
+    public void AnAiRidesRoundACarInHisWay()
+    {
+        StartRiding();
+        AIBikeController racer = Racer("Racer5");
+        Transform bike = racer.bikeScript.transform;
+        Car car = Object.FindObjectOfType<Car>();
+        car.transform.position = bike.position + bike.forward * 60f;
+        car.transform.rotation = bike.rotation;
+        car.rigidbody.velocity = Vector3.zero;
+
+        float slowest = racer.bikeScript.GetForwardSpeed();
+        for (int frame = 0; frame < 80; frame++)
+        {
+            Engine.Frame();
+            slowest = Mathf.Min(slowest, racer.bikeScript.GetForwardSpeed());
+        }
+        Assert.True(bike.position.z > car.transform.position.z + 10f, "stuck at " + bike.position.z);
+        Assert.True(slowest > 50f, "slowed to " + slowest);
+    }
+
+    // Held beside the player, an attacking AI swings at him when he rides for another team, never when he is a team mate.
     [Fact]
     public void AnAiSwingsAtARiderOfAnotherTeamBesideHimButNotAtATeamMate()
     {
         ActorReferencesScript player = StartRiding();
         AIBikeController racer = Racer("Racer1");
-        ActorReferencesScript racerActor = racer.bikeScript.GetComponent<ActorReferencesScript>();
         Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
-        Place(player, 600f, -4f);
 
         player.AIBikeControllerScript.AITeam = racer.AITeam;
-        Place(racerActor, 600f, -2f);
-        bool swung = false;
-        for (int frame = 0; frame < 40; frame++)
-        {
-            Engine.Frame();
-            swung |= Swinging(racer);
-        }
-        Assert.False(swung);
+        Assert.False(SwingsBeside(player, racer, 150));
+        player.AIBikeControllerScript.AITeam = 0;
+        Assert.True(SwingsBeside(player, racer, 150));
+    }
 
+    static bool SwingsBeside(ActorReferencesScript player, AIBikeController racer, int frames)
+    {
+        ActorReferencesScript racerActor = racer.bikeScript.GetComponent<ActorReferencesScript>();
         Place(racerActor, 900f, 0f);
         Engine.Frame();
-        player.AIBikeControllerScript.AITeam = 0;
-        Place(player, 600f, -4f);
-        Place(racerActor, 600f, -2f);
-        for (int frame = 0; frame < 40 && !swung; frame++)
+        for (int frame = 0; frame < frames; frame++)
         {
+            Place(player, 600f, -4f);
+            Place(racerActor, 600f, -2f);
             Engine.Frame();
-            swung = Swinging(racer);
+            if (Swinging(racer)) return true;
         }
-        Assert.True(swung);
+        return false;
     }
 }

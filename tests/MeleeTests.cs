@@ -1,36 +1,155 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// Melee, damage and death, impact effects: level 1's race for one player (easy AI riders: they swing, never deflect; the
+// player has a nail bat), with `place` putting a bike beside another's as example/melee.txt does. A swing's hit window
+// opens on the rider's animation event 0.3 s (18 frames) after the button; play begins at about frame 297.
 public class MeleeTests
 {
-    readonly ITestOutputHelper log;
-    public MeleeTests(ITestOutputHelper log) { this.log = log; }
+    static string[] LevelOne(params string[] more)
+    {
+        return new[] { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" }.Concat(more).ToArray();
+    }
 
-    static ActorReferencesScript Rider(string name) => Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
+    static ActorReferencesScript Rider(string name)
+    {
+        return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
+    }
+
+    static ActorReferencesScript Player()
+    {
+        return SceneControllerScript.sceneControllerScript.playerActors[0];
+    }
+
+    static Collider Body(ActorReferencesScript a)
+    {
+        return a.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
+    }
 
     [Fact]
-    public void Scratch()
+    public void AttackRightHitsTheAiBesideAndAKickShovesTheNextOnesBikeForKillCredit()
     {
-        var sb = new System.Text.StringBuilder();
-        Play.Run("10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590", "300 end");
-        Engine.LogSink = s => sb.AppendLine(Time.frameCount + " " + s);
-        ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[0];
-        ActorReferencesScript ai = Rider("Racer1");
-        ai.AIBikeControllerScript.enabled = false;
-        ai.myInputManager.gasPedal = 0;
-        ai.transform.position = player.transform.position + new Vector3(2f, 0f, 0f);
-        ai.rigidbody.velocity = Vector3.zero;
-        var aiMelee = ai.myCombatObject.GetComponent<MeleeCombatScript>();
-        bool pressed = false; int released = -1;
-        for (int i = 0; i < 150; i++)
+        string output = Play.Run(LevelOne("300 place Player1 beside Racer1 -2 40", "301 button Attack Right (Mouse&KeyboardOnly)",
+            "321 print popups", "340 place Player1 beside Racer2 -1.4", "341 button Kick (Mouse&KeyboardOnly)", "354 end"));
+
+        HealthScriptMotoRider racer1 = Rider("Racer1").HealthTrackerPrefab;
+        Assert.Equal(25f, racer1.GetCurrentHP());   // the helmet took the nail bat's 25
+        Assert.True(racer1.GetIfRiderActionsStunned());
+        Assert.Contains("[print] popups = 1: 25 white", output);
+        ActorReferencesScript racer2 = Rider("Racer2");
+        Assert.True(racer2.rigidbody.velocity.x > 4f);   // kicked to the right, where the melee range found him
+
+        racer2.HealthTrackerPrefab.SubtractFromCurrentHP(-50f);   // he dies within the kick's 4 s of credit
+        Assert.Equal("你打败Racer2", Player().generalCombatScript.GetKillMessageToDisplay());
+    }
+
+    [Fact]
+    public void TwoSwingsKillTheAiAndHisLootComesToThePlayer1Point2SecondsLater()
+    {
+        string output = Play.Run(LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)",
+            "361 button Attack Right (Mouse&KeyboardOnly)", "383 show", "452 print rider Player1", "460 print rider Player1", "600 end"));
+
+        ActorReferencesScript racer1 = Rider("Racer1");
+        Assert.False(racer1.HealthTrackerPrefab.GetIfAlive());
+        Assert.True(racer1.myBikeScript.bKnockedOffBike);
+        Assert.Contains("\"你打败Racer1\"", output);
+        string[] player = output.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("[print] rider Player1")).ToArray();
+        Assert.True(player[0].Contains(" hp 90/100 ") && player[0].EndsWith(" weapons Nail Bat"), player[0]);   // 1.15 s after
+        Assert.True(player[1].Contains(" hp 100/100 ") && player[1].EndsWith(" weapons Nail Bat,Metal Bat"), player[1]);
+        Assert.Equal(50, Player().myPlayerResourcesObj.currentMoney);
+        Assert.Equal(40f, Player().myPlayerResourcesObj.GetCurrentNitro());
+    }
+
+    [Fact]
+    public void EachHitPlaysItsTwoSubstancesEffectsAndOnlyAHumansHitPausesTime()
+    {
+        string output = Play.Run(LevelOne("300 place Racer1 beside Player1 2 150", "350 print effects", "354 print time",
+            "356 print time", "358 print time", "408 button Attack Right (Mouse&KeyboardOnly)", "428 print effects", "436 print time",
+            "437 end"));
+
+        // Racer1's metal bat on the player's helmet, then (the player's 1 s stun over) the player's nail bat (wood) on Racer1's
+        Assert.Contains("[print] effects = effects Impact Sparks(Clone) on Helmet(Clone), Impact Distortion Wave(Clone) on Helmet(Clone); sounds playing Blunt On Helmet", output);
+        Assert.Contains("Impact Sparks(Clone) on Helmet(Clone) x2, Impact Distortion Wave(Clone) on Helmet(Clone) x2; sounds playing Blunt On Helmet", output);
+        Assert.DoesNotContain("timeScale 0", output.Substring(0, output.IndexOf("Helmet(Clone) x2")));
+        Assert.Contains("timeScale 0", output.Substring(output.IndexOf("Helmet(Clone) x2")));
+    }
+
+    // Weapon damage plus the body part's bonus (body 0, head 10); the helmet's armour takes the blow instead: the weapon's
+    // base damage, and its own armour HP (20) goes, so it falls off. The stun ends after 1 s.
+    [Fact]
+    public void DamageIsTheWeaponsPlusTheBodyPartsBonusOrTheArmoursShare()
+    {
+        Play.Run(LevelOne("300 end"));
+        GeneralCombatScript player = Player().generalCombatScript;
+        Weapon nailBat = Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
+        ActorReferencesScript body = Rider("Racer1"), head = Rider("Racer2"), helmet = Rider("Racer3");
+
+        player.AttemptToDamageTarget(Body(body), nailBat);
+        player.AttemptToDamageTarget(head.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider, nailBat);
+        player.AttemptToDamageTarget(helmet.helmetPrefab.collider, nailBat);
+
+        Assert.Equal(25f, body.HealthTrackerPrefab.GetCurrentHP());
+        Assert.Equal(15f, head.HealthTrackerPrefab.GetCurrentHP());
+        Assert.Equal(25f, helmet.HealthTrackerPrefab.GetCurrentHP());
+        Assert.Null(helmet.helmetPrefab.transform.parent);
+        Assert.True(body.HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Engine.Frames(60);
+        Assert.False(body.HealthTrackerPrefab.GetIfRiderActionsStunned());
+    }
+
+    [Fact]
+    public void TheAisSwingAtADeflectingPlayerDoesNoDamageAndStunsTheAi()
+    {
+        string output = Play.Run(LevelOne("300 place Racer1 beside Player1 2 60", "330 button Deflect (Mouse&KeyboardOnly)", "360 end"));
+
+        Assert.Equal(90f, Player().HealthTrackerPrefab.GetCurrentHP());
+        Assert.True(Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Assert.Contains("我们偏转了攻击！！！", output);
+    }
+
+    // Only another player's damage counts toward the 90 that knock a player off; below 5 HP a player's HP comes back.
+    [Fact]
+    public void APlayerFallsOffAfter90DamageFromPlayersAndRegainsHPBelow5()
+    {
+        Play.Run("10 ngui PlayButton", "20 ngui TwoPlayerButton", "280 click 676 590", "300 end");
+        ActorReferencesScript[] players = SceneControllerScript.sceneControllerScript.GetPlayerActorsListArray();
+        HealthScriptMotoRider byPlayer = players[0].HealthTrackerPrefab, byAi = players[1].HealthTrackerPrefab;
+        byPlayer.SetCurrentHP(100f);
+        byAi.SetCurrentHP(100f);
+
+        for (int i = 0; i < 2; i++)
         {
-            if (released == i) Engine.SetButton("Deflect (Mouse&KeyboardOnly)", false);
-            if (!pressed && aiMelee.currentlyExecutingAMove) { pressed = true; Engine.SetButton("Deflect (Mouse&KeyboardOnly)", true); released = i + 1; log.WriteLine("press at " + Time.frameCount); }
+            byPlayer.DamageDealtAttempt(46f, players[1].gameObject, Body(players[0]));
+            byAi.DamageDealtAttempt(46f, Rider("Racer1").gameObject, Body(players[1]));
             Engine.Frame();
-            if (i % 3 == 0) log.WriteLine(Time.frameCount + " " + CombatState.Rider("Racer1") + " | " + CombatState.Rider("Player1") + " | " + CombatState.Popups() + " | " + CombatState.Effects());
         }
-        log.WriteLine(string.Join("\n", sb.ToString().Split('\n').Where(l => !l.Contains("摧毁"))));
+        Assert.Equal(8f, byPlayer.GetCurrentHP());
+        Assert.True(players[0].myBikeScript.bKnockedOffBike);
+        Assert.False(players[1].myBikeScript.bKnockedOffBike);
+
+        byAi.SetCurrentHP(3f);
+        Engine.Frames(60);
+        Assert.Equal(4f, byAi.GetCurrentHP(), 2);
+        Assert.Equal(8f, byPlayer.GetCurrentHP());
+    }
+
+    [Fact]
+    public void TheLastPlayersDeathShowsGameOver3SecondsLaterAndRestartsTheLevel6SecondsLater()
+    {
+        Play.Run(LevelOne("300 end"));
+        SceneControllerScript level = SceneControllerScript.sceneControllerScript;
+        Player().HealthTrackerPrefab.DamageDealtAttempt(200f, Rider("Racer1").gameObject, Body(Player()));
+        Assert.False(Player().HealthTrackerPrefab.GetIfAlive());
+
+        Engine.Frames(179);
+        Assert.DoesNotContain(Engine.ScreenList, r => r.text == "游戏结束");
+        Engine.Frames(2);
+        Assert.Contains(Engine.ScreenList, r => r.text == "游戏结束");
+        Engine.Frames(178);
+        Assert.Same(level, SceneControllerScript.sceneControllerScript);
+        Engine.Frames(2);
+        Assert.NotSame(level, SceneControllerScript.sceneControllerScript);
+        Assert.Equal("Alpha-dressRehersal", Application.loadedLevelName);
     }
 }

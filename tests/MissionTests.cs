@@ -50,6 +50,8 @@ public class MissionTests
         Assert.Equal(6, race.ActorsInTheRace.Count);
 
         RideInto(Player, race.raceFinishLineZone);
+        Player.transform.position -= new Vector3(0f, 0f, 20f);
+        Engine.Frames(2);
         RideInto(Player, race.raceFinishLineZone);   // the line reports a racer once
 
         Assert.Equal(400, Player.myPlayerResourcesObj.currentMoney);

@@ -46,7 +46,7 @@ public class RideTests
         Engine.SetAxis("Steer (Mouse&KeyboardOnly)", 1f);
         Engine.Frames(30);
         Assert.InRange(bike.transform.eulerAngles.y, 30f, 60f);
-        Assert.InRange(CameraYawFromBike(player), -1f, 1f);
+        Assert.InRange(CameraYawFromBike(player), -3f, 3f);         // a physics step behind the bike's turn
 
         Engine.SetAxis("Steer (Mouse&KeyboardOnly)", 0f);
         Engine.SetButton("Nitro (Mouse&KeyboardOnly)", true);

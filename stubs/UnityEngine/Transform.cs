@@ -18,11 +18,12 @@ namespace UnityEngine
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
-        // World pose cache: position, rotation and lossyScale as last worked out from the parent chain (the
-        // same sums as without it), valid while `clean`. Changing a local value or the parent makes this
-        // transform and all below it not clean (Moved) and gives them a new poseStamp, which tells caches
-        // made from the pose (a collider's bounds) that it changed.
+        // World pose cache: rotation and lossyScale (and position once asked for: positionKnown) as last
+        // worked out from the parent chain (the same sums as without it), valid while `clean`. Changing a
+        // local value or the parent makes this transform and all below it not clean (Moved) and gives them
+        // a new poseStamp, which tells caches made from the pose (a collider's bounds) that it changed.
         bool clean;
+        bool positionKnown;
         internal int poseStamp;
         Vector3 worldPos;
         Quaternion worldRot;
@@ -37,6 +38,7 @@ namespace UnityEngine
                 return;
             }
             clean = false;
+            positionKnown = false;
             poseStamp = ++lastPoseStamp;
             foreach (Transform child in children)
             {
@@ -52,14 +54,12 @@ namespace UnityEngine
             }
             if ((object)parentTransform == null)
             {
-                worldPos = localPos;
                 worldRot = localRot;
                 worldScale = localScl;
             }
             else
             {
                 parentTransform.Refresh();
-                worldPos = parentTransform.TransformPoint(localPos);
                 worldRot = parentTransform.worldRot * localRot;
                 worldScale = Multiply(parentTransform.worldScale, localScl);
             }
@@ -200,7 +200,16 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { Refresh(); return worldPos; }
+            get
+            {
+                Refresh();
+                if (!positionKnown)
+                {
+                    worldPos = (object)parentTransform == null ? localPos : parentTransform.TransformPoint(localPos);
+                    positionKnown = true;
+                }
+                return worldPos;
+            }
             set { localPos = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); Moved(); }
         }
 
