@@ -29,7 +29,8 @@ public static class Play
     // Plays the input script's lines from the start of the game; returns what the example prints.
     public static string Run(params string[] lines)
     {
-        foreach (KeyValuePair<FieldInfo, object> v in startValues) v.Key.SetValue(null, v.Value);
+        foreach (KeyValuePair<FieldInfo, object> v in startValues)
+            v.Key.SetValue(null, v.Value is Random ? new Random(0) : v.Value); // the same random traffic every run
         StringWriter output = new StringWriter();
         Game.Prepare();
         InputScript.Parse(lines).Run(output);

@@ -346,10 +346,21 @@ namespace UnityEngine
                     extent[body] = c.bounds;
                 }
             }
-            foreach (Rigidbody body in bodies)
+            // Each body moves from its own pose at the step's start, parents first: a body under another (a ragdoll's
+            // bone) ends where its own velocity takes it, and is not carried along by its parent body's move as well.
+            List<Rigidbody> ordered = new List<Rigidbody>(bodies);
+            ordered.Sort((x, y) => Depth(x.transform).CompareTo(Depth(y.transform)));
+            Dictionary<Rigidbody, Vector3> startPositions = new Dictionary<Rigidbody, Vector3>();
+            Dictionary<Rigidbody, Quaternion> startRotations = new Dictionary<Rigidbody, Quaternion>();
+            foreach (Rigidbody body in ordered)
+            {
+                startPositions[body] = body.transform.position;
+                startRotations[body] = body.transform.rotation;
+            }
+            foreach (Rigidbody body in ordered)
             {
                 Bounds b;
-                body.Integrate(dt, extent.TryGetValue(body, out b) ? b.size : Vector3.one);
+                body.Integrate(dt, extent.TryGetValue(body, out b) ? b.size : Vector3.one, startPositions[body], startRotations[body]);
             }
 
             // Overlapping pairs (sweep along x), then push-outs in that order.
@@ -598,6 +609,16 @@ namespace UnityEngine
                     yield return c;
                 }
             }
+        }
+
+        static int Depth(Transform t)
+        {
+            int depth = 0;
+            for (Transform p = t.parent; p != null; p = p.parent)
+            {
+                depth++;
+            }
+            return depth;
         }
 
         static List<Rigidbody> LiveBodies()

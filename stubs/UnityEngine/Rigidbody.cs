@@ -141,16 +141,16 @@ namespace UnityEngine
         }
 
         // One fixed step of motion; inertia is the diagonal of a box of the given size (world axes).
-        internal void Integrate(float dt, Vector3 size)
+        internal void Integrate(float dt, Vector3 size, Vector3 position, Quaternion rotation)
         {
             if (hasMovePosition)
             {
-                transform.position = movePosition;
+                transform.position = position = movePosition;
                 hasMovePosition = false;
             }
             if (hasMoveRotation)
             {
-                transform.rotation = moveRotation;
+                transform.rotation = rotation = moveRotation;
                 hasMoveRotation = false;
             }
             if (isKinematic)
@@ -184,12 +184,9 @@ namespace UnityEngine
             velocity = Freeze(velocity, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
             angularVelocity = Freeze(angularVelocity, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
 
-            transform.position += velocity * dt;
+            transform.position = position + velocity * dt;
             float speed = angularVelocity.magnitude;
-            if (speed > 0f)
-            {
-                transform.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, angularVelocity / speed) * transform.rotation;
-            }
+            transform.rotation = speed > 0f ? Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, angularVelocity / speed) * rotation : rotation;
         }
 
         void ClearPending()
