@@ -254,8 +254,11 @@ public class ActorPrefabs
         GameObject root = Scenes.Obj(name, parent);
         root.layer = ProjectSettings.MeleeTarget;
         // angular drag 20: the AI's turning torque (BikeScriptAI) settles at a sane turn rate; it takes a third of the player's
-        // turn away each step, so BikeScript's TurnSpeed of 135 turns the player at 90 degrees a second
-        Scenes.Add<Rigidbody>(root, r => { r.mass = 200f; r.angularDrag = 20f; r.interpolation = RigidbodyInterpolation.Interpolate; });
+        // turn away each step, so BikeScript's TurnSpeed of 135 turns the player at 90 degrees a second. Drag 0.45: the air
+        // and the tyres hold the bike back. The player's engine (BikeScript) makes it up to his top speed of 60; the AI's
+        // (BikeScriptAI, 100 m/s without drag) then tops out at 49 m/s at full gas, 39 at the rubber band's 0.68 ahead of
+        // the player, 60 at the 1.55 of the rider ahead of his team mate, faster than the player from 32 m behind him
+        Scenes.Add<Rigidbody>(root, r => { r.mass = 200f; r.drag = 0.45f; r.angularDrag = 20f; r.interpolation = RigidbodyInterpolation.Interpolate; });
         BoxCollider body = Scenes.Add<BoxCollider>(root, c => { c.center = new Vector3(0f, 1.1f, 0f); c.size = new Vector3(0.8f, 2.2f, 2.2f); });
         Scenes.Add<TAGSubstanceMetalMotorcycle>(root);
         Scenes.Add<TAGAcceptExplosionForce>(root);

@@ -33,12 +33,13 @@ public static class CombatState
     }
 
     // `place <rider> beside <other> <metres> [<frames>]`: what one would do in the editor's scene view while playing: put
-    // a rider's bike beside another's (to its right, or its left for negative metres), heading the same way, both bikes
-    // standing; and hold them so, after each physics step, for that many frames if given.
+    // a rider's bike (or a traffic car, `car<n>`) beside another's (to its right, or its left for negative metres),
+    // heading the same way, both standing (a traffic car drives on: the editor leaves a moving body's velocity alone);
+    // and hold them so, after each physics step, for that many frames if given.
     public static void Place(string rider, string other, float metres, int frames)
     {
-        Transform placed = Find(rider).transform;
-        Transform beside = Find(other).transform;
+        Transform placed = Placeable(rider);
+        Transform beside = Placeable(other);
         Put(placed, beside, metres);
         int until = Time.frameCount + frames;
         System.Action<float> hold = null;
@@ -54,7 +55,16 @@ public static class CombatState
     {
         placed.rotation = beside.rotation;
         placed.position = beside.position + beside.right * metres;
-        foreach (Transform bike in new[] { placed, beside }) bike.rigidbody.velocity = bike.rigidbody.angularVelocity = Vector3.zero;
+        foreach (Transform bike in new[] { placed, beside })
+            if (!bike.GetComponent<Car>()) bike.rigidbody.velocity = bike.rigidbody.angularVelocity = Vector3.zero;
+    }
+
+    // A rider's bike, or a traffic car: `car<n>`, the traffic manager's car n as `print traffic` names it.
+    static Transform Placeable(string name)
+    {
+        int car;
+        if (name.StartsWith("car") && int.TryParse(name.Substring(3), out car)) return TrafficControllerScript2.trafficControllerScript2.listOfAllActiveVehicles[car].transform;
+        return Find(name).transform;
     }
 
     static ActorReferencesScript Find(string name)

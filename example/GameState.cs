@@ -29,7 +29,8 @@ public static class GameState
             case "fades": return Fades();
             case "race": return MissionState.Race();
             case "targets": return MissionState.Targets();
-            default: return "unknown: try level, time, prefs <key>, player <n>, mission, actors, cameras, graphics, ai, rider <name>, popups, effects, network, object <name>, fades, weapons <rider>, bombs, race, targets";
+            case "traffic": return TrafficState.Traffic();
+            default: return "unknown: try level, time, prefs <key>, player <n>, mission, actors, cameras, graphics, ai, rider <name>, popups, effects, network, object <name>, fades, weapons <rider>, bombs, race, targets, traffic";
         }
     }
 

@@ -20,7 +20,8 @@
 //                                the main menu), e.g. the streaming test: `0 load StreamTest`
 //   connect                      a client connects to the uLink server (uLink_OnPlayerConnected)
 //   place <rider> beside <rider> <metres> [<frames>]   as in the editor's scene view: a rider's bike put beside
-//                                another's (right; left for negative metres), both standing (held so for the frames)
+//                                another's (right; left for negative metres), both standing (held so for the frames);
+//                                either may be a traffic car, car<n> (`print traffic`), which drives on
 //   show                         print what the screen shows (the GUI calls of the frame)
 //   print <what>                 print game state: level, time, prefs <key>
 //   end                          stop

@@ -51,7 +51,8 @@ public static class Road
 
     // The traffic manager: its settings (the overseer changes them per level), the lane markers between the path's
     // first two nodes (right lanes 3 m and 9 m right of the centre, the left ones mirror them), and the car storm
-    // cloud. The pool of traffic cars is the cars' business (vehiclesPool, vehiclesPoolCount).
+    // cloud. The pool of traffic cars is the cars' business (vehiclesPool, vehiclesPoolCount), and so is the Edy's car
+    // that drives in the level on its own.
     static void TrafficManager(float bend)
     {
         GameObject manager = Scenes.Obj("RRTrafficManager");
@@ -83,5 +84,6 @@ public static class Road
             t.vehiclesPool = TrafficCars.Prefabs();
             t.vehiclesPoolCount = TrafficCars.PoolCounts();
         });
+        TrafficCars.EdysCoupe(bend);
     }
 }

@@ -5,6 +5,9 @@
 // that takes the hits (HealthScriptCarPart, HPColliderScript, TAGAcceptExplosionForce pointing at the car's rigidbody,
 // so that explosions reach Car) and its damaged mesh (hidden, kinematic, collider off), which shows or falls off as
 // debris at 0 HP. The driver inside shows when the driver's door falls off.
+// Also an Edy's Vehicle Physics car standing in the level on its own, as EdysVehicleAIControlScript (a CarExternalInput
+// that starts driving from where it stands, and that no other script places or resets) is meant to be used: the
+// traffic manager's pool cannot hold it, since it takes only cars with Car and UnityCarAIControlScript.
 using UnityEngine;
 
 public static class TrafficCars
@@ -87,7 +90,8 @@ public static class TrafficCars
         GameObject damaged = Art.Model(name + "Damaged", mesh, position);
         damaged.renderer.enabled = false;
         Scenes.Add<BoxCollider>(damaged, b => { b.size = size; b.enabled = false; });
-        Scenes.Add<Rigidbody>(damaged, r => { r.mass = 40f; r.isKinematic = true; });
+        // light, so that the game's push sends it clear of the car; drag: it slides to a stop (no friction here)
+        Scenes.Add<Rigidbody>(damaged, r => { r.mass = 2f; r.drag = 1f; r.isKinematic = true; });
 
         Serialized.Add<HealthScriptCarPart>(part, h =>
         {
@@ -99,6 +103,30 @@ public static class TrafficCars
             h.gameObjectsToActivateWhenMeshFallsOff = revealed;
         });
         return mesh;
+    }
+
+    // The Edy's coupe 900 m down the road in the first right lane (3 m right of the centre, as
+    // EdysVehicleAIControlScript counts lanes), heading down the road: its body (on the vehicle layer), Edy's
+    // CarControl, the AI that drives it; the paint and glass colours chosen from the game's coupe palette
+    // (EdysCoupeColor), as the scene would hold them.
+    public static void EdysCoupe(float bend)
+    {
+        const float lane = 3f;
+        Quaternion heading = Quaternion.LookRotation(Road.Centre(901f, bend) - Road.Centre(900f, bend));
+        Vector3 position = Road.Centre(900f, bend) + heading * new Vector3(lane, 0f, 0f);
+        GameObject root = Scenes.Obj("EdysCoupe", null, position);
+        root.transform.rotation = heading;
+        root.layer = ProjectSettings.VehicleColliders;
+        Scenes.Add<Rigidbody>(root, r => { r.mass = 1300f; r.drag = 0.05f; r.angularDrag = 0.5f; });
+        Scenes.Add<BoxCollider>(root, b => { b.center = new Vector3(0f, 0.65f, 0f); b.size = new Vector3(1.8f, 1.3f, 4.3f); });
+        Scenes.Add<CarControl>(root);
+        Serialized.Add<EdysVehicleAIControlScript>(root, a => a.laneDistanceFromRoadCenter = lane);
+
+        EdysCoupeColor.Initialize();
+        GameObject body = Art.Model("EdysCoupeBody", root, position + Vector3.up * 0.65f);
+        body.renderer.material.color = EdysCoupeColor.VehicleColors[2];
+        GameObject glass = Art.Model("EdysCoupeGlass", root, position + Vector3.up * 1.1f);
+        glass.renderer.material.color = EdysCoupeColor.DefaultGlass;
     }
 
     static WheelCollider Wheel(string name, GameObject root, Vector3 position)

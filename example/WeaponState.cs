@@ -37,9 +37,17 @@ public static class WeaponState
             .Select(f => "fuse " + f.GetComponent<TextMesh>().text + " at " + P(f.transform.position));
         IEnumerable<string> explosions = Object.FindObjectsOfType<ExplosionScript>().Select(e => e.name + " at " + P(e.transform.position));
         IEnumerable<string> decals = Object.FindObjectsOfType<DS_Decals>()
-            .GroupBy(d => d.name).Select(g => g.Key + " x" + g.Count() + " on " + string.Join(" ", g.Select(d => d.transform.root.name).Distinct()));
+            .GroupBy(d => d.name).Select(g => g.Key + " x" + g.Count() + " on " + string.Join(" ", g.Select(d => Owner(d.transform)).Distinct()));
         return "fuses: " + string.Join(", ", fuses.DefaultIfEmpty("none")) + "; explosions: " + string.Join(", ", explosions.DefaultIfEmpty("none"))
             + "; decals: " + string.Join(", ", decals.DefaultIfEmpty("none"));
+    }
+
+    // The rider a thing belongs to (his bike, his body), else the top object it is part of.
+    static string Owner(Transform t)
+    {
+        for (Transform up = t; up != null; up = up.parent)
+            if (up.GetComponent<ActorReferencesScript>()) return up.name;
+        return t.root.name;
     }
 
     static string P(Vector3 p)

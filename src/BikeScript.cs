@@ -44,7 +44,7 @@ public class BikeScript : PimpedMonoBehaviour {
 	public float TopSpeed = 60f;
 	[Hovertip("The top speed while nitro is on.")]
 	public float NitroTopSpeed = 85f;
-	[Hovertip("The rear wheel's motor torque at full gas, from standstill.  It falls off to nothing at the top speed (and brakes past it).")]
+	[Hovertip("The rear wheel's motor torque at full gas, from standstill.  It falls off, down to what holds the bike against its rigidbody's drag at the top speed (and brakes past it).")]
 	public float MaxMotorTorque = 3000f;
 	[Hovertip("The brake torque on each wheel at full brake.")]
 	public float MaxBrakeTorque = 1000f;
@@ -305,13 +305,13 @@ public class BikeScript : PimpedMonoBehaviour {
 		}
 		
 		if (bInReverseGear) {
-			colliderRL.motorTorque = -brake * MaxMotorTorque * Mathf.Clamp01(1f + forwardSpeed / ReverseTopSpeed);
+			colliderRL.motorTorque = -brake * Mathf.Max(EngineTorque(-forwardSpeed, ReverseTopSpeed), 0f);
 			colliderFL.brakeTorque = 0f;
 			colliderRL.brakeTorque = 0f;
 		}
 		else {
 			float topSpeed = bNitroOn ? NitroTopSpeed : TopSpeed;
-			colliderRL.motorTorque = gas * MaxMotorTorque * Mathf.Clamp(1f - forwardSpeed / topSpeed, -1f, 1f);		//past the top speed (after nitro), the engine holds us back
+			colliderRL.motorTorque = gas * EngineTorque(forwardSpeed, topSpeed);
 			colliderFL.brakeTorque = brake * MaxBrakeTorque;
 			colliderRL.brakeTorque = brake * MaxBrakeTorque;
 		}
@@ -325,6 +325,18 @@ public class BikeScript : PimpedMonoBehaviour {
 			localVelocity.x *= 1f - TireGrip;
 			thisBikeRigidbody.velocity = thisBikeTransform.TransformDirection(localVelocity);
 		}
+	}
+	
+	//the engine's torque at full gas at this speed (along the gear's direction): it falls off from MaxMotorTorque to what
+	//holds the bike against its rigidbody's drag at the top speed; past the top speed (after nitro), it holds us back.
+	//The drag takes drag * fixedDeltaTime of the velocity each physics step, what the engine adds in that step included.
+	float EngineTorque(float speed, float topSpeed) {
+		float falloff = Mathf.Clamp(1f - speed / topSpeed, -1f, 1f);
+		if (speed >= topSpeed) {
+			return MaxMotorTorque * falloff;
+		}
+		float drag = thisBikeRigidbody.drag;
+		return (MaxMotorTorque * falloff + drag * thisBikeRigidbody.mass * Mathf.Max(speed, 0f) * colliderRL.radius) / (1f - drag * Time.fixedDeltaTime);
 	}
 	
 	//the bike turns about its up axis, slower at low speed, and the other way round when it goes backwards

@@ -47,12 +47,10 @@ public class StickyBombFuseCombatScript : FuseDroppableExpendableCombatScript {
 		}
 	}
 	
-	//not triggers (zones, melee ranges), not the bomb itself, not us or our bike
+	//not triggers (zones, melee ranges), nothing of ours: the bomb in our hand, our body, our bike
 	bool CanStickTo(Collider thingTouched) {
 		return !thingTouched.isTrigger
-			&& !thingTouched.transform.IsChildOf(currentCopyOfExpendableObjectInHand.transform)
-			&& thingTouched.attachedRigidbody != bikeRigidbody
-			&& !RRStaticFunctions.IsValueInArray(myWeaponSelectionScript.GetComponent<DontHurtYourselfScript>().selfColliders, thingTouched);
+			&& !thingTouched.transform.IsChildOf(myActorReferences.transform);
 	}
 	
 	void StickBombOnto(Collider thingTouched) {

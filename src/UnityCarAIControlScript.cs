@@ -129,12 +129,11 @@ public class UnityCarAIControlScript : PimpedMonoBehaviour {
 		driveOnPath();
 		carControl.steerInput = turnAmountDriveOnPath;
 		
-		//a slower car ahead in my lane: let go of the throttle and brake
-		RaycastHit[] hitInfoArray = Physics.SphereCastAll(currentPosition, 2.0f, carTransform.forward, 30.0f, TagAndLayerHolder.LayerVehicleColliders);
+		//a slower car ahead in my lane (another traffic car, or an Edy's car): let go of the throttle and brake
+		RaycastHit[] hitInfoArray = Physics.SphereCastAll(currentPosition, 2.0f, carTransform.forward, 95.0f, TagAndLayerHolder.LayerVehicleColliders);
 		foreach (RaycastHit hitInfo in hitInfoArray) {
-			Car carInFront = hitInfo.transform.GetComponent<Car>();
-			if (carInFront != null && carInFront.carAIScript != this && carInFront.carAIScript.laneDistanceFromRoadCenter == laneDistanceFromRoadCenter) {
-				if (Vector3.Dot(carInFront.rigidbody.velocity, carTransform.forward) < forwardSpeed) {
+			if (hitInfo.transform != carTransform && isDrivingInMyLane(hitInfo.transform)) {
+				if (Vector3.Dot(hitInfo.rigidbody.velocity, carTransform.forward) < forwardSpeed) {
 					carControl.throttleInput = 0.0f;
 					carControl.brakeInput = 0.5f;
 				}
@@ -142,6 +141,16 @@ public class UnityCarAIControlScript : PimpedMonoBehaviour {
 		}
 		
 		StartCoroutine(VehicleUpdate());
+	}
+	
+	//Another traffic car, or an Edy's car, that keeps the lane I keep
+	bool isDrivingInMyLane(Transform vehicle) {
+		Car car = vehicle.GetComponent<Car>();
+		if (car != null) {
+			return car.carAIScript.laneDistanceFromRoadCenter == laneDistanceFromRoadCenter;
+		}
+		EdysVehicleAIControlScript edysCar = vehicle.GetComponent<EdysVehicleAIControlScript>();
+		return edysCar != null && edysCar.laneDistanceFromRoadCenter == laneDistanceFromRoadCenter;
 	}
 	
 	//The road's direction at the car, from the lower road node to the higher one (the way the race goes)

@@ -87,11 +87,12 @@ public class AiTests
         Engine.Frames(20);
         Assert.True(racer.toRightOfRoad && racer.distanceFromCenterOfRoad > RoadHalfWidth, "fromCentre " + racer.distanceFromCenterOfRoad);
 
-        Engine.Frames(220);
+        Engine.Frames(260);
         Assert.True(racer.distanceFromCenterOfRoad < RoadHalfWidth, "fromCentre " + racer.distanceFromCenterOfRoad);
     }
 
-    // A car standing in an AI's way, seen down the road in time at his speed: he rides round it without slowing.
+    // A car standing in an AI's way, seen down the road in time at his speed: he rides round it without slowing (far
+    // ahead of the player, the rubber band eases him from 48 m/s toward 39).
     [Fact]
     public void AnAiRidesRoundACarInHisWay()
     {
@@ -104,13 +105,13 @@ public class AiTests
         car.rigidbody.velocity = Vector3.zero;
 
         float slowest = racer.bikeScript.GetForwardSpeed();
-        for (int frame = 0; frame < 80; frame++)
+        for (int frame = 0; frame < 110; frame++)
         {
             Engine.Frame();
             slowest = Mathf.Min(slowest, racer.bikeScript.GetForwardSpeed());
         }
         Assert.True(bike.position.z > car.transform.position.z + 10f, "stuck at " + bike.position.z);
-        Assert.True(slowest > 50f, "slowed to " + slowest);
+        Assert.True(slowest > 38f, "slowed to " + slowest);
     }
 
     // Held beside the player, an attacking AI swings at him when he rides for another team, never when he is a team mate.

@@ -28,7 +28,8 @@ public class CarControl : MonoBehaviour
     }
 
     // While it stands on something: the motor pushes along its heading (backwards in reverse), the brakes slow it
-    // towards a stop, the tyres keep it from sliding sideways, and it turns as its steered wheels point.
+    // towards a stop, the tyres keep it from sliding sideways, it turns as its steered wheels point, and the
+    // suspension holds it up.
     void FixedUpdate()
     {
         Rigidbody body = rigidbody;
@@ -50,5 +51,11 @@ public class CarControl : MonoBehaviour
 
         float steerAngle = Mathf.Clamp(steerInput, -1f, 1f) * steerMax;
         body.angularVelocity = transform.up * (local.z * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / wheelBase);
+
+        // The suspension carries the car's weight: settled, it rolls along the surface instead of sinking into it.
+        if (body.velocity.y <= 0f)
+        {
+            body.AddForce(-Physics.gravity, ForceMode.Acceleration);
+        }
     }
 }

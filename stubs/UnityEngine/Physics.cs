@@ -479,12 +479,15 @@ namespace UnityEngine
 
         // Moves the moving body (or both, half each) out along the axis of least overlap and takes
         // away its velocity into the other.
+        const float StepHeight = 0.1f;
+
         static void PushOut(Entry a, Entry b, Dictionary<Rigidbody, List<Entry>> byBody)
         {
             bool moveA = Moving(a.body);
             bool moveB = Moving(b.body);
             int axis = -1;
-            float best = 0f;
+            float depth = 0f;
+            float sign = 1f;
             for (int i = 0; i < 3; i++)
             {
                 float up = b.max[i] - a.min[i];   // moves a to the + side of b
@@ -493,16 +496,26 @@ namespace UnityEngine
                 {
                     return; // already apart after an earlier push
                 }
-                float d = up <= down ? up : -down;
-                if (axis < 0 || Mathf.Abs(d) < Mathf.Abs(best))
+                if (axis < 0 || Mathf.Min(up, down) < depth)
                 {
                     axis = i;
-                    best = d;
+                    depth = Mathf.Min(up, down);
+                    sign = up <= down ? 1f : -1f;
                 }
             }
+            // A moving body that stands on the other's top (a wheel rolling onto the next road piece, a bike at a kerb)
+            // steps up onto it when that takes no more than StepHeight, instead of being stopped by a face it barely
+            // entered while it sank a little under gravity.
+            bool aOnTop = a.min.y > b.min.y;
+            float lift = aOnTop ? b.max.y - a.min.y : a.max.y - b.min.y;
+            if (lift <= StepHeight && (aOnTop ? moveA : moveB))
+            {
+                axis = 1;
+                depth = lift;
+                sign = aOnTop ? 1f : -1f;
+            }
             Vector3 normal = Vector3.zero; // from b towards a
-            normal[axis] = best >= 0f ? 1f : -1f;
-            float depth = Mathf.Abs(best);
+            normal[axis] = sign;
             float shareA = moveA && moveB ? 0.5f : (moveA ? 1f : 0f);
             if (moveA)
             {

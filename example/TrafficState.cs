@@ -1,0 +1,125 @@
+// What the example's `print traffic` reports: the traffic manager's cars as the editor would see them while playing
+// (which lane each car on the road keeps, where it is from player 1's bike, how fast it goes, its broken panels), how
+// many wait in the pool, the road nodes the cars may be in, the loose debris and the car storm cloud; and any Edy's car.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class TrafficState
+{
+    public static string Traffic()
+    {
+        TrafficControllerScript2 traffic = TrafficControllerScript2.trafficControllerScript2;
+        if (traffic == null) return "no traffic manager";
+        ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[0];
+        Transform bike = player.myBikeScript.transform;
+        List<string> lines = new List<string>();
+        List<string> edysCars = new List<string>();
+        int pooled = 0;
+        for (int i = 0; i < traffic.listOfAllActiveVehicles.Count; i++)
+        {
+            GameObject car = traffic.listOfAllActiveVehicles[i];
+            UnityCarAIControlScript ai = car.GetComponent<Car>().carAIScript;
+            if (!ai.isOnTrack)
+            {
+                pooled++;
+                continue;
+            }
+            lines.Add("\n  car" + i + " " + car.name.Replace("(Clone)", "") + " lane " + (ai.laneDistanceFromRoadCenter > 0f ? "right " : "left ")
+                + F(Mathf.Abs(ai.laneDistanceFromRoadCenter)) + (ai.driveCourseBackwards ? " oncoming" : " race direction")
+                + Where(car.transform, bike) + " speed " + F(Speed(car.transform)) + " node " + ai.roadNodeInFrontOfBikeIndex + Panels(car));
+        }
+        foreach (EdysVehicleAIControlScript edys in Object.FindObjectsOfType<EdysVehicleAIControlScript>())
+        {
+            edysCars.Add("\n  Edy's " + edys.name + " lane " + (edys.laneDistanceFromRoadCenter > 0f ? "right " : "left ")
+                + F(Mathf.Abs(edys.laneDistanceFromRoadCenter)) + (edys.driveCourseBackwards ? " oncoming" : " race direction")
+                + Where(edys.transform, bike) + " speed " + F(Speed(edys.transform)) + " node " + edys.roadNodeInFrontOfBikeIndex
+                + " colour " + Colour(edys.GetComponentInChildren<Renderer>().material.color));
+        }
+        List<string> debris = traffic.activeCarMeshList.Where(d => d != null && d.activeInHierarchy && d.transform.parent == null)
+            .Select(d => d.name + Where(d.transform, bike) + " velocity " + P(d.rigidbody.velocity)).ToList();
+        Transform cloud = traffic.CarStormCloudEffect.transform;
+        return (lines.Count + pooled) + " cars: " + lines.Count + " on the road, " + pooled + " in the pool; player node "
+            + player.AIBikeControllerScript.roadNodeInFrontOfBikeIndex + Side(RoadPlace(bike.position)) + ", cars kept between nodes "
+            + TrafficControllerScript2.earliestAllowedVehicleIndex + " and " + TrafficControllerScript2.furthestAllowedVehicleIndex + "; "
+            + traffic.trafficDirection + " " + traffic.trafficDensity + "; debris queued " + traffic.activeCarMeshList.Count + ", loose "
+            + debris.Count + (debris.Count > 0 ? ": " + string.Join(", ", debris) : "")
+            + "; cloud " + (cloud.gameObject.activeInHierarchy ? "raining" + Where(cloud, bike) : "off") + string.Concat(lines) + string.Concat(edysCars);
+    }
+
+    // Where it is on the road from the bike: ahead (or behind) along the road, and its own place right (or left) of the
+    // road's centre line; and how high above the road if it is off the ground.
+    static string Where(Transform t, Transform bike)
+    {
+        Vector2 place = RoadPlace(t.position);
+        float ahead = place.x - RoadPlace(bike.position).x;
+        return (ahead >= 0f ? " ahead " : " behind ") + F(Mathf.Abs(ahead)) + Side(place) + (t.position.y >= 2f ? " above " + F(t.position.y) : "");
+    }
+
+    static string Side(Vector2 place)
+    {
+        return (place.y >= 0f ? " at right " : " at left ") + F(Mathf.Abs(place.y));
+    }
+
+    // How far along the AI path (the road's centre line) the point is, and how far right (negative: left) of it.
+    static Vector2 RoadPlace(Vector3 p)
+    {
+        List<Vector3> markers = AIGameController.AIGameControllerScript.AIPathingRoadMarkers;
+        Vector2 best = Vector2.zero;
+        float bestDistance = float.MaxValue, along = 0f;
+        for (int i = 0; i + 1 < markers.Count; i++)
+        {
+            Vector3 a = markers[i], segment = markers[i + 1] - a;
+            segment.y = 0f;
+            Vector3 toP = p - a;
+            toP.y = 0f;
+            float length = segment.magnitude;
+            float s = Mathf.Clamp(Vector3.Dot(toP, segment) / length, 0f, length);
+            Vector3 side = toP - segment / length * s;
+            if (side.magnitude < bestDistance)
+            {
+                bestDistance = side.magnitude;
+                best = new Vector2(along + s, Vector3.Dot(side, Vector3.Cross(Vector3.up, segment / length)));
+            }
+            along += length;
+        }
+        return best;
+    }
+
+    // Along its heading (negative backwards).
+    static float Speed(Transform t)
+    {
+        return t.InverseTransformDirection(t.rigidbody.velocity).z;
+    }
+
+    // The panels that are not whole: their HP and whether the damaged mesh shows or fell off; what they revealed.
+    static string Panels(GameObject car)
+    {
+        List<string> broken = new List<string>();
+        foreach (HealthScriptCarPart part in car.GetComponentsInChildren<HealthScriptCarPart>(true))
+        {
+            if (part.GetCurrentHP() >= part.GetMaxHP()) continue;
+            string state = part.damagedMesh.transform.parent == null ? " fell off" : part.damagedMesh.renderer.enabled ? " damaged" : "";
+            broken.Add(part.transform.parent.name + " " + F(part.GetCurrentHP()) + state);
+        }
+        IEnumerable<string> shown = car.GetComponentsInChildren<HealthScriptCarPart>(true).SelectMany(p => p.gameObjectsToActivateWhenMeshFallsOff)
+            .Where(g => g.activeSelf).Select(g => g.name);
+        return broken.Count == 0 ? "" : " panels " + string.Join(", ", broken) + (shown.Any() ? " showing " + string.Join(" ", shown) : "");
+    }
+
+    static string Colour(Color c)
+    {
+        return "(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ")";
+    }
+
+    static string P(Vector3 p)
+    {
+        return F(p.x) + " " + F(p.y) + " " + F(p.z);
+    }
+
+    static string F(float f)
+    {
+        return f.ToString("0.#", CultureInfo.InvariantCulture);
+    }
+}

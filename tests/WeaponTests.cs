@@ -1,0 +1,310 @@
+using System.Linq;
+using UnityEngine;
+using XInputDotNetPure;
+using Xunit;
+
+// Weapons in level 1's race for one player with pad 1 (example/weapons.txt): play begins at about frame 297; full gas
+// rides straight through the pickups 10 m and 20 m ahead of the start line (the Uzi into slot 2, the pipe bomb into
+// slot 3), the brake from frame 350 stops the bike at about 135 m. Riders are put where a shot or a blast must meet
+// them (as one would in the editor's scene view), since the AI riders' driving is not what these tests are about.
+public class WeaponTests
+{
+    static string[] Stopped(params string[] more)
+    {
+        return new[] { "0 pad 1 connect", "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590",
+            "285 pad 1 triggers 0 1", "350 pad 1 triggers 1 0", "388 pad 1 triggers 0 0" }.Concat(more).ToArray();
+    }
+
+    static ActorReferencesScript Rider(string name)
+    {
+        return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
+    }
+
+    static ActorReferencesScript Player()
+    {
+        return SceneControllerScript.sceneControllerScript.playerActors[0];
+    }
+
+    static WeaponSelectionScript Selection()
+    {
+        return Player().myWeaponSelectionScript;
+    }
+
+    static string[] Slots()
+    {
+        return Selection().weaponInventory.Select(w => w ? w.weaponName : null).ToArray();
+    }
+
+    static Collider Body(ActorReferencesScript a)
+    {
+        return a.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
+    }
+
+    // The crosshair's line of fire: from the gun's muzzle to the point 100 m down the camera's view.
+    static Ray LineOfFire()
+    {
+        Vector3 origin = Player().riderPrefab.GetComponent<RiderAttributesScript>().GunWeaponLineOfFireOrigin.position;
+        Transform camera = Player().myCamera.transform;
+        return new Ray(origin, camera.position + camera.forward * 100f - origin);
+    }
+
+    // Puts a rider's bike, standing, so that his body is at the point.
+    static void PutBody(ActorReferencesScript a, Vector3 point)
+    {
+        a.transform.position += point - Body(a).transform.position;
+        a.rigidbody.velocity = Vector3.zero;
+    }
+
+    static int Decals(string name, Transform on)
+    {
+        return Object.FindObjectsOfType<DS_Decals>().Count(d => d.name == name + "(Clone)" && d.transform.parent == on);
+    }
+
+    // Holds RB for the frames, then lets go for a frame.
+    static void Fire(int frames, System.Action eachFrame = null)
+    {
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
+        for (int i = 0; i < frames; i++)
+        {
+            if (eachFrame != null) eachFrame();
+            Engine.Frame();
+        }
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
+        Engine.Frame();
+    }
+
+    // What the game logs while the action runs.
+    static string Log(System.Action action)
+    {
+        System.Text.StringBuilder log = new System.Text.StringBuilder();
+        Engine.LogSink = line => log.AppendLine(line);
+        action();
+        return log.ToString();
+    }
+
+    [Fact]
+    public void PickupsGoToTheFirstFreeSlotsAndTheDpadSelectsWithItsCombatScriptAndMirror()
+    {
+        string output = Play.Run(Stopped("281 print weapons Player1", "340 show", "390 pad 1 press DPadUp", "392 show",
+            "400 pad 1 press DPadRight", "402 end"));
+
+        Assert.Contains("[print] weapons Player1 = Player1 slots 1 Nail Bat (selected), 2 empty, 3 empty;", output);
+        Assert.Contains("Label (512,288,200,200) \"Uzi acquired\"", output);
+        Assert.Equal(new[] { "Nail Bat", "Uzi", "Pipe Bomb" }, Slots());
+        Assert.Equal(6, Object.FindObjectsOfType<WeaponPickupScript>().Length);   // of 8: the two he rode through are gone
+        string uziScreen = output.Substring(output.IndexOf("--- screen at frame 392"));
+        Assert.Contains("\"Uzi Icon Selected\"", uziScreen);
+        Assert.Contains("\"Crosshair\"", uziScreen);
+
+        // the pipe bomb: in the right hand, its fuse script on, the gun script off, the rear-view mirror shown
+        Weapon bomb = Selection().GetCurrentSelectedWeapon();
+        Assert.Equal("Pipe Bomb", bomb.weaponName);
+        Assert.Equal(2, Selection().GetWeaponInventorySlotSelected());
+        Assert.Same(Selection().GetRightHandWeaponTransform().parent, bomb.PhysicalWeaponObject.transform.parent);
+        Assert.True(bomb.GetComponent<FuseDroppableExpendableCombatScript>().enabled);
+        Assert.False(Player().myGunCombatScript.enabled);
+        Assert.False(Object.FindObjectsOfType<Weapon>().First(w => w.weaponName == "Uzi").PhysicalWeaponObject.activeSelf);
+        Assert.True(Player().rearViewMirrorCamera.gameObject.activeSelf);
+        Assert.DoesNotContain(Engine.ScreenList, r => r.text == "Crosshair");
+    }
+
+    [Fact]
+    public void AnUziBurstAtTheRiderOnTheCrosshairTakesHisHPAndLeavesBulletHolesInHim()
+    {
+        // the Uzi selected; the right stick aims up 10 frames, level with a rider's chest 8 m ahead
+        Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
+        ActorReferencesScript racer = Rider("Racer1");
+
+        Fire(30, () => PutBody(racer, LineOfFire().GetPoint(8f)));
+
+        Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
+        Assert.True(Decals("BulletHoleDecal", Body(racer).transform) > 0);
+    }
+
+    [Fact]
+    public void AGrenadeFallingOnTheRoadExplodesThereThrowingRidersOffWithoutAWeaponsDamage()
+    {
+        Play.Run(Stopped("390 end"));
+        ActorReferencesScript racer = Rider("Racer1");
+        PutBody(racer, Player().transform.position + new Vector3(6f, 1.5f, 20f));
+        PhysicalProjectileWeapon launcher = Object.FindObjectsOfType<WeaponPickupScript>().Select(p => p.AssociatedWeapon).OfType<PhysicalProjectileWeapon>().First();
+
+        GameObject grenade = Object.Instantiate(launcher.PhysicalProjectile, racer.transform.position + new Vector3(-2f, 1f, 0f), Quaternion.identity) as GameObject;
+        string log = Log(() => Engine.Frames(40));
+
+        Assert.True(grenade == null);
+        Assert.True(Object.FindObjectOfType<ExplosionScript>().transform.rotation == Quaternion.identity);
+        Assert.DoesNotContain("Exception", log);
+        Assert.Contains("Explosion removed hp from", log);
+        Assert.True(racer.myBikeScript.bKnockedOffBike);
+        Assert.Equal(50f, racer.HealthTrackerPrefab.GetCurrentHP());
+    }
+
+    [Fact]
+    public void APipeBombLitCountsDownAndDroppedBesideARiderThrowsHimOffAndHurtsHim()
+    {
+        // the pipe bomb selected; X lights it (a 3 s fuse), X again drops it (at frame 535) and the player rides on
+        string output = Play.Run(Stopped("390 pad 1 press DPadRight", "395 pad 1 press X", "396 print bombs", "460 print bombs",
+            "470 pad 1 triggers 0 0.6", "520 pad 1 press X", "560 end"));
+
+        Assert.Contains("[print] bombs = fuses: fuse 3 at", output);
+        Assert.Contains("[print] bombs = fuses: fuse 2 at", output);
+        GameObject bomb = GameObject.Find("Pipe Bomb Model(Clone)");
+        Assert.Null(bomb.transform.parent);
+        Assert.False(bomb.rigidbody.isKinematic);
+
+        ActorReferencesScript racer = Rider("Racer1");
+        PutBody(racer, bomb.transform.position + new Vector3(2f, 1.4f, 0f));
+        Engine.Frames(30);   // the fuse runs out at frame 575
+
+        Assert.NotNull(Object.FindObjectOfType<ExplosionScript>());
+        Assert.True(racer.myBikeScript.bKnockedOffBike);
+        Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
+        Assert.False(Player().myBikeScript.bKnockedOffBike);
+        Assert.Equal(90f, Player().HealthTrackerPrefab.GetCurrentHP());
+    }
+
+    [Fact]
+    public void TheSwingDrawsATrailWhileTheAttackRuns()
+    {
+        // Y: the nail bat's attack on the right; its swing runs from the warm-up's end (0.2 s) to 0.45 s
+        Play.Run(Stopped("400 pad 1 press Y", "420 end"));
+        WeaponTrailControlScript control = Selection().GetCurrentSelectedWeapon().GetComponent<WeaponTrailControlScript>();
+        WeaponTrail trail = control.myWeaponTrail;
+
+        Engine.Frames(12);
+        Assert.True(control.enabled);
+        Assert.True(trail.sections.Count > 3);
+        Engine.Frames(30);
+        Assert.False(control.enabled);
+        Assert.Empty(trail.sections);
+    }
+
+    [Fact]
+    public void ANewWeaponGoesToTheFirstFreeSlotAndNotWhenAlreadyThereOrFull()
+    {
+        Play.Run(Stopped("400 end"));
+        Weapon[] pickups = Object.FindObjectsOfType<WeaponPickupScript>().Select(p => p.AssociatedWeapon).Distinct().OrderBy(w => w.weaponName).ToArray();
+        Weapon grenadeLauncher = pickups.First(w => w.weaponName == "Grenade Launcher"), pistol = pickups.First(w => w.weaponName == "Pistol"),
+            stickyBomb = pickups.First(w => w.weaponName == "Sticky Bomb");
+        Selection().weaponInventory[0] = Selection().weaponInventory[2] = null;   // as a drop leaves them
+
+        Selection().AcquireNewWeapon(pistol, false);
+        Assert.Equal(new[] { "Pistol", "Uzi", null }, Slots());
+        Assert.Equal("Pipe Bomb acquired", Selection().GetCurrentWeaponAcquiredGUIMessage());
+        string already = Log(() => Selection().AcquireNewWeapon(pistol));
+        Selection().AcquireNewWeapon(grenadeLauncher);
+        string full = Log(() => Selection().AcquireNewWeapon(stickyBomb));
+
+        Assert.Equal(new[] { "Pistol", "Uzi", "Grenade Launcher" }, Slots());
+        Assert.Equal("Grenade Launcher acquired", Selection().GetCurrentWeaponAcquiredGUIMessage());
+        Assert.Contains("武器已放入物品栏", already);
+        Assert.Contains("武器物品栏已满", full);
+    }
+
+    [Fact]
+    public void HoldingASlot09SecondsDropsItsWeaponAndAShorterPressSelectsIt()
+    {
+        // d-pad up held 0.83 s selects the Uzi; d-pad left held 0.93 s drops the nail bat; d-pad up held 0.93 s the Uzi in hand
+        Play.Run(Stopped("390 pad 1 down DPadUp", "440 pad 1 up DPadUp", "450 pad 1 down DPadLeft", "506 pad 1 up DPadLeft",
+            "510 end"));
+        Weapon uzi = Selection().GetCurrentSelectedWeapon();
+        Assert.Equal("Uzi", uzi.weaponName);
+        Assert.Equal(new[] { null, "Uzi", "Pipe Bomb" }, Slots());
+
+        GamePad.HostSetButton(PlayerIndex.One, "DPadUp", true);
+        Engine.Frames(56);
+        GamePad.HostSetButton(PlayerIndex.One, "DPadUp", false);
+        Engine.Frame();
+
+        Assert.Equal(new[] { null, null, "Pipe Bomb" }, Slots());
+        Assert.Null(Selection().GetCurrentSelectedWeapon());
+        Assert.False(uzi.PhysicalWeaponObject.activeSelf);
+        Assert.DoesNotContain(Engine.ScreenList, r => r.text == "Crosshair");
+    }
+
+    [Fact]
+    public void AnAIRiderDisarmedDropsHisWeaponWhichFlies()
+    {
+        Play.Run(Stopped("340 end"));
+        WeaponSelectionScript ai = Rider("Racer1").myWeaponSelectionScript;
+        Weapon bat = ai.GetCurrentSelectedWeapon();
+
+        ai.Disarmed();
+        Engine.Frame();
+
+        Assert.Null(ai.GetCurrentSelectedWeapon());
+        Assert.Null(ai.weaponInventory[0]);
+        Assert.Null(bat.PhysicalWeaponObject.transform.parent);
+        Assert.True(bat.PhysicalWeaponDroppedCollider.enabled);
+        Assert.True(bat.PhysicalWeaponDroppedRigidbody.velocity.y > 0f);
+    }
+
+    [Fact]
+    public void FullAutoFiresWhileRBIsHeldSemiAutoOncePerPress()
+    {
+        // the Uzi's crosshair line meets the road 9 m ahead: every shot leaves a bullet hole there
+        Play.Run(Stopped("390 pad 1 press DPadUp", "392 end"));
+        Transform road = GameObject.Find("RoadPiece1").transform;
+        Weapon uzi = Selection().GetCurrentSelectedWeapon();
+
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
+        Engine.Frames(60);
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
+        Engine.Frames(10);
+        Assert.Equal(9, Decals("BulletHoleDecal", road));
+
+        ((ProjectileWeapon)uzi).bFullAuto = false;
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
+        Engine.Frames(60);
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
+        Engine.Frames(10);
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
+        Engine.Frame();
+        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
+        Engine.Frame();
+        Assert.Equal(11, Decals("BulletHoleDecal", road));
+    }
+
+    // The pivot's auto-aim list holds the rider's body, beside the crosshair's line 8 m ahead: 1.2 m aside is beyond the
+    // Uzi's 40 px, 0.4 m to the left within (the crosshair's own line misses him).
+    [Fact]
+    public void AutoAimTurnsTheShotToATargetWithinItsRadiusOfTheCrosshair()
+    {
+        Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
+        ActorReferencesScript racer = Rider("Racer1");
+        PlayerCameraPivotScript pivot = Player().myCameraPivot.GetComponent<PlayerCameraPivotScript>();
+        pivot.potentialAutoAimTargets.Add(Body(racer).transform);
+        System.Action<float> aside = metres => PutBody(racer, LineOfFire().GetPoint(8f) + Player().transform.right * metres);
+
+        Fire(1, () => aside(1.2f));
+        Assert.True(pivot.DetermineClosestTargetToCrossHair() > 40f);
+        Assert.Equal(50f, racer.HealthTrackerPrefab.GetCurrentHP());
+
+        Engine.Frames(10);
+        Fire(1, () => aside(-0.4f));
+        Assert.True(pivot.DetermineClosestTargetToCrossHair() < 40f);
+        Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
+    }
+
+    [Fact]
+    public void AnExplosionHurtsAndThrowsOffTheRidersWithinItsRadiusOnly()
+    {
+        Play.Run(Stopped("400 end"));
+        DroppableExplosiveWeapon pipeBomb = (DroppableExplosiveWeapon)Selection().weaponInventory[2];
+        Vector3 at = Player().transform.position + new Vector3(0f, 0.5f, 40f);
+        ActorReferencesScript inside = Rider("Racer1"), outside = Rider("Racer2");
+        inside.transform.position = at + new Vector3(4f, -0.5f, 0f);    // its bike's side 3.6 m from the blast
+        outside.transform.position = at + new Vector3(-7f, -0.5f, 0f);  // 6.6 m
+        inside.rigidbody.velocity = outside.rigidbody.velocity = Vector3.zero;
+
+        GameObject explosion = Object.Instantiate(pipeBomb.explosionObj, at, Quaternion.identity) as GameObject;
+        explosion.GetComponent<ExplosionScript>().SetAssociatedWeapon(pipeBomb);
+        Engine.Frames(2);
+
+        Assert.True(inside.myBikeScript.bKnockedOffBike);
+        Assert.True(inside.HealthTrackerPrefab.GetCurrentHP() < 50f);
+        Assert.False(outside.myBikeScript.bKnockedOffBike);
+        Assert.Equal(50f, outside.HealthTrackerPrefab.GetCurrentHP());
+    }
+}
