@@ -91,6 +91,7 @@ public class ActorPrefabs
         Scenes.Add<TAGSubstanceSkull>(headCollider.gameObject);
         Collider bodyCollider = HitZone("BodyCollider", spine, new Vector3(0f, 0.2f, 0f), 0f);
         Scenes.Add<TAGSubstanceClothing>(bodyCollider.gameObject);
+        Scenes.Add<TAGAimAssistTarget>(bodyCollider.gameObject);   // what a gun's aim assist locks onto
         GameObject leftHand = Bone(bones, "Bip01 L Hand");
         GameObject rightHand = Bone(bones, "Bip01 R Hand");
 
@@ -257,7 +258,7 @@ public class ActorPrefabs
         // turn away each step, so BikeScript's TurnSpeed of 135 turns the player at 90 degrees a second. Drag 0.45: the air
         // and the tyres hold the bike back. The player's engine (BikeScript) makes it up to his top speed of 60; the AI's
         // (BikeScriptAI, 100 m/s without drag) then tops out at 49 m/s at full gas, 39 at the rubber band's 0.68 ahead of
-        // the player, 60 at the 1.55 of the rider ahead of his team mate, faster than the player from 32 m behind him
+        // the player, just under 60 at the 1.55 of the rider ahead of his team mate; from 32 m behind him, faster than him
         Scenes.Add<Rigidbody>(root, r => { r.mass = 200f; r.drag = 0.45f; r.angularDrag = 20f; r.interpolation = RigidbodyInterpolation.Interpolate; });
         BoxCollider body = Scenes.Add<BoxCollider>(root, c => { c.center = new Vector3(0f, 1.1f, 0f); c.size = new Vector3(0.8f, 2.2f, 2.2f); });
         Scenes.Add<TAGSubstanceMetalMotorcycle>(root);
@@ -328,6 +329,8 @@ public class ActorPrefabs
         // the camera pivot (it leaves the bike when set up) and where the camera sits on it
         GameObject pivot = Scenes.Obj("CameraPivot", root, new Vector3(0f, 0.9f, 0f));
         Scenes.Add<Rigidbody>(pivot, r => r.useGravity = false);
+        // the aim assist trigger: down the line of sight as far as a bullet flies (300 m), the road's width
+        Scenes.Add<BoxCollider>(pivot, c => { c.center = new Vector3(0f, 0f, 150f); c.size = new Vector3(24f, 8f, 300f); c.isTrigger = true; });
         Serialized.Add<PlayerCameraPivotScript>(pivot, c =>
         {
             c.associatedBike = root.transform;

@@ -36,10 +36,11 @@ public static class CombatState
     // a rider's bike (or a traffic car, `car<n>`) beside another's (to its right, or its left for negative metres),
     // heading the same way, both standing (a traffic car drives on: the editor leaves a moving body's velocity alone);
     // and hold them so, after each physics step, for that many frames if given.
-    public static void Place(string rider, string other, float metres, int frames)
+    public static bool Place(string rider, string other, float metres, int frames)
     {
         Transform placed = Placeable(rider);
         Transform beside = Placeable(other);
+        if (placed == null || beside == null) return false;
         Put(placed, beside, metres);
         int until = Time.frameCount + frames;
         System.Action<float> hold = null;
@@ -49,6 +50,7 @@ public static class CombatState
             else Put(placed, beside, metres);
         };
         if (frames > 0) Engine.FixedStepHooks.Add(hold);
+        return true;
     }
 
     static void Put(Transform placed, Transform beside, float metres)
@@ -64,7 +66,8 @@ public static class CombatState
     {
         int car;
         if (name.StartsWith("car") && int.TryParse(name.Substring(3), out car)) return TrafficControllerScript2.trafficControllerScript2.listOfAllActiveVehicles[car].transform;
-        return Find(name).transform;
+        ActorReferencesScript actor = Find(name);
+        return actor != null ? actor.transform : null;
     }
 
     static ActorReferencesScript Find(string name)

@@ -129,7 +129,10 @@ public class InputScript
             case "pad": Pad(c.args, releasePads); break;
             case "load": Engine.LoadScene(rest); break;
             case "connect": uLink.Network.HostConnectPlayer(); break;
-            case "place": CombatState.Place(c.args[0], c.args[2], Number(c.args[3]), c.args.Length > 4 ? int.Parse(c.args[4]) : 0); break;
+            case "place":
+                if (!CombatState.Place(c.args[0], c.args[2], Number(c.args[3]), c.args.Length > 4 ? int.Parse(c.args[4]) : 0))
+                    output.WriteLine("[place] no rider or car named " + c.args[0] + " or " + c.args[2]);
+                break;
             default: throw new FormatException("unknown command: " + c.line);
         }
     }

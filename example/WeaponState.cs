@@ -8,7 +8,7 @@ using UnityEngine;
 public static class WeaponState
 {
     // The rider's three slots (the selected one marked), where the selected weapon's model is, which combat scripts are
-    // switched on, whether the rear-view mirror shows, and the "acquired" message while it is up.
+    // switched on, whether the rear-view mirror shows, the "acquired" message while it is up, and a gun's aim assist targets.
     public static string Rider(string name)
     {
         ActorReferencesScript a = Object.FindObjectsOfType<ActorReferencesScript>().FirstOrDefault(r => r.name == name);
@@ -27,7 +27,17 @@ public static class WeaponState
             .Where(s => s.enabled && (s is GunCombatScript || s is ModularCombatScript)).Select(s => s.GetType().Name);
         return name + " slots " + string.Join(", ", slots) + "; holding " + (selected ? selected.weaponName + hand : "nothing")
             + "; combat " + string.Join(" ", on.DefaultIfEmpty("melee")) + "; mirror " + (a.GetIfShowRearViewMirror() ? "on" : "off")
-            + (selection.IsWeaponAcquiredGUIMsgToDisplay() ? "; message \"" + selection.GetCurrentWeaponAcquiredGUIMessage() + "\"" : "");
+            + (selection.IsWeaponAcquiredGUIMsgToDisplay() ? "; message \"" + selection.GetCurrentWeaponAcquiredGUIMessage() + "\"" : "")
+            + (selected is ProjectileWeapon && a.myCameraPivot ? AimAssist(a.myCameraPivot.GetComponent<PlayerCameraPivotScript>()) : "");
+    }
+
+    // With a gun: the riders in the camera pivot's aim assist trigger, and the one nearest the crosshair (on the screen).
+    static string AimAssist(PlayerCameraPivotScript pivot)
+    {
+        if (pivot.potentialAutoAimTargets.Count == 0) return "; aim assist targets none";
+        float pixels = pivot.DetermineClosestTargetToCrossHair();
+        return "; aim assist targets " + string.Join(" ", pivot.potentialAutoAimTargets.Select(t => Owner(t)))
+            + ", nearest " + Owner(pivot.GetClosestTargetToCrossHair()) + " " + F(pixels) + " px from the crosshair";
     }
 
     // The fuse countdowns over lit bombs, the explosions that went off (where), and the decals left (how many, on what).

@@ -415,6 +415,15 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	}
 	
 	
+	//our aim assist trigger (on this object, reaching forward along our line of sight) passes on what enters and leaves it:
+	void OnTriggerEnter(Collider other) {
+		NewAutoAimTarget(other);
+	}
+	
+	void OnTriggerExit(Collider other) {
+		RemoveAutoAimTarget(other);
+	}
+	
 	//new collider has entered our projectile weapon's trigger collider.  Does it have the auto-aim target tag?  If so, add it and the player camera will lerp toward it:
 	public void NewAutoAimTarget(Collider newColliderInRange) {
 		if (newColliderInRange.gameObject.GetComponent<TAGAimAssistTarget>()) {

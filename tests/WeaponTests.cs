@@ -266,18 +266,20 @@ public class WeaponTests
         Assert.Equal(11, Decals("BulletHoleDecal", road));
     }
 
-    // The pivot's auto-aim list holds the rider's body, beside the crosshair's line 8 m ahead: 1.2 m aside is beyond the
-    // Uzi's 40 px, 0.4 m to the left within (the crosshair's own line misses him).
+    // The rider's body, put beside the crosshair's line 8 m ahead, enters the camera pivot's aim assist trigger (the
+    // player's own body, in it too, is kept out): 1.2 m aside is beyond the Uzi's 40 px, 0.4 m to the left within (the
+    // crosshair's own line misses him).
     [Fact]
     public void AutoAimTurnsTheShotToATargetWithinItsRadiusOfTheCrosshair()
     {
         Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
         ActorReferencesScript racer = Rider("Racer1");
         PlayerCameraPivotScript pivot = Player().myCameraPivot.GetComponent<PlayerCameraPivotScript>();
-        pivot.potentialAutoAimTargets.Add(Body(racer).transform);
         System.Action<float> aside = metres => PutBody(racer, LineOfFire().GetPoint(8f) + Player().transform.right * metres);
 
         Fire(1, () => aside(1.2f));
+        Assert.Contains(pivot.potentialAutoAimTargets, t => t == Body(racer).transform);
+        Assert.DoesNotContain(pivot.potentialAutoAimTargets, t => t == Body(Player()).transform);
         Assert.True(pivot.DetermineClosestTargetToCrossHair() > 40f);
         Assert.Equal(50f, racer.HealthTrackerPrefab.GetCurrentHP());
 
