@@ -183,6 +183,9 @@ public class BikeScript : PimpedMonoBehaviour {
 		
 		//the AI drives AI bikes (through the same wheels and rigidbody); players drive with their input
 		if (inputScript.inputDevice == InputManagerScript.EnumInputDevice.AI) {
+			//looking ahead from the top of the front wheel (only the AI's motor reads it)
+			RaycastHit hitInFront;
+			isObjectDirectlyInFrontOfBike = RaycastIgnoringOurBike(colliderFL.transform.position + thisBikeTransform.up * colliderFL.radius * 2f, thisBikeTransformForward, ObjectInFrontCheckDistance, out hitInFront);
 			bikeScriptAI.checkIfBikeScriptAIisReady();
 			bikeScriptAI.getNearestPlayer();
 			bikeScriptAI.bikeBehaviorAISupplement();
@@ -247,10 +250,6 @@ public class BikeScript : PimpedMonoBehaviour {
 				offRoadParticleSystem.Stop();
 			}
 		}
-		
-		//looking ahead from the top of the front wheel
-		RaycastHit hitInFront;
-		isObjectDirectlyInFrontOfBike = RaycastIgnoringOurBike(colliderFL.transform.position + thisBikeTransform.up * colliderFL.radius * 2f, thisBikeTransformForward, ObjectInFrontCheckDistance, out hitInFront);
 	}
 	
 	//the nearest solid thing along the ray that isn't part of our own bike (or our rider)

@@ -143,22 +143,12 @@ public class CarController : PimpedMonoBehaviour {
 		return false;
 	}
 	
-	//Back on the road after waiting in the pool: start from rest, with nothing pressed and the wheels straight
+	//Back on the road after waiting in the pool: start from rest, with nothing pressed (the next FixedUpdate sets the
+	//wheels from these before the car moves again)
 	public void ReEnableVehicle() {
-		suspendUpdates = false;
 		throttleInput = 0.0f;
 		brakeInput = 0.0f;
 		steerInput = 0.0f;
-		foreach (WheelCollider wheel in frontWheels) {
-			wheel.steerAngle = 0.0f;
-			wheel.motorTorque = 0.0f;
-			wheel.brakeTorque = 0.0f;
-		}
-		foreach (WheelCollider wheel in rearWheels) {
-			wheel.steerAngle = 0.0f;
-			wheel.motorTorque = 0.0f;
-			wheel.brakeTorque = 0.0f;
-		}
 	}
 	
 	//Undoes the damage before the car goes back to the pool: panels back on, wheels, engine and steering working again

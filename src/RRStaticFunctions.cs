@@ -133,25 +133,24 @@ public static class RRStaticFunctions
 	{
 		start = Mathf.Max(start, 0);
 		stop = Mathf.Min(stop, roadNodeInfo.Length);
-		List<roadNodeDistances> candidates = new List<roadNodeDistances>();
+		//stable: of two nodes just as near, the earlier one comes first; only the nearest "count" are kept
+		List<roadNodeDistances> nearestFirst = new List<roadNodeDistances>();
 		for (int i = start; i < stop; i++)
 		{
-			candidates.Add(roadNodeInfo[i]);
-		}
-		//stable: of two nodes just as near, the earlier one comes first
-		List<roadNodeDistances> nearestFirst = new List<roadNodeDistances>();
-		foreach (roadNodeDistances node in candidates)
-		{
+			roadNodeDistances node = roadNodeInfo[i];
 			int insertAt = nearestFirst.Count;
 			while (insertAt > 0 && nearestFirst[insertAt - 1].roadNodeDistanceToBike > node.roadNodeDistanceToBike)
 			{
 				insertAt--;
 			}
-			nearestFirst.Insert(insertAt, node);
-		}
-		if (nearestFirst.Count > count)
-		{
-			nearestFirst.RemoveRange(count, nearestFirst.Count - count);
+			if (insertAt < count)
+			{
+				nearestFirst.Insert(insertAt, node);
+				if (nearestFirst.Count > count)
+				{
+					nearestFirst.RemoveAt(count);
+				}
+			}
 		}
 		return nearestFirst.ToArray();
 	}
