@@ -6,12 +6,6 @@ public class UICamera : MonoBehaviour
 {
     public static GameObject selectedObject;
 
-    // Host side (not NGUI API): a click on the object, sent as NGUI's UICamera sends it: SendMessage("OnClick").
-    public static void HostClick(GameObject target)
-    {
-        target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-    }
-
     [ModuleInitializer]
     internal static void RegisterReset()
     {

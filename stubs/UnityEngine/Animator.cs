@@ -1,23 +1,17 @@
-// Stand-in for Unity 4's UnityEngine: Animator (plain: parameters are stored; a trigger that the placeholder
+// Stand-in for Unity 4's UnityEngine: Animator (plain: bool parameters are stored; a trigger that the placeholder
 // controller maps plays that clip, whose events are sent to the GameObject) and AnimationInfo.
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
 
         // Parameters (triggers are bools until a clip takes them, as in Unity).
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, int> ints = new Dictionary<string, int>();
 
         // Runtime state below: a copy made by Instantiate starts afresh.
-        [System.NonSerialized] Vector3 lookAtPosition;
-        [System.NonSerialized] float lookAtWeight;
         [System.NonSerialized] bool inPlayback;
 
         // The clip playing (null: none), how far it is, up to when its events were sent (-1: none yet),
@@ -55,11 +49,6 @@ namespace UnityEngine
             clipsStarted++;
         }
 
-        public void ResetTrigger(string name)
-        {
-            bools[name] = false;
-        }
-
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
@@ -71,47 +60,23 @@ namespace UnityEngine
             return bools.TryGetValue(name, out value) && value;
         }
 
+        // Float parameters and the head's look-at only pose the model, which nothing here reads.
         public void SetFloat(string name, float value)
         {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return ints.TryGetValue(name, out value) ? value : 0;
         }
 
         public void SetLookAtPosition(Vector3 lookAtPosition)
         {
-            this.lookAtPosition = lookAtPosition;
         }
 
         public void SetLookAtWeight(float weight)
         {
-            lookAtWeight = weight;
         }
 
-        // Playback of a recording: the Animator stops advancing its clips until StopPlayback.
+        // Playback of a recording: the Animator stops advancing its clips.
         public void StartPlayback()
         {
             inPlayback = true;
-        }
-
-        public void StopPlayback()
-        {
-            inPlayback = false;
         }
 
         // The clip playing on layer 0 (one entry, weight 1), or an empty array when none plays.
@@ -151,22 +116,16 @@ namespace UnityEngine
             }
         }
 
-        static void AdvanceAll(float deltaTime)
+        internal static void AdvanceAll(float deltaTime)
         {
             foreach (Animator animator in FindObjectsOfType<Animator>())
             {
                 if (animator != null && animator.enabled && animator.gameObject.activeInHierarchy
                     && !animator.inPlayback && animator.currentClip != null)
                 {
-                    animator.Advance(deltaTime * animator.speed);
+                    animator.Advance(deltaTime);
                 }
             }
-        }
-
-        [ModuleInitializer]
-        internal static void RegisterAfterUpdateHook()
-        {
-            Engine.AfterUpdateHooks.Add(AdvanceAll);
         }
     }
 

@@ -8,13 +8,8 @@ namespace UnityEngine
 
         // Loads happen at the end of the frame (see Engine.Frame).
         public static void LoadLevel(string name) { Engine.QueueLoad(Engine.SceneIndex(name), false, null); }
-        public static void LoadLevel(int index) { Engine.QueueLoad(index, false, null); }
         public static void LoadLevelAdditive(string name) { Engine.QueueLoad(Engine.SceneIndex(name), true, null); }
-        public static void LoadLevelAdditive(int index) { Engine.QueueLoad(index, true, null); }
-        public static AsyncOperation LoadLevelAsync(string name) { return LoadAsync(Engine.SceneIndex(name), false); }
-        public static AsyncOperation LoadLevelAsync(int index) { return LoadAsync(index, false); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return LoadAsync(Engine.SceneIndex(name), true); }
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) { return LoadAsync(index, true); }
 
         static AsyncOperation LoadAsync(int index, bool additive)
         {

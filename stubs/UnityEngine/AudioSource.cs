@@ -5,10 +5,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public float minDistance = 1f;
-        public float maxDistance = 500f;
         public float dopplerLevel = 1f;
 
         // Runtime state: a copy made by Instantiate is silent.

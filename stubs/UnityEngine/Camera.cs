@@ -7,8 +7,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         // The normalized viewport: (0,0) is the bottom-left corner of the screen, (1,1) the top-right.
         public Rect rect = new Rect(0f, 0f, 1f, 1f);

@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's UnityEngine: coroutines and yield instructions (YieldInstruction, Coroutine,
-// WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame, AsyncOperation).
+// WaitForSeconds, AsyncOperation).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,30 +20,18 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 
-    // A running coroutine. Resumed in the frame phase its current yield asks for (see Engine.Frame).
+    // A running coroutine. Resumed after Update once its current yield is done (see Engine.Frame).
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Phase { Update, Fixed, EndOfFrame }
-
         static readonly List<Coroutine> running = new List<Coroutine>();
 
         internal MonoBehaviour owner;
-        internal string methodName;
         IEnumerator routine;
         object waitFor;
         double resumeTime;
@@ -51,14 +39,14 @@ namespace UnityEngine
         bool done;
         Coroutine waiting;   // the coroutine that yielded this one
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine c = new Coroutine { owner = owner, routine = routine };
             running.Add(c);
             c.Step();
             return c;
@@ -112,17 +100,9 @@ namespace UnityEngine
             }
         }
 
-        bool IsDue(Phase phase)
+        bool IsDue()
         {
-            if (waitFor is WaitForFixedUpdate)
-            {
-                return phase == Phase.Fixed;
-            }
-            if (waitFor is WaitForEndOfFrame)
-            {
-                return phase == Phase.EndOfFrame;
-            }
-            if (phase != Phase.Update || waitFor is Coroutine)
+            if (waitFor is Coroutine)
             {
                 return false;
             }
@@ -133,11 +113,11 @@ namespace UnityEngine
             return Time.frameCount > yieldFrame && (!(waitFor is WaitForSeconds) || Time.now >= resumeTime);
         }
 
-        internal static void RunDue(Phase phase)
+        internal static void RunDue()
         {
             foreach (Coroutine c in running.ToArray())
             {
-                if (!c.done && c.owner && c.IsDue(phase))
+                if (!c.done && c.owner && c.IsDue())
                 {
                     c.Step();
                 }

@@ -14,9 +14,6 @@ namespace UnityEngine
         public static Action<string> LogSink = Console.WriteLine;
 
         public static readonly List<Action<float>> FixedStepHooks = new List<Action<float>>();
-        public static readonly List<Action<float>> AfterUpdateHooks = new List<Action<float>>();
-        public static readonly List<Action> BeforeGuiHooks = new List<Action>();
-        public static readonly List<Action> FrameEndHooks = new List<Action>();
         public static readonly List<Action> ResetHooks = new List<Action>();
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();     // live, assets too
@@ -111,7 +108,6 @@ namespace UnityEngine
             deferred.Clear();
             building = 0;
             Coroutine.Clear();
-            MonoBehaviour.ClearInvokes();
             pendingLoads.Clear();
             pendingDestroys.Clear();
             sceneNames.Clear();
@@ -119,10 +115,10 @@ namespace UnityEngine
             Resources.Clear();
             Time.Reset();
             fixedAccumulator = 0;
-            FrameTime = 1f / 60f;
             QuitRequested = false;
             Application.loadedLevel = 0;
             Application.loadedLevelName = "";
+            ResetIO();
             foreach (Action hook in ResetHooks)
             {
                 hook();
@@ -216,7 +212,6 @@ namespace UnityEngine
                 Time.fixedNow += Time.fixedDeltaTime;
                 Time.inFixedStep = true;
                 SendToStarted("FixedUpdate");
-                Coroutine.RunDue(Coroutine.Phase.Fixed);
                 foreach (Action<float> hook in FixedStepHooks.ToArray())
                 {
                     hook(Time.fixedDeltaTime);
@@ -226,18 +221,11 @@ namespace UnityEngine
 
             RunStarts();
             SendToStarted("Update");
-            Coroutine.RunDue(Coroutine.Phase.Update);
-            MonoBehaviour.RunDueInvokes();
-            foreach (Action<float> hook in AfterUpdateHooks.ToArray())
-            {
-                hook(Time.deltaTime);
-            }
+            Coroutine.RunDue();
+            Animator.AdvanceAll(Time.deltaTime);
             SendToStarted("LateUpdate");
             RenderCameras();
-            foreach (Action hook in BeforeGuiHooks.ToArray())
-            {
-                hook();
-            }
+            GUI.BeginFrame();
             foreach (MonoBehaviour script in ScriptsNow())
             {
                 if (script.live && script.started)
@@ -246,13 +234,9 @@ namespace UnityEngine
                     Send(script, "OnGUI");
                 }
             }
-            Coroutine.RunDue(Coroutine.Phase.EndOfFrame);
             RunDestroys();
             RunLoads();
-            foreach (Action hook in FrameEndHooks.ToArray())
-            {
-                hook();
-            }
+            EndIOFrame();
         }
 
         // ---- the frame's parts ----
@@ -345,14 +329,12 @@ namespace UnityEngine
             {
                 if (load.operation != null && !load.operation.allowSceneActivation)
                 {
-                    load.operation.progress = 0.9f;
                     continue;
                 }
                 pendingLoads.Remove(load);
                 LoadNow(load.index, load.additive);
                 if (load.operation != null)
                 {
-                    load.operation.progress = 1f;
                     load.operation.isDone = true;
                 }
             }
@@ -543,7 +525,6 @@ namespace UnityEngine
             {
                 Deactivate(script);
                 script.StopAllCoroutines();
-                script.CancelInvoke();
                 if (script.awoken)
                 {
                     Send(script, "OnDestroy");

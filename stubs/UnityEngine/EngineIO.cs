@@ -1,7 +1,6 @@
 // Stand-in for Unity 4's UnityEngine: the host driver's input and GUI half (Engine) and GuiRecord; not Unity API.
 using System.Collections.Generic;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace UnityEngine
@@ -109,14 +108,6 @@ namespace UnityEngine
             SetScreenSize(Screen.DefaultWidth, Screen.DefaultHeight);
             Screen.showCursor = true;
             PlayerPrefs.Load();
-        }
-
-        [ModuleInitializer]
-        internal static void RegisterIOHooks()
-        {
-            BeforeGuiHooks.Add(GUI.BeginFrame);
-            FrameEndHooks.Add(EndIOFrame);
-            ResetHooks.Add(ResetIO);
         }
     }
 }

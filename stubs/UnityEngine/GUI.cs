@@ -100,7 +100,7 @@ namespace UnityEngine
 
         static bool TakeClick(Rect r)
         {
-            if (!clickPending || clickX < r.x || clickX >= r.x + r.width || clickY < r.y || clickY >= r.y + r.height)
+            if (!clickPending || !r.Contains(new Vector2(clickX, clickY)))
                 return false;
             clickPending = false;
             return true;

@@ -158,16 +158,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type needed in new Type[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
-                }
-            }
             Component c = (Component)NewInstance(componentType);
             Attach(c);
             if (c is MonoBehaviour)
@@ -194,18 +184,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>() where T : Component
         {
             return (T[])GetComponents(typeof(T));
@@ -215,7 +193,7 @@ namespace UnityEngine
         {
             List<Component> found = new List<Component>();
             Collect(type, found, true, false);
-            return ToArray(found, type);
+            return (Component[])ToArray(found, type);
         }
 
         public T GetComponentInChildren<T>() where T : Component
@@ -239,17 +217,12 @@ namespace UnityEngine
             return (T[])GetComponentsInChildren(typeof(T), includeInactive);
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
         // Depth first from this object; without includeInactive only objects active in their tree.
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> found = new List<Component>();
             Collect(type, found, includeInactive, true);
-            return ToArray(found, type);
+            return (Component[])ToArray(found, type);
         }
 
         void Collect(Type type, List<Component> found, bool includeInactive, bool children)
@@ -274,16 +247,6 @@ namespace UnityEngine
             }
         }
 
-        static Component[] ToArray(List<Component> found, Type type)
-        {
-            Array result = Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++)
-            {
-                result.SetValue(found[i], i);
-            }
-            return (Component[])result;
-        }
-
         // ---- Unity 4 shorthands ----
 
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -291,7 +254,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Light light { get { return GetComponent<Light>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         // ---- finding ----
 
@@ -321,30 +283,6 @@ namespace UnityEngine
                 t = t.parent;
             }
             return !fromRoot || (object)t == null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in Engine.SceneObjects)
-            {
-                if (go.activeInHierarchy && go.tagName == tag)
-                {
-                    found.Add(go);
-                }
-            }
-            return found.ToArray();
         }
 
         // A named object with a mesh, a renderer and the matching collider (Unity 4: cylinder has a capsule).
@@ -392,61 +330,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Require(Deliver(methodName, value), methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            Require(Broadcast(methodName, value), methodName, options);
-        }
-
-        bool Broadcast(string methodName, object value)
-        {
-            bool received = Deliver(methodName, value);
-            foreach (Transform child in ownTransform.children.ToArray())
-            {
-                received |= child.gameObject.Broadcast(methodName, value);
-            }
-            return received;
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = ownTransform; (object)t != null; t = t.parent)
-            {
-                received |= t.gameObject.Deliver(methodName, value);
-            }
-            Require(received, methodName, options);
         }
 
         static void Require(bool received, string methodName, SendMessageOptions options)

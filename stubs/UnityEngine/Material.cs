@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's UnityEngine: Material (named float/texture/colour properties) and Shader.
+// Stand-in for Unity 4's UnityEngine: Material (named colour properties) and Shader.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public Shader shader;
 
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material(Shader shader)
@@ -20,8 +18,6 @@ namespace UnityEngine
         {
             name = source.name + " (Instance)";
             shader = source.shader;
-            floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
             colors = new Dictionary<string, Color>(source.colors);
         }
 
@@ -32,32 +28,13 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
+        // Float and texture properties only change how it draws, which nothing here reads.
         public void SetFloat(string propertyName, float value)
         {
-            floats[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float value;
-            return floats.TryGetValue(propertyName, out value) ? value : 0f;
         }
 
         public void SetTexture(string propertyName, Texture texture)
         {
-            textures[propertyName] = texture;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture texture;
-            return textures.TryGetValue(propertyName, out texture) ? texture : null;
         }
 
         public void SetColor(string propertyName, Color color)

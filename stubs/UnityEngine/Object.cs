@@ -130,12 +130,18 @@ namespace UnityEngine
                     }
                 }
             }
+            return (Object[])ToArray(found, type);
+        }
+
+        // The found objects in an array whose element type is `type` (so that it casts to T[]).
+        internal static Array ToArray<T>(List<T> found, Type type)
+        {
             Array result = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++)
             {
                 result.SetValue(found[i], i);
             }
-            return (Object[])result;
+            return result;
         }
 
         public static Object Instantiate(Object original)

@@ -1,11 +1,8 @@
-// Stand-in for Unity 4's UnityEngine: ParticleSystem (whether it plays and emits; no particles).
+// Stand-in for Unity 4's UnityEngine: ParticleSystem (whether it plays; no particles).
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        public bool enableEmission = true;
-        public float emissionRate = 10f;
-
         // Runtime state: a copy made by Instantiate is stopped.
         [System.NonSerialized] bool playing;
 

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
 
         public Transform transform
         {
@@ -60,18 +59,15 @@ namespace UnityEngine
         public const int AllLayers = ~0;
 
         static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f, 0f);
-        static Vector3 gravityValue = DefaultGravity;
 
         // ignoredLayers[a] has bit b set when layers a and b do not collide.
         static readonly int[] ignoredLayers = new int[32];
-        static readonly HashSet<Pair> ignoredPairs = new HashSet<Pair>();
         // The pairs in contact after the last step, and whether each was a trigger contact.
         static Dictionary<Pair, Contact> contacts = new Dictionary<Pair, Contact>();
 
         public static Vector3 gravity
         {
-            get { return gravityValue; }
-            set { gravityValue = value; }
+            get { return DefaultGravity; }
         }
 
         [ModuleInitializer]
@@ -100,24 +96,6 @@ namespace UnityEngine
             int layerMask = DefaultRaycastLayers)
         {
             return CastAll(origin, Vector3.zero, direction, distance, layerMask).ToArray();
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-        {
-            Vector3 line = end - start;
-            return Raycast(start, line, out hitInfo, line.magnitude, layerMask);
-        }
-
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo,
-            float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return First(CastAll(origin, new Vector3(radius, radius, radius), direction, distance, layerMask), out hitInfo);
         }
 
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction,
@@ -150,19 +128,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            Pair pair = new Pair(collider1, collider2);
-            if (ignore)
-            {
-                ignoredPairs.Add(pair);
-            }
-            else
-            {
-                ignoredPairs.Remove(pair);
-            }
         }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -348,16 +313,14 @@ namespace UnityEngine
             }
             // Each body moves from its own pose at the step's start, parents first: a body under another (a ragdoll's
             // bone) ends where its own velocity takes it, and is not carried along by its parent body's move as well.
-            List<Rigidbody> ordered = new List<Rigidbody>(bodies);
-            ordered.Sort((x, y) => Depth(x.transform).CompareTo(Depth(y.transform)));
             Dictionary<Rigidbody, Vector3> startPositions = new Dictionary<Rigidbody, Vector3>();
             Dictionary<Rigidbody, Quaternion> startRotations = new Dictionary<Rigidbody, Quaternion>();
-            foreach (Rigidbody body in ordered)
+            foreach (Rigidbody body in bodies)
             {
                 startPositions[body] = body.transform.position;
                 startRotations[body] = body.transform.rotation;
             }
-            foreach (Rigidbody body in ordered)
+            foreach (Rigidbody body in bodies)
             {
                 Bounds b;
                 body.Integrate(dt, extent.TryGetValue(body, out b) ? b.size : Vector3.one, startPositions[body], startRotations[body]);
@@ -437,12 +400,10 @@ namespace UnityEngine
 
         static void ResetState()
         {
-            gravityValue = DefaultGravity;
             for (int i = 0; i < ignoredLayers.Length; i++)
             {
                 ignoredLayers[i] = 0;
             }
-            ignoredPairs.Clear();
             contacts = new Dictionary<Pair, Contact>();
         }
 
@@ -463,7 +424,7 @@ namespace UnityEngine
             }
             Collider ca = a.collider;
             Collider cb = b.collider;
-            if (IgnoredLayers(ca.gameObject.layer, cb.gameObject.layer) || ignoredPairs.Contains(new Pair(ca, cb)))
+            if (IgnoredLayers(ca.gameObject.layer, cb.gameObject.layer))
             {
                 return null;
             }
@@ -472,9 +433,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            Vector3 va = a.body != null ? a.body.velocity : Vector3.zero;
-            Vector3 vb = b.body != null ? b.body.velocity : Vector3.zero;
-            return new Contact { a = a, b = b, trigger = trigger, relativeVelocity = vb - va };
+            return new Contact { a = a, b = b, trigger = trigger };
         }
 
         // Moves the moving body (or both, half each) out along the axis of least overlap and takes
@@ -561,9 +520,9 @@ namespace UnityEngine
                 return; // a wheel's contact is its own business, as in Unity
             }
             Send(ca, contact.a.body, "OnCollision" + phase,
-                new Collision { collider = cb, rigidbody = contact.b.body, relativeVelocity = contact.relativeVelocity });
+                new Collision { collider = cb, rigidbody = contact.b.body });
             Send(cb, contact.b.body, "OnCollision" + phase,
-                new Collision { collider = ca, rigidbody = contact.a.body, relativeVelocity = -contact.relativeVelocity });
+                new Collision { collider = ca, rigidbody = contact.a.body });
         }
 
         // To the collider's object, and to its body's object when that is another one.
@@ -640,8 +599,9 @@ namespace UnityEngine
             return new List<Rigidbody>(sceneBodies);
         }
 
-        // The colliders and bodies of the active scene objects in scene order, listed again only when
-        // the scene's structure changed (Engine.StructureVersion) since the last query.
+        // The colliders and bodies of the active scene objects in scene order (the bodies then sorted by
+        // depth, parents first), listed again only when the scene's structure changed (Engine.StructureVersion,
+        // which a new parent bumps too) since the last query.
         static readonly List<Collider> sceneColliders = new List<Collider>();
         static readonly List<Rigidbody> sceneBodies = new List<Rigidbody>();
         static int listedVersion = -1;
@@ -672,6 +632,7 @@ namespace UnityEngine
                     }
                 }
             }
+            sceneBodies.Sort((x, y) => Depth(x.transform).CompareTo(Depth(y.transform)));
             listedVersion = Engine.StructureVersion;
         }
 
@@ -688,7 +649,6 @@ namespace UnityEngine
             public Entry a;
             public Entry b;
             public bool trigger;
-            public Vector3 relativeVelocity; // b's velocity minus a's
         }
 
         // An unordered pair of colliders.

@@ -8,7 +8,6 @@ namespace UnityEngine
         // Not Unity: the seed the stand-in starts from and goes back to on Engine.Reset, so runs repeat.
         internal const int DefaultSeed = 0;
 
-        static int s_Seed = DefaultSeed;
         static System.Random s_Rng = new System.Random(DefaultSeed);
 
         [System.Runtime.CompilerServices.ModuleInitializer]
@@ -20,14 +19,7 @@ namespace UnityEngine
         // Not Unity: starts the generator again from the given seed.
         internal static void Reseed(int newSeed)
         {
-            s_Seed = newSeed;
             s_Rng = new System.Random(newSeed);
-        }
-
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { Reseed(value); }
         }
 
         // 0..1, both ends included.
@@ -78,21 +70,6 @@ namespace UnityEngine
                     if (sq > 1e-6f)
                     {
                         return v / (float)Math.Sqrt(sq);
-                    }
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                    {
-                        return v;
                     }
                 }
             }

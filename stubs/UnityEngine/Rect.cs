@@ -24,40 +24,25 @@ namespace UnityEngine
         public float xMin
         {
             get { return m_XMin; }
-            set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; }
         }
 
         public float yMin
         {
             get { return m_YMin; }
-            set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; }
         }
 
         public float xMax
         {
             get { return m_XMin + m_Width; }
-            set { m_Width = value - m_XMin; }
         }
 
         public float yMax
         {
             get { return m_YMin + m_Height; }
-            set { m_Height = value - m_YMin; }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
         }
 
         // Min edges inclusive, max edges exclusive, as Unity's.
         public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }

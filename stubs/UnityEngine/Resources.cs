@@ -52,8 +52,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject prefab = new GameObject(name);
-                prefab.isAsset = true;
+                GameObject prefab = Engine.Prefab(new GameObject(name));
                 return type == typeof(GameObject) ? (Object)prefab : prefab.AddComponent(type);
             }
             Object blank = (Object)Object.NewInstance(type);

@@ -51,10 +51,6 @@ namespace UnityEngine
         // Pending, applied by the next step, one a ForceMode (no arrays: Instantiate copies fields).
         Vector3 force, acceleration, impulse, velocityChange;
         Vector3 torque, angularAcceleration, angularImpulse, angularVelocityChange;
-        internal bool hasMovePosition;
-        internal Vector3 movePosition;
-        internal bool hasMoveRotation;
-        internal Quaternion moveRotation;
 
         public Vector3 position
         {
@@ -77,11 +73,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocityChange += force; break;
                 default: this.force += force; break;
             }
-        }
-
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            AddForce(transform.TransformDirection(force), mode);
         }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
@@ -128,31 +119,9 @@ namespace UnityEngine
             AddForce(direction * (explosionForce * falloff), mode);
         }
 
-        public void MovePosition(Vector3 position)
-        {
-            hasMovePosition = true;
-            movePosition = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            hasMoveRotation = true;
-            moveRotation = rot;
-        }
-
         // One fixed step of motion; inertia is the diagonal of a box of the given size (world axes).
         internal void Integrate(float dt, Vector3 size, Vector3 position, Quaternion rotation)
         {
-            if (hasMovePosition)
-            {
-                transform.position = position = movePosition;
-                hasMovePosition = false;
-            }
-            if (hasMoveRotation)
-            {
-                transform.rotation = rotation = moveRotation;
-                hasMoveRotation = false;
-            }
             if (isKinematic)
             {
                 ClearPending();

@@ -25,17 +25,7 @@ namespace UnityEngine
         public static float timeScale { get; set; }
         public static int frameCount { get; internal set; }
 
-        public static float fixedTime
-        {
-            get { return (float)fixedNow; }
-        }
-
         public static float realtimeSinceStartup
-        {
-            get { return (float)real; }
-        }
-
-        public static float unscaledTime
         {
             get { return (float)real; }
         }

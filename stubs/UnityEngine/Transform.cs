@@ -1,15 +1,9 @@
-// Stand-in for Unity 4's UnityEngine: Transform (hierarchy, local and world pose) and Space.
+// Stand-in for Unity 4's UnityEngine: Transform (hierarchy, local and world pose).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         Vector3 localPos = Vector3.zero;
@@ -61,7 +55,7 @@ namespace UnityEngine
             {
                 parentTransform.Refresh();
                 worldRot = parentTransform.worldRot * localRot;
-                worldScale = Multiply(parentTransform.worldScale, localScl);
+                worldScale = Vector3.Scale(parentTransform.worldScale, localScl);
             }
             clean = true;
         }
@@ -74,20 +68,20 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (ReferenceEquals(newParent, parentTransform))
             {
                 return;
             }
-            Vector3 pos = position;
-            Quaternion rot = rotation;
-            Vector3 scale = lossyScale;
+            Vector3 pos = Vector3.zero, scale = Vector3.zero;
+            Quaternion rot = Quaternion.identity;
+            if (worldPositionStays)
+            {
+                pos = position;
+                rot = rotation;
+                scale = lossyScale;
+            }
             bool wasActive = gameObject.activeInHierarchy;
             if ((object)parentTransform != null)
             {
@@ -105,7 +99,6 @@ namespace UnityEngine
                 position = pos;
                 rotation = rot;
                 localScl = (object)newParent == null ? scale : Divide(scale, newParent.lossyScale);
-                Moved();
             }
             Engine.ActiveChanged(gameObject, wasActive);
         }
@@ -190,12 +183,6 @@ namespace UnityEngine
             set { localScl = value; Moved(); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); Moved(); }
-        }
-
         // ---- world pose ----
 
         public Vector3 position
@@ -222,7 +209,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -246,48 +232,18 @@ namespace UnityEngine
             get { return rotation * Vector3.up; }
         }
 
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(localPos, localRot, localScl);
-                return (object)parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
-            }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.Scale(Divide(Vector3.one, localScl))
-                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRot), Vector3.one)
-                    * Matrix4x4.TRS(-localPos, Quaternion.identity, Vector3.one);
-                return (object)parentTransform == null ? local : local * parentTransform.worldToLocalMatrix;
-            }
-        }
-
         // ---- conversions between local and world space ----
 
         public Vector3 TransformPoint(Vector3 point)
         {
-            Vector3 inParent = localPos + localRot * Multiply(localScl, point);
+            Vector3 inParent = localPos + localRot * Vector3.Scale(localScl, point);
             return (object)parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 inParent = (object)parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
             return Divide(Quaternion.Inverse(localRot) * (inParent - localPos), localScl);
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 TransformDirection(Vector3 direction)
@@ -305,33 +261,6 @@ namespace UnityEngine
             return Quaternion.Inverse(rotation) * direction;
         }
 
-        public Vector3 InverseTransformDirection(float x, float y, float z)
-        {
-            return InverseTransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 inParent = localRot * Multiply(localScl, vector);
-            return (object)parentTransform == null ? inParent : parentTransform.TransformVector(inParent);
-        }
-
-        public Vector3 TransformVector(float x, float y, float z)
-        {
-            return TransformVector(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 inParent = (object)parentTransform == null ? vector : parentTransform.InverseTransformVector(vector);
-            return Divide(Quaternion.Inverse(localRot) * inParent, localScl);
-        }
-
-        public Vector3 InverseTransformVector(float x, float y, float z)
-        {
-            return InverseTransformVector(new Vector3(x, y, z));
-        }
-
         // ---- moving ----
 
         public void LookAt(Vector3 worldPosition)
@@ -346,84 +275,6 @@ namespace UnityEngine
             {
                 rotation = Quaternion.LookRotation(direction, worldUp);
             }
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
-        public void Rotate(Vector3 eulerAngles)
-        {
-            Rotate(eulerAngles, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            Turn(Quaternion.Euler(eulerAngles), relativeTo);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
-        }
-
-        void Turn(Quaternion turn, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-            {
-                localRot = localRot * turn;
-                Moved();
-            }
-            else
-            {
-                rotation = turn * rotation;
-            }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        static Vector3 Multiply(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
         static Vector3 Divide(Vector3 a, Vector3 b)

@@ -22,11 +22,10 @@ namespace XInputDotNetPure
 
     public struct GamePadButtons
     {
-        internal ButtonState start, back, leftShoulder, rightShoulder, a, b, x, y;
+        internal ButtonState start, back, rightShoulder, a, b, x, y;
 
         public ButtonState Start { get { return start; } }
         public ButtonState Back { get { return back; } }
-        public ButtonState LeftShoulder { get { return leftShoulder; } }
         public ButtonState RightShoulder { get { return rightShoulder; } }
         public ButtonState A { get { return a; } }
         public ButtonState B { get { return b; } }
@@ -36,10 +35,9 @@ namespace XInputDotNetPure
 
     public struct GamePadDPad
     {
-        internal ButtonState up, down, left, right;
+        internal ButtonState up, left, right;
 
         public ButtonState Up { get { return up; } }
-        public ButtonState Down { get { return down; } }
         public ButtonState Left { get { return left; } }
         public ButtonState Right { get { return right; } }
     }
@@ -85,14 +83,13 @@ namespace XInputDotNetPure
 
     public static class GamePad
     {
-        // What the host fed into one pad, and the vibration the game asked of it.
+        // What the host fed into one pad.
         class Pad
         {
             public bool connected;
             public readonly HashSet<string> pressed = new HashSet<string>();
             public float leftTrigger, rightTrigger;
             public Vector2 leftStick, rightStick;
-            public float leftMotor, rightMotor;
         }
 
         static readonly string[] buttonNames =
@@ -116,10 +113,8 @@ namespace XInputDotNetPure
             state.buttons.y = Button(pad, "Y");
             state.buttons.start = Button(pad, "Start");
             state.buttons.back = Button(pad, "Back");
-            state.buttons.leftShoulder = Button(pad, "LeftShoulder");
             state.buttons.rightShoulder = Button(pad, "RightShoulder");
             state.dPad.up = Button(pad, "DPadUp");
-            state.dPad.down = Button(pad, "DPadDown");
             state.dPad.left = Button(pad, "DPadLeft");
             state.dPad.right = Button(pad, "DPadRight");
             state.thumbSticks.left.value = pad.leftStick;
@@ -131,9 +126,6 @@ namespace XInputDotNetPure
 
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
-            Pad pad = pads[(int)playerIndex];
-            pad.leftMotor = leftMotor;
-            pad.rightMotor = rightMotor;
         }
 
         // ---- host side (not XInputDotNet API): the example and the tests feed the pads here ----
@@ -171,13 +163,6 @@ namespace XInputDotNetPure
         {
             pads[(int)playerIndex].leftStick = left;
             pads[(int)playerIndex].rightStick = right;
-        }
-
-        // The last SetVibration of the pad: x = left motor, y = right motor.
-        public static Vector2 HostGetVibration(PlayerIndex playerIndex)
-        {
-            Pad pad = pads[(int)playerIndex];
-            return new Vector2(pad.leftMotor, pad.rightMotor);
         }
 
         static ButtonState Button(Pad pad, string name)

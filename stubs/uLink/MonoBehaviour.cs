@@ -3,16 +3,10 @@ namespace uLink
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        // uLink's view of this object, added on first use (the prefab would hold one).
+        // uLink's view of this object (the prefab holds one).
         public NetworkView networkView
         {
-            get
-            {
-                NetworkView view = GetComponent<NetworkView>();
-                if (view == null)
-                    view = gameObject.AddComponent<NetworkView>();
-                return view;
-            }
+            get { return GetComponent<NetworkView>(); }
         }
     }
 }

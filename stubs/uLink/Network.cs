@@ -1,5 +1,4 @@
 // Stand-in for uLink (MuchDifferent): the networking server's static API; it sends nothing, and the host raises the connections.
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -37,16 +36,9 @@ namespace uLink
 
     public struct NetworkGroup
     {
-        public readonly int id;
-
-        public NetworkGroup(int id)
-        {
-            this.id = id;
-        }
-
         public static NetworkGroup unassigned
         {
-            get { return new NetworkGroup(0); }
+            get { return new NetworkGroup(); }
         }
     }
 
@@ -70,22 +62,8 @@ namespace uLink
         public static NetworkPlayer HostConnectPlayer()
         {
             NetworkPlayer player = new NetworkPlayer(++lastPlayerId);
-            Broadcast("uLink_OnPlayerConnected", player);
+            Engine.SendToAll("uLink_OnPlayerConnected", player);
             return player;
-        }
-
-        public static void HostDisconnectPlayer(NetworkPlayer player)
-        {
-            Broadcast("uLink_OnPlayerDisconnected", player);
-        }
-
-        static void Broadcast(string message, NetworkPlayer player)
-        {
-            HashSet<GameObject> receivers = new HashSet<GameObject>();
-            foreach (UnityEngine.MonoBehaviour script in Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
-                receivers.Add(script.gameObject);
-            foreach (GameObject go in receivers)
-                go.SendMessage(message, player, SendMessageOptions.DontRequireReceiver);
         }
 
         [ModuleInitializer]
