@@ -22,6 +22,7 @@ public class ActorPrefabs
     public LocalEnvironEffectScript environEffect;
     public ParticleSystem offRoadParticles;
     public GameObject aiStateTextMesh;
+    public GameObject bulletHoleDecal;
 
     // The rider's skeleton, the same in the template and in the rider models: bone, parent, position on the parent.
     static readonly (string bone, string parent, Vector3 position)[] Bones =
@@ -69,6 +70,7 @@ public class ActorPrefabs
         p.offRoadParticles = Art.ParticlesPrefab("OffRoadDust");
         p.aiStateTextMesh = Engine.Prefab(new GameObject("AIStateText"));
         Scenes.Add<TextMesh>(p.aiStateTextMesh);
+        p.bulletHoleDecal = Weapons.Decal("BulletHoleDecal");
         return p;
     }
 
@@ -248,7 +250,7 @@ public class ActorPrefabs
 
     // One rider on his bike. Players' input devices are the scene's defaults (the overseer then sets each player's
     // device from the menu's choice); AI riders fight for their team with the weapons they start with.
-    public static ActorReferencesScript Actor(string name, GameObject parent, Vector3 position, float heading,
+    public static ActorReferencesScript Actor(string name, GameObject parent, Vector3 position,
         InputManagerScript.EnumInputDevice device, AIBikeController.AIType ai, GameObject riderModel, ActorPrefabs p, params Weapon[] weapons)
     {
         bool isAI = device == InputManagerScript.EnumInputDevice.AI;
@@ -295,7 +297,7 @@ public class ActorPrefabs
         {
             g.myWeaponSelectionScript = weaponSelection;
             g.associatedBike = root.transform;
-            g.decalPrefabTestDEBUG = Weapons.Decal("BulletHoleDecal");
+            g.decalPrefabTestDEBUG = p.bulletHoleDecal;
             // not Default (the riders' helper triggers) nor the bikes' bodies (their box holds the rider): riders, cars, ground
             g.ShootableLayers = ProjectSettings.Mask(ProjectSettings.Road, ProjectSettings.Terrain, ProjectSettings.Ragdoll, ProjectSettings.VehicleColliders);
         });
@@ -403,7 +405,7 @@ public class ActorPrefabs
         Serialized.Add<EnemyIndicatorScript>(marker, e => { e.associatedActor = actor; e.indicator = arrow; });
 
         root.transform.position = position;
-        root.transform.rotation = Quaternion.Euler(0f, heading, 0f);
+        root.transform.rotation = Quaternion.identity;
         return actor;
     }
 

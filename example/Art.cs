@@ -3,9 +3,9 @@ using UnityEngine;
 
 public static class Art
 {
-    public static Texture2D Texture(string name, int width = 128, int height = 128)
+    public static Texture2D Texture(string name)
     {
-        Texture2D texture = new Texture2D(width, height);
+        Texture2D texture = new Texture2D(128, 128);
         texture.name = name;
         return texture;
     }
@@ -35,10 +35,5 @@ public static class Art
         ParticleSystem particles = Scenes.Add<ParticleSystem>(new GameObject(name));
         Engine.Prefab(particles.gameObject);
         return particles;
-    }
-
-    public static GUIStyle Style()
-    {
-        return new GUIStyle();
     }
 }

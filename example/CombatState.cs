@@ -2,10 +2,10 @@
 // editor would read it (a rider's health, stun, deflect, fall; the damage and loot popups over the players' bikes; the
 // impact effects and sounds of the hits); and `place`, which puts two riders side by side as one would in the editor.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static GameState;
 
 public static class CombatState
 {
@@ -22,7 +22,7 @@ public static class CombatState
         Vector3 v = a.rigidbody.velocity;
         Weapon selected = a.myWeaponSelectionScript.GetCurrentSelectedWeapon();
         IEnumerable<Weapon> carried = a.myWeaponSelectionScript.weaponInventory.Where(w => w != null);
-        return name + " position " + F(p.x) + " " + F(p.y) + " " + F(p.z) + " velocity " + F(v.x) + " " + F(v.y) + " " + F(v.z)
+        return name + " position " + P(p) + " velocity " + P(v)
             + " hp " + F(health.GetCurrentHP()) + "/" + F(health.GetMaxHP())
             + (health.GetIfRiderActionsStunned() ? " stunned" : "") + (melee.GetIfDeflecting() ? " deflecting" : "")
             + (melee.currentlyExecutingAMove ? " attacking" : "") + (a.myBikeScript.bKnockedOffBike ? " knocked off" : "")
@@ -70,7 +70,7 @@ public static class CombatState
         return actor != null ? actor.transform : null;
     }
 
-    static ActorReferencesScript Find(string name)
+    internal static ActorReferencesScript Find(string name)
     {
         return Object.FindObjectsOfType<ActorReferencesScript>().FirstOrDefault(r => r.name == name);
     }
@@ -117,10 +117,5 @@ public static class CombatState
     {
         return c.r == 1f && c.g == 1f && c.b == 1f ? "white" : c.r == 1f && c.g == 0f && c.b == 0f ? "red"
             : c.r == 0f && c.g == 1f && c.b == 0f ? "green" : "(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ")";
-    }
-
-    static string F(float f)
-    {
-        return f.ToString("0.###", CultureInfo.InvariantCulture);
     }
 }

@@ -41,7 +41,7 @@ public static class GameState
         ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[n - 1];
         BikeScript bike = player.myBikeScript;
         Vector3 p = bike.transform.position;
-        return "player " + n + " position " + F(p.x) + " " + F(p.y) + " " + F(p.z)
+        return "player " + n + " position " + P(p)
             + " heading " + F(bike.transform.eulerAngles.y) + " speed " + F(bike.GetForwardSpeed())
             + (bike.bInReverseGear ? " reverse" : "") + " nitro " + F(player.myPlayerResourcesObj.GetCurrentNitro())
             + (bike.bNitroOn ? " on" : " off") + (bike.bKnockedOffBike ? " knocked off" : "") + PlayerCamera(player);
@@ -109,10 +109,11 @@ public static class GameState
             if (ai == null || !ai.gameObject.activeInHierarchy) continue;
             BikeScript bike = ai.bikeScript;
             Vector3 p = bike.transform.position;
+            string place = " position " + P(p) + " fromCentre " + F(ai.distanceFromCenterOfRoad)
+                + (ai.toRightOfRoad ? " right" : " left") + " speed " + F(bike.GetForwardSpeed());
             if (ai.isPlayer)
             {
-                lines.Add("\n  " + bike.name + " (player) position " + F(p.x) + " " + F(p.y) + " " + F(p.z) + " fromCentre " + F(ai.distanceFromCenterOfRoad)
-                    + (ai.toRightOfRoad ? " right" : " left") + " speed " + F(bike.GetForwardSpeed()) + " node " + ai.roadNodeInFrontOfBikeIndex);
+                lines.Add("\n  " + bike.name + " (player)" + place + " node " + ai.roadNodeInFrontOfBikeIndex);
                 continue;
             }
             string rubberBand = "";
@@ -124,8 +125,7 @@ public static class GameState
                     ai.roadNodeInFrontOfBikeIndex, ai.roadNodeBehindBikeIndex, ai.distanceFromCenterOfRoad, ai.directionToRoadCenter, out d);
                 rubberBand = " player " + player.name + (ahead ? " ahead " : " behind ") + F(d);
             }
-            lines.Add("\n  " + bike.name + " position " + F(p.x) + " " + F(p.y) + " " + F(p.z) + " fromCentre " + F(ai.distanceFromCenterOfRoad)
-                + (ai.toRightOfRoad ? " right" : " left") + " speed " + F(bike.GetForwardSpeed()) + " heading " + F(bike.transform.eulerAngles.y)
+            lines.Add("\n  " + bike.name + place + " heading " + F(bike.transform.eulerAngles.y)
                 + " node " + ai.roadNodeInFrontOfBikeIndex + " gas " + F(ai.inputController.gasPedal) + " brake " + F(ai.inputController.brakePedal)
                 + " steer " + (ai.currentSteeringAlgorithm ?? "none") + rubberBand
                 + " target " + (ai.targetOfMeleeCombat ? ai.targetOfMeleeCombat.name : ai.targetTransformWeAreMagneting ? ai.targetTransformWeAreMagneting.name + " (magnet)" : "none"));
@@ -157,8 +157,24 @@ public static class GameState
         return o ? o.name : "none";
     }
 
-    static string F(float f)
+    // The print queries' numbers: to a thousandth (F) or a tenth (F1); a position x y z in either.
+    internal static string F(float f)
     {
         return f.ToString("0.###", CultureInfo.InvariantCulture);
+    }
+
+    internal static string F1(float f)
+    {
+        return f.ToString("0.#", CultureInfo.InvariantCulture);
+    }
+
+    internal static string P(Vector3 p)
+    {
+        return F(p.x) + " " + F(p.y) + " " + F(p.z);
+    }
+
+    internal static string P1(Vector3 p)
+    {
+        return F1(p.x) + " " + F1(p.y) + " " + F1(p.z);
     }
 }

@@ -66,24 +66,20 @@ public class InputScript
     public void Run(TextWriter output)
     {
         Engine.LogSink = s => output.WriteLine(s);
-        List<Command> ordered = commands.Select((c, i) => new { c, i }).OrderBy(x => x.c.frame).ThenBy(x => x.i).Select(x => x.c).ToList();
+        List<Command> ordered = commands.OrderBy(c => c.frame).ToList();
         int last = ordered.Count == 0 ? 0 : ordered[ordered.Count - 1].frame;
-        List<string> releaseKeys = new List<string>();
-        List<string> releaseButtons = new List<string>();
-        List<Action> releasePads = new List<Action>();
+        List<Action> release = new List<Action>();
         int next = 0;
         for (int frame = 0; frame <= last; frame++)
         {
-            foreach (string k in releaseKeys) Engine.SetKey(ParseKey(k), false);
-            foreach (string b in releaseButtons) Engine.SetButton(b, false);
-            foreach (Action a in releasePads) a();
-            releaseKeys.Clear(); releaseButtons.Clear(); releasePads.Clear();
+            foreach (Action a in release) a();
+            release.Clear();
 
             int first = next;
             while (next < ordered.Count && ordered[next].frame == frame)
             {
                 Command c = ordered[next++];
-                if (!IsReport(c.verb)) Apply(c, releaseKeys, releaseButtons, releasePads, output);
+                if (!IsReport(c.verb)) Apply(c, release, output);
             }
             if (frame == 0 && !ordered.Any(c => c.frame == 0 && c.verb == "load")) Game.LoadFirstScene();
             Engine.Frame();
@@ -104,15 +100,15 @@ public class InputScript
         return verb == "show" || verb == "print" || verb == "end";
     }
 
-    static void Apply(Command c, List<string> releaseKeys, List<string> releaseButtons, List<Action> releasePads, TextWriter output)
+    static void Apply(Command c, List<Action> release, TextWriter output)
     {
         string rest = string.Join(" ", c.args);
         switch (c.verb)
         {
-            case "key": Engine.SetKey(ParseKey(c.args[0]), true); releaseKeys.Add(c.args[0]); break;
+            case "key": Engine.SetKey(ParseKey(c.args[0]), true); release.Add(() => Engine.SetKey(ParseKey(c.args[0]), false)); break;
             case "keydown": Engine.SetKey(ParseKey(c.args[0]), true); break;
             case "keyup": Engine.SetKey(ParseKey(c.args[0]), false); break;
-            case "button": Engine.SetButton(rest, true); releaseButtons.Add(rest); break;
+            case "button": Engine.SetButton(rest, true); release.Add(() => Engine.SetButton(rest, false)); break;
             case "buttondown": Engine.SetButton(rest, true); break;
             case "buttonup": Engine.SetButton(rest, false); break;
             case "axis":
@@ -126,7 +122,7 @@ public class InputScript
                 if (widget == null) output.WriteLine("[ngui] no active widget named " + rest);
                 else widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
-            case "pad": Pad(c.args, releasePads); break;
+            case "pad": Pad(c.args, release); break;
             case "load": Engine.LoadScene(rest); break;
             case "connect": uLink.Network.HostConnectPlayer(); break;
             case "place":
@@ -137,7 +133,7 @@ public class InputScript
         }
     }
 
-    static void Pad(string[] a, List<Action> releasePads)
+    static void Pad(string[] a, List<Action> release)
     {
         PlayerIndex pad = (PlayerIndex)(int.Parse(a[0]) - 1);
         switch (a[1])
@@ -146,7 +142,7 @@ public class InputScript
             case "disconnect": GamePad.HostConnect(pad, false); break;
             case "press":
                 GamePad.HostSetButton(pad, a[2], true);
-                releasePads.Add(() => GamePad.HostSetButton(pad, a[2], false));
+                release.Add(() => GamePad.HostSetButton(pad, a[2], false));
                 break;
             case "down": GamePad.HostSetButton(pad, a[2], true); break;
             case "up": GamePad.HostSetButton(pad, a[2], false); break;

@@ -18,9 +18,10 @@ public static class LevelScenes
     {
         const float bend = 30f;
         ActorPrefabs p = ActorPrefabs.Build("DustStorm");
-        Weapon[] aiWeapons = AIWeapons();
-        Road.Build(false);
-        SceneController(p, bend,
+        Weapon[] all = Weapons.OverseerList();
+        Weapon[] aiWeapons = AIWeapons(all);
+        Road.Build(false, bend);
+        SceneController(p, bend, all,
             Missions.Race("RaceMission", bend, p, aiWeapons, 5),
             Missions.KillBeforeEscape("KillTheGangMission", bend, p, aiWeapons),
             Missions.Race("CrazyRaceMission", bend, p, aiWeapons, 5),
@@ -31,9 +32,10 @@ public static class LevelScenes
     {
         const float bend = -30f;
         ActorPrefabs p = ActorPrefabs.Build("SnowFlurry");
-        Weapon[] aiWeapons = AIWeapons();
-        Road.Build(true);
-        SceneController(p, bend,
+        Weapon[] all = Weapons.OverseerList();
+        Weapon[] aiWeapons = AIWeapons(all);
+        Road.Build(true, bend);
+        SceneController(p, bend, all,
             Missions.Race("RaceMission", bend, p, aiWeapons, 5),
             Missions.Race("SecondRaceMission", bend, p, aiWeapons, 4),
             Missions.KillBeforeTime("BlowEverythingUpMission", bend, p, aiWeapons),
@@ -44,14 +46,13 @@ public static class LevelScenes
     }
 
     // The weapons the AI riders start with: metal bat, pipe, police baton, tire iron (prefabs of the overseer's list).
-    static Weapon[] AIWeapons()
+    static Weapon[] AIWeapons(Weapon[] all)
     {
-        Weapon[] all = Weapons.OverseerList();
         return new Weapon[] { all[0], all[1], all[8], all[4] };
     }
 
     // The scene controller object with the level's managers, and the four players it lists.
-    static void SceneController(ActorPrefabs p, float bend, params MissionScript[] missions)
+    static void SceneController(ActorPrefabs p, float bend, Weapon[] all, params MissionScript[] missions)
     {
         GameObject controller = Scenes.Obj("SceneController");
         GameObject music = Scenes.Obj("Music", controller);
@@ -71,8 +72,8 @@ public static class LevelScenes
         ActorReferencesScript[] players = new ActorReferencesScript[devices.Length];
         for (int i = 0; i < players.Length; i++)
         {
-            Vector3 start = Road.Centre(Road.MarkerSpacing + 10f, bend) + new Vector3(-9f + 6f * i, 0f, 0f);
-            players[i] = ActorPrefabs.Actor("Player" + (i + 1), null, start, 0f, devices[i], AIBikeController.AIType.None, p.playerRiderModel, p);
+            Vector3 start = Road.Centre(Road.MarkerSpacing + 10f, bend) + new Vector3(Road.Lane(i), 0f, 0f);
+            players[i] = ActorPrefabs.Actor("Player" + (i + 1), null, start, devices[i], AIBikeController.AIType.None, p.playerRiderModel, p);
             players[i].gameObject.tag = "玩家";
         }
 
@@ -102,6 +103,6 @@ public static class LevelScenes
             a.debugDrawPathfindingIndices = false;
         });
         Serialized.Add<RRSpawnPool>(controller);
-        Pickups.Build(bend);
+        Pickups.Build(bend, all);
     }
 }

@@ -1,10 +1,10 @@
 // What the example's `print race` and `print targets` report: the mission playing as the HUD and the editor's inspector
 // show it (the racers' places, the kill missions' counters and clocks).
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static GameState;
 
 public static class MissionState
 {
@@ -30,7 +30,7 @@ public static class MissionState
         if (!(mission is KillSpecificEnemiesBeforeEscapeZoneMission) && !(mission is KillSpecificEnemiesBeforeTimeMission)) return "no kill mission";
         ActorReferencesScript[] targets = Field<ActorReferencesScript[]>(mission, "enemiesToKill");
         List<ActorReferencesScript> killed = Field<List<ActorReferencesScript>>(mission, "EnemiesKilledSoFar");
-        string clock = mission is KillSpecificEnemiesBeforeTimeMission ? " clock " + F(Field<float>(mission, "timeLeftInMission")) : "";
+        string clock = mission is KillSpecificEnemiesBeforeTimeMission ? " clock " + F1(Field<float>(mission, "timeLeftInMission")) : "";
         return "killed " + (killed == null ? 0 : killed.Count) + "/" + Field<int>(mission, "RequiredKillsToWin")
             + " escaped " + Field<int>(mission, "EnemiesEscapedSoFar") + clock + ":"
             + string.Concat(targets.Select(t => t == null ? " gone" : " " + t.name + (t.HealthTrackerPrefab.GetIfAlive() ? " alive" : " dead")));
@@ -39,10 +39,5 @@ public static class MissionState
     static T Field<T>(object o, string name)
     {
         return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-    }
-
-    static string F(float f)
-    {
-        return f.ToString("0.#", CultureInfo.InvariantCulture);
     }
 }

@@ -145,7 +145,7 @@ public static class Missions
 
     static ActorReferencesScript AIRider(string name, GameObject container, Vector3 position, AIBikeController.AIType ai, ActorPrefabs p, Weapon weapon)
     {
-        return ActorPrefabs.Actor(name, container, position, 0f, InputManagerScript.EnumInputDevice.AI, ai, p.thugRiderModel, p, weapon);
+        return ActorPrefabs.Actor(name, container, position, InputManagerScript.EnumInputDevice.AI, ai, p.thugRiderModel, p, weapon);
     }
 
     // A trigger across the road.

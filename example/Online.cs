@@ -6,9 +6,9 @@
 // stand-in instantiates the owner's one, Pad@Owner: the client's pad, whose InputSender sends the owner's GUI buttons
 // and arrow axes to the server as RPCs (the stand-in records them). Pad@Proxy and Pad@Creator stay blank placeholders.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using static GameState;
 
 public static class Online
 {
@@ -21,7 +21,7 @@ public static class Online
         GameObject[] points = new GameObject[4];
         for (int i = 0; i < points.Length; i++)
         {
-            points[i] = Scenes.Obj("OnlineSpawnPoint" + (i + 1), parent, Road.Centre(Road.MarkerSpacing, bend) + new Vector3(-9f + 6f * i, 1f, 0f));
+            points[i] = Scenes.Obj("OnlineSpawnPoint" + (i + 1), parent, Road.Centre(Road.MarkerSpacing, bend) + new Vector3(Road.Lane(i), 1f, 0f));
         }
         return points;
     }
@@ -50,7 +50,7 @@ public static class Online
         {
             Vector3 p = pad.transform.position;
             IEnumerable<uLink.NetworkView.RpcCall> calls = pad.networkView.rpcCalls;
-            lines.Add("\n  " + pad.name + " at " + F(p.x) + " " + F(p.y) + " " + F(p.z) + SpawnPointAt(p) + " rpcs " + calls.Count()
+            lines.Add("\n  " + pad.name + " at " + P(p) + SpawnPointAt(p) + " rpcs " + calls.Count()
                 + string.Concat(calls.Select(c => "\n    " + c)));
         }
         return string.Concat(lines);
@@ -62,10 +62,5 @@ public static class Online
         GameObject[] points = SceneControllerScript.sceneControllerScript ? SceneControllerScript.sceneControllerScript.bikeOnlineSpawnPoints : new GameObject[0];
         int i = System.Array.FindIndex(points, g => g != null && (g.transform.position - position).sqrMagnitude < 0.0001f);
         return i < 0 ? "" : " (spawn point " + i + ")";
-    }
-
-    static string F(float f)
-    {
-        return f.ToString("0.###", CultureInfo.InvariantCulture);
     }
 }

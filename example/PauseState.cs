@@ -1,9 +1,9 @@
 // What `print graphics` reports: the graphics settings the pause menu's presets apply, as the editor would show them:
 // Unity's quality level, shadow distance and anti-aliasing, and each player camera's far clip and image effects.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using static GameState;
 
 public static class PauseState
 {
@@ -26,10 +26,5 @@ public static class PauseState
                 + (fog != null && fog.enabled ? " fog from " + F(fog.startDistance) : "") + " effects on: " + (on.Count > 0 ? string.Join(" ", on) : "none");
         }
         return text;
-    }
-
-    static string F(float f)
-    {
-        return f.ToString("0.###", CultureInfo.InvariantCulture);
     }
 }

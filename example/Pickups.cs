@@ -5,9 +5,8 @@ using UnityEngine;
 
 public static class Pickups
 {
-    public static void Build(float bend)
+    public static void Build(float bend, Weapon[] all)
     {
-        Weapon[] all = Weapons.OverseerList();
         Weapon uzi = Weapons.Gun("Uzi", true, 0.1f, 5f);
         Weapon pistol = Weapons.Gun("Pistol", false, 0.3f, 10f);
         Row(bend, Road.MarkerSpacing + 20f, uzi, pistol, uzi, pistol);
@@ -20,7 +19,7 @@ public static class Pickups
         GameObject row = Scenes.Obj("WeaponPickups" + along);
         for (int i = 0; i < weapons.Length; i++)
         {
-            Vector3 position = Road.Centre(along, bend) + new Vector3(-9f + 6f * i, 1f, 0f);
+            Vector3 position = Road.Centre(along, bend) + new Vector3(Road.Lane(i), 1f, 0f);
             GameObject pickup = Scenes.Obj("WeaponPickup " + weapons[i].weaponName, row, position);
             Scenes.Add<BoxCollider>(pickup, c => { c.size = new Vector3(4f, 2f, 2f); c.isTrigger = true; });
             Art.Model(weapons[i].weaponName + " Pickup Model", pickup, position);

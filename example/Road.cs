@@ -15,9 +15,20 @@ public static class Road
         return new Vector3(bend * Mathf.Sin(z / 500f), 0f, z);
     }
 
-    public static void Build(bool snowy)
+    // The way the road heads at a distance along it (from its centre line there to a metre further on).
+    public static Quaternion Heading(float z, float bend)
     {
-        float bend = snowy ? -30f : 30f;
+        return Quaternion.LookRotation(Centre(z + 1f, bend) - Centre(z, bend));
+    }
+
+    // How far right of the centre line lane i of the four (from the left) is: its middle, 9 m and 3 m either side.
+    public static float Lane(int i)
+    {
+        return -9f + 6f * i;
+    }
+
+    public static void Build(bool snowy, float bend)
+    {
         GameObject road = Scenes.Obj(snowy ? "SnowyRoad" : "DesertRoad");
         Scenes.Add<RoadObjectScript>(road, r => r.roadWidth = Width);
 
@@ -57,7 +68,7 @@ public static class Road
     {
         GameObject manager = Scenes.Obj("RRTrafficManager");
         Vector3 centre = Centre(MarkerSpacing + 2f, bend);
-        Quaternion along = Quaternion.LookRotation(Centre(MarkerSpacing + 3f, bend) - centre);
+        Quaternion along = Heading(MarkerSpacing + 2f, bend);
         GameObject[] right = new GameObject[2];
         GameObject[] left = new GameObject[2];
         for (int i = 0; i < 2; i++)

@@ -112,7 +112,7 @@ public static class TrafficCars
     public static void EdysCoupe(float bend)
     {
         const float lane = 3f;
-        Quaternion heading = Quaternion.LookRotation(Road.Centre(901f, bend) - Road.Centre(900f, bend));
+        Quaternion heading = Road.Heading(900f, bend);
         Vector3 position = Road.Centre(900f, bend) + heading * new Vector3(lane, 0f, 0f);
         GameObject root = Scenes.Obj("EdysCoupe", null, position);
         root.transform.rotation = heading;

@@ -2,9 +2,9 @@
 // (which lane each car on the road keeps, where it is from player 1's bike, how fast it goes, its broken panels), how
 // many wait in the pool, the road nodes the cars may be in, the loose debris and the car storm cloud; and any Edy's car.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using static GameState;
 
 public static class TrafficState
 {
@@ -13,7 +13,7 @@ public static class TrafficState
         TrafficControllerScript2 traffic = TrafficControllerScript2.trafficControllerScript2;
         if (traffic == null) return "no traffic manager";
         ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[0];
-        Transform bike = player.myBikeScript.transform;
+        Vector2 bikePlace = RoadPlace(player.myBikeScript.transform.position);
         List<string> lines = new List<string>();
         List<string> edysCars = new List<string>();
         int pooled = 0;
@@ -26,40 +26,46 @@ public static class TrafficState
                 pooled++;
                 continue;
             }
-            lines.Add("\n  car" + i + " " + car.name.Replace("(Clone)", "") + " lane " + (ai.laneDistanceFromRoadCenter > 0f ? "right " : "left ")
-                + F(Mathf.Abs(ai.laneDistanceFromRoadCenter)) + (ai.driveCourseBackwards ? " oncoming" : " race direction")
-                + Where(car.transform, bike) + " speed " + F(Speed(car.transform)) + " node " + ai.roadNodeInFrontOfBikeIndex + Panels(car));
+            lines.Add("\n  car" + i + " " + car.name.Replace("(Clone)", "")
+                + Driving(ai.laneDistanceFromRoadCenter, ai.driveCourseBackwards, car.transform, bikePlace, ai.roadNodeInFrontOfBikeIndex) + Panels(car));
         }
         foreach (EdysVehicleAIControlScript edys in Object.FindObjectsOfType<EdysVehicleAIControlScript>())
         {
-            edysCars.Add("\n  Edy's " + edys.name + " lane " + (edys.laneDistanceFromRoadCenter > 0f ? "right " : "left ")
-                + F(Mathf.Abs(edys.laneDistanceFromRoadCenter)) + (edys.driveCourseBackwards ? " oncoming" : " race direction")
-                + Where(edys.transform, bike) + " speed " + F(Speed(edys.transform)) + " node " + edys.roadNodeInFrontOfBikeIndex
+            edysCars.Add("\n  Edy's " + edys.name
+                + Driving(edys.laneDistanceFromRoadCenter, edys.driveCourseBackwards, edys.transform, bikePlace, edys.roadNodeInFrontOfBikeIndex)
                 + " colour " + Colour(edys.GetComponentInChildren<Renderer>().material.color));
         }
         List<string> debris = traffic.activeCarMeshList.Where(d => d != null && d.activeInHierarchy && d.transform.parent == null)
-            .Select(d => d.name + Where(d.transform, bike) + " velocity " + P(d.rigidbody.velocity)).ToList();
+            .Select(d => d.name + Where(d.transform, bikePlace) + " velocity " + P1(d.rigidbody.velocity)).ToList();
         Transform cloud = traffic.CarStormCloudEffect.transform;
         return (lines.Count + pooled) + " cars: " + lines.Count + " on the road, " + pooled + " in the pool; player node "
-            + player.AIBikeControllerScript.roadNodeInFrontOfBikeIndex + Side(RoadPlace(bike.position)) + ", cars kept between nodes "
+            + player.AIBikeControllerScript.roadNodeInFrontOfBikeIndex + Side(bikePlace) + ", cars kept between nodes "
             + TrafficControllerScript2.earliestAllowedVehicleIndex + " and " + TrafficControllerScript2.furthestAllowedVehicleIndex + "; "
             + traffic.trafficDirection + " " + traffic.trafficDensity + "; debris queued " + traffic.activeCarMeshList.Count + ", loose "
             + debris.Count + (debris.Count > 0 ? ": " + string.Join(", ", debris) : "")
-            + "; cloud " + (cloud.gameObject.activeInHierarchy ? "raining" + Where(cloud, bike) : "off") + string.Concat(lines) + string.Concat(edysCars);
+            + "; cloud " + (cloud.gameObject.activeInHierarchy ? "raining" + Where(cloud, bikePlace) : "off") + string.Concat(lines) + string.Concat(edysCars);
     }
 
-    // Where it is on the road from the bike: ahead (or behind) along the road, and its own place right (or left) of the
-    // road's centre line; and how high above the road if it is off the ground.
-    static string Where(Transform t, Transform bike)
+    // A car's lane (right or left of the centre line, how far), which way it drives, where it is from the bike, its speed
+    // and the road node ahead of it.
+    static string Driving(float lane, bool backwards, Transform t, Vector2 bikePlace, int node)
+    {
+        return " lane " + (lane > 0f ? "right " : "left ") + F1(Mathf.Abs(lane)) + (backwards ? " oncoming" : " race direction")
+            + Where(t, bikePlace) + " speed " + F1(Speed(t)) + " node " + node;
+    }
+
+    // Where it is on the road from the bike (the bike's RoadPlace): ahead (or behind) along the road, and its own place
+    // right (or left) of the road's centre line; and how high above the road if it is off the ground.
+    static string Where(Transform t, Vector2 bikePlace)
     {
         Vector2 place = RoadPlace(t.position);
-        float ahead = place.x - RoadPlace(bike.position).x;
-        return (ahead >= 0f ? " ahead " : " behind ") + F(Mathf.Abs(ahead)) + Side(place) + (t.position.y >= 2f ? " above " + F(t.position.y) : "");
+        float ahead = place.x - bikePlace.x;
+        return (ahead >= 0f ? " ahead " : " behind ") + F1(Mathf.Abs(ahead)) + Side(place) + (t.position.y >= 2f ? " above " + F1(t.position.y) : "");
     }
 
     static string Side(Vector2 place)
     {
-        return (place.y >= 0f ? " at right " : " at left ") + F(Mathf.Abs(place.y));
+        return (place.y >= 0f ? " at right " : " at left ") + F1(Mathf.Abs(place.y));
     }
 
     // How far along the AI path (the road's centre line) the point is, and how far right (negative: left) of it.
@@ -97,29 +103,20 @@ public static class TrafficState
     static string Panels(GameObject car)
     {
         List<string> broken = new List<string>();
-        foreach (HealthScriptCarPart part in car.GetComponentsInChildren<HealthScriptCarPart>(true))
+        HealthScriptCarPart[] parts = car.GetComponentsInChildren<HealthScriptCarPart>(true);
+        foreach (HealthScriptCarPart part in parts)
         {
             if (part.GetCurrentHP() >= part.GetMaxHP()) continue;
             string state = part.damagedMesh.transform.parent == null ? " fell off" : part.damagedMesh.renderer.enabled ? " damaged" : "";
-            broken.Add(part.transform.parent.name + " " + F(part.GetCurrentHP()) + state);
+            broken.Add(part.transform.parent.name + " " + F1(part.GetCurrentHP()) + state);
         }
-        IEnumerable<string> shown = car.GetComponentsInChildren<HealthScriptCarPart>(true).SelectMany(p => p.gameObjectsToActivateWhenMeshFallsOff)
+        IEnumerable<string> shown = parts.SelectMany(p => p.gameObjectsToActivateWhenMeshFallsOff)
             .Where(g => g.activeSelf).Select(g => g.name);
         return broken.Count == 0 ? "" : " panels " + string.Join(", ", broken) + (shown.Any() ? " showing " + string.Join(" ", shown) : "");
     }
 
     static string Colour(Color c)
     {
-        return "(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ")";
-    }
-
-    static string P(Vector3 p)
-    {
-        return F(p.x) + " " + F(p.y) + " " + F(p.z);
-    }
-
-    static string F(float f)
-    {
-        return f.ToString("0.#", CultureInfo.InvariantCulture);
+        return "(" + F1(c.r) + ", " + F1(c.g) + ", " + F1(c.b) + ")";
     }
 }

@@ -1,9 +1,9 @@
 // What the example's `print weapons <rider>` and `print bombs` report: a rider's weapon slots as the HUD's d-pad and the
 // editor would show them, and the bombs, explosions and decals in the scene.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using static GameState;
 
 public static class WeaponState
 {
@@ -11,7 +11,7 @@ public static class WeaponState
     // switched on, whether the rear-view mirror shows, the "acquired" message while it is up, and a gun's aim assist targets.
     public static string Rider(string name)
     {
-        ActorReferencesScript a = Object.FindObjectsOfType<ActorReferencesScript>().FirstOrDefault(r => r.name == name);
+        ActorReferencesScript a = CombatState.Find(name);
         if (a == null) return "no rider " + name;
         WeaponSelectionScript selection = a.myWeaponSelectionScript;
         Weapon selected = selection.GetCurrentSelectedWeapon();
@@ -37,15 +37,15 @@ public static class WeaponState
         if (pivot.potentialAutoAimTargets.Count == 0) return "; aim assist targets none";
         float pixels = pivot.DetermineClosestTargetToCrossHair();
         return "; aim assist targets " + string.Join(" ", pivot.potentialAutoAimTargets.Select(t => Owner(t)))
-            + ", nearest " + Owner(pivot.GetClosestTargetToCrossHair()) + " " + F(pixels) + " px from the crosshair";
+            + ", nearest " + Owner(pivot.GetClosestTargetToCrossHair()) + " " + F1(pixels) + " px from the crosshair";
     }
 
     // The fuse countdowns over lit bombs, the explosions that went off (where), and the decals left (how many, on what).
     public static string Bombs()
     {
         IEnumerable<string> fuses = Object.FindObjectsOfType<FuseCountdownTextScript>()
-            .Select(f => "fuse " + f.GetComponent<TextMesh>().text + " at " + P(f.transform.position));
-        IEnumerable<string> explosions = Object.FindObjectsOfType<ExplosionScript>().Select(e => e.name + " at " + P(e.transform.position));
+            .Select(f => "fuse " + f.GetComponent<TextMesh>().text + " at " + P1(f.transform.position));
+        IEnumerable<string> explosions = Object.FindObjectsOfType<ExplosionScript>().Select(e => e.name + " at " + P1(e.transform.position));
         IEnumerable<string> decals = Object.FindObjectsOfType<DS_Decals>()
             .GroupBy(d => d.name).Select(g => g.Key + " x" + g.Count() + " on " + string.Join(" ", g.Select(d => Owner(d.transform)).Distinct()));
         return "fuses: " + string.Join(", ", fuses.DefaultIfEmpty("none")) + "; explosions: " + string.Join(", ", explosions.DefaultIfEmpty("none"))
@@ -58,15 +58,5 @@ public static class WeaponState
         for (Transform up = t; up != null; up = up.parent)
             if (up.GetComponent<ActorReferencesScript>()) return up.name;
         return t.root.name;
-    }
-
-    static string P(Vector3 p)
-    {
-        return F(p.x) + " " + F(p.y) + " " + F(p.z);
-    }
-
-    static string F(float f)
-    {
-        return f.ToString("0.#", CultureInfo.InvariantCulture);
     }
 }
