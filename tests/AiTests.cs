@@ -10,8 +10,8 @@ public class AiTests
     // Level 1 for one player, play begun, the player riding up his lane.
     static ActorReferencesScript StartRiding()
     {
-        Play.Run("10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590", "290 axis Gas (Mouse&KeyboardOnly) 1",
-            "300 axis Steer (Mouse&KeyboardOnly) 0.3", "315 axis Steer (Mouse&KeyboardOnly) 0", "320 end");
+        Play.Run(Play.LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "300 axis Steer (Mouse&KeyboardOnly) 0.3",
+            "315 axis Steer (Mouse&KeyboardOnly) 0", "320 end"));
         return SceneControllerScript.sceneControllerScript.playerActors[0];
     }
 

@@ -7,64 +7,44 @@ using Xunit;
 // opens on the rider's animation event 0.3 s (18 frames) after the button; play begins at about frame 297.
 public class MeleeTests
 {
-    static string[] LevelOne(params string[] more)
-    {
-        return new[] { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" }.Concat(more).ToArray();
-    }
-
-    static ActorReferencesScript Rider(string name)
-    {
-        return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
-    }
-
-    static ActorReferencesScript Player()
-    {
-        return SceneControllerScript.sceneControllerScript.playerActors[0];
-    }
-
-    static Collider Body(ActorReferencesScript a)
-    {
-        return a.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
-    }
-
     [Fact]
     public void AttackRightHitsTheAiBesideAndAKickShovesTheNextOnesBikeForKillCredit()
     {
-        string output = Play.Run(LevelOne("300 place Player1 beside Racer1 -2 40", "301 button Attack Right (Mouse&KeyboardOnly)",
+        string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 40", "301 button Attack Right (Mouse&KeyboardOnly)",
             "321 print popups", "340 place Player1 beside Racer2 -1.4", "341 button Kick (Mouse&KeyboardOnly)", "354 end"));
 
-        HealthScriptMotoRider racer1 = Rider("Racer1").HealthTrackerPrefab;
+        HealthScriptMotoRider racer1 = Play.Rider("Racer1").HealthTrackerPrefab;
         Assert.Equal(25f, racer1.GetCurrentHP());   // the helmet took the nail bat's 25
         Assert.True(racer1.GetIfRiderActionsStunned());
         Assert.Contains("[print] popups = 1: 25 white", output);
-        ActorReferencesScript racer2 = Rider("Racer2");
+        ActorReferencesScript racer2 = Play.Rider("Racer2");
         Assert.True(racer2.rigidbody.velocity.x > 4f);   // kicked to the right, where the melee range found him
 
         racer2.HealthTrackerPrefab.SubtractFromCurrentHP(-50f);   // he dies within the kick's 4 s of credit
-        Assert.Equal("你打败Racer2", Player().generalCombatScript.GetKillMessageToDisplay());
+        Assert.Equal("你打败Racer2", Play.Player().generalCombatScript.GetKillMessageToDisplay());
     }
 
     [Fact]
     public void TwoSwingsKillTheAiAndHisLootComesToThePlayer1Point2SecondsLater()
     {
-        string output = Play.Run(LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)",
+        string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)",
             "361 button Attack Right (Mouse&KeyboardOnly)", "383 show", "452 print rider Player1", "460 print rider Player1", "600 end"));
 
-        ActorReferencesScript racer1 = Rider("Racer1");
+        ActorReferencesScript racer1 = Play.Rider("Racer1");
         Assert.False(racer1.HealthTrackerPrefab.GetIfAlive());
         Assert.True(racer1.myBikeScript.bKnockedOffBike);
         Assert.Contains("\"你打败Racer1\"", output);
         string[] player = output.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("[print] rider Player1")).ToArray();
         Assert.True(player[0].Contains(" hp 90/100 ") && player[0].EndsWith(" weapons Nail Bat"), player[0]);   // 1.15 s after
         Assert.True(player[1].Contains(" hp 100/100 ") && player[1].EndsWith(" weapons Nail Bat,Metal Bat"), player[1]);
-        Assert.Equal(50, Player().myPlayerResourcesObj.currentMoney);
-        Assert.Equal(40f, Player().myPlayerResourcesObj.GetCurrentNitro());
+        Assert.Equal(50, Play.Player().myPlayerResourcesObj.currentMoney);
+        Assert.Equal(40f, Play.Player().myPlayerResourcesObj.GetCurrentNitro());
     }
 
     [Fact]
     public void EachHitPlaysItsTwoSubstancesEffectsAndOnlyAHumansHitPausesTime()
     {
-        string output = Play.Run(LevelOne("300 place Racer1 beside Player1 2 150", "350 print effects", "354 print time",
+        string output = Play.Run(Play.LevelOne("300 place Racer1 beside Player1 2 150", "350 print effects", "354 print time",
             "356 print time", "358 print time", "408 button Attack Right (Mouse&KeyboardOnly)", "428 print effects", "436 print time",
             "437 end"));
 
@@ -80,12 +60,12 @@ public class MeleeTests
     [Fact]
     public void DamageIsTheWeaponsPlusTheBodyPartsBonusOrTheArmoursShare()
     {
-        Play.Run(LevelOne("300 end"));
-        GeneralCombatScript player = Player().generalCombatScript;
-        Weapon nailBat = Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
-        ActorReferencesScript body = Rider("Racer1"), head = Rider("Racer2"), helmet = Rider("Racer3");
+        Play.Run(Play.LevelOne("300 end"));
+        GeneralCombatScript player = Play.Player().generalCombatScript;
+        Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
+        ActorReferencesScript body = Play.Rider("Racer1"), head = Play.Rider("Racer2"), helmet = Play.Rider("Racer3");
 
-        player.AttemptToDamageTarget(Body(body), nailBat);
+        player.AttemptToDamageTarget(Play.Body(body), nailBat);
         player.AttemptToDamageTarget(head.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider, nailBat);
         player.AttemptToDamageTarget(helmet.helmetPrefab.collider, nailBat);
 
@@ -101,10 +81,10 @@ public class MeleeTests
     [Fact]
     public void TheAisSwingAtADeflectingPlayerDoesNoDamageAndStunsTheAi()
     {
-        string output = Play.Run(LevelOne("300 place Racer1 beside Player1 2 60", "330 button Deflect (Mouse&KeyboardOnly)", "360 end"));
+        string output = Play.Run(Play.LevelOne("300 place Racer1 beside Player1 2 60", "330 button Deflect (Mouse&KeyboardOnly)", "360 end"));
 
-        Assert.Equal(90f, Player().HealthTrackerPrefab.GetCurrentHP());
-        Assert.True(Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
+        Assert.True(Play.Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
         Assert.Contains("我们偏转了攻击！！！", output);
     }
 
@@ -120,8 +100,8 @@ public class MeleeTests
 
         for (int i = 0; i < 2; i++)
         {
-            byPlayer.DamageDealtAttempt(46f, players[1].gameObject, Body(players[0]));
-            byAi.DamageDealtAttempt(46f, Rider("Racer1").gameObject, Body(players[1]));
+            byPlayer.DamageDealtAttempt(46f, players[1].gameObject, Play.Body(players[0]));
+            byAi.DamageDealtAttempt(46f, Play.Rider("Racer1").gameObject, Play.Body(players[1]));
             Engine.Frame();
         }
         Assert.Equal(8f, byPlayer.GetCurrentHP());
@@ -137,10 +117,10 @@ public class MeleeTests
     [Fact]
     public void TheLastPlayersDeathShowsGameOver3SecondsLaterAndRestartsTheLevel6SecondsLater()
     {
-        Play.Run(LevelOne("300 end"));
+        Play.Run(Play.LevelOne("300 end"));
         SceneControllerScript level = SceneControllerScript.sceneControllerScript;
-        Player().HealthTrackerPrefab.DamageDealtAttempt(200f, Rider("Racer1").gameObject, Body(Player()));
-        Assert.False(Player().HealthTrackerPrefab.GetIfAlive());
+        Play.Player().HealthTrackerPrefab.DamageDealtAttempt(200f, Play.Rider("Racer1").gameObject, Play.Body(Play.Player()));
+        Assert.False(Play.Player().HealthTrackerPrefab.GetIfAlive());
 
         Engine.Frames(179);
         Assert.DoesNotContain(Engine.ScreenList, r => r.text == "游戏结束");

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -6,22 +5,8 @@ using Xunit;
 
 public class MissionTests
 {
-    // One player into the main menu's level 1; H raises the alpha build level and X (re)loads that level's scene, which
-    // then plays without the first run's control selection.
-    static string StartLevel(int level, params string[] more)
-    {
-        List<string> lines = new List<string> { "10 ngui PlayButton", "20 ngui OnePlayerButton" };
-        for (int i = 1; i < level; i++) lines.Add((180 + 2 * i) + " key H");
-        lines.Add((180 + 2 * level) + " key X");
-        lines.AddRange(more);
-        lines.Add(System.Math.Max(190 + 2 * level, more.Select(l => int.Parse(l.Split(' ')[0]) + 1).DefaultIfEmpty(0).Max()) + " end");
-        return Play.Run(lines.ToArray());
-    }
-
     static RROverseerScript Overseer { get { return RROverseerScript.rrOverseerScript; } }
     static T Mission<T>() where T : MissionScript { return Assert.IsType<T>(Overseer.currentMissionPlaying); }
-    static ActorReferencesScript Player { get { return SceneControllerScript.sceneControllerScript.playerActors[0]; } }
-    static ActorReferencesScript Rider(string name) { return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name); }
 
     // A rider's bike put in a trigger zone (a finish line, an escape zone): the zone's trigger reports it.
     static void RideInto(ActorReferencesScript rider, Component zone)
@@ -32,7 +17,7 @@ public class MissionTests
 
     static void Kill(ActorReferencesScript target)
     {
-        target.HealthTrackerPrefab.DamageDealtAttempt(100f, Player.gameObject, target.collider);
+        target.HealthTrackerPrefab.DamageDealtAttempt(100f, Play.Player().gameObject, target.collider);
     }
 
     static bool Shows(string text) { return Engine.ScreenList.Any(r => r.text == text); }
@@ -45,16 +30,16 @@ public class MissionTests
     [Fact]
     public void RaceWinnerGetsMoneyHisPlaceAndLevelTwoLoadsSixSecondsLater()
     {
-        StartLevel(1);
+        Play.StartLevel(1);
         RaceMissionScript race = Mission<RaceMissionScript>();
         Assert.Equal(6, race.ActorsInTheRace.Count);
 
-        RideInto(Player, race.raceFinishLineZone);
-        Player.transform.position -= new Vector3(0f, 0f, 20f);
+        RideInto(Play.Player(), race.raceFinishLineZone);
+        Play.Player().transform.position -= new Vector3(0f, 0f, 20f);
         Engine.Frames(2);
-        RideInto(Player, race.raceFinishLineZone);   // the line reports a racer once
+        RideInto(Play.Player(), race.raceFinishLineZone);   // the line reports a racer once
 
-        Assert.Equal(400, Player.myPlayerResourcesObj.currentMoney);
+        Assert.Equal(400, Play.Player().myPlayerResourcesObj.currentMoney);
         Assert.True(Shows("你排名于1st") && Shows("恭喜！你可以前往下一关卡！"));
         Assert.Equal(2, Overseer.alphaBuildLevel);
         Assert.Equal(0, Overseer.activePlayers);
@@ -70,10 +55,10 @@ public class MissionTests
     [Fact]
     public void PlaceImageShowsEveryPlaceUpToTheLast()
     {
-        StartLevel(1, "200 axis Gas (Mouse&KeyboardOnly) 1", "495 axis Gas (Mouse&KeyboardOnly) 0");
+        Play.StartLevel(1, "200 axis Gas (Mouse&KeyboardOnly) 1", "495 axis Gas (Mouse&KeyboardOnly) 0");
         RaceMissionScript race = Mission<RaceMissionScript>();
         SceneControllerScript.sceneControllerScript.getRacerOrder();   // as the scene controller does every 5 frames
-        AIBikeController player = Player.myAIbikeControlScript;
+        AIBikeController player = Play.Player().myAIbikeControlScript;
         AIBikeController[] byPlace = race.ActorsInTheRace.OrderBy(a => a.currentRacePosition).ToArray();
         Assert.Equal(Enumerable.Range(1, 6), byPlace.Select(a => a.currentRacePosition));
         Assert.True(byPlace.Zip(byPlace.Skip(1), (a, b) => a.roadNodeBehindBikeIndex >= b.roadNodeBehindBikeIndex).All(x => x));
@@ -90,20 +75,20 @@ public class MissionTests
     [Fact]
     public void SecondPlaceAdvancesThirdPlaceReplaysTheLevel()
     {
-        StartLevel(1);
+        Play.StartLevel(1);
         RaceMissionScript race = Mission<RaceMissionScript>();
-        RideInto(Rider("Racer1"), race.raceFinishLineZone);
-        RideInto(Player, race.raceFinishLineZone);
+        RideInto(Play.Rider("Racer1"), race.raceFinishLineZone);
+        RideInto(Play.Player(), race.raceFinishLineZone);
         Assert.True(Shows("你排名于2nd") && Shows("恭喜！你赢得第二！\r\n可以前往下一关卡。"));
         Assert.Equal(2, Overseer.alphaBuildLevel);
 
-        StartLevel(1);
+        Play.StartLevel(1);
         race = Mission<RaceMissionScript>();
-        RideInto(Rider("Racer1"), race.raceFinishLineZone);
-        RideInto(Rider("Racer2"), race.raceFinishLineZone);
-        RideInto(Player, race.raceFinishLineZone);
+        RideInto(Play.Rider("Racer1"), race.raceFinishLineZone);
+        RideInto(Play.Rider("Racer2"), race.raceFinishLineZone);
+        RideInto(Play.Player(), race.raceFinishLineZone);
         Assert.True(Shows("你排名于3rd") && Shows("哇哦，连第二都没排上。\r\n下次加油，不要输得这么惨。"));
-        Assert.Equal(400, Player.myPlayerResourcesObj.currentMoney);
+        Assert.Equal(400, Play.Player().myPlayerResourcesObj.currentMoney);
         Assert.Equal(1, Overseer.alphaBuildLevel);
         MissionScript replaced = race;
         Engine.Frames(365);
@@ -116,15 +101,15 @@ public class MissionTests
     [Fact]
     public void KillingTheRequiredTargetsWinsAndTheNextLevelLoads()
     {
-        StartLevel(3);
+        Play.StartLevel(3);
         KillSpecificEnemiesBeforeEscapeZoneMission mission = Mission<KillSpecificEnemiesBeforeEscapeZoneMission>();
         Engine.Frame();
         Assert.True(Shows("Number2"));
 
-        Kill(Rider("Target1"));
+        Kill(Play.Rider("Target1"));
         Engine.Frames(50);
         Assert.True(Shows("Number1"));
-        Kill(Rider("Target3"));
+        Kill(Play.Rider("Target3"));
         Engine.Frames(50);
         Assert.True(Shows("Number0") && !Shows("任务完成！"));
         Engine.Frames(120);
@@ -139,16 +124,16 @@ public class MissionTests
     [Fact]
     public void TheSecondTargetToEscapeFailsTheMission()
     {
-        StartLevel(3);
+        Play.StartLevel(3);
         KillSpecificEnemiesBeforeEscapeZoneMission mission = Mission<KillSpecificEnemiesBeforeEscapeZoneMission>();
-        ActorReferencesScript target1 = Rider("Target1");
+        ActorReferencesScript target1 = Play.Rider("Target1");
 
-        RideInto(Player, mission.enemyEscapeZone);
+        RideInto(Play.Player(), mission.enemyEscapeZone);
         RideInto(target1, mission.enemyEscapeZone);
         Assert.True(target1 == null);
         Assert.False(Shows("他们逃跑了。任务失败！"));
 
-        RideInto(Rider("Target2"), mission.enemyEscapeZone);
+        RideInto(Play.Rider("Target2"), mission.enemyEscapeZone);
         Assert.True(Shows("他们逃跑了。任务失败！"));
         Assert.Equal(3, Overseer.alphaBuildLevel);
     }
@@ -157,16 +142,16 @@ public class MissionTests
     [Fact]
     public void KillBeforeTheClockWinsOrFailsWhenItRunsOut()
     {
-        StartLevel(6);
+        Play.StartLevel(6);
         KillSpecificEnemiesBeforeTimeMission mission = Mission<KillSpecificEnemiesBeforeTimeMission>();
         Engine.Frames(30);
         Assert.True(Shows(mission.timeClockGUIString.text) && float.Parse(mission.timeClockGUIString.text, System.Globalization.CultureInfo.InvariantCulture) < 90f);
-        foreach (string target in new[] { "Target1", "Target2", "Target3" }) Kill(Rider(target));
+        foreach (string target in new[] { "Target1", "Target2", "Target3" }) Kill(Play.Rider(target));
         Engine.Frames(170);
         Assert.True(Shows("任务完成！"));
         Assert.Equal(7, Overseer.alphaBuildLevel);
 
-        StartLevel(6);
+        Play.StartLevel(6);
         mission = Mission<KillSpecificEnemiesBeforeTimeMission>();
         SetPrivate(mission, "timeLeftInMission", 0.3f);
         Engine.Frames(30);
@@ -179,18 +164,18 @@ public class MissionTests
     [Fact]
     public void SurvivorReachingTheEscapeZoneWinsLevelSeven()
     {
-        StartLevel(7);
+        Play.StartLevel(7);
         SurvivalMissionScript mission = Mission<SurvivalMissionScript>();
         Engine.Frames(2);
-        Assert.Equal(40f, Player.HealthTrackerPrefab.GetCurrentHP());
-        Assert.Equal("Pipe", Player.myWeaponSelectionScript.GetCurrentSelectedWeapon().weaponName);
+        Assert.Equal(40f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
+        Assert.Equal("Pipe", Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon().weaponName);
         Assert.Equal(AIBikeController.AIDifficulty.VeryHard, AIGameController.AIGameControllerScript.bikeDifficulty);
         Assert.Equal(TrafficControllerScript2.TrafficDirection.CrazyMode, TrafficControllerScript2.trafficControllerScript2.trafficDirection);
         Assert.Equal("难度：极难\n\r交通流量：下雨\n\r交通密度：最大", GUIScript.guiScript.difficultyString.text);
 
-        RideInto(Rider("Chaser1"), mission.playerEscapeZone);
+        RideInto(Play.Rider("Chaser1"), mission.playerEscapeZone);
         Assert.False(Shows("你活下来了！"));
-        RideInto(Player, mission.playerEscapeZone);
+        RideInto(Play.Player(), mission.playerEscapeZone);
         Assert.True(Shows("你活下来了！"));
         Assert.Equal(8, Overseer.alphaBuildLevel);
     }
@@ -198,7 +183,7 @@ public class MissionTests
     [Fact]
     public void SpawnerHidesItsRidersAndShowsThemAgain()
     {
-        StartLevel(7);
+        Play.StartLevel(7);
         SpawnerScript spawner = Object.FindObjectOfType<SpawnerScript>();
         Assert.Equal(new[] { "Ambusher1", "Ambusher2" }, spawner.objectsToSpawn.Select(o => o.name));
         Assert.All(spawner.objectsToSpawn, o => Assert.False(o.activeSelf));
@@ -212,23 +197,23 @@ public class MissionTests
     [Fact]
     public void TimeTrialWonAtTheFinishZoneOrLostWhenTheClockRunsOut()
     {
-        StartLevel(8);
+        Play.StartLevel(8);
         TimeTrialMissionScript mission = Mission<TimeTrialMissionScript>();
         FinishZoneScript finish = Object.FindObjectOfType<FinishZoneScript>();
         Engine.Frames(30);
         Assert.True(Shows(mission.timeClockGUIString.text) && float.Parse(mission.timeClockGUIString.text, System.Globalization.CultureInfo.InvariantCulture) < 75f);
-        RideInto(Player, finish);
+        RideInto(Play.Player(), finish);
         Assert.True(Shows("你及时赶到了！"));
         Assert.Equal(1, Overseer.alphaBuildLevel);
         Engine.Frames(365);
         Assert.Equal("Alpha-dressRehersal", Application.loadedLevelName);
 
-        StartLevel(8);
+        Play.StartLevel(8);
         mission = Mission<TimeTrialMissionScript>();
         SetPrivate(mission, "timeLeftInMission", 0.2f);
         Engine.Frames(20);
         Assert.True(Shows("0.0") && Shows("时间到了。任务失败！"));
-        RideInto(Player, Object.FindObjectOfType<FinishZoneScript>());
+        RideInto(Play.Player(), Object.FindObjectOfType<FinishZoneScript>());
         Assert.False(Shows("你及时赶到了！"));
         Assert.Equal(8, Overseer.alphaBuildLevel);
     }

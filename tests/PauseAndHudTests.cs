@@ -4,24 +4,18 @@ using Xunit;
 
 public class PauseAndHudTests
 {
-    // Level 1 for one player, playing from frame ~300 (the first run's control selection is left by its start button).
-    static readonly string[] Playing = { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" };
-
-    static string Run(params string[] more)
-    {
-        return Play.Run(Playing.Concat(more).ToArray());
-    }
-
-    static void Frames(int n)
-    {
-        for (int i = 0; i < n; i++) Engine.Frame();
-    }
-
     static void Press(KeyCode key)
     {
         Engine.SetKey(key, true);
         Engine.Frame();
         Engine.SetKey(key, false);
+    }
+
+    static void Press(string button)
+    {
+        Engine.SetButton(button, true);
+        Engine.Frame();
+        Engine.SetButton(button, false);
     }
 
     static void Click(float x, float y)
@@ -35,20 +29,10 @@ public class PauseAndHudTests
         return Engine.ScreenList.LastOrDefault(r => r.text == text);
     }
 
-    static ActorReferencesScript Rider(string name)
-    {
-        return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
-    }
-
-    static Collider Body(ActorReferencesScript actor)
-    {
-        return actor.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
-    }
-
     [Fact]
     public void EscapePausesIntoTheMenuWhoseButtonsSetGraphicsDeviceResumeAndRestart()
     {
-        string output = Run("300 pad 1 connect", "320 key Escape", "350 click 214 555", "360 click 735 555", "361 end");
+        string output = Play.Run(Play.LevelOne("300 pad 1 connect", "320 key Escape", "350 click 214 555", "360 click 735 555", "361 end"));
 
         SceneControllerScript scene = SceneControllerScript.sceneControllerScript;
         ActorReferencesScript player = scene.playerActors[0];
@@ -67,13 +51,13 @@ public class PauseAndHudTests
 
         Press(KeyCode.Escape);
         Assert.Equal(0f, Time.timeScale);           // until the fade back (0.25 s) calls back
-        Frames(16);
+        Engine.Frames(16);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(scene.isGamePaused || Screen.showCursor);
         Assert.NotNull(Drawn("HealthMeterFill"));
 
         Press(KeyCode.Escape);
-        Frames(5);
+        Engine.Frames(5);
         Click(114, 658);
         Assert.True(Engine.QuitRequested);
         Click(267, 658);
@@ -86,8 +70,8 @@ public class PauseAndHudTests
     [Fact]
     public void TheHudShowsHpNitroMoneyWeaponsMessagesPopupsAndEnemyMarkers()
     {
-        Run("300 end");
-        ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[0];
+        Play.Run(Play.LevelOne("300 end"));
+        ActorReferencesScript player = Play.Player();
         GuiRecord hp = Drawn("HealthMeterFill");
         Assert.Equal(0.9f, hp.texCoords.width, 3);
         Assert.Equal(270f, hp.rect.width, 3);
@@ -95,18 +79,16 @@ public class PauseAndHudTests
         Assert.NotNull(Drawn("0.00"));
         Assert.NotNull(Drawn("Nail Bat Icon Selected"));
 
-        ActorReferencesScript racer = Rider("Racer1"), far = Rider("Racer5");
+        ActorReferencesScript racer = Play.Rider("Racer1"), far = Play.Rider("Racer5");
         Renderer marker = far.GetComponentInChildren<EnemyIndicatorScript>().indicator.GetComponent<Renderer>();
         Assert.True(marker.enabled);
-        player.HealthTrackerPrefab.DamageDealtAttempt(30f, racer.gameObject, Body(player));
+        player.HealthTrackerPrefab.DamageDealtAttempt(30f, racer.gameObject, Play.Body(player));
         far.HealthTrackerPrefab.ClaimCreditForKill(player.gameObject, 5f);
-        far.HealthTrackerPrefab.DamageDealtAttempt(60f, player.gameObject, Body(far));
+        far.HealthTrackerPrefab.DamageDealtAttempt(60f, player.gameObject, Play.Body(far));
         Weapon launcher = Object.FindObjectOfType<WeaponListScript>().possibleMeleeWeaponsToEquip.First(w => w is ProjectileWeapon);
         player.myWeaponSelectionScript.AcquireNewWeapon(launcher);
-        Engine.SetButton("Select Weapon 2 (Mouse&KeyboardOnly)", true);
-        Engine.Frame();
-        Engine.SetButton("Select Weapon 2 (Mouse&KeyboardOnly)", false);
-        Frames(30);
+        Press("Select Weapon 2 (Mouse&KeyboardOnly)");
+        Engine.Frames(30);
 
         hp = Drawn("HealthMeterFill");
         Assert.Equal(0.6f, hp.texCoords.width, 3);
@@ -122,17 +104,17 @@ public class PauseAndHudTests
         Assert.Equal("60", popup.GetComponent<TextMesh>().text);
         Assert.Same(player.myCameraPivot.transform, popup.transform.parent);
         float y = popup.transform.localPosition.y, alpha = popup.renderer.material.color.a;
-        Frames(10);
+        Engine.Frames(10);
         Assert.True(popup.transform.localPosition.y > y && popup.renderer.material.color.a < alpha);
     }
 
     [Fact]
     public void AQueuedPromptShowsAndAPauseGamePromptHoldsTheGameUntilReturn()
     {
-        Run("300 end");
+        Play.Run(Play.LevelOne("300 end"));
         TutorialScript tutorial = SceneControllerScript.sceneControllerScript.GetComponent<TutorialScript>();
         tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按回车继续", pauseGame = true }));
-        Frames(2);
+        Engine.Frames(2);
         Assert.NotNull(Drawn("按回车继续"));
         Assert.Equal(0f, Time.timeScale);
 
@@ -146,8 +128,8 @@ public class PauseAndHudTests
     [Fact]
     public void EachGraphicsPresetSetsItsQualityFarClipFogAndEffectsAndTheNextLevelStartsWithTheSavedOne()
     {
-        Run("320 key Escape", "340 end");
-        Camera camera = SceneControllerScript.sceneControllerScript.playerActors[0].myCamera;
+        Play.Run(Play.LevelOne("320 key Escape", "340 end"));
+        Camera camera = Play.Player().myCamera;
         // toolbar cell x: quality level, shadow distance, anti-aliasing, far clip, fog, motion blur
         foreach (float[] p in new[] { new[] { 314f, 3, 100, 2, 1000, 1, 1 }, new[] { 414f, 5, 250, 4, 2000, 0, 1 }, new[] { 114f, 0, 50, 0, 500, 1, 0 } })
         {
@@ -159,7 +141,7 @@ public class PauseAndHudTests
 
         Click(267, 658);
         Engine.Frame();
-        Assert.Equal(500f, SceneControllerScript.sceneControllerScript.playerActors[0].myCamera.farClipPlane);
+        Assert.Equal(500f, Play.Player().myCamera.farClipPlane);
         Assert.Equal(0, QualitySettings.GetQualityLevel());
     }
 
@@ -174,7 +156,7 @@ public class PauseAndHudTests
         ActorReferencesScript player2 = SceneControllerScript.sceneControllerScript.playerActors[1];
         Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_4, player2.myInputManager.inputDevice);
         Assert.Equal("游戏手柄4 ", PlayerPrefs.GetString("P2_controls"));
-        Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_1, SceneControllerScript.sceneControllerScript.playerActors[0].myInputManager.inputDevice);
+        Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_1, Play.Player().myInputManager.inputDevice);
 
         Click(267, 658);
         Engine.Frame();
@@ -184,8 +166,8 @@ public class PauseAndHudTests
     [Fact]
     public void WithTheRearViewMirrorOutTheMetersShrinkAndKeepTheirCrop()
     {
-        Run("300 end");
-        SceneControllerScript.sceneControllerScript.playerActors[0].myWeaponSelectionScript.ToggleWeaponRearViewMirror(true);
+        Play.Run(Play.LevelOne("300 end"));
+        Play.Player().myWeaponSelectionScript.ToggleWeaponRearViewMirror(true);
         Engine.Frame();
         GuiRecord hp = Drawn("HealthMeterFill"), nitro = Drawn("NitroMeterFill");
         Assert.Equal(189f, hp.rect.width, 3);
@@ -198,14 +180,14 @@ public class PauseAndHudTests
     [Fact]
     public void ANewWeaponMessageIsNotCutShortByTheTimerOfTheOneBefore()
     {
-        Run("300 end");
-        WeaponSelectionScript weapons = SceneControllerScript.sceneControllerScript.playerActors[0].myWeaponSelectionScript;
+        Play.Run(Play.LevelOne("300 end"));
+        WeaponSelectionScript weapons = Play.Player().myWeaponSelectionScript;
         weapons.SetWeaponAcquiredGUIMessageToDisplay("Pipe");
-        Frames(120);
+        Engine.Frames(120);
         weapons.SetWeaponAcquiredGUIMessageToDisplay("Sword");
-        Frames(150);    // the first message's 4 s are over
+        Engine.Frames(150);    // the first message's 4 s are over
         Assert.NotNull(Drawn("Sword acquired"));
-        Frames(100);
+        Engine.Frames(100);
         Assert.Null(Drawn("Sword acquired"));
     }
 
@@ -216,13 +198,11 @@ public class PauseAndHudTests
         TutorialScript tutorial = SceneControllerScript.sceneControllerScript.GetComponent<TutorialScript>();
         tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按A", gamepadOnly = true }));
         tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按空格", keyboardOnly = true }));
-        Frames(2);
+        Engine.Frames(2);
         Assert.Equal(new[] { 216f, 576f }, Engine.ScreenList.Where(r => r.text == "按空格").Select(r => r.rect.y));
         Assert.Null(Drawn("按A"));
 
-        Engine.SetButton("Deflect (Mouse&KeyboardOnly)", true);
-        Engine.Frame();
-        Engine.SetButton("Deflect (Mouse&KeyboardOnly)", false);
+        Press("Deflect (Mouse&KeyboardOnly)");
         Engine.Frame();
         Assert.Null(Drawn("按空格"));
         Assert.False(tutorial.enabled);

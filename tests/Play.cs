@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Xunit;
@@ -35,5 +36,38 @@ public static class Play
         Game.Prepare();
         InputScript.Parse(lines).Run(output);
         return output.ToString();
+    }
+
+    // Level 1 for one player, playing from frame ~297 (the first run's control selection is left by its start button at 280).
+    public static string[] LevelOne(params string[] more)
+    {
+        return new[] { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" }.Concat(more).ToArray();
+    }
+
+    // One player into the main menu's level 1; H raises the alpha build level and X (re)loads that level's scene, which
+    // then plays without the first run's control selection.
+    public static string StartLevel(int level, params string[] more)
+    {
+        List<string> lines = new List<string> { "10 ngui PlayButton", "20 ngui OnePlayerButton" };
+        for (int i = 1; i < level; i++) lines.Add((180 + 2 * i) + " key H");
+        lines.Add((180 + 2 * level) + " key X");
+        lines.AddRange(more);
+        lines.Add(System.Math.Max(190 + 2 * level, more.Select(l => int.Parse(l.Split(' ')[0]) + 1).DefaultIfEmpty(0).Max()) + " end");
+        return Run(lines.ToArray());
+    }
+
+    public static ActorReferencesScript Player()
+    {
+        return SceneControllerScript.sceneControllerScript.playerActors[0];
+    }
+
+    public static ActorReferencesScript Rider(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
+    }
+
+    public static UnityEngine.Collider Body(ActorReferencesScript a)
+    {
+        return a.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
     }
 }

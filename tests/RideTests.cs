@@ -6,19 +6,6 @@ using Xunit;
 
 public class RideTests
 {
-    // Level 1 for one player, playing from frame ~280 (the first run's control selection is left by its start button).
-    static readonly string[] Playing = { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" };
-
-    static string Run(params string[] more)
-    {
-        return Play.Run(Playing.Concat(more).ToArray());
-    }
-
-    static ActorReferencesScript Player()
-    {
-        return SceneControllerScript.sceneControllerScript.playerActors[0];
-    }
-
     // How far the player's camera is behind his bike, along the bike's heading.
     static float CameraBehind(ActorReferencesScript player)
     {
@@ -34,9 +21,9 @@ public class RideTests
     [Fact]
     public void GasSteerNitroKeyAndHandBrakeDriveTheBikeWithTheCameraBehindIt()
     {
-        string output = Run("281 axis Gas (Mouse&KeyboardOnly) 1", "340 end");
+        string output = Play.Run(Play.LevelOne("281 axis Gas (Mouse&KeyboardOnly) 1", "340 end"));
 
-        ActorReferencesScript player = Player();
+        ActorReferencesScript player = Play.Player();
         BikeScript bike = player.myBikeScript;
         Assert.True(bike.GetForwardSpeed() > 20f);
         Assert.True(bike.transform.position.z > 120f);     // up the road from the start line at z 110
@@ -75,9 +62,9 @@ public class RideTests
     [Fact]
     public void CameraPushedBackByNitroZoomedOutForABikerBesideOrbitedAndWarnedOfWhatIsBehindIt()
     {
-        Run("300 end");
+        Play.Run(Play.LevelOne("300 end"));
 
-        ActorReferencesScript player = Player();
+        ActorReferencesScript player = Play.Player();
         Transform bike = player.myBikeScript.transform;
         float behind = CameraBehind(player);
         Assert.InRange(behind, 5f, 7f);
@@ -89,7 +76,7 @@ public class RideTests
         Engine.SetButton("Nitro (Mouse&KeyboardOnly)", false);
 
         // a racer held still 4 m to our right: the camera zooms out about 3 m (his distance less 1)
-        ActorReferencesScript racer = Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == "Racer1");
+        ActorReferencesScript racer = Play.Rider("Racer1");
         racer.rigidbody.isKinematic = true;
         racer.transform.position = bike.position + bike.right * 4f;
         Engine.Frames(60);
@@ -123,7 +110,7 @@ public class RideTests
         Play.Run("5 pad 1 connect", "10 ngui PlayButton", "20 ngui OnePlayerButton", "275 click 520 277", "280 click 676 590",
             "281 pad 1 triggers 0 1", "330 end");
 
-        ActorReferencesScript player = Player();
+        ActorReferencesScript player = Play.Player();
         BikeScript bike = player.myBikeScript;
         Assert.Equal(InputManagerScript.EnumInputDevice.GAMEPAD_1, player.myInputManager.inputDevice);
         Assert.True(bike.GetForwardSpeed() > 10f);
@@ -162,11 +149,11 @@ public class RideTests
     [Fact]
     public void KnockedOffTheRiderSlidesToAStopUnderTheCrashCameraThenRespawnsOnTheRoad()
     {
-        Run("281 axis Gas (Mouse&KeyboardOnly) 1", "340 end");
+        Play.Run(Play.LevelOne("281 axis Gas (Mouse&KeyboardOnly) 1", "340 end"));
 
-        ActorReferencesScript player = Player();
+        ActorReferencesScript player = Play.Player();
         BikeScript bike = player.myBikeScript;
-        Transform riderBody = player.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider.transform;
+        Transform riderBody = Play.Body(player).transform;
         Transform pivot = player.myCameraPivot.transform;
         Vector3 fallAt = bike.transform.position;
         bike.StartCoroutine(bike.FallOffBikeFromBeatDown());

@@ -8,11 +8,6 @@ using Xunit;
 // the manager's first cars come about 3.5 s later (its lane picks follow the stand-in's seeded Random).
 public class TrafficTests
 {
-    static string[] LevelOne(params string[] more)
-    {
-        return new[] { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" }.Concat(more).ToArray();
-    }
-
     static TrafficControllerScript2 Traffic { get { return TrafficControllerScript2.trafficControllerScript2; } }
 
     static List<UnityCarAIControlScript> Cars()
@@ -49,7 +44,7 @@ public class TrafficTests
     [Fact]
     public void Level1PutsPooledCarsInTheRightLanesAheadOfAndBehindThePlayerDrivingTheRaceDirection()
     {
-        Play.Run(LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "560 end"));
+        Play.Run(Play.LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "560 end"));
 
         Assert.Equal(TrafficControllerScript2.TrafficDirection.RightLaneOnly, Traffic.trafficDirection);
         List<UnityCarAIControlScript> cars = Cars();
@@ -80,7 +75,7 @@ public class TrafficTests
     [Fact]
     public void TwoBatHitsOnADrivingCarsDoorMakeItFallOffWithTheCarsVelocityAndShowTheDriver()
     {
-        Play.Run(LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "521 place Player1 beside car0 -2.2 80",
+        Play.Run(Play.LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "521 place Player1 beside car0 -2.2 80",
             "522 button Attack Right (Mouse&KeyboardOnly)", "570 button Attack Right (Mouse&KeyboardOnly)", "590 end"));
 
         UnityCarAIControlScript car = Cars()[0];
@@ -141,11 +136,8 @@ public class TrafficTests
     [Fact]
     public void Level7RainsCarsFromTheCloudIntoTheLanesTheLeftOnesMirroringTheRight()
     {
-        List<string> lines = new List<string> { "10 ngui PlayButton", "20 ngui OnePlayerButton" };
-        for (int i = 1; i < 7; i++) lines.Add((180 + 2 * i) + " key H");
-        lines.Add("194 key X");
-        lines.Add("300 end");
-        Play.Run(lines.ToArray());
+        Play.StartLevel(7);
+        Engine.Frames(96);   // on to frame 300
 
         Assert.True(Traffic.isCarRainModeOn && Traffic.CarStormCloudEffect.gameObject.activeInHierarchy);
         Assert.True(Traffic.CarStormCloudEffect.transform.position.y > 40f);
@@ -164,7 +156,7 @@ public class TrafficTests
     [Fact]
     public void AtEachSpawnTheLooseDebrisBeyond15IsSwitchedOffOldestFirst()
     {
-        Play.Run(LevelOne("300 end"));
+        Play.Run(Play.LevelOne("300 end"));
         List<GameObject> knockedOff = new List<GameObject>();
         foreach (UnityCarAIControlScript car in Cars())
         {

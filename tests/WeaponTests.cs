@@ -11,23 +11,13 @@ public class WeaponTests
 {
     static string[] Stopped(params string[] more)
     {
-        return new[] { "0 pad 1 connect", "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590",
-            "285 pad 1 triggers 0 1", "350 pad 1 triggers 1 0", "388 pad 1 triggers 0 0" }.Concat(more).ToArray();
-    }
-
-    static ActorReferencesScript Rider(string name)
-    {
-        return Object.FindObjectsOfType<ActorReferencesScript>().First(a => a.name == name);
-    }
-
-    static ActorReferencesScript Player()
-    {
-        return SceneControllerScript.sceneControllerScript.playerActors[0];
+        return Play.LevelOne(new[] { "0 pad 1 connect", "285 pad 1 triggers 0 1", "350 pad 1 triggers 1 0",
+            "388 pad 1 triggers 0 0" }.Concat(more).ToArray());
     }
 
     static WeaponSelectionScript Selection()
     {
-        return Player().myWeaponSelectionScript;
+        return Play.Player().myWeaponSelectionScript;
     }
 
     static string[] Slots()
@@ -35,23 +25,18 @@ public class WeaponTests
         return Selection().weaponInventory.Select(w => w ? w.weaponName : null).ToArray();
     }
 
-    static Collider Body(ActorReferencesScript a)
-    {
-        return a.riderPrefab.GetComponent<RiderAttributesScript>().mainBodyCollider;
-    }
-
     // The crosshair's line of fire: from the gun's muzzle to the point 100 m down the camera's view.
     static Ray LineOfFire()
     {
-        Vector3 origin = Player().riderPrefab.GetComponent<RiderAttributesScript>().GunWeaponLineOfFireOrigin.position;
-        Transform camera = Player().myCamera.transform;
+        Vector3 origin = Play.Player().riderPrefab.GetComponent<RiderAttributesScript>().GunWeaponLineOfFireOrigin.position;
+        Transform camera = Play.Player().myCamera.transform;
         return new Ray(origin, camera.position + camera.forward * 100f - origin);
     }
 
     // Puts a rider's bike, standing, so that his body is at the point.
     static void PutBody(ActorReferencesScript a, Vector3 point)
     {
-        a.transform.position += point - Body(a).transform.position;
+        a.transform.position += point - Play.Body(a).transform.position;
         a.rigidbody.velocity = Vector3.zero;
     }
 
@@ -102,9 +87,9 @@ public class WeaponTests
         Assert.Equal(2, Selection().GetWeaponInventorySlotSelected());
         Assert.Same(Selection().GetRightHandWeaponTransform().parent, bomb.PhysicalWeaponObject.transform.parent);
         Assert.True(bomb.GetComponent<FuseDroppableExpendableCombatScript>().enabled);
-        Assert.False(Player().myGunCombatScript.enabled);
+        Assert.False(Play.Player().myGunCombatScript.enabled);
         Assert.False(Object.FindObjectsOfType<Weapon>().First(w => w.weaponName == "Uzi").PhysicalWeaponObject.activeSelf);
-        Assert.True(Player().rearViewMirrorCamera.gameObject.activeSelf);
+        Assert.True(Play.Player().rearViewMirrorCamera.gameObject.activeSelf);
         Assert.DoesNotContain(Engine.ScreenList, r => r.text == "Crosshair");
     }
 
@@ -113,20 +98,20 @@ public class WeaponTests
     {
         // the Uzi selected; the right stick aims up 10 frames, level with a rider's chest 8 m ahead
         Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
-        ActorReferencesScript racer = Rider("Racer1");
+        ActorReferencesScript racer = Play.Rider("Racer1");
 
         Fire(30, () => PutBody(racer, LineOfFire().GetPoint(8f)));
 
         Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
-        Assert.True(Decals("BulletHoleDecal", Body(racer).transform) > 0);
+        Assert.True(Decals("BulletHoleDecal", Play.Body(racer).transform) > 0);
     }
 
     [Fact]
     public void AGrenadeFallingOnTheRoadExplodesThereThrowingRidersOffWithoutAWeaponsDamage()
     {
         Play.Run(Stopped("390 end"));
-        ActorReferencesScript racer = Rider("Racer1");
-        PutBody(racer, Player().transform.position + new Vector3(6f, 1.5f, 20f));
+        ActorReferencesScript racer = Play.Rider("Racer1");
+        PutBody(racer, Play.Player().transform.position + new Vector3(6f, 1.5f, 20f));
         PhysicalProjectileWeapon launcher = Object.FindObjectsOfType<WeaponPickupScript>().Select(p => p.AssociatedWeapon).OfType<PhysicalProjectileWeapon>().First();
 
         GameObject grenade = Object.Instantiate(launcher.PhysicalProjectile, racer.transform.position + new Vector3(-2f, 1f, 0f), Quaternion.identity) as GameObject;
@@ -153,15 +138,15 @@ public class WeaponTests
         Assert.Null(bomb.transform.parent);
         Assert.False(bomb.rigidbody.isKinematic);
 
-        ActorReferencesScript racer = Rider("Racer1");
+        ActorReferencesScript racer = Play.Rider("Racer1");
         PutBody(racer, bomb.transform.position + new Vector3(2f, 1.4f, 0f));
         Engine.Frames(30);   // the fuse runs out at frame 575
 
         Assert.NotNull(Object.FindObjectOfType<ExplosionScript>());
         Assert.True(racer.myBikeScript.bKnockedOffBike);
         Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
-        Assert.False(Player().myBikeScript.bKnockedOffBike);
-        Assert.Equal(90f, Player().HealthTrackerPrefab.GetCurrentHP());
+        Assert.False(Play.Player().myBikeScript.bKnockedOffBike);
+        Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
     }
 
     [Fact]
@@ -227,7 +212,7 @@ public class WeaponTests
     public void AnAIRiderDisarmedDropsHisWeaponWhichFlies()
     {
         Play.Run(Stopped("340 end"));
-        WeaponSelectionScript ai = Rider("Racer1").myWeaponSelectionScript;
+        WeaponSelectionScript ai = Play.Rider("Racer1").myWeaponSelectionScript;
         Weapon bat = ai.GetCurrentSelectedWeapon();
 
         ai.Disarmed();
@@ -248,21 +233,14 @@ public class WeaponTests
         Transform road = GameObject.Find("RoadPiece1").transform;
         Weapon uzi = Selection().GetCurrentSelectedWeapon();
 
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
-        Engine.Frames(60);
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
-        Engine.Frames(10);
+        Fire(60);
+        Engine.Frames(9);
         Assert.Equal(9, Decals("BulletHoleDecal", road));
 
         ((ProjectileWeapon)uzi).bFullAuto = false;
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
-        Engine.Frames(60);
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
-        Engine.Frames(10);
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
-        Engine.Frame();
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
-        Engine.Frame();
+        Fire(60);
+        Engine.Frames(9);
+        Fire(1);
         Assert.Equal(11, Decals("BulletHoleDecal", road));
     }
 
@@ -273,13 +251,13 @@ public class WeaponTests
     public void AutoAimTurnsTheShotToATargetWithinItsRadiusOfTheCrosshair()
     {
         Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
-        ActorReferencesScript racer = Rider("Racer1");
-        PlayerCameraPivotScript pivot = Player().myCameraPivot.GetComponent<PlayerCameraPivotScript>();
-        System.Action<float> aside = metres => PutBody(racer, LineOfFire().GetPoint(8f) + Player().transform.right * metres);
+        ActorReferencesScript racer = Play.Rider("Racer1");
+        PlayerCameraPivotScript pivot = Play.Player().myCameraPivot.GetComponent<PlayerCameraPivotScript>();
+        System.Action<float> aside = metres => PutBody(racer, LineOfFire().GetPoint(8f) + Play.Player().transform.right * metres);
 
         Fire(1, () => aside(1.2f));
-        Assert.Contains(pivot.potentialAutoAimTargets, t => t == Body(racer).transform);
-        Assert.DoesNotContain(pivot.potentialAutoAimTargets, t => t == Body(Player()).transform);
+        Assert.Contains(pivot.potentialAutoAimTargets, t => t == Play.Body(racer).transform);
+        Assert.DoesNotContain(pivot.potentialAutoAimTargets, t => t == Play.Body(Play.Player()).transform);
         Assert.True(pivot.DetermineClosestTargetToCrossHair() > 40f);
         Assert.Equal(50f, racer.HealthTrackerPrefab.GetCurrentHP());
 
@@ -294,8 +272,8 @@ public class WeaponTests
     {
         Play.Run(Stopped("400 end"));
         DroppableExplosiveWeapon pipeBomb = (DroppableExplosiveWeapon)Selection().weaponInventory[2];
-        Vector3 at = Player().transform.position + new Vector3(0f, 0.5f, 40f);
-        ActorReferencesScript inside = Rider("Racer1"), outside = Rider("Racer2");
+        Vector3 at = Play.Player().transform.position + new Vector3(0f, 0.5f, 40f);
+        ActorReferencesScript inside = Play.Rider("Racer1"), outside = Play.Rider("Racer2");
         inside.transform.position = at + new Vector3(4f, -0.5f, 0f);    // its bike's side 3.6 m from the blast
         outside.transform.position = at + new Vector3(-7f, -0.5f, 0f);  // 6.6 m
         inside.rigidbody.velocity = outside.rigidbody.velocity = Vector3.zero;
