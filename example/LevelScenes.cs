@@ -90,7 +90,15 @@ public static class LevelScenes
         Online.Server(controller);
         Hud.Setup(Serialized.Add<GUIScript>(controller));
         Serialized.Add<QualityControlScript>(controller);
-        Serialized.Add<TutorialScript>(controller, t => t.tutorialMessageFormat = Hud.Text("", 0.3f, 0.4f, 24));
+        Serialized.Add<TutorialScript>(controller, t =>
+        {
+            t.tutorialMessageFormat = Hud.Text("", 0.3f, 0.4f, 24);
+            t.builtInTutorialMessages = new[]
+            {
+                new TutorialScript.TutorialMsg { keyboardOnly = true, pauseGame = true, tutorialText = "油门加速，鼠标左右键挥动武器。按回车键继续。" },
+                new TutorialScript.TutorialMsg { gamepadOnly = true, timeTilDisplay = 3f, tutorialText = "右扳机加速，连按两次开启氮气。按A键继续。" }
+            };
+        });
         Serialized.Add<ImpactEffectsScript>(controller, i =>
         {
             i.bAllowImpactPauses = true;

@@ -120,26 +120,22 @@ public class MainMenuControlsAlpha : MonoBehaviour
     //These functions should be called by checkboxes.
     public void setGraphicsQualityHigh()
     {
-        PlayerPrefs.SetString("Graphics", "High");
-        PlayerPrefs.Save();
+        RROverseerScript.rrOverseerScript.SaveGraphicsSetting("High");
     }
 
     public void setGraphicsQualityMedium()
     {
-        PlayerPrefs.SetString("Graphics", "Medium");
-        PlayerPrefs.Save();
+        RROverseerScript.rrOverseerScript.SaveGraphicsSetting("Medium");
     }
 
     public void setGraphicsQualityLow()
     {
-        PlayerPrefs.SetString("Graphics", "Low");
-        PlayerPrefs.Save();
+        RROverseerScript.rrOverseerScript.SaveGraphicsSetting("Low");
     }
 
     public void setGraphicsQualityVeryLow()
     {
-        PlayerPrefs.SetString("Graphics", "VeryLow");
-        PlayerPrefs.Save();
+        RROverseerScript.rrOverseerScript.SaveGraphicsSetting("VeryLow");
     }
 
     public void visibleOptionsBackButtonPressed()

@@ -23,7 +23,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void OptionsCheckTheSavedQualityAndACheckboxSavesItsOwn()
+    public void OptionsCheckTheSavedQualityAndACheckboxSavesItsOwnWhichTheLevelApplies()
     {
         Play.Run("10 ngui OptionsButton", "12 end");
         Assert.True(GameObject.Find("HighGraphicsCheckBox").GetComponent<UIToggle>().value);
@@ -31,6 +31,9 @@ public class MainMenuTests
         Play.Run("10 ngui OptionsButton", "20 ngui LowGraphicsCheckBox", "22 end");
         Assert.Equal("Low", PlayerPrefs.GetString("Graphics"));
         Assert.False(GameObject.Find("HighGraphicsCheckBox").GetComponent<UIToggle>().value);
+
+        Play.Run("10 ngui OptionsButton", "20 ngui VeryLowGraphicsCheckBox", "30 key Escape", "40 ngui PlayButton", "50 ngui TwoPlayerButton", "230 end");
+        Assert.All(SceneControllerScript.sceneControllerScript.GetPlayerActorsListArray(), p => Assert.Equal(500f, p.myCamera.farClipPlane));
     }
 
     [Fact]

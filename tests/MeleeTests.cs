@@ -92,7 +92,7 @@ public class MeleeTests
     [Fact]
     public void APlayerFallsOffAfter90DamageFromPlayersAndRegainsHPBelow5()
     {
-        Play.Run("10 ngui PlayButton", "20 ngui TwoPlayerButton", "280 click 676 590", "300 end");
+        Play.Run("10 ngui PlayButton", "20 ngui TwoPlayerButton", "171 key Return", "280 click 676 590", "300 end");
         ActorReferencesScript[] players = SceneControllerScript.sceneControllerScript.GetPlayerActorsListArray();
         HealthScriptMotoRider byPlayer = players[0].HealthTrackerPrefab, byAi = players[1].HealthTrackerPrefab;
         byPlayer.SetCurrentHP(100f);

@@ -57,7 +57,7 @@ public class NetworkAndHelpersTests
     [Fact]
     public void AnExplosionsLightAndLensFlareFadeOut()
     {
-        Play.Run(Menu1, Menu2, "180 key H", "182 key H", "184 key H", "186 key X", "200 button Attack Right (Mouse&KeyboardOnly)", "460 end");
+        Play.Run(Menu1, Menu2, "171 key Return", "180 key H", "182 key H", "184 key H", "186 key X", "187 key Return", "200 button Attack Right (Mouse&KeyboardOnly)", "460 end");
 
         LightFadeScript flash = Assert.Single(Object.FindObjectsOfType<LightFadeScript>());
         Assert.Equal("Pipe Bomb Explosion(Clone)", flash.transform.root.name);

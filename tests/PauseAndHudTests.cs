@@ -109,19 +109,21 @@ public class PauseAndHudTests
     }
 
     [Fact]
-    public void AQueuedPromptShowsAndAPauseGamePromptHoldsTheGameUntilReturn()
+    public void AKeyboardPlayersStartPromptHoldsTheGameUntilReturnAndThePadPromptIsNotShownToHim()
     {
-        Play.Run(Play.LevelOne("300 end"));
+        Play.Run("10 ngui PlayButton", "20 ngui OnePlayerButton", "200 end");
         TutorialScript tutorial = SceneControllerScript.sceneControllerScript.GetComponent<TutorialScript>();
-        tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按回车继续", pauseGame = true }));
-        Engine.Frames(2);
-        Assert.NotNull(Drawn("按回车继续"));
+        string prompt = tutorial.builtInTutorialMessages[0].tutorialText;
+        Assert.NotNull(Drawn(prompt));
         Assert.Equal(0f, Time.timeScale);
 
         Press(KeyCode.Return);
-        Engine.Frame();
-        Assert.Null(Drawn("按回车继续"));
+        Assert.Null(Drawn(prompt));
         Assert.Equal(1f, Time.timeScale);
+        Engine.Frames(100);
+        Click(676, 590);    // the first run's control selection
+        Engine.Frames(200);
+        Assert.Null(Drawn(tutorial.builtInTutorialMessages[1].tutorialText));
         Assert.False(tutorial.enabled);
     }
 
@@ -192,19 +194,22 @@ public class PauseAndHudTests
     }
 
     [Fact]
-    public void PromptsShowOnEveryPlayersViewFilteredByPlayerOnesDeviceAndADeflectDismissesThem()
+    public void WithPlayerOneOnAPadTheKeyboardPromptIsSkippedAndThePadPromptShowsOnEveryViewAfterItsDelayUntilA()
     {
-        Play.Run("10 ngui PlayButton", "20 ngui TwoPlayerButton", "280 click 676 590", "300 end");
+        Play.Run("0 pad 1 connect", "10 ngui PlayButton", "20 ngui TwoPlayerButton", "200 end");
         TutorialScript tutorial = SceneControllerScript.sceneControllerScript.GetComponent<TutorialScript>();
-        tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按A", gamepadOnly = true }));
-        tutorial.StartCoroutine(tutorial.AddAndDisplayNewTutorialMessage(new TutorialScript.TutorialMsg { tutorialText = "按空格", keyboardOnly = true }));
-        Engine.Frames(2);
-        Assert.Equal(new[] { 216f, 576f }, Engine.ScreenList.Where(r => r.text == "按空格").Select(r => r.rect.y));
-        Assert.Null(Drawn("按A"));
+        string prompt = tutorial.builtInTutorialMessages[1].tutorialText;
+        Assert.Null(Drawn(tutorial.builtInTutorialMessages[0].tutorialText));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Drawn(prompt));
 
-        Press("Deflect (Mouse&KeyboardOnly)");
+        Engine.Frames(79);
+        Click(676, 590);    // the first run's control selection
+        Engine.Frames(110); // 3 s of play after the start
+        Assert.Equal(new[] { 216f, 576f }, Engine.ScreenList.Where(r => r.text == prompt).Select(r => r.rect.y));
+
+        XInputDotNetPure.GamePad.HostSetButton(XInputDotNetPure.PlayerIndex.One, "A", true);
         Engine.Frame();
-        Assert.Null(Drawn("按空格"));
-        Assert.False(tutorial.enabled);
+        Assert.Null(Drawn(prompt));
     }
 }

@@ -38,19 +38,21 @@ public static class Play
         return output.ToString();
     }
 
-    // Level 1 for one player, playing from frame ~297 (the first run's control selection is left by its start button at 280).
+    // Level 1 for one player, playing from frame ~297 (the tutorial's keyboard prompt is dismissed with Return in the frame it
+    // shows, 171; the first run's control selection is left by its start button at 280).
     public static string[] LevelOne(params string[] more)
     {
-        return new[] { "10 ngui PlayButton", "20 ngui OnePlayerButton", "280 click 676 590" }.Concat(more).ToArray();
+        return new[] { "10 ngui PlayButton", "20 ngui OnePlayerButton", "171 key Return", "280 click 676 590" }.Concat(more).ToArray();
     }
 
     // One player into the main menu's level 1; H raises the alpha build level and X (re)loads that level's scene, which
-    // then plays without the first run's control selection.
+    // then plays without the first run's control selection. Each start's keyboard prompt is dismissed in the frame it shows.
     public static string StartLevel(int level, params string[] more)
     {
-        List<string> lines = new List<string> { "10 ngui PlayButton", "20 ngui OnePlayerButton" };
+        List<string> lines = new List<string> { "10 ngui PlayButton", "20 ngui OnePlayerButton", "171 key Return" };
         for (int i = 1; i < level; i++) lines.Add((180 + 2 * i) + " key H");
         lines.Add((180 + 2 * level) + " key X");
+        lines.Add((181 + 2 * level) + " key Return");
         lines.AddRange(more);
         lines.Add(System.Math.Max(190 + 2 * level, more.Select(l => int.Parse(l.Split(' ')[0]) + 1).DefaultIfEmpty(0).Max()) + " end");
         return Run(lines.ToArray());

@@ -107,7 +107,7 @@ public class RideTests
     [Fact]
     public void PadDoubleTapTurnsNitroOnOnlyWhileThereIsNitroAndOnlyNitroDrivesPastTheTopSpeed()
     {
-        Play.Run("5 pad 1 connect", "10 ngui PlayButton", "20 ngui OnePlayerButton", "275 click 520 277", "280 click 676 590",
+        Play.Run("5 pad 1 connect", "10 ngui PlayButton", "20 ngui OnePlayerButton", "171 key Return", "275 click 520 277", "280 click 676 590",
             "281 pad 1 triggers 0 1", "330 end");
 
         ActorReferencesScript player = Play.Player();

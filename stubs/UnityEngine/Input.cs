@@ -30,8 +30,6 @@ namespace UnityEngine
         }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         // Unity's screen coordinates: y up from the bottom.
         public static Vector3 mousePosition

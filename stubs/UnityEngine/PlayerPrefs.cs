@@ -54,9 +54,9 @@ namespace UnityEngine
 
         internal static void Load()
         {
-            string path = FilePath;
-            store = File.Exists(path)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
+            string text = File.Exists(FilePath) ? File.ReadAllText(FilePath) : "";
+            store = text.Trim().Length > 0
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(text)
                 : new Dictionary<string, string>();
         }
     }
