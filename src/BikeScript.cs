@@ -37,6 +37,7 @@ public class BikeScript : PimpedMonoBehaviour {
 	private float momentOfLastKick = -9999f;
 	private float momentOfLastKickLean = -9999f;
 	private float kickLeanGoal;
+	private bool nitroHeldByGas;								//nitro came on from a double tap of the gas: holding the gas keeps it on
 	#endregion
 	
 	#region riding attributes
@@ -347,7 +348,8 @@ public class BikeScript : PimpedMonoBehaviour {
 	}
 	
 	//nitro comes on with a double tap of the gas (nitroPressed) or, on the keyboard, with the nitro key, and stays on
-	//while nitro is held and there's nitro left.  It raises our top speed, and the player's camera blurs and pulls back.
+	//while nitro (or, after the double tap, the gas) is held and there's nitro left.  It raises our top speed, and the player's
+	//camera blurs and pulls back.
 	void UpdateNitro() {
 		bool nitroWasOn = bNitroOn;
 		
@@ -356,10 +358,12 @@ public class BikeScript : PimpedMonoBehaviour {
 		}
 		else if (inputScript.nitroPressed || inputScript.nitro && inputScript.inputDevice == InputManagerScript.EnumInputDevice.MOUSE_KEYBOARD) {
 			bNitroOn = true;
+			nitroHeldByGas |= inputScript.nitroPressed;
 		}
-		else if (!inputScript.nitro) {
+		else if (!inputScript.nitro && !(nitroHeldByGas && inputScript.gasPedal > 0.05f)) {
 			bNitroOn = false;
 		}
+		nitroHeldByGas &= bNitroOn;
 		
 		if (bNitroOn) {
 			playerResources.SubtractFromNitro(-NitroUsePerSecond * Time.deltaTime);		//like SubtractFromCurrentHP, it adds what it's given
