@@ -192,6 +192,7 @@ public class ActorPrefabs
         c.AddClip("AttachStickyBomb", "AttachStickyBomb", 0.8f,
             new AnimationEvent(0.2f, "OnAttachStickyStart"), new AnimationEvent(0.6f, "OnAttachStickyEnd"));
         c.AddClip("SwitchWeapon", "SwitchWeapon", 0.3f);
+        c.AddClip("JostleForward", "Jostle", 0.5f);
         return c;
     }
 

@@ -37,6 +37,7 @@ public class BikeScript : PimpedMonoBehaviour {
 	private float momentOfLastKick = -9999f;
 	private float momentOfLastKickLean = -9999f;
 	private float kickLeanGoal;
+	private float momentOfLastCrash = -9999f;
 	private bool nitroHeldByGas;								//nitro came on from a double tap of the gas: holding the gas keeps it on
 	#endregion
 	
@@ -75,6 +76,8 @@ public class BikeScript : PimpedMonoBehaviour {
 	public float KickLean = 20f;
 	[Hovertip("How fast an explosion throws the rider up off his bike.")]
 	public float ExplosionRiderThrowSpeed = 8f;
+	[Hovertip("How much of its speed (units per second) the bike must lose running into a car or something solid for it to be a crash: the rider loses HPLossOnCrash and is jostled in his seat.")]
+	public float CrashSpeed = 10f;
 	[Hovertip("How long (seconds) after falling off the bike the rider respawns on the road.")]
 	public float RespawnDelay = 3f;
 	[Hovertip("How long (seconds) both wheels must be off the ground before the bike counts as in the air.")]
@@ -482,6 +485,16 @@ public class BikeScript : PimpedMonoBehaviour {
 	void OnCollisionEnter(Collision collision) {
 		if (collision.gameObject.GetComponent<BikeScript>() && !bikeTransformsWeAreCurrentlyCollidingWith.Contains(collision.transform)) {
 			bikeTransformsWeAreCurrentlyCollidingWith.Add(collision.transform);
+		}
+		
+		//a crash: into a traffic car, or into something solid that isn't the ground and that no rigidbody carries (a rider's
+		//bike, body and weapon all have one), losing CrashSpeed or more of our velocity (read before this physics step)
+		int layer = collision.collider.gameObject.layer;
+		bool solid = collision.rigidbody ? (TagAndLayerHolder.LayerVehicleColliders & 1 << layer) != 0 : layer != LayerMask.NameToLayer("road") && layer != LayerMask.NameToLayer("Terrain");
+		if (solid && !bKnockedOffBike && Time.time > momentOfLastCrash && (thisBikeRigidbody.velocity - thisBikeTransform.TransformDirection(thisBikeLocalVelocity)).magnitude >= CrashSpeed) {
+			momentOfLastCrash = Time.time;		//one crash however many of its colliders we hit
+			actorReferences.HealthTrackerPrefab.RemoveBikeCrashedHP();
+			riderAnimScript.JostleInSeat();
 		}
 	}
 	
