@@ -271,7 +271,8 @@ namespace UnityEngine
             List<Collider> colliders = new List<Collider>(LiveColliders());
             List<Rigidbody> bodies = LiveBodies();
 
-            // Grounded wheels drive and brake their bodies.
+            // Grounded wheels drive and brake their bodies, which roll on them (no friction).
+            HashSet<Rigidbody> rolling = new HashSet<Rigidbody>();
             foreach (Collider c in colliders)
             {
                 WheelCollider wheel = c as WheelCollider;
@@ -280,6 +281,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                rolling.Add(body);
                 Vector3 heading = wheel.Heading;
                 body.AddForce(heading * (wheel.motorTorque / wheel.radius));
                 if (wheel.brakeTorque > 0f)
@@ -351,7 +353,7 @@ namespace UnityEngine
             for (int i = 0; i < entries.Count; i++)
             {
                 Entry a = entries[i];
-                for (int j = i + 1; j < entries.Count && entries[j].min.x <= a.max.x; j++)
+                for (int j = i + 1; j < entries.Count && entries[j].min.x <= a.max.x + ContactOffset; j++)
                 {
                     Entry b = entries[j];
                     Contact contact = MakeContact(a, b);
@@ -367,9 +369,25 @@ namespace UnityEngine
             {
                 if (!item.Value.trigger)
                 {
-                    PushOut(item.Value.a, item.Value.b, byBody);
+                    if (!contacts.ContainsKey(item.Key))
+                    {
+                        WakeUp(item.Value.a.body);  // a new contact wakes a sleeping body before it is pushed
+                        WakeUp(item.Value.b.body);
+                    }
+                    PushOut(item.Value.a, item.Value.b, item.Value.normal, byBody);
                 }
                 now[item.Key] = item.Value;
+            }
+            // The closing velocities go over the engine's solver iterations, so that bodies resting on bodies settle.
+            for (int i = 0; i < SolverIterations; i++)
+            {
+                foreach (KeyValuePair<Pair, Contact> item in found)
+                {
+                    if (!item.Value.trigger)
+                    {
+                        Stop(item.Value.a.body, item.Value.b.body, item.Value.normal, rolling);
+                    }
+                }
             }
 
             // Messages: Enter / Stay for the pairs now in contact, Exit for those that parted.
@@ -408,7 +426,7 @@ namespace UnityEngine
         }
 
         // The contact two overlapping colliders make, or null (apart, same body, both static, ignored,
-        // or a collision with no moving body).
+        // joined, or a collision with no moving body).
         static Contact MakeContact(Entry a, Entry b)
         {
             if (a.body == null && b.body == null || a.body != null && a.body == b.body)
@@ -417,14 +435,14 @@ namespace UnityEngine
             }
             for (int i = 0; i < 3; i++)
             {
-                if (a.max[i] < b.min[i] || b.max[i] < a.min[i])
+                if (a.max[i] + ContactOffset < b.min[i] || b.max[i] + ContactOffset < a.min[i])
                 {
                     return null;
                 }
             }
             Collider ca = a.collider;
             Collider cb = b.collider;
-            if (IgnoredLayers(ca.gameObject.layer, cb.gameObject.layer))
+            if (IgnoredLayers(ca.gameObject.layer, cb.gameObject.layer) || Joined(a.body, b.body) || Joined(b.body, a.body))
             {
                 return null;
             }
@@ -433,17 +451,20 @@ namespace UnityEngine
             {
                 return null;
             }
-            return new Contact { a = a, b = b, trigger = trigger };
+            return new Contact { a = a, b = b, trigger = trigger, normal = trigger ? Vector3.zero : Normal(a, b) };
         }
 
-        // Moves the moving body (or both, half each) out along the axis of least overlap and takes
-        // away its velocity into the other.
+        // The normal (from b towards a) along which two overlapping colliders part: the axis of least overlap; but a
+        // moving body that stands on the other's top (a wheel rolling onto the next road piece, a bike at a kerb) steps
+        // up onto it when that takes no more than StepHeight, instead of being stopped by a face it barely entered
+        // while it sank a little under gravity.
         const float StepHeight = 0.1f;
+        const float ContactOffset = 0.01f;  // colliders closer than this touch (the engine's skin), so bodies resting on bodies stay in contact
+        const float Friction = 0.6f;        // Unity's default material
+        const int SolverIterations = 6;     // Unity 4's default
 
-        static void PushOut(Entry a, Entry b, Dictionary<Rigidbody, List<Entry>> byBody)
+        static Vector3 Normal(Entry a, Entry b)
         {
-            bool moveA = Moving(a.body);
-            bool moveB = Moving(b.body);
             int axis = -1;
             float depth = 0f;
             float sign = 1f;
@@ -451,10 +472,6 @@ namespace UnityEngine
             {
                 float up = b.max[i] - a.min[i];   // moves a to the + side of b
                 float down = a.max[i] - b.min[i]; // moves a to the - side of b
-                if (up < 0f || down < 0f)
-                {
-                    return; // already apart after an earlier push
-                }
                 if (axis < 0 || Mathf.Min(up, down) < depth)
                 {
                     axis = i;
@@ -462,41 +479,103 @@ namespace UnityEngine
                     sign = up <= down ? 1f : -1f;
                 }
             }
-            // A moving body that stands on the other's top (a wheel rolling onto the next road piece, a bike at a kerb)
-            // steps up onto it when that takes no more than StepHeight, instead of being stopped by a face it barely
-            // entered while it sank a little under gravity.
             bool aOnTop = a.min.y > b.min.y;
             float lift = aOnTop ? b.max.y - a.min.y : a.max.y - b.min.y;
-            if (lift <= StepHeight && (aOnTop ? moveA : moveB))
+            if (lift <= StepHeight && Moving(aOnTop ? a.body : b.body))
             {
                 axis = 1;
-                depth = lift;
                 sign = aOnTop ? 1f : -1f;
             }
-            Vector3 normal = Vector3.zero; // from b towards a
+            Vector3 normal = Vector3.zero;
             normal[axis] = sign;
-            float shareA = moveA && moveB ? 0.5f : (moveA ? 1f : 0f);
-            if (moveA)
+            return normal;
+        }
+
+        // Moves the bodies apart along the normal, each by its share of the inverse masses (a kinematic or static body
+        // counts as infinitely heavy).
+        static void PushOut(Entry a, Entry b, Vector3 normal, Dictionary<Rigidbody, List<Entry>> byBody)
+        {
+            float inverseA = InverseMass(a.body);
+            float inverseB = InverseMass(b.body);
+            int axis = normal.x != 0f ? 0 : (normal.y != 0f ? 1 : 2);
+            float depth = normal[axis] > 0f ? b.max[axis] - a.min[axis] : a.max[axis] - b.min[axis];
+            if (depth <= 0f)
+            {
+                return; // already apart after an earlier push
+            }
+            float shareA = inverseA / (inverseA + inverseB);
+            if (inverseA > 0f)
             {
                 Shift(a.body, normal * (depth * shareA), byBody);
-                a.body.velocity = RemoveInto(a.body.velocity, normal);
             }
-            if (moveB)
+            if (inverseB > 0f)
             {
                 Shift(b.body, normal * -(depth * (1f - shareA)), byBody);
-                b.body.velocity = RemoveInto(b.body.velocity, -normal);
             }
         }
 
-        static Vector3 RemoveInto(Vector3 velocity, Vector3 normal)
+        // Takes away the bodies' closing velocity along the normal (they don't bounce), each its share by inverse mass;
+        // what that takes brings plain friction against their sliding, unless one of them rolls on its wheels.
+        static void Stop(Rigidbody a, Rigidbody b, Vector3 normal, HashSet<Rigidbody> rolling)
         {
-            float into = Vector3.Dot(velocity, normal);
-            return into < 0f ? velocity - normal * into : velocity;
+            float inverseA = InverseMass(a);
+            float inverseB = InverseMass(b);
+            Vector3 relative = (inverseA > 0f ? a.velocity : Vector3.zero) - (inverseB > 0f ? b.velocity : Vector3.zero);
+            float closing = -Vector3.Dot(relative, normal);
+            if (closing <= 0f)
+            {
+                return;
+            }
+            float impulse = closing / (inverseA + inverseB);
+            Vector3 sliding = relative + normal * closing;
+            Vector3 change = normal * impulse;
+            if (sliding != Vector3.zero && !rolling.Contains(a) && !rolling.Contains(b))
+            {
+                change -= sliding.normalized * Mathf.Min(Friction * impulse, sliding.magnitude / (inverseA + inverseB));
+            }
+            if (inverseA > 0f)
+            {
+                a.linearVelocity += change * inverseA;
+            }
+            if (inverseB > 0f)
+            {
+                b.linearVelocity -= change * inverseB;
+            }
         }
 
+        // Bodies a joint connects (a ragdoll's bones) don't collide with each other, as in Unity.
+        static bool Joined(Rigidbody body, Rigidbody other)
+        {
+            Joint joint = body != null && other != null ? body.GetComponent<Joint>() : null;
+            return joint != null && joint.connectedBody == other;
+        }
+
+        static float InverseMass(Rigidbody body)
+        {
+            return Moving(body) ? 1f / (body.mass > 0f ? body.mass : 1f) : 0f;
+        }
+
+        static void WakeUp(Rigidbody body)
+        {
+            if (body != null)
+            {
+                body.WakeUp();
+            }
+        }
+
+        // Moves the body, but not the moving bodies under it (a ragdoll's bones), which move on their own.
         static void Shift(Rigidbody body, Vector3 delta, Dictionary<Rigidbody, List<Entry>> byBody)
         {
+            Rigidbody[] under = body.GetComponentsInChildren<Rigidbody>();
+            Vector3[] stay = System.Array.ConvertAll(under, u => u.transform.position);
             body.transform.position += delta;
+            for (int i = 0; i < under.Length; i++)
+            {
+                if (under[i] != body && !under[i].isKinematic)
+                {
+                    under[i].transform.position = stay[i];
+                }
+            }
             foreach (Entry e in byBody[body])
             {
                 e.min += delta;
@@ -545,9 +624,10 @@ namespace UnityEngine
 
         // ---- helpers ----
 
+        // A sleeping body stays put, as a static one does, until a new contact wakes it.
         static bool Moving(Rigidbody body)
         {
-            return body != null && !body.isKinematic;
+            return body != null && !body.isKinematic && !body.sleeping;
         }
 
         static bool IgnoredLayers(int layer1, int layer2)
@@ -648,6 +728,7 @@ namespace UnityEngine
         {
             public Entry a;
             public Entry b;
+            public Vector3 normal;
             public bool trigger;
         }
 

@@ -32,14 +32,34 @@ namespace UnityEngine
     }
 
     // Forces and torques added between two fixed steps are kept per ForceMode and applied by the
-    // next physics step (Physics.Simulate), as in Unity.
+    // next physics step (Physics.Simulate), as in Unity. A body that stays slower than SleepSpeed (and
+    // turns slower than SleepAngularSpeed, Unity 4's sleep velocities) for SleepDelay seconds sleeps:
+    // it rests, still, until a force, a velocity set or a new contact (Physics) wakes it.
     public class Rigidbody : Component
     {
         // Unity's default limit on the angular speed (radians a second).
         internal const float MaxAngularVelocity = 7f;
+        const float SleepSpeed = 0.15f;
+        const float SleepAngularSpeed = 0.14f;
+        const float SleepDelay = 0.4f;
 
-        public Vector3 velocity;
-        public Vector3 angularVelocity; // radians a second, world axes
+        internal Vector3 linearVelocity; // set by the physics step without waking the body
+        Vector3 spin;
+        float stillTime;
+        internal bool sleeping;
+
+        public Vector3 velocity
+        {
+            get { return linearVelocity; }
+            set { linearVelocity = value; WakeUp(); }
+        }
+
+        public Vector3 angularVelocity // radians a second, world axes
+        {
+            get { return spin; }
+            set { spin = value; WakeUp(); }
+        }
+
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
@@ -66,6 +86,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
+            WakeUp();
             switch (mode)
             {
                 case ForceMode.Acceleration: acceleration += force; break;
@@ -77,6 +98,7 @@ namespace UnityEngine
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
+            WakeUp();
             switch (mode)
             {
                 case ForceMode.Acceleration: angularAcceleration += torque; break;
@@ -122,13 +144,14 @@ namespace UnityEngine
         // One fixed step of motion; inertia is the diagonal of a box of the given size (world axes).
         internal void Integrate(float dt, Vector3 size, Vector3 position, Quaternion rotation)
         {
-            if (isKinematic)
+            if (isKinematic || Sleeps(dt))
             {
                 ClearPending();
                 return;
             }
 
             float m = mass > 0f ? mass : 1f;
+            Vector3 velocity = linearVelocity, angularVelocity = spin;
             velocity += force * (dt / m) + acceleration * dt + impulse / m + velocityChange;
             if (useGravity)
             {
@@ -150,12 +173,33 @@ namespace UnityEngine
             }
             ClearPending();
 
-            velocity = Freeze(velocity, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
-            angularVelocity = Freeze(angularVelocity, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
+            velocity = linearVelocity = Freeze(velocity, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
+            angularVelocity = spin = Freeze(angularVelocity, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
 
             transform.position = position + velocity * dt;
             float speed = angularVelocity.magnitude;
             transform.rotation = speed > 0f ? Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, angularVelocity / speed) * rotation : rotation;
+        }
+
+        // Counts how long the body has been slow (as the last step left it); still, once that reaches SleepDelay.
+        bool Sleeps(float dt)
+        {
+            if (!sleeping)
+            {
+                stillTime = linearVelocity.magnitude < SleepSpeed && spin.magnitude < SleepAngularSpeed ? stillTime + dt : 0f;
+                sleeping = stillTime >= SleepDelay;
+                if (sleeping)
+                {
+                    linearVelocity = spin = Vector3.zero;
+                }
+            }
+            return sleeping;
+        }
+
+        internal void WakeUp()
+        {
+            sleeping = false;
+            stillTime = 0f;
         }
 
         void ClearPending()
