@@ -47,13 +47,15 @@ public static class GameState
             + (bike.bNitroOn ? " on" : " off") + (bike.bKnockedOffBike ? " knocked off" : "") + PlayerCamera(player);
     }
 
-    // Where player n's camera is: how far behind his bike (along its heading) and above it, and where it looks.
+    // Where player n's camera is: how far behind his bike (along its heading) and above it, where it looks, and how far
+    // its shake moves it from there.
     static string PlayerCamera(ActorReferencesScript player)
     {
         Transform bike = player.myBikeScript.transform;
         Transform camera = player.myCamera.transform;
         Vector3 offset = camera.position - bike.position;
-        return " camera behind " + F(-Vector3.Dot(offset, bike.forward)) + " above " + F(offset.y) + " heading " + F(camera.eulerAngles.y);
+        return " camera behind " + F(-Vector3.Dot(offset, bike.forward)) + " above " + F(offset.y) + " heading " + F(camera.eulerAngles.y)
+            + " shake " + F(camera.GetComponent<CameraShakeScriptNoCoroutines>().currentShakeOffset.magnitude);
     }
 
     // The overseer's level and the mission it chose; the missions of the scene controller that are switched off.

@@ -13,7 +13,8 @@ public class CameraShakeScriptNoCoroutines : PimpedMonoBehaviour {
 	private float shakeSpeed;					//first-shake distances a second
 	private float shakeDecay;					//the part of the shake distance lost after each shake (0-1)
 	
-	private Vector3 currentShakeOffset;
+	[HideInInspector]
+	public Vector3 currentShakeOffset;			//how far the shake has moved the camera from its place now
 	private Vector3 shakeTarget;
 	
 	//numberOfShakes back-and-forth moves, along shakeAmount's axes, strength units from the camera's place at first,
