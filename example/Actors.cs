@@ -143,7 +143,7 @@ public class ActorPrefabs
 
     static void RagDollBone(GameObject bone)
     {
-        Scenes.Add<Rigidbody>(bone, r => { r.mass = 8f; r.drag = 2f; r.isKinematic = true; });   // drag: a thrown rider slides to a stop (no friction here)
+        Scenes.Add<Rigidbody>(bone, r => { r.mass = 8f; r.drag = 2f; r.isKinematic = true; });   // drag: a thrown rider slides to a stop
         if (bone.name == "Bip01") Scenes.Add<BoxCollider>(bone, c => c.size = new Vector3(0.35f, 0.25f, 0.2f));
         else if (bone.name == "Bip01 Head") Scenes.Add<SphereCollider>(bone, c => c.radius = 0.12f);
         else Scenes.Add<CapsuleCollider>(bone, c => { c.radius = 0.07f; c.height = 0.4f; });

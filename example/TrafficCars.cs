@@ -90,7 +90,7 @@ public static class TrafficCars
         GameObject damaged = Art.Model(name + "Damaged", mesh, position);
         damaged.renderer.enabled = false;
         Scenes.Add<BoxCollider>(damaged, b => { b.size = size; b.enabled = false; });
-        // light, so that the game's push sends it clear of the car; drag: it slides to a stop (no friction here)
+        // light, so that the game's push sends it clear of the car; drag: it slides to a stop
         Scenes.Add<Rigidbody>(damaged, r => { r.mass = 2f; r.drag = 1f; r.isKinematic = true; });
 
         Serialized.Add<HealthScriptCarPart>(part, h =>
