@@ -83,10 +83,6 @@ public class RagDollControlScript : PimpedMonoBehaviour {
 		weaponSelectionScript.PutPhysicalWeaponObjectInRidersHand();
 	}
 	
-	public bool GetIfRagDollActive() {
-		return ragDollActive;
-	}
-	
 	void SetRagDollBonesKinematic(bool kinematic) {
 		foreach (Rigidbody bone in ragDollRigidbodies) {
 			bone.isKinematic = kinematic;

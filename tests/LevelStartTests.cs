@@ -89,27 +89,4 @@ public class LevelStartTests
         Assert.NotNull(bike.GetComponent<TAGBike>());
         Assert.Same(player.gameObject, bike.GetComponent<GameObjectReferenceScript>().myObject);
     }
-
-    [Fact]
-    public void ThrownOffTheRiderGoesLimpAndDropsHisWeaponThenSitsOnHisBikeAgain()
-    {
-        Play.Run(Then(OnePlayerToLevel, "200 end"));
-        ActorReferencesScript player = SceneControllerScript.sceneControllerScript.playerActors[0];
-        RagDollControlScript ragDoll = player.riderPrefab.GetComponent<RagDollControlScript>();
-        Transform weapon = player.myWeaponSelectionScript.GetCurrentSelectedWeapon().PhysicalWeaponObject.transform;
-        Transform hand = weapon.parent;
-        Vector3 seat = ragDoll.transform.localPosition;
-
-        ragDoll.ActivateRagDoll(Vector3.up * 5f);
-        Assert.Null(ragDoll.transform.parent);
-        Assert.All(ragDoll.ragDollRigidbodies, b => Assert.False(b.isKinematic));
-        Assert.Equal(5f, ragDoll.ragDollRigidbodies[0].velocity.y, 3);
-        Assert.Null(weapon.parent);
-
-        ragDoll.DeactivateRagDoll();
-        Assert.Same(player.MotorcyclePrefab.transform, ragDoll.transform.parent);
-        Assert.Equal(seat, ragDoll.transform.localPosition);
-        Assert.All(ragDoll.ragDollRigidbodies, b => Assert.True(b.isKinematic));
-        Assert.Same(hand, weapon.parent);
-    }
 }

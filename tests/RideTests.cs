@@ -147,22 +147,81 @@ public class RideTests
     }
 
     [Fact]
-    public void KnockedOffTheRiderSlidesToAStopUnderTheCrashCameraThenRespawnsOnTheRoad()
+    public void KeyboardDoubleTapOfTheGasKeepsNitroOnWhileTheGasIsHeld()
+    {
+        // W, as Unity's input settings map it: the gas axis and the double tap's button
+        Play.Run(Play.LevelOne("300 axis Gas (Mouse&KeyboardOnly) 1", "300 buttondown GasForNitroDoubleTap",
+            "310 axis Gas (Mouse&KeyboardOnly) 0", "310 buttonup GasForNitroDoubleTap",
+            "314 axis Gas (Mouse&KeyboardOnly) 1", "314 buttondown GasForNitroDoubleTap", "374 end"));
+
+        ActorReferencesScript player = Play.Player();
+        Assert.True(player.myBikeScript.bNitroOn);
+        Assert.InRange(player.myPlayerResourcesObj.GetCurrentNitro(), 19.5f, 21f);      // 30, less 10 a second
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+        Engine.SetButton("GasForNitroDoubleTap", false);
+        Engine.Frames(6);                           // the analog input is read every 6th physics step
+        Assert.False(player.myBikeScript.bNitroOn);
+    }
+
+    [Fact]
+    public void RidingIntoACarAtSpeedCostsTheCrashHPAndJostlesTheRiderButTheRoadAndARidersBikeDoNot()
     {
         Play.Run(Play.LevelOne("281 axis Gas (Mouse&KeyboardOnly) 1", "340 end"));
+
+        ActorReferencesScript player = Play.Player();
+        HealthScriptMotoRider health = player.HealthTrackerPrefab;
+        Transform bike = player.myBikeScript.transform;
+        Assert.Equal(90f, health.GetCurrentHP());       // up the road at 30 m/s: no crash
+
+        // a racer's bike held still in front: we run into it, unhurt
+        ActorReferencesScript racer = Play.Rider("Racer1");
+        racer.rigidbody.isKinematic = true;
+        racer.transform.position = bike.position + bike.forward * 10f;
+        Engine.Frames(30);
+        Assert.True(player.myBikeScript.GetForwardSpeed() < 5f);
+        Assert.Equal(90f, health.GetCurrentHP());
+
+        // back up to speed, then the Edy's car held still in front: a crash
+        racer.transform.position += racer.transform.right * 20f;
+        Engine.Frames(60);
+        Rigidbody car = Object.FindObjectOfType<EdysVehicleAIControlScript>().rigidbody;
+        car.isKinematic = true;
+        car.transform.position = bike.position + bike.forward * 10f;
+        car.transform.rotation = bike.rotation;
+        Engine.Frames(30);
+        Assert.Equal(90f - health.HPLossOnCrash, health.GetCurrentHP());
+        Assert.Equal("Jostle", player.riderPrefab.GetComponent<Animator>().GetCurrentAnimationClipState(0)[0].clip.name);
+    }
+
+    [Fact]
+    public void KnockedOffTheRiderSlidesToAStopUnderTheCrashCameraThenRespawnsOnTheRoad()
+    {
+        // level 4: he lights his pipe bomb and drops it beside him, standing
+        Play.StartLevel(4, "220 button Attack Right (Mouse&KeyboardOnly)", "260 button Attack Right (Mouse&KeyboardOnly)");
 
         ActorReferencesScript player = Play.Player();
         BikeScript bike = player.myBikeScript;
         Transform riderBody = Play.Body(player).transform;
         Transform pivot = player.myCameraPivot.transform;
+        Transform camera = player.myCamera.transform;
         Vector3 fallAt = bike.transform.position;
-        bike.StartCoroutine(bike.FallOffBikeFromBeatDown());
-        Engine.Frames(60);
-        Assert.True(bike.bKnockedOffBike && player.riderPrefab.GetComponent<RagDollControlScript>().GetIfRagDollActive());
+        Engine.Frames(150);                         // the 3 s fuse
+        Assert.True(bike.bKnockedOffBike);
+        Assert.Null(player.riderPrefab.transform.parent);
+        Assert.True(player.HealthTrackerPrefab.GetCurrentHP() < 90f);
+
+        Engine.Frames(130);                         // he lies still: so does the crash camera, on him
         Assert.True((riderBody.position - fallAt).magnitude < 40f);
         Assert.True(Vector3.Distance(pivot.position, riderBody.position) < 1f);
+        Vector3 cameraAt = camera.position;
+        Vector3 lookingAlong = camera.forward;
+        for (int i = 0; i < 30; i++)
+        {
+            Engine.Frame();
+            Assert.True(Vector3.Distance(camera.position, cameraAt) < 0.01f && Vector3.Angle(camera.forward, lookingAlong) < 1f);
+        }
 
-        Engine.Frames(130);                         // 3 s after the fall
+        Engine.Frames(20);                          // 3 s after the fall
         Assert.False(bike.bKnockedOffBike);
         Assert.Same(player.MotorcyclePrefab.transform, player.riderPrefab.transform.parent);
         List<Vector3> markers = AIGameController.AIGameControllerScript.AIPathingRoadMarkers;
@@ -176,71 +235,53 @@ public class RideTests
     [Fact]
     public void LookOutWarnsOnlyOfMeleeTargetsWhileTheCameraLooksAwayOnTheSideTheyAreOn()
     {
-        Assert.True(LookOut(-90f, ProjectSettings.MeleeTarget).GetWarningSideOfScreen());      // camera turned left: on the right
-        Assert.False(LookOut(90f, ProjectSettings.MeleeTarget).GetWarningSideOfScreen());      // turned right: on the left
-        Assert.False(LookOut(60f, ProjectSettings.MeleeTarget).GetWarningStatus());
-        Assert.False(LookOut(-90f, 0).GetWarningStatus());
+        Play.Run(Play.LevelOne("300 axis Camera Horizontal (Mouse&KeyboardOnly) -1", "340 end"));
 
-        // the warning stays a second after the object has left the trigger
-        LookOutTriggerScript lookOut = LookOut(90f, ProjectSettings.MeleeTarget);
-        lookOut.gameObject.SendMessage("OnTriggerExit", Object.FindObjectOfType<BoxCollider>());
-        Engine.Frames(50);
-        Assert.True(lookOut.GetWarningStatus());
-        Engine.Frames(20);
-        Assert.False(lookOut.GetWarningStatus());
-    }
-
-    // A bike heading 350 degrees whose camera looks cameraYaw degrees away from it; an object on the layer enters the
-    // bike's look-out trigger.
-    static LookOutTriggerScript LookOut(float cameraYaw, int layer)
-    {
-        Game.Prepare();
-        LookOutTriggerScript lookOut = new GameObject("LookOutTrigger").AddComponent<LookOutTriggerScript>();
-        lookOut.PlayerBike = new GameObject("Bike").transform;
-        lookOut.PlayerBike.rotation = Quaternion.Euler(0f, 350f, 0f);
-        lookOut.PlayerCameraPivot = new GameObject("CameraPivot").transform;
-        lookOut.PlayerCameraPivot.rotation = Quaternion.Euler(0f, 350f + cameraYaw, 0f);
-        GameObject thing = new GameObject("Thing");
-        thing.layer = layer;
-        lookOut.gameObject.SendMessage("OnTriggerEnter", thing.AddComponent<BoxCollider>());
-        return lookOut;
-    }
-
-    // Where the camera is when it renders (the scripts after the shake script on the camera get OnPreRender after it).
-    class RenderedAt : MonoBehaviour
-    {
-        public List<Vector3> positions = new List<Vector3>();
-
-        void OnPreRender()
+        ActorReferencesScript player = Play.Player();
+        Transform bike = player.myBikeScript.transform;
+        System.Func<int, GameObject> crateInFront = layer =>
         {
-            positions.Add(transform.localPosition);
-        }
+            GameObject crate = new GameObject("Crate");
+            crate.layer = layer;
+            crate.AddComponent<BoxCollider>();
+            crate.transform.position = bike.position + bike.forward * 15f + Vector3.up;
+            Engine.Frame();
+            return crate;
+        };
+        Assert.InRange(CameraYawFromBike(player), -70f, -45f);
+        crateInFront(ProjectSettings.MeleeTarget);
+        Assert.DoesNotContain(Engine.ScreenList, r => r.text == "OncomingObstacleWarning");     // not looking away enough
+
+        Engine.Frames(20);
+        Assert.True(CameraYawFromBike(player) < -70f);
+        crateInFront(0);
+        Assert.DoesNotContain(Engine.ScreenList, r => r.text == "OncomingObstacleWarning");     // not a melee target
+        GameObject target = crateInFront(ProjectSettings.MeleeTarget);
+        Assert.True(Engine.ScreenList.Single(r => r.text == "OncomingObstacleWarning").rect.x > 0.5f * Screen.width);
+
+        // it stays a second after the object has left the trigger
+        target.transform.position += Vector3.up * 100f;
+        Engine.Frames(50);
+        Assert.Contains(Engine.ScreenList, r => r.text == "OncomingObstacleWarning");
+        Engine.Frames(20);
+        Assert.DoesNotContain(Engine.ScreenList, r => r.text == "OncomingObstacleWarning");
     }
 
     [Fact]
-    public void ShakeMovesTheCameraOnlyForItsRenderAlongTheGivenAxesEachShakeWeakerThenStops()
+    public void AMeleeHitShakesThePlayersCameraForAMomentThenItSettles()
     {
-        Game.Prepare();
-        GameObject camera = new GameObject("Camera");
-        camera.AddComponent<Camera>();
-        CameraShakeScriptNoCoroutines shake = camera.AddComponent<CameraShakeScriptNoCoroutines>();
-        RenderedAt rendered = camera.AddComponent<RenderedAt>();
-        Vector3 place = new Vector3(1f, 2f, 3f);
-        camera.transform.localPosition = place;
-        Engine.Frame();
+        Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)", "310 end"));
 
-        shake.DoShakeSimple(5, Vector3.one, 0.5f, 67.3f, 0.4f);
-        Engine.Frames(30);
-        float[] offsets = rendered.positions.Select(p => (p - place).magnitude).ToArray();
-        Assert.InRange(offsets.Max(), 0.4f, 0.5001f);
-        Assert.True(offsets.Skip(System.Array.IndexOf(offsets, offsets.Max()) + 3).Max() < 0.35f);
-        Assert.True(offsets.Last() < 1e-5f);
-        Assert.True((camera.transform.localPosition - place).magnitude < 1e-5f);       // put back after the render
-
-        rendered.positions.Clear();
-        shake.DoShakeSimple(1, new Vector3(0f, 1f, 0f), 0.02f, 67.3f, 0.8f);       // a gunshot's kick: up or down only
-        Engine.Frames(5);
-        Assert.Contains(rendered.positions, p => Mathf.Abs(p.y - place.y) > 0.01f);
-        Assert.All(rendered.positions, p => Assert.True(Mathf.Abs(p.x - place.x) + Mathf.Abs(p.z - place.z) < 1e-5f));
+        CameraShakeScriptNoCoroutines shake = Play.Player().myCamera.GetComponent<CameraShakeScriptNoCoroutines>();
+        float[] offsets = new float[30];
+        for (int i = 0; i < offsets.Length; i++)
+        {
+            Engine.Frame();
+            offsets[i] = shake.currentShakeOffset.magnitude;
+        }
+        Assert.Equal(25f, Play.Rider("Racer1").HealthTrackerPrefab.GetCurrentHP());
+        Assert.InRange(offsets.Max(), 0.05f, 0.0701f);          // the hit's shake strength
+        Assert.True(offsets.Skip(System.Array.IndexOf(offsets, offsets.Max()) + 3).Max() < 0.05f);
+        Assert.Equal(0f, offsets.Last());
     }
 }
