@@ -88,10 +88,13 @@ public class ActorPrefabs
 
         GameObject head = Bone(bones, "Bip01 Head");
         GameObject spine = Bone(bones, "Bip01 Spine");
+        // the rider's mesh as the models name it: the hit zones show their wounds on it (the models' own once made a rider)
+        Renderer mesh = Scenes.Obj("Biker_Mesh", root).AddComponent<SkinnedMeshRenderer>();
+        Material[] wounds = System.Array.ConvertAll(new[] { "Bruise", "Cut", "Bullet Wound" }, n => new Material((Shader)null) { name = n });
         GameObject helmetAttach = Scenes.Obj("HelmetAttach", head, head.transform.position + new Vector3(0f, 0.12f, 0f));
-        Collider headCollider = HitZone("HeadCollider", head, new Vector3(0f, 0.1f, 0f), 10f);
+        Collider headCollider = HitZone("HeadCollider", head, new Vector3(0f, 0.1f, 0f), 10f, mesh, wounds);
         Scenes.Add<TAGSubstanceSkull>(headCollider.gameObject);
-        Collider bodyCollider = HitZone("BodyCollider", spine, new Vector3(0f, 0.2f, 0f), 0f);
+        Collider bodyCollider = HitZone("BodyCollider", spine, new Vector3(0f, 0.2f, 0f), 0f, mesh, wounds);
         Scenes.Add<TAGSubstanceClothing>(bodyCollider.gameObject);
         Scenes.Add<TAGAimAssistTarget>(bodyCollider.gameObject);   // what a gun's aim assist locks onto
         GameObject leftHand = Bone(bones, "Bip01 L Hand");
@@ -125,7 +128,7 @@ public class ActorPrefabs
     {
         GameObject root = new GameObject(name);
         Skeleton(root);
-        Scenes.Obj(name + "_Mesh", root).AddComponent<SkinnedMeshRenderer>();
+        Scenes.Obj("Biker_Mesh", root).AddComponent<SkinnedMeshRenderer>();
         Scenes.Add<Animator>(root);
         return Engine.Prefab(root);
     }
@@ -152,11 +155,13 @@ public class ActorPrefabs
         Scenes.Add<EnhanceCharacterJoint>(bone);
     }
 
-    // A trigger that passes weapon and bullet hits on to the rider's health (damage amplified on this part).
-    static Collider HitZone(string name, GameObject bone, Vector3 offset, float damageAmplify)
+    // A trigger that passes weapon and bullet hits on to the rider's health (damage amplified on this part) and shows
+    // the wound (bruise, cut, bullet wound) on the rider's mesh.
+    static Collider HitZone(string name, GameObject bone, Vector3 offset, float damageAmplify, Renderer mesh, Material[] wounds)
     {
         GameObject go = Scenes.Obj(name, bone, bone.transform.position + offset);
         Serialized.Add<HPColliderScript>(go, h => h.damageAmplifyFactor = damageAmplify);
+        Serialized.Add<WoundMaterialTrigger>(go, w => { w.woundedRenderer = mesh; w.bruiseWoundMaterial = wounds[0]; w.cutWoundMaterial = wounds[1]; w.bulletWoundMaterial = wounds[2]; });
         Serialized.Add<StickyBombAttachScript>(go, s => s.AttachTransform = Scenes.Obj(name + "StickyBombPoint", go, go.transform.position + new Vector3(0f, 0f, 0.15f)).transform);
         return Scenes.Add<SphereCollider>(go, c => { c.radius = 0.2f; c.isTrigger = true; });
     }

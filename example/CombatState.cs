@@ -10,7 +10,7 @@ using static GameState;
 public static class CombatState
 {
     // One rider: where he is and how fast his bike moves (world x y z), his HP, whether his actions are stunned, he
-    // deflects or swings, is knocked off or dead, his animation, the blood on a player's screen; his money and nitro,
+    // deflects or swings, is knocked off or dead, his animation, the wound his mesh shows, the blood on a player's screen; his money and nitro,
     // and the weapons he carries (the selected first).
     public static string Rider(string name)
     {
@@ -26,7 +26,7 @@ public static class CombatState
             + " hp " + F(health.GetCurrentHP()) + "/" + F(health.GetMaxHP())
             + (health.GetIfRiderActionsStunned() ? " stunned" : "") + (melee.GetIfDeflecting() ? " deflecting" : "")
             + (melee.currentlyExecutingAMove ? " attacking" : "") + (a.myBikeScript.bKnockedOffBike ? " knocked off" : "")
-            + (health.GetIfAlive() ? "" : " dead") + " animation " + Clip(a)
+            + (health.GetIfAlive() ? "" : " dead") + " animation " + Clip(a) + Wound(a.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider.GetComponent<WoundMaterialTrigger>())
             + (a.myCamera ? " screen blood " + F(a.myCamera.GetComponent<BleedBehavior>().bloodAmount) : "") + " money " + a.myPlayerResourcesObj.currentMoney
             + " nitro " + F(a.myPlayerResourcesObj.GetCurrentNitro())
             + " weapons " + string.Join(",", carried.OrderBy(w => w != selected).Select(w => w.weaponName));
@@ -82,6 +82,13 @@ public static class CombatState
         return playing.Length > 0 ? playing[0].clip.name : "riding";
     }
 
+    // The wound material the rider's mesh shows, if any.
+    static string Wound(WoundMaterialTrigger w)
+    {
+        Material shown = w.woundedRenderer.sharedMaterial;
+        return shown && new[] { w.bruiseWoundMaterial, w.cutWoundMaterial, w.bulletWoundMaterial }.Contains(shown) ? " wound " + shown.name : "";
+    }
+
     // The 3D popups still showing (not yet faded away), oldest first: text and colour.
     public static string Popups()
     {
@@ -95,7 +102,7 @@ public static class CombatState
     }
 
     // The impact effects the scene controller's ImpactEffectsScript has put into the scene (copies of its effect
-    // prefabs, with what each sticks to and how many), and its impact sounds that are playing.
+    // prefabs, with what each sticks to or the velocity it moves at, and how many), and its impact sounds that are playing.
     public static string Effects()
     {
         ImpactEffectsScript impacts = ImpactEffectsScript.impactEffectsScript;
@@ -109,8 +116,13 @@ public static class CombatState
             if (value is AudioSource[] sources) sounds.AddRange(sources.Where(s => s != null && s.isPlaying).Select(s => s.name));
         }
         IEnumerable<string> effects = Object.FindObjectsOfType<Transform>().Where(t => copies.Contains(t.name))
-            .GroupBy(t => t.name + (t.parent ? " on " + t.parent.name : "")).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""));
+            .GroupBy(t => t.name + (t.parent ? " on " + t.parent.name : "") + Moving(t.GetComponent<ConstantVelocityScript>())).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""));
         return "effects " + string.Join(", ", effects) + "; sounds playing " + string.Join(", ", sounds);
+    }
+
+    static string Moving(ConstantVelocityScript moving)
+    {
+        return moving ? " moving " + P1(moving.GetConstantVelocity()) : "";
     }
 
     static string Colour(Color c)

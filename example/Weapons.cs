@@ -116,7 +116,7 @@ public static class Weapons
             w.RayTraceBulletForce = 200f;
             w.autoAimPxRadiusStandard = 40f;
         });
-        Scenes.Add<TAGSubstanceMetalBlunt>(root);
+        Scenes.Add<TAGSubstanceBullet>(root);   // what its hits are made of (armour and wounds read it)
         Common(weapon, name, new Vector3(0.1f, 0.2f, 0.4f));
         GunParts(weapon, name);
         return Asset(weapon);

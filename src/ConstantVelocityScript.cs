@@ -12,6 +12,10 @@ public class ConstantVelocityScript : PimpedMonoBehaviour {
 		timeToStopMoving = Time.time + duration;
 	}
 	
+	public Vector3 GetConstantVelocity() {
+		return constantVelocity;
+	}
+	
 	void Update() {
 		if (Time.time >= timeToStopMoving) {
 			Destroy(this);	//pooled effects get a new one each time they're spawned

@@ -1,15 +1,8 @@
 using UnityEngine;
 
-//A collider of an actor (head, body...) that knows the rigidbody carrying it, like ColliderScript; HPColliderScript
+//A collider of an actor (head, body...): a ColliderScript (it knows the rigidbody carrying it); HPColliderScript
 //builds on it to pass hits on to the actor's health.
-public class SimpleColliderScript : PimpedMonoBehaviour {
-	
-	[HovertipAttribute("Feel free to leave this blank.  If we want to get the velocity of the thing that we hit, but it doesn't have a rigidbody, we may need this reference.  An example is the head of a rider.")]
-	public Rigidbody associatedRigidbody;
-	
-	public void SetAssociatedRigidbody(Rigidbody myAssociatedRigidbody) {
-		associatedRigidbody = myAssociatedRigidbody;
-	}
+public class SimpleColliderScript : ColliderScript {
 	
 	//where, and turned which way, an impact effect should appear when this collider is struck.  The caller passes in its own
 	//guess (where the blow came from, e.g. the weapon): the effect goes onto our surface at the point nearest to it, and

@@ -7,16 +7,19 @@ using Xunit;
 // opens on the rider's animation event 0.3 s (18 frames) after the button; play begins at about frame 297.
 public class MeleeTests
 {
+    // Both ride on after the placing (the player on full gas): the helmet's sparks move on with Racer1's bike (13.6 m/s).
     [Fact]
     public void AttackRightHitsTheAiBesideAndAKickShovesTheNextOnesBikeForKillCredit()
     {
-        string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 40", "301 button Attack Right (Mouse&KeyboardOnly)",
-            "321 print popups", "340 place Player1 beside Racer2 -1.4", "341 button Kick (Mouse&KeyboardOnly)", "354 end"));
+        string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2", "300 axis Gas (Mouse&KeyboardOnly) 1",
+            "301 button Attack Right (Mouse&KeyboardOnly)", "319 print effects", "321 print popups", "340 axis Gas (Mouse&KeyboardOnly) 0",
+            "340 place Player1 beside Racer2 -1.4", "341 button Kick (Mouse&KeyboardOnly)", "354 end"));
 
         HealthScriptMotoRider racer1 = Play.Rider("Racer1").HealthTrackerPrefab;
         Assert.Equal(25f, racer1.GetCurrentHP());   // the helmet took the nail bat's 25
         Assert.True(racer1.GetIfRiderActionsStunned());
         Assert.Contains("[print] popups = 1: 25 white", output);
+        Assert.Matches(@"effects = effects Impact Sparks\(Clone\) moving \S+ 0 13\.6,", output);
         ActorReferencesScript racer2 = Play.Rider("Racer2");
         Assert.True(racer2.rigidbody.velocity.x > 4f);   // kicked to the right, where the melee range found him
 
@@ -28,12 +31,13 @@ public class MeleeTests
     public void TwoSwingsKillTheAiAndHisLootComesToThePlayer1Point2SecondsLater()
     {
         string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)",
-            "361 button Attack Right (Mouse&KeyboardOnly)", "383 show", "452 print rider Player1", "460 print rider Player1", "600 end"));
+            "361 button Attack Right (Mouse&KeyboardOnly)", "382 print rider Racer1", "383 show", "452 print rider Player1", "460 print rider Player1", "600 end"));
 
         ActorReferencesScript racer1 = Play.Rider("Racer1");
         Assert.False(racer1.HealthTrackerPrefab.GetIfAlive());
         Assert.True(racer1.myBikeScript.bKnockedOffBike);
         Assert.Contains("\"你打败Racer1\"", output);
+        Assert.Contains(" animation Hit_Head wound Bruise ", output);   // the nail bat on his bare head
         string[] player = output.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("[print] rider Player1")).ToArray();
         Assert.True(player[0].Contains(" hp 90/100 ") && player[0].EndsWith(" weapons Nail Bat"), player[0]);   // 1.15 s after
         Assert.True(player[1].Contains(" hp 100/100 ") && player[1].EndsWith(" weapons Nail Bat,Metal Bat"), player[1]);
@@ -48,11 +52,13 @@ public class MeleeTests
             "356 print time", "358 print time", "408 button Attack Right (Mouse&KeyboardOnly)", "428 print effects", "436 print time",
             "437 end"));
 
-        // Racer1's metal bat on the player's helmet, then (the player's 1 s stun over) the player's nail bat (wood) on Racer1's
-        Assert.Contains("[print] effects = effects Impact Sparks(Clone) on Helmet(Clone), Impact Distortion Wave(Clone) on Helmet(Clone); sounds playing Blunt On Helmet", output);
-        Assert.Contains("Impact Sparks(Clone) on Helmet(Clone) x2, Impact Distortion Wave(Clone) on Helmet(Clone) x2; sounds playing Blunt On Helmet", output);
-        Assert.DoesNotContain("timeScale 0", output.Substring(0, output.IndexOf("Helmet(Clone) x2")));
-        Assert.Contains("timeScale 0", output.Substring(output.IndexOf("Helmet(Clone) x2")));
+        // Racer1's metal bat on the player's helmet, then (the player's 1 s stun over) the player's nail bat (wood) on Racer1's;
+        // each effect moves with the struck bike (held standing) for 1.25 s
+        Assert.Contains("[print] effects = effects Impact Sparks(Clone) moving 0 0 0, Impact Distortion Wave(Clone) moving 0 0 0; sounds playing Blunt On Helmet", output);
+        string second = "effects Impact Sparks(Clone), Impact Distortion Wave(Clone), Impact Sparks(Clone) moving ";
+        Assert.Contains(second, output);
+        Assert.DoesNotContain("timeScale 0", output.Substring(0, output.IndexOf(second)));
+        Assert.Contains("timeScale 0", output.Substring(output.IndexOf(second)));
     }
 
     // Weapon damage plus the body part's bonus (body 0, head 10); the helmet's armour takes the blow instead: the weapon's

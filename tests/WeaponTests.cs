@@ -104,6 +104,7 @@ public class WeaponTests
 
         Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
         Assert.True(Decals("BulletHoleDecal", Play.Body(racer).transform) > 0);
+        Assert.Equal("Bullet Wound", racer.riderPrefab.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name);
     }
 
     [Fact]
