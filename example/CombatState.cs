@@ -20,7 +20,8 @@ public static class CombatState
         MeleeCombatScript melee = a.myCombatObject.GetComponent<MeleeCombatScript>();
         Vector3 p = a.transform.position;
         Vector3 v = a.rigidbody.velocity;
-        Weapon selected = a.myWeaponSelectionScript.GetCurrentSelectedWeapon();
+        Weapon selected = a.myWeaponSelectionScript.GetCurrentSelectedWeapon()
+            ? a.myWeaponSelectionScript.weaponInventory[a.myWeaponSelectionScript.GetWeaponInventorySlotSelected()] : null;   // its prefab
         IEnumerable<Weapon> carried = a.myWeaponSelectionScript.weaponInventory.Where(w => w != null);
         return name + " position " + P(p) + " velocity " + P(v)
             + " hp " + F(health.GetCurrentHP()) + "/" + F(health.GetMaxHP())

@@ -8,7 +8,8 @@ using static GameState;
 public static class WeaponState
 {
     // The rider's three slots (the selected one marked), where the selected weapon's model is, which combat scripts are
-    // switched on, whether the rear-view mirror shows, the "acquired" message while it is up, and a gun's aim assist targets.
+    // switched on, whether the rear-view mirror shows, the "acquired" message while it is up, a gun's aim assist targets,
+    // and a melee weapon's trail.
     public static string Rider(string name)
     {
         ActorReferencesScript a = CombatState.Find(name);
@@ -28,16 +29,28 @@ public static class WeaponState
         return name + " slots " + string.Join(", ", slots) + "; holding " + (selected ? selected.weaponName + hand : "nothing")
             + "; combat " + string.Join(" ", on.DefaultIfEmpty("melee")) + "; mirror " + (a.GetIfShowRearViewMirror() ? "on" : "off")
             + (selection.IsWeaponAcquiredGUIMsgToDisplay() ? "; message \"" + selection.GetCurrentWeaponAcquiredGUIMessage() + "\"" : "")
-            + (selected is ProjectileWeapon && a.myCameraPivot ? AimAssist(a.myCameraPivot.GetComponent<PlayerCameraPivotScript>()) : "");
+            + (selected is ProjectileWeapon && a.myCameraPivot ? AimAssist(a.myCameraPivot.GetComponent<PlayerCameraPivotScript>(), a.myCamera) : "")
+            + (selected && selected.GetComponent<WeaponTrailControlScript>() ? Trail(selected.GetComponent<WeaponTrailControlScript>()) : "");
     }
 
-    // With a gun: the riders in the camera pivot's aim assist trigger, and the one nearest the crosshair (on the screen).
-    static string AimAssist(PlayerCameraPivotScript pivot)
+    // With a gun: the riders in the camera pivot's aim assist trigger, and the one nearest the crosshair (the middle of
+    // the camera's viewport), measured on the screen.
+    static string AimAssist(PlayerCameraPivotScript pivot, Camera camera)
     {
         if (pivot.potentialAutoAimTargets.Count == 0) return "; aim assist targets none";
-        float pixels = pivot.DetermineClosestTargetToCrossHair();
+        Rect view = camera.pixelRect;
+        System.Func<Transform, float> pixels = t => Vector2.Distance(new Vector2(view.x + view.width / 2, view.y + view.height / 2), camera.WorldToScreenPoint(t.position));
+        Transform nearest = pivot.potentialAutoAimTargets.OrderBy(pixels).First();
         return "; aim assist targets " + string.Join(" ", pivot.potentialAutoAimTargets.Select(t => Owner(t)))
-            + ", nearest " + Owner(pivot.GetClosestTargetToCrossHair()) + " " + F1(pixels) + " px from the crosshair";
+            + ", nearest " + Owner(nearest) + " " + F1(pixels(nearest)) + " px from the crosshair";
+    }
+
+    // A melee weapon's trail: drawing or not, how many sections it holds, the newest point and where the trail object is.
+    static string Trail(WeaponTrailControlScript control)
+    {
+        WeaponTrail trail = control.myWeaponTrail;
+        return "; trail " + (control.enabled ? "on" : "off") + " " + trail.sections.Count + " sections"
+            + (trail.sections.Count > 0 ? " newest at " + P1(trail.sections[0].point) : "") + ", trail object at " + P1(trail.transform.position);
     }
 
     // The fuse countdowns over lit bombs, the explosions that went off (where), and the decals left (how many, on what).

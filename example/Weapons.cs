@@ -9,9 +9,17 @@ using UnityEngine;
 
 public static class Weapons
 {
+    static Weapon[] overseerList;
+
+    static Weapons()
+    {
+        Engine.ResetHooks.Add(() => overseerList = null);
+    }
+
+    // Built once, as the project's assets are: the main menu's overseer and every level's pickups and AI riders share them.
     public static Weapon[] OverseerList()
     {
-        return new Weapon[]
+        return overseerList ?? (overseerList = new Weapon[]
         {
             Melee<TAGSubstanceMetalBlunt>("Metal Bat", MeleeWeapon.MeleeWeaponAttackSpeed.SLOW, 20f, 2.8f),
             Melee<TAGSubstanceMetalBlunt>("Pipe", MeleeWeapon.MeleeWeaponAttackSpeed.FAST, 15f, 2.5f),
@@ -24,7 +32,7 @@ public static class Weapons
             Melee<TAGSubstancePoliceBatonWeapon>("Police Baton", MeleeWeapon.MeleeWeaponAttackSpeed.FAST, 12f, 2.5f),
             Melee<TAGSubstanceWoodWeapon>("Nail Bat", MeleeWeapon.MeleeWeaponAttackSpeed.SLOW, 25f, 2.8f),
             GrenadeLauncher(),
-        };
+        });
     }
 
     static MeleeWeapon Melee<TSubstance>(string name, MeleeWeapon.MeleeWeaponAttackSpeed speed, float damage, float range)

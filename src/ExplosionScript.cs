@@ -216,7 +216,7 @@ public class ExplosionScript : PimpedMonoBehaviour
 			if ((myCollider.GetComponent<ActorReferencesScript>()) && (myCollider.GetComponent<ActorReferencesScript>().myCamera))
 			{		
 				//scale the player's camera shake by their distance from our explosion
-				float distanceFromEdge		= (transform.position - myCollider.transform.position).magnitude;
+				float distanceFromEdge		= ExplosionCameraShakeRadius - (transform.position - myCollider.transform.position).magnitude;
 				float ourCameraShake = MaxCameraShake * Mathf.Abs((distanceFromEdge / ExplosionCameraShakeRadius));
 				
 				myCollider.GetComponent<ActorReferencesScript>().myCamera.GetComponent<CameraShakeScriptNoCoroutines>().DoShakeSimple(5, new Vector3(1f, 1f, 1f), ourCameraShake, 67.3f, 0.4f);

@@ -17,6 +17,13 @@ public class FuseDroppableExpendableCombatScript : ExpendablesCombatScript {
 	protected EnumFuseBombState currentBombState = EnumFuseBombState.READY_TO_LIGHT_FUSE;
 	
 	void Update() {
+		//dropped from the inventory while selected: we act no more, and the rear-view mirror we wanted goes off
+		if (myWeaponSelectionScript.GetCurrentSelectedWeapon() != GetComponent<Weapon>()) {
+			myWeaponSelectionScript.ToggleWeaponRearViewMirror(false);
+			enabled = false;
+			return;
+		}
+		
 		if (myInputManager.leftAttackPressed || myInputManager.rightAttackPressed) {
 			MeleeCombatScript.AttackSide side = myInputManager.leftAttackPressed ? MeleeCombatScript.AttackSide.LEFT : MeleeCombatScript.AttackSide.RIGHT;
 			

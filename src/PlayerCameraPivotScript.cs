@@ -155,7 +155,7 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	//converts our 2D position on the viewport to a normal 2D position on our screen
 	public void DetermineCrossHairScreenPos() {
 		Camera activeCamera = playerCamera.camera;
-		crossHairScreenPosition = new Vector2((float) activeCamera.pixelRect.x + (activeCamera.pixelWidth / 2), (float) activeCamera.pixelRect.y + (activeCamera.pixelHeight / 2));
+		crossHairScreenPosition = new Vector2((float) activeCamera.pixelRect.x + (activeCamera.pixelWidth / 2), (float) Screen.height - activeCamera.pixelRect.y - (activeCamera.pixelHeight / 2));
 	}
 	
 	//the camera pivot object starts out as a child of its associated bike in the hierarchy.

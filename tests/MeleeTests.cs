@@ -61,37 +61,39 @@ public class MeleeTests
         Assert.Contains("timeScale 0", output.Substring(output.IndexOf(second)));
     }
 
-    // Weapon damage plus the body part's bonus (body 0, head 10); the helmet's armour takes the blow instead: the weapon's
-    // base damage, and its own armour HP (20) goes, so it falls off. The stun ends after 1 s.
+    // The bare head takes the weapon's damage plus its bonus (10), where the helmet (the first test) takes the weapon's own.
+    // The stun ends after 1 s.
     [Fact]
-    public void DamageIsTheWeaponsPlusTheBodyPartsBonusOrTheArmoursShare()
+    public void TheBareHeadTakesTheWeaponsDamagePlusItsBonus()
     {
         Play.Run(Play.LevelOne("300 end"));
-        GeneralCombatScript player = Play.Player().generalCombatScript;
         Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
-        ActorReferencesScript body = Play.Rider("Racer1"), head = Play.Rider("Racer2"), helmet = Play.Rider("Racer3");
+        ActorReferencesScript head = Play.Rider("Racer2");
 
-        player.AttemptToDamageTarget(Play.Body(body), nailBat);
-        player.AttemptToDamageTarget(head.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider, nailBat);
-        player.AttemptToDamageTarget(helmet.helmetPrefab.collider, nailBat);
+        Play.Player().generalCombatScript.AttemptToDamageTarget(head.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider, nailBat);
 
-        Assert.Equal(25f, body.HealthTrackerPrefab.GetCurrentHP());
         Assert.Equal(15f, head.HealthTrackerPrefab.GetCurrentHP());
-        Assert.Equal(25f, helmet.HealthTrackerPrefab.GetCurrentHP());
-        Assert.Null(helmet.helmetPrefab.transform.parent);
-        Assert.True(body.HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Assert.True(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
         Engine.Frames(60);
-        Assert.False(body.HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Assert.False(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
     }
 
+    // A deflected AI rider loses his weapon 60% of the time: the seeded random has this one (at frame 356) lose it; it flies.
     [Fact]
-    public void TheAisSwingAtADeflectingPlayerDoesNoDamageAndStunsTheAi()
+    public void TheAisSwingAtADeflectingPlayerDoesNoDamageStunsTheAiAndMayDisarmHim()
     {
-        string output = Play.Run(Play.LevelOne("300 place Racer1 beside Player1 2 60", "330 button Deflect (Mouse&KeyboardOnly)", "360 end"));
+        string output = Play.Run(Play.LevelOne("310 place Racer1 beside Player1 2 60", "340 button Deflect (Mouse&KeyboardOnly)", "360 end"));
 
         Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
         Assert.True(Play.Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
         Assert.Contains("我们偏转了攻击！！！", output);
+        WeaponSelectionScript ai = Play.Rider("Racer1").myWeaponSelectionScript;
+        Weapon bat = ai.GetComponentInChildren<Weapon>();
+        Assert.Null(ai.GetCurrentSelectedWeapon());
+        Assert.Null(ai.weaponInventory[0]);
+        Assert.Null(bat.PhysicalWeaponObject.transform.parent);
+        Assert.True(bat.PhysicalWeaponDroppedCollider.enabled);
+        Assert.True(bat.PhysicalWeaponDroppedRigidbody.velocity.y > 0f);
     }
 
     // Only another player's damage counts toward the 90 that knock a player off; below 5 HP a player's HP comes back.

@@ -15,6 +15,14 @@ public class WeaponTests
             "388 pad 1 triggers 0 0" }.Concat(more).ToArray());
     }
 
+    // Two players with pads 1 and 2, the screen split: player 2 (the lower half) rides the second lane through the pistol
+    // and the grenade launcher pickups (slots 2 and 3) and stops.
+    static string SecondPlayerStopped(params string[] more)
+    {
+        return Play.Run(new[] { "0 pad 1 connect", "0 pad 2 connect", "10 ngui PlayButton", "20 ngui TwoPlayerButton", "280 click 676 590",
+            "285 pad 2 triggers 0 1", "350 pad 2 triggers 1 0", "388 pad 2 triggers 0 0" }.Concat(more).ToArray());
+    }
+
     static WeaponSelectionScript Selection()
     {
         return Play.Player().myWeaponSelectionScript;
@@ -26,10 +34,10 @@ public class WeaponTests
     }
 
     // The crosshair's line of fire: from the gun's muzzle to the point 100 m down the camera's view.
-    static Ray LineOfFire()
+    static Ray LineOfFire(ActorReferencesScript shooter)
     {
-        Vector3 origin = Play.Player().riderPrefab.GetComponent<RiderAttributesScript>().GunWeaponLineOfFireOrigin.position;
-        Transform camera = Play.Player().myCamera.transform;
+        Vector3 origin = shooter.riderPrefab.GetComponent<RiderAttributesScript>().GunWeaponLineOfFireOrigin.position;
+        Transform camera = shooter.myCamera.transform;
         return new Ray(origin, camera.position + camera.forward * 100f - origin);
     }
 
@@ -45,17 +53,35 @@ public class WeaponTests
         return Object.FindObjectsOfType<DS_Decals>().Count(d => d.name == name + "(Clone)" && d.transform.parent == on);
     }
 
-    // Holds RB for the frames, then lets go for a frame.
-    static void Fire(int frames, System.Action eachFrame = null)
+    // Holds RB (or another button) for the frames, then lets go for a frame.
+    static void Fire(int frames, System.Action eachFrame = null, PlayerIndex pad = PlayerIndex.One, string button = "RightShoulder")
     {
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", true);
+        GamePad.HostSetButton(pad, button, true);
         for (int i = 0; i < frames; i++)
         {
             if (eachFrame != null) eachFrame();
             Engine.Frame();
         }
-        GamePad.HostSetButton(PlayerIndex.One, "RightShoulder", false);
+        GamePad.HostSetButton(pad, button, false);
         Engine.Frame();
+    }
+
+    // How far the camera's shake has moved it, at most, for its render (the shake script puts it back after the render;
+    // the scripts after it on the camera get OnPreRender and OnPostRender after it).
+    class Shaken : MonoBehaviour
+    {
+        public float most;
+        Vector3 drawnAt;
+
+        void OnPreRender()
+        {
+            drawnAt = transform.localPosition;
+        }
+
+        void OnPostRender()
+        {
+            most = Mathf.Max(most, (drawnAt - transform.localPosition).magnitude);
+        }
     }
 
     // What the game logs while the action runs.
@@ -100,23 +126,27 @@ public class WeaponTests
         Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
         ActorReferencesScript racer = Play.Rider("Racer1");
 
-        Fire(30, () => PutBody(racer, LineOfFire().GetPoint(8f)));
+        Fire(30, () => PutBody(racer, LineOfFire(Play.Player()).GetPoint(8f)));
 
         Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
         Assert.True(Decals("BulletHoleDecal", Play.Body(racer).transform) > 0);
         Assert.Equal("Bullet Wound", racer.riderPrefab.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name);
     }
 
+    // Player 2 fires the grenade launcher (d-pad right selects it); a rider rides 3 m beside the grenade as it flies.
     [Fact]
-    public void AGrenadeFallingOnTheRoadExplodesThereThrowingRidersOffWithoutAWeaponsDamage()
+    public void ALaunchersGrenadeExplodesWhereItLandsThrowingRidersOffWithoutAWeaponsDamage()
     {
-        Play.Run(Stopped("390 end"));
+        SecondPlayerStopped("390 pad 2 press DPadRight", "400 end");
         ActorReferencesScript racer = Play.Rider("Racer1");
-        PutBody(racer, Play.Player().transform.position + new Vector3(6f, 1.5f, 20f));
-        PhysicalProjectileWeapon launcher = Object.FindObjectsOfType<WeaponPickupScript>().Select(p => p.AssociatedWeapon).OfType<PhysicalProjectileWeapon>().First();
-
-        GameObject grenade = Object.Instantiate(launcher.PhysicalProjectile, racer.transform.position + new Vector3(-2f, 1f, 0f), Quaternion.identity) as GameObject;
-        string log = Log(() => Engine.Frames(40));
+        GrenadeScript grenade = null;
+        string log = Log(() =>
+        {
+            Fire(1, null, PlayerIndex.Two);
+            grenade = Object.FindObjectOfType<GrenadeScript>();
+            for (int i = 0; i < 60 && grenade != null; i++, Engine.Frame()) PutBody(racer, grenade.transform.position + new Vector3(3f, 1.5f, 0f));
+            Engine.Frames(10);
+        });
 
         Assert.True(grenade == null);
         Assert.True(Object.FindObjectOfType<ExplosionScript>().transform.rotation == Quaternion.identity);
@@ -139,31 +169,61 @@ public class WeaponTests
         Assert.Null(bomb.transform.parent);
         Assert.False(bomb.rigidbody.isKinematic);
 
-        ActorReferencesScript racer = Play.Rider("Racer1");
+        ActorReferencesScript racer = Play.Rider("Racer1"), outside = Play.Rider("Racer2");
         PutBody(racer, bomb.transform.position + new Vector3(2f, 1.4f, 0f));
-        Engine.Frames(30);   // the fuse runs out at frame 575
+        PutBody(outside, bomb.transform.position + new Vector3(-7.5f, 1.4f, 0f));   // his bike's side 7.1 m off, beyond the 6 m radius
+        Shaken shaken = Play.Player().myCamera.gameObject.AddComponent<Shaken>();
+        Engine.Frames(30);   // the fuse runs out at frame 575, the player 14 m on
 
         Assert.NotNull(Object.FindObjectOfType<ExplosionScript>());
         Assert.True(racer.myBikeScript.bKnockedOffBike);
         Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
+        Assert.False(outside.myBikeScript.bKnockedOffBike);
+        Assert.Equal(50f, outside.HealthTrackerPrefab.GetCurrentHP());
         Assert.False(Play.Player().myBikeScript.bKnockedOffBike);
         Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
+
+        // the next bomb (in his hand 1.5 s after the drop) lit and held until it goes off: nearer, his camera shakes more
+        float far = shaken.most;
+        shaken.most = 0f;
+        Engine.Frames(60);
+        Fire(1, null, PlayerIndex.One, "X");
+        Engine.Frames(190);
+        Assert.True(Play.Player().myBikeScript.bKnockedOffBike);
+        Assert.True(far > 0f && shaken.most > far, far + " then " + shaken.most);
     }
 
-    [Fact]
-    public void TheSwingDrawsATrailWhileTheAttackRuns()
+    // Y: a melee weapon's attack on the right; its swing runs from the warm-up's end (0.2 s) to 0.45 s. During it (the bike
+    // rolls at 3 m/s at most) the trail lays its sections where its object on the weapon is and keeps them 0.2 s; it is
+    // switched off after the swing.
+    static void SwingDrawsTrail(WeaponTrailControlScript control)
     {
-        // Y: the nail bat's attack on the right; its swing runs from the warm-up's end (0.2 s) to 0.45 s
-        Play.Run(Stopped("400 pad 1 press Y", "420 end"));
-        WeaponTrailControlScript control = Selection().GetCurrentSelectedWeapon().GetComponent<WeaponTrailControlScript>();
         WeaponTrail trail = control.myWeaponTrail;
-
-        Engine.Frames(12);
         Assert.True(control.enabled);
         Assert.True(trail.sections.Count > 3);
-        Engine.Frames(30);
+        Assert.True((trail.sections[0].point - trail.transform.position).magnitude < 0.2f);   // the bike's centre is 1.1 m below
+        Assert.True(Time.time - trail.sections.Last().time <= 0.2f + Time.fixedDeltaTime);   // laid at a physics step
+        Engine.Frames(40);
         Assert.False(control.enabled);
         Assert.Empty(trail.sections);
+    }
+
+    // The nail bat in level 1, then a gun: no trail; the sword in level 2 (a low swing, the left stick down, at Racer1's body:
+    // the cut shows on him).
+    [Fact]
+    public void TheSwingDrawsATrailAtTheWeaponWhileTheAttackRuns()
+    {
+        Play.Run(Stopped("400 pad 1 press Y", "426 end"));
+        SwingDrawsTrail(Selection().GetCurrentSelectedWeapon().GetComponent<WeaponTrailControlScript>());
+        Fire(1, null, PlayerIndex.One, "DPadUp");   // the Uzi
+        Fire(20);
+        Assert.Null(Selection().GetCurrentSelectedWeapon().GetComponentInChildren<WeaponTrail>());
+        Assert.All(Play.Player().myCombatObject.GetComponentsInChildren<WeaponTrail>(true), t => Assert.Empty(t.sections));
+
+        Play.StartLevel(2, "0 pad 1 connect", "250 place Player1 beside Racer1 -2 100", "250 pad 1 sticks 0 -1 0 0", "251 pad 1 press Y", "272 end");
+        Assert.Equal("Sword", Selection().GetCurrentSelectedWeapon().weaponName);
+        SwingDrawsTrail(Selection().GetCurrentSelectedWeapon().GetComponent<WeaponTrailControlScript>());
+        Assert.Equal("Cut", Play.Rider("Racer1").riderPrefab.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name);
     }
 
     [Fact]
@@ -210,23 +270,6 @@ public class WeaponTests
     }
 
     [Fact]
-    public void AnAIRiderDisarmedDropsHisWeaponWhichFlies()
-    {
-        Play.Run(Stopped("340 end"));
-        WeaponSelectionScript ai = Play.Rider("Racer1").myWeaponSelectionScript;
-        Weapon bat = ai.GetCurrentSelectedWeapon();
-
-        ai.Disarmed();
-        Engine.Frame();
-
-        Assert.Null(ai.GetCurrentSelectedWeapon());
-        Assert.Null(ai.weaponInventory[0]);
-        Assert.Null(bat.PhysicalWeaponObject.transform.parent);
-        Assert.True(bat.PhysicalWeaponDroppedCollider.enabled);
-        Assert.True(bat.PhysicalWeaponDroppedRigidbody.velocity.y > 0f);
-    }
-
-    [Fact]
     public void FullAutoFiresWhileRBIsHeldSemiAutoOncePerPress()
     {
         // the Uzi's crosshair line meets the road 9 m ahead: every shot leaves a bullet hole there
@@ -254,7 +297,7 @@ public class WeaponTests
         Play.Run(Stopped("390 pad 1 press DPadUp", "392 pad 1 sticks 0 0 0 1", "402 pad 1 sticks 0 0 0 0", "404 end"));
         ActorReferencesScript racer = Play.Rider("Racer1");
         PlayerCameraPivotScript pivot = Play.Player().myCameraPivot.GetComponent<PlayerCameraPivotScript>();
-        System.Action<float> aside = metres => PutBody(racer, LineOfFire().GetPoint(8f) + Play.Player().transform.right * metres);
+        System.Action<float> aside = metres => PutBody(racer, LineOfFire(Play.Player()).GetPoint(8f) + Play.Player().transform.right * metres);
 
         Fire(1, () => aside(1.2f));
         Assert.Contains(pivot.potentialAutoAimTargets, t => t == Play.Body(racer).transform);
@@ -268,24 +311,44 @@ public class WeaponTests
         Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
     }
 
+    // Three players in level 3, each starting with the sticky bomb: player 3 (the keyboard, the third lane) rides through
+    // the Uzi pickup, taken into slot 2, and the sticky bomb's, refused: he holds that weapon already.
     [Fact]
-    public void AnExplosionHurtsAndThrowsOffTheRidersWithinItsRadiusOnly()
+    public void APickupOfAWeaponAlreadyHeldIsRefused()
     {
-        Play.Run(Stopped("400 end"));
-        DroppableExplosiveWeapon pipeBomb = (DroppableExplosiveWeapon)Selection().weaponInventory[2];
-        Vector3 at = Play.Player().transform.position + new Vector3(0f, 0.5f, 40f);
-        ActorReferencesScript inside = Play.Rider("Racer1"), outside = Play.Rider("Racer2");
-        inside.transform.position = at + new Vector3(4f, -0.5f, 0f);    // its bike's side 3.6 m from the blast
-        outside.transform.position = at + new Vector3(-7f, -0.5f, 0f);  // 6.6 m
-        inside.rigidbody.velocity = outside.rigidbody.velocity = Vector3.zero;
+        string output = Play.Run("0 pad 1 connect", "0 pad 2 connect", "10 ngui PlayButton", "20 ngui ThreePlayerButton", "182 key H",
+            "184 key H", "186 key X", "201 axis Gas (Mouse&KeyboardOnly) 1", "290 end");
 
-        GameObject explosion = Object.Instantiate(pipeBomb.explosionObj, at, Quaternion.identity) as GameObject;
-        explosion.GetComponent<ExplosionScript>().SetAssociatedWeapon(pipeBomb);
-        Engine.Frames(2);
+        Assert.Equal(new[] { "Sticky Bomb", "Uzi", null }, Play.Rider("Player3").myWeaponSelectionScript.weaponInventory.Select(w => w ? w.weaponName : null));
+        Assert.Contains("武器已放入物品栏", output);
+    }
 
-        Assert.True(inside.myBikeScript.bKnockedOffBike);
-        Assert.True(inside.HealthTrackerPrefab.GetCurrentHP() < 50f);
-        Assert.False(outside.myBikeScript.bKnockedOffBike);
-        Assert.Equal(50f, outside.HealthTrackerPrefab.GetCurrentHP());
+    // The pipe bomb selected (slot 3), then d-pad right held 0.93 s drops it: its fuse script stops with the mirror; X
+    // lights nothing; d-pad left selects the nail bat, whose swing X starts.
+    [Fact]
+    public void DroppingTheSelectedBombStopsItsScriptAndItsMirror()
+    {
+        string output = Play.Run(Stopped("390 pad 1 press DPadRight", "394 pad 1 down DPadRight", "450 pad 1 up DPadRight",
+            "452 print weapons Player1", "455 pad 1 press X", "480 print bombs", "482 pad 1 press DPadLeft", "490 pad 1 press X", "500 print rider Player1", "501 end"));
+
+        Assert.DoesNotContain("[exception]", output);
+        Assert.Contains("holding nothing; combat melee; mirror off", output);
+        Assert.Contains("[print] bombs = fuses: none;", output);
+        Assert.Contains(" attacking animation Attack ", output);
+        Assert.False(Object.FindObjectsOfType<FuseDroppableExpendableCombatScript>().Single().enabled);
+    }
+
+    // Split screen: player 2's pistol (the lower half's crosshair) with Racer1's body 0.4 m beside his line of fire 8 m
+    // ahead: the auto-aim turns the shot to him.
+    [Fact]
+    public void AutoAimEngagesForASplitScreenPlayer()
+    {
+        string output = SecondPlayerStopped("390 pad 2 press DPadUp", "392 pad 2 sticks 0 0 0 1", "402 pad 2 sticks 0 0 0 0", "404 print rider Player2", "404 end");
+        ActorReferencesScript player2 = Play.Rider("Player2"), racer = Play.Rider("Racer1");
+
+        Fire(1, () => PutBody(racer, LineOfFire(player2).GetPoint(8f) - player2.transform.right * 0.4f), PlayerIndex.Two);
+
+        Assert.True(racer.HealthTrackerPrefab.GetCurrentHP() < 50f);
+        Assert.Contains(" weapons Pistol,Nail Bat,Grenade Launcher", output);   // print rider: the selected first
     }
 }

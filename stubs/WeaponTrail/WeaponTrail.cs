@@ -21,10 +21,10 @@ public class WeaponTrail : MonoBehaviour
         sectionLifeTime = lifeTime;
     }
 
-    // Lays a new section at position.
+    // Lays a new section where the trail object (on the weapon) is; position is where the followed actor is.
     public void Itterate(float itterateTime, Vector3 position)
     {
-        sections.Insert(0, new TrailSection { point = position, time = itterateTime });
+        sections.Insert(0, new TrailSection { point = transform.position, time = itterateTime });
     }
 
     // Drops the sections older than their lifetime; position is where the followed actor is now.
