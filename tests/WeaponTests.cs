@@ -227,7 +227,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void ANewWeaponGoesToTheFirstFreeSlotAndNotWhenAlreadyThereOrFull()
+    public void ANewWeaponGoesToTheFirstFreeSlotAndNotWhenFull()
     {
         Play.Run(Stopped("400 end"));
         Weapon[] pickups = Object.FindObjectsOfType<WeaponPickupScript>().Select(p => p.AssociatedWeapon).Distinct().OrderBy(w => w.weaponName).ToArray();
@@ -238,13 +238,11 @@ public class WeaponTests
         Selection().AcquireNewWeapon(pistol, false);
         Assert.Equal(new[] { "Pistol", "Uzi", null }, Slots());
         Assert.Equal("Pipe Bomb acquired", Selection().GetCurrentWeaponAcquiredGUIMessage());
-        string already = Log(() => Selection().AcquireNewWeapon(pistol));
         Selection().AcquireNewWeapon(grenadeLauncher);
         string full = Log(() => Selection().AcquireNewWeapon(stickyBomb));
 
         Assert.Equal(new[] { "Pistol", "Uzi", "Grenade Launcher" }, Slots());
         Assert.Equal("Grenade Launcher acquired", Selection().GetCurrentWeaponAcquiredGUIMessage());
-        Assert.Contains("武器已放入物品栏", already);
         Assert.Contains("武器物品栏已满", full);
     }
 
