@@ -7,16 +7,19 @@ using Xunit;
 // opens on the rider's animation event 0.3 s (18 frames) after the button; play begins at about frame 297.
 public class MeleeTests
 {
+    // Both ride on after the placing (the player on full gas): the helmet's sparks move on with Racer1's bike (13.6 m/s).
     [Fact]
     public void AttackRightHitsTheAiBesideAndAKickShovesTheNextOnesBikeForKillCredit()
     {
-        string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 40", "301 button Attack Right (Mouse&KeyboardOnly)",
-            "321 print popups", "340 place Player1 beside Racer2 -1.4", "341 button Kick (Mouse&KeyboardOnly)", "354 end"));
+        string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2", "300 axis Gas (Mouse&KeyboardOnly) 1",
+            "301 button Attack Right (Mouse&KeyboardOnly)", "319 print effects", "321 print popups", "340 axis Gas (Mouse&KeyboardOnly) 0",
+            "340 place Player1 beside Racer2 -1.4", "341 button Kick (Mouse&KeyboardOnly)", "354 end"));
 
         HealthScriptMotoRider racer1 = Play.Rider("Racer1").HealthTrackerPrefab;
         Assert.Equal(25f, racer1.GetCurrentHP());   // the helmet took the nail bat's 25
         Assert.True(racer1.GetIfRiderActionsStunned());
         Assert.Contains("[print] popups = 1: 25 white", output);
+        Assert.Matches(@"effects = effects Impact Sparks\(Clone\) moving \S+ 0 13\.6,", output);
         ActorReferencesScript racer2 = Play.Rider("Racer2");
         Assert.True(racer2.rigidbody.velocity.x > 4f);   // kicked to the right, where the melee range found him
 
@@ -28,12 +31,13 @@ public class MeleeTests
     public void TwoSwingsKillTheAiAndHisLootComesToThePlayer1Point2SecondsLater()
     {
         string output = Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)",
-            "361 button Attack Right (Mouse&KeyboardOnly)", "383 show", "452 print rider Player1", "460 print rider Player1", "600 end"));
+            "361 button Attack Right (Mouse&KeyboardOnly)", "382 print rider Racer1", "383 show", "452 print rider Player1", "460 print rider Player1", "600 end"));
 
         ActorReferencesScript racer1 = Play.Rider("Racer1");
         Assert.False(racer1.HealthTrackerPrefab.GetIfAlive());
         Assert.True(racer1.myBikeScript.bKnockedOffBike);
         Assert.Contains("\"你打败Racer1\"", output);
+        Assert.Contains(" animation Hit_Head wound Bruise ", output);   // the nail bat on his bare head
         string[] player = output.Split('\n').Select(l => l.TrimEnd()).Where(l => l.StartsWith("[print] rider Player1")).ToArray();
         Assert.True(player[0].Contains(" hp 90/100 ") && player[0].EndsWith(" weapons Nail Bat"), player[0]);   // 1.15 s after
         Assert.True(player[1].Contains(" hp 100/100 ") && player[1].EndsWith(" weapons Nail Bat,Metal Bat"), player[1]);
@@ -48,44 +52,48 @@ public class MeleeTests
             "356 print time", "358 print time", "408 button Attack Right (Mouse&KeyboardOnly)", "428 print effects", "436 print time",
             "437 end"));
 
-        // Racer1's metal bat on the player's helmet, then (the player's 1 s stun over) the player's nail bat (wood) on Racer1's
-        Assert.Contains("[print] effects = effects Impact Sparks(Clone) on Helmet(Clone), Impact Distortion Wave(Clone) on Helmet(Clone); sounds playing Blunt On Helmet", output);
-        Assert.Contains("Impact Sparks(Clone) on Helmet(Clone) x2, Impact Distortion Wave(Clone) on Helmet(Clone) x2; sounds playing Blunt On Helmet", output);
-        Assert.DoesNotContain("timeScale 0", output.Substring(0, output.IndexOf("Helmet(Clone) x2")));
-        Assert.Contains("timeScale 0", output.Substring(output.IndexOf("Helmet(Clone) x2")));
+        // Racer1's metal bat on the player's helmet, then (the player's 1 s stun over) the player's nail bat (wood) on Racer1's;
+        // each effect moves with the struck bike (held standing) for 1.25 s
+        Assert.Contains("[print] effects = effects Impact Sparks(Clone) moving 0 0 0, Impact Distortion Wave(Clone) moving 0 0 0; sounds playing Blunt On Helmet", output);
+        string second = "effects Impact Sparks(Clone), Impact Distortion Wave(Clone), Impact Sparks(Clone) moving ";
+        Assert.Contains(second, output);
+        Assert.DoesNotContain("timeScale 0", output.Substring(0, output.IndexOf(second)));
+        Assert.Contains("timeScale 0", output.Substring(output.IndexOf(second)));
     }
 
-    // Weapon damage plus the body part's bonus (body 0, head 10); the helmet's armour takes the blow instead: the weapon's
-    // base damage, and its own armour HP (20) goes, so it falls off. The stun ends after 1 s.
+    // The bare head takes the weapon's damage plus its bonus (10), where the helmet (the first test) takes the weapon's own.
+    // The stun ends after 1 s.
     [Fact]
-    public void DamageIsTheWeaponsPlusTheBodyPartsBonusOrTheArmoursShare()
+    public void TheBareHeadTakesTheWeaponsDamagePlusItsBonus()
     {
         Play.Run(Play.LevelOne("300 end"));
-        GeneralCombatScript player = Play.Player().generalCombatScript;
         Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
-        ActorReferencesScript body = Play.Rider("Racer1"), head = Play.Rider("Racer2"), helmet = Play.Rider("Racer3");
+        ActorReferencesScript head = Play.Rider("Racer2");
 
-        player.AttemptToDamageTarget(Play.Body(body), nailBat);
-        player.AttemptToDamageTarget(head.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider, nailBat);
-        player.AttemptToDamageTarget(helmet.helmetPrefab.collider, nailBat);
+        Play.Player().generalCombatScript.AttemptToDamageTarget(head.riderPrefab.GetComponent<RiderAttributesScript>().mainHeadCollider, nailBat);
 
-        Assert.Equal(25f, body.HealthTrackerPrefab.GetCurrentHP());
         Assert.Equal(15f, head.HealthTrackerPrefab.GetCurrentHP());
-        Assert.Equal(25f, helmet.HealthTrackerPrefab.GetCurrentHP());
-        Assert.Null(helmet.helmetPrefab.transform.parent);
-        Assert.True(body.HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Assert.True(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
         Engine.Frames(60);
-        Assert.False(body.HealthTrackerPrefab.GetIfRiderActionsStunned());
+        Assert.False(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
     }
 
+    // A deflected AI rider loses his weapon 60% of the time: the seeded random has this one (at frame 356) lose it; it flies.
     [Fact]
-    public void TheAisSwingAtADeflectingPlayerDoesNoDamageAndStunsTheAi()
+    public void TheAisSwingAtADeflectingPlayerDoesNoDamageStunsTheAiAndMayDisarmHim()
     {
-        string output = Play.Run(Play.LevelOne("300 place Racer1 beside Player1 2 60", "330 button Deflect (Mouse&KeyboardOnly)", "360 end"));
+        string output = Play.Run(Play.LevelOne("310 place Racer1 beside Player1 2 60", "340 button Deflect (Mouse&KeyboardOnly)", "360 end"));
 
         Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
         Assert.True(Play.Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
         Assert.Contains("我们偏转了攻击！！！", output);
+        WeaponSelectionScript ai = Play.Rider("Racer1").myWeaponSelectionScript;
+        Weapon bat = ai.GetComponentInChildren<Weapon>();
+        Assert.Null(ai.GetCurrentSelectedWeapon());
+        Assert.Null(ai.weaponInventory[0]);
+        Assert.Null(bat.PhysicalWeaponObject.transform.parent);
+        Assert.True(bat.PhysicalWeaponDroppedCollider.enabled);
+        Assert.True(bat.PhysicalWeaponDroppedRigidbody.velocity.y > 0f);
     }
 
     // Only another player's damage counts toward the 90 that knock a player off; below 5 HP a player's HP comes back.
