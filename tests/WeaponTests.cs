@@ -66,22 +66,16 @@ public class WeaponTests
         Engine.Frame();
     }
 
-    // How far the camera's shake has moved it, at most, for its render (the shake script puts it back after the render;
-    // the scripts after it on the camera get OnPreRender and OnPostRender after it).
-    class Shaken : MonoBehaviour
+    // How far the camera's shake moves it, at most, over the frames.
+    static float MostShake(int frames)
     {
-        public float most;
-        Vector3 drawnAt;
-
-        void OnPreRender()
+        float most = 0f;
+        for (int i = 0; i < frames; i++)
         {
-            drawnAt = transform.localPosition;
+            Engine.Frame();
+            most = Mathf.Max(most, Play.Player().myCamera.GetComponent<CameraShakeScriptNoCoroutines>().currentShakeOffset.magnitude);
         }
-
-        void OnPostRender()
-        {
-            most = Mathf.Max(most, (drawnAt - transform.localPosition).magnitude);
-        }
+        return most;
     }
 
     // What the game logs while the action runs.
@@ -172,8 +166,7 @@ public class WeaponTests
         ActorReferencesScript racer = Play.Rider("Racer1"), outside = Play.Rider("Racer2");
         PutBody(racer, bomb.transform.position + new Vector3(2f, 1.4f, 0f));
         PutBody(outside, bomb.transform.position + new Vector3(-7.5f, 1.4f, 0f));   // his bike's side 7.1 m off, beyond the 6 m radius
-        Shaken shaken = Play.Player().myCamera.gameObject.AddComponent<Shaken>();
-        Engine.Frames(30);   // the fuse runs out at frame 575, the player 14 m on
+        float far = MostShake(30);   // the fuse runs out at frame 575, the player 14 m on
 
         Assert.NotNull(Object.FindObjectOfType<ExplosionScript>());
         Assert.True(racer.myBikeScript.bKnockedOffBike);
@@ -184,13 +177,11 @@ public class WeaponTests
         Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
 
         // the next bomb (in his hand 1.5 s after the drop) lit and held until it goes off: nearer, his camera shakes more
-        float far = shaken.most;
-        shaken.most = 0f;
         Engine.Frames(60);
         Fire(1, null, PlayerIndex.One, "X");
-        Engine.Frames(190);
+        float near = MostShake(190);
         Assert.True(Play.Player().myBikeScript.bKnockedOffBike);
-        Assert.True(far > 0f && shaken.most > far, far + " then " + shaken.most);
+        Assert.True(far > 0f && near > far, far + " then " + near);
     }
 
     // Y: a melee weapon's attack on the right; its swing runs from the warm-up's end (0.2 s) to 0.45 s. During it (the bike
