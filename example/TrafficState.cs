@@ -112,7 +112,7 @@ public static class TrafficState
         }
         IEnumerable<string> shown = parts.SelectMany(p => p.gameObjectsToActivateWhenMeshFallsOff)
             .Where(g => g.activeSelf).Select(g => g.name);
-        return broken.Count == 0 ? "" : " panels " + string.Join(", ", broken) + (shown.Any() ? " showing " + string.Join(" ", shown) : "");
+        return (broken.Count == 0 ? "" : " panels " + string.Join(", ", broken)) + (shown.Any() ? " showing " + string.Join(" ", shown) : "");
     }
 
     static string Colour(Color c)

@@ -162,6 +162,10 @@ public class CarController : PimpedMonoBehaviour {
 				damagedMeshTransform.localRotation = damagedMeshRotations[i];
 				carParts[i].damagedMesh.layer = damagedMeshLayers[i];
 			}
+			//what a fallen panel revealed (the driver...) is hidden again behind it
+			foreach (GameObject revealed in carParts[i].gameObjectsToActivateWhenMeshFallsOff) {
+				revealed.SetActive(false);
+			}
 		}
 		
 		foreach (WheelCollider wheel in frontWheels) {

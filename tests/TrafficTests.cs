@@ -73,10 +73,10 @@ public class TrafficTests
     }
 
     [Fact]
-    public void TwoBatHitsOnADrivingCarsDoorMakeItFallOffWithTheCarsVelocityAndShowTheDriver()
+    public void TwoBatHitsOnADrivingCarsDoorMakeItFallOffWithTheCarsVelocityAndShowTheDriverUntilTheCarIsRepaired()
     {
         Play.Run(Play.LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "521 place Player1 beside car0 -2.2 80",
-            "522 button Attack Right (Mouse&KeyboardOnly)", "570 button Attack Right (Mouse&KeyboardOnly)", "590 end"));
+            "522 button Attack Right (Mouse&KeyboardOnly)", "570 button Attack Right (Mouse&KeyboardOnly)", "590 axis Gas (Mouse&KeyboardOnly) 0", "590 end"));
 
         UnityCarAIControlScript car = Cars()[0];
         HealthScriptCarPart door = Panel(car, "LeftDoor");
@@ -92,6 +92,12 @@ public class TrafficTests
         Assert.True(car.carTransform.Find("Driver").gameObject.activeSelf);
         Assert.Contains(debris, Traffic.activeCarMeshList);
         Assert.Equal(60f, Panel(car, "Hood").GetCurrentHP());
+
+        // the player stops; past the nodes the cars are kept between the car is taken off the road, repaired, and put back
+        for (int i = 0; i < 1500 && door.GetCurrentHP() == 0f; i++) Engine.Frame();
+        for (int i = 0; i < 300 && !car.isOnTrack; i++) Engine.Frame();
+        Assert.True(car.isOnTrack && door.GetCurrentHP() == 40f);
+        Assert.False(car.carTransform.Find("Driver").gameObject.activeSelf);
     }
 
     // Before play the pool's cars wait below the ground; the rule is tried on two of them, as if they were on the road.
