@@ -1,5 +1,6 @@
 // What the example's `print traffic` reports: the traffic manager's cars as the editor would see them while playing
-// (which lane each car on the road keeps, where it is from player 1's bike, how fast it goes, its broken panels), how
+// (which lane each car on the road keeps, where it is from player 1's bike, how fast it goes, how far it heads off him
+// when the cars are after the players, its broken panels), how
 // many wait in the pool, the road nodes the cars may be in, the loose debris and the car storm cloud; and any Edy's car.
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +28,8 @@ public static class TrafficState
                 continue;
             }
             lines.Add("\n  car" + i + " " + car.name.Replace("(Clone)", "")
-                + Driving(ai.laneDistanceFromRoadCenter, ai.driveCourseBackwards, car.transform, bikePlace, ai.roadNodeInFrontOfBikeIndex) + Panels(car));
+                + Driving(ai.laneDistanceFromRoadCenter, ai.driveCourseBackwards, car.transform, bikePlace, ai.roadNodeInFrontOfBikeIndex)
+                + (traffic.doVehiclesTargetThePlayer ? " heading " + F1(Off(car.transform, player.myBikeScript.transform.position)) + "° off player 1" : "") + Panels(car));
         }
         foreach (EdysVehicleAIControlScript edys in Object.FindObjectsOfType<EdysVehicleAIControlScript>())
         {
@@ -61,6 +63,14 @@ public static class TrafficState
         Vector2 place = RoadPlace(t.position);
         float ahead = place.x - bikePlace.x;
         return (ahead >= 0f ? " ahead " : " behind ") + F1(Mathf.Abs(ahead)) + Side(place) + (t.position.y >= 2f ? " above " + F1(t.position.y) : "");
+    }
+
+    // How far (degrees) the car's heading is turned from the way to a point.
+    static float Off(Transform t, Vector3 p)
+    {
+        Vector3 to = p - t.position;
+        to.y = 0f;
+        return Vector3.Angle(new Vector3(t.forward.x, 0f, t.forward.z), to);
     }
 
     static string Side(Vector2 place)

@@ -178,7 +178,7 @@ public class UnityCarAIControlScript : PimpedMonoBehaviour {
 		return Mathf.Abs(distanceRightOfRoadCenter - laneDistanceFromRoadCenter) < 2.0f && Vector3.Angle(heading, laneDirection) < 45.0f;
 	}
 	
-	//Steers towards a point further down the road, offset to the car's lane
+	//Steers towards a point further down the road, offset to the car's lane (or at the nearest player, when the cars are after him)
 	void driveOnPath() {
 		calculateCurrentLookAheadIndexUsingRoadMarkers();
 		
@@ -186,6 +186,17 @@ public class UnityCarAIControlScript : PimpedMonoBehaviour {
 		Vector3 raceDirection = roadNodeInfo[nextIndex].roadNodeLocation - roadNodeInfo[nextIndex - 1].roadNodeLocation;
 		Vector3 laneOffsetDirection = Vector3.Cross(Vector3.up, raceDirection).normalized;
 		Vector3 targetPosition = roadNodeInfo[currentLookAheadIndex].roadNodeLocation + laneOffsetDirection * laneDistanceFromRoadCenter;
+		
+		//the level sets the cars after the players: they steer at the nearest player's bike instead
+		if (TrafficControllerScript2.trafficControllerScript2.doVehiclesTargetThePlayer) {
+			float nearestSqrDistance = float.MaxValue;
+			foreach (Transform playerTransform in AIGameController.AIGameControllerScript.playerTransforms) {
+				if ((playerTransform.position - currentPosition).sqrMagnitude < nearestSqrDistance) {
+					nearestSqrDistance = (playerTransform.position - currentPosition).sqrMagnitude;
+					targetPosition = playerTransform.position;
+				}
+			}
+		}
 		
 		Vector3 localDirectionToTarget = carTransform.InverseTransformDirection(targetPosition - currentPosition).normalized;
 		turnAmountDriveOnPath = localDirectionToTarget.x;

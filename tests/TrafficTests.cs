@@ -100,6 +100,27 @@ public class TrafficTests
         Assert.False(car.carTransform.Find("Driver").gameObject.activeSelf);
     }
 
+    static Vector3 Flat(Vector3 v)
+    {
+        v.y = 0f;
+        return v;
+    }
+
+    // Level 8 sets the cars after the players: they steer at the nearest player's bike, the cars in the race direction
+    // turning round (level 1's keep their lanes: the first test). The player stands at the start.
+    [Fact]
+    public void Level8sCarsTurnToThePlayerAndCloseInOnHim()
+    {
+        Play.StartLevel(8, "700 end");
+        Vector3 bike = Play.Player().myBikeScript.transform.position;
+        List<UnityCarAIControlScript> chasing = Cars().Where(c => c.isOnTrack
+            && Vector3.Angle(Flat(c.carTransform.forward), Flat(bike - c.carTransform.position)) < 5f).ToList();
+        Assert.Contains(chasing, c => !c.driveCourseBackwards);
+        float[] before = chasing.Select(c => Vector3.Distance(c.carTransform.position, bike)).ToArray();
+        Engine.Frames(100);
+        Assert.All(chasing.Select((c, i) => before[i] - Vector3.Distance(c.carTransform.position, bike)), closer => Assert.True(closer > 20f));
+    }
+
     // Before play the pool's cars wait below the ground; the rule is tried on two of them, as if they were on the road.
     [Fact]
     public void CarsOutsideTheNodesAroundThePlayersGoBackToThePoolRepaired()
