@@ -9,6 +9,7 @@ public static class Game
     public static void Prepare()
     {
         Engine.Reset();
+        LevelScenes.Ticked.Clear();
         ProjectSettings.Apply();
         Scenes.RegisterAll();
     }

@@ -10,10 +10,14 @@
 //                                                     up"), 3 time trial ("all the vehicles hate you"), 4 car storm
 //                                                     survival, 5 kill before the escape zone (no level picks it),
 //                                                     6 survival (level 10)
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class LevelScenes
 {
+    // The scene controller's checkboxes the input script ticked (`tick`), as one would in the inspector before Play.
+    public static readonly HashSet<string> Ticked = new HashSet<string>();
+
     public static void BuildAlphaDressRehersal()
     {
         const float bend = 30f;
@@ -86,6 +90,7 @@ public static class LevelScenes
             s.musicTracks = tracks;
             s.resetPositionDEBUG = Scenes.Obj("ResetPosition", controller, Road.Centre(Road.MarkerSpacing + 10f, bend) + Vector3.up).transform;
             s.bikeOnlineSpawnPoints = Online.SpawnPoints(controller, bend);
+            foreach (string box in Ticked) typeof(SceneControllerScript).GetField(box).SetValue(s, true);
         });
         Online.Server(controller);
         Hud.Setup(Serialized.Add<GUIScript>(controller));

@@ -23,14 +23,18 @@ public class NetworkAndHelpersTests
     }
 
     [Fact]
+    public void TheSecondOfThreeClientsDisconnectsHisPadGoesTheOthersStayAndTheServerCountsOneLess()
+    {
+        Play.Run(Menu1, Menu2, "200 connect", "201 connect", "202 connect", "203 disconnect 2", "204 connect", "205 end");
+
+        Vector3[] points = SceneControllerScript.sceneControllerScript.bikeOnlineSpawnPoints.Select(g => g.transform.position).ToArray();
+        Assert.Equal(new[] { points[0], points[2], points[2] }, Object.FindObjectsOfType<InputSender>().Select(p => p.transform.position));
+    }
+
+    [Fact]
     public void ALevelWhoseSceneControllerIsOnlineSetsTheNetworkEmulation()
     {
-        Play.Run("0 load StreamTest", "0 end");   // a fresh play session; then the level built as its scene file loads
-        Engine.Build(() =>
-        {
-            LevelScenes.BuildAlphaDressRehersal();
-            Object.FindObjectOfType<SceneControllerScript>().isOnlineGame = true;   // ticked in the inspector
-        });
+        Play.Run("0 tick isOnlineGame", Menu1, Menu2, "170 end");   // ticked in the inspector
 
         uLink.NetworkEmulation e = uLink.Network.emulation;
         Assert.Equal(new[] { 56f, 0.01f, 0.01f, 0.2f, 0.4f }, new[] { e.maxBandwidth, e.chanceOfLoss, e.chanceOfDuplicates, e.minLatency, e.maxLatency });

@@ -1,4 +1,6 @@
-// Stand-in for uLink (MuchDifferent): the networking server's static API; it sends nothing, and the host raises the connections.
+// Stand-in for uLink (MuchDifferent): the networking server's static API; it sends nothing, and the host raises the
+// connections and disconnections.
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -48,12 +50,17 @@ namespace uLink
 
         static int lastPlayerId;
 
+        // What each client owns (his objects from Instantiate), by player id.
+        static readonly List<KeyValuePair<int, GameObject>> owned = new List<KeyValuePair<int, GameObject>>();
+
         // Instantiates the owner's prefab, loaded from Resources, at the position (no proxies: nothing is sent).
         public static GameObject Instantiate(NetworkPlayer owner, string proxyPrefab, string ownerPrefab,
             string creatorPrefab, Vector3 position, Quaternion rotation, NetworkGroup group, params object[] initialData)
         {
             Object prefab = Resources.Load(ownerPrefab, typeof(GameObject));
-            return Object.Instantiate(prefab, position, rotation) as GameObject;
+            GameObject instance = Object.Instantiate(prefab, position, rotation) as GameObject;
+            owned.Add(new KeyValuePair<int, GameObject>(owner.id, instance));
+            return instance;
         }
 
         // ---- host side (not uLink API) ----
@@ -66,6 +73,18 @@ namespace uLink
             return player;
         }
 
+        // The client that connected n-th disconnects: every live script gets uLink_OnPlayerDisconnected(player), and
+        // the objects he owned (the owner's, which stand for the client's) go with him.
+        public static void HostDisconnectPlayer(int id)
+        {
+            Engine.SendToAll("uLink_OnPlayerDisconnected", new NetworkPlayer(id));
+            foreach (KeyValuePair<int, GameObject> o in owned.FindAll(o => o.Key == id))
+            {
+                Object.Destroy(o.Value);
+            }
+            owned.RemoveAll(o => o.Key == id);
+        }
+
         [ModuleInitializer]
         internal static void RegisterReset()
         {
@@ -73,6 +92,7 @@ namespace uLink
             {
                 emulation = new NetworkEmulation();
                 lastPlayerId = 0;
+                owned.Clear();
             });
         }
     }
