@@ -70,6 +70,7 @@ public class ActorPrefabs
         p.offRoadParticles = Art.ParticlesPrefab("OffRoadDust");
         p.aiStateTextMesh = Engine.Prefab(new GameObject("AIStateText"));
         Scenes.Add<TextMesh>(p.aiStateTextMesh);
+        Scenes.Add<LookAtCamera>(p.aiStateTextMesh);   // turned to player 1's camera (the level sets it)
         p.bulletHoleDecal = Weapons.Decal("BulletHoleDecal");
         return p;
     }

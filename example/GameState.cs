@@ -133,12 +133,16 @@ public static class GameState
         return lines.Count + string.Concat(lines);
     }
 
-    // An active object of the scene and its children: which of them are switched on.
+    // An active object of the scene and its children: which of them are switched on; its mesh shown or hidden; how far
+    // it is turned from the camera a LookAtCamera turns it to.
     static string Objects(string name)
     {
         GameObject go = GameObject.Find(name);
         if (go == null) return "none";
-        return name + " on:" + string.Concat(go.transform.Cast<Transform>().Select(t => " " + t.name + (t.gameObject.activeSelf ? " on" : " off")));
+        LookAtCamera look = go.GetComponent<LookAtCamera>();
+        return name + " on:" + string.Concat(go.transform.Cast<Transform>().Select(t => " " + t.name + (t.gameObject.activeSelf ? " on" : " off")))
+            + (go.renderer ? (go.renderer.enabled ? "; mesh shown" : "; mesh hidden") : "")
+            + (look ? "; turned " + F1(Vector3.Angle(go.transform.forward, look.cameraToLookAt.position - go.transform.position)) + "° off " + look.cameraToLookAt.name : "");
     }
 
     // The fading lights and lens flares of the scene (an explosion's flash): the light's intensity, the flare's brightness.

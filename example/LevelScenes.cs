@@ -80,6 +80,7 @@ public static class LevelScenes
             players[i] = ActorPrefabs.Actor("Player" + (i + 1), null, start, devices[i], AIBikeController.AIType.None, p.playerRiderModel, p);
             players[i].gameObject.tag = "玩家";
         }
+        p.aiStateTextMesh.GetComponent<LookAtCamera>().cameraToLookAt = players[0].cameraLocation;   // where his camera sits
 
         Serialized.Add<SceneControllerScript>(controller, s =>
         {

@@ -148,10 +148,11 @@ public static class Missions
         return ActorPrefabs.Actor(name, container, position, InputManagerScript.EnumInputDevice.AI, ai, p.thugRiderModel, p, weapon);
     }
 
-    // A trigger across the road.
+    // A trigger across the road, with the mesh that marks it in the editor (hidden at start).
     static GameObject Zone(string name, GameObject parent, Vector3 position)
     {
-        GameObject go = Scenes.Obj(name, parent, position + new Vector3(0f, 2f, 0f));
+        GameObject go = Art.Model(name, parent, position + new Vector3(0f, 2f, 0f));
+        Scenes.Add<InvisibleOnStart>(go);
         Scenes.Add<BoxCollider>(go, c => { c.size = new Vector3(Road.Width + 20f, 6f, 4f); c.isTrigger = true; });
         return go;
     }

@@ -1,5 +1,6 @@
 // A level's ground: the EasyRoads3D road (its surface on the "road" layer, piece by piece between its markers), the
-// `Markers` the AI's path and the traffic are laid along (children of Markers, in driving order), the terrain on
+// `Markers` the AI's path and the traffic are laid along (children of Markers, in driving order; its nodeController
+// takes them away at start, after the AI game controller has read them in Awake), the terrain on
 // either side ("Terrain"), the sun, and the traffic manager with its lane markers.
 using UnityEngine;
 
@@ -37,6 +38,7 @@ public static class Road
         {
             Scenes.Obj("Marker" + i, markers, Centre(i * MarkerSpacing, bend));
         }
+        Serialized.Add<nodeController>(markers, n => n.DebugShowNodes = false);   // the markers go at start, once read
         for (int i = 0; i + 1 < MarkerCount; i++)
         {
             Vector3 from = Centre(i * MarkerSpacing, bend);

@@ -5,9 +5,10 @@
 // that takes the hits (HealthScriptCarPart, HPColliderScript, TAGAcceptExplosionForce pointing at the car's rigidbody,
 // so that explosions reach Car) and its damaged mesh (hidden, kinematic, collider off), which shows or falls off as
 // debris at 0 HP. The driver inside shows when the driver's door falls off.
-// Also an Edy's Vehicle Physics car standing in the level on its own, as EdysVehicleAIControlScript (a CarExternalInput
-// that starts driving from where it stands, and that no other script places or resets) is meant to be used: the
-// traffic manager's pool cannot hold it, since it takes only cars with Car and UnityCarAIControlScript.
+// Also an Edy's Vehicle Physics car in the level on its own (made from its prefab at start), as
+// EdysVehicleAIControlScript (a CarExternalInput that starts driving from where it stands, and that no other script
+// places or resets) is meant to be used: the traffic manager's pool cannot hold it, since it takes only cars with Car
+// and UnityCarAIControlScript.
 using UnityEngine;
 
 public static class TrafficCars
@@ -105,17 +106,17 @@ public static class TrafficCars
         return mesh;
     }
 
-    // The Edy's coupe 900 m down the road in the first right lane (3 m right of the centre, as
-    // EdysVehicleAIControlScript counts lanes), heading down the road: its body (on the vehicle layer), Edy's
-    // CarControl, the AI that drives it; the paint and glass colours chosen from the game's coupe palette
-    // (EdysCoupeColor), as the scene would hold them.
+    // The Edy's coupe, which the level makes from its prefab at start (InstantiatePrefab) 900 m down the road in the
+    // first right lane (3 m right of the centre, as EdysVehicleAIControlScript counts lanes), heading down the road. The
+    // prefab: its body (on the vehicle layer), Edy's CarControl, the AI that drives it; the paint and glass colours
+    // chosen from the game's coupe palette (EdysCoupeColor).
     public static void EdysCoupe(float bend)
     {
         const float lane = 3f;
         Quaternion heading = Road.Heading(900f, bend);
-        Vector3 position = Road.Centre(900f, bend) + heading * new Vector3(lane, 0f, 0f);
-        GameObject root = Scenes.Obj("EdysCoupe", null, position);
-        root.transform.rotation = heading;
+        GameObject spawn = Scenes.Obj("EdysCoupeSpawn", null, Road.Centre(900f, bend) + heading * new Vector3(lane, 0f, 0f));
+        spawn.transform.rotation = heading;
+        GameObject root = Scenes.Obj("EdysCoupe");
         root.layer = ProjectSettings.VehicleColliders;
         Scenes.Add<Rigidbody>(root, r => { r.mass = 1300f; r.drag = 0.05f; r.angularDrag = 0.5f; });
         Scenes.Add<BoxCollider>(root, b => { b.center = new Vector3(0f, 0.65f, 0f); b.size = new Vector3(1.8f, 1.3f, 4.3f); });
@@ -123,10 +124,11 @@ public static class TrafficCars
         Serialized.Add<EdysVehicleAIControlScript>(root, a => a.laneDistanceFromRoadCenter = lane);
 
         EdysCoupeColor.Initialize();
-        GameObject body = Art.Model("EdysCoupeBody", root, position + Vector3.up * 0.65f);
+        GameObject body = Art.Model("EdysCoupeBody", root, Vector3.up * 0.65f);
         body.renderer.material.color = EdysCoupeColor.VehicleColors[2];
-        GameObject glass = Art.Model("EdysCoupeGlass", root, position + Vector3.up * 1.1f);
+        GameObject glass = Art.Model("EdysCoupeGlass", root, Vector3.up * 1.1f);
         glass.renderer.material.color = EdysCoupeColor.DefaultGlass;
+        Scenes.Add<InstantiatePrefab>(spawn, i => i.myPrefab = Engine.Prefab(root));
     }
 
     static WheelCollider Wheel(string name, GameObject root, Vector3 position)

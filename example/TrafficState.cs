@@ -33,7 +33,7 @@ public static class TrafficState
         }
         foreach (EdysVehicleAIControlScript edys in Object.FindObjectsOfType<EdysVehicleAIControlScript>())
         {
-            edysCars.Add("\n  Edy's " + edys.name
+            edysCars.Add("\n  Edy's " + edys.name.Replace("(Clone)", "")
                 + Driving(edys.laneDistanceFromRoadCenter, edys.driveCourseBackwards, edys.transform, bikePlace, edys.roadNodeInFrontOfBikeIndex)
                 + " colour " + Colour(edys.GetComponentInChildren<Renderer>().material.color));
         }

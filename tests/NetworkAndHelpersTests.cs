@@ -40,6 +40,25 @@ public class NetworkAndHelpersTests
         Assert.Equal(new[] { 56f, 0.01f, 0.01f, 0.2f, 0.4f }, new[] { e.maxBandwidth, e.chanceOfLoss, e.chanceOfDuplicates, e.minLatency, e.maxLatency });
     }
 
+    // The helpers where level 1 uses them: the road's path markers go at start (the AI has read them), the trigger
+    // zones' marker meshes hide, the AI state text (the scene controller's debug box ticked) turns to where player 1's
+    // camera is mounted, and the Edy's coupe is made from its prefab where its spawn object stands.
+    [Fact]
+    public void TheLevelsHelpersTakeTheMarkersHideTheZonesTurnTheAiTextAndMakeTheCoupe()
+    {
+        Play.Run("0 tick showAIStatesDEBUG", Menu1, Menu2, "200 end");
+
+        Assert.Equal(0, GameObject.Find("Markers").transform.childCount);
+        Assert.Equal(Road.MarkerCount, AIGameController.AIGameControllerScript.orderedMarkerArray.Length);
+        Assert.False(GameObject.Find("FinishLine").renderer.enabled);
+        Vector3 camera = Play.Player().cameraLocation.position;   // where his camera is mounted
+        LookAtCamera[] texts = Object.FindObjectsOfType<LookAtCamera>();
+        Assert.NotEmpty(texts);
+        Assert.All(texts, t => Assert.InRange(Vector3.Angle(t.transform.forward, camera - t.transform.position), 0f, 1f));
+        Transform coupe = Object.FindObjectOfType<EdysVehicleAIControlScript>().transform, spawn = GameObject.Find("EdysCoupeSpawn").transform;
+        Assert.True(Vector3.Distance(coupe.position, spawn.position) < 2f && Vector3.Angle(coupe.forward, spawn.forward) < 1f);
+    }
+
     [Fact]
     public void LStreamsTheLevelIn5SecondsLaterAndItsActivatorSwitchesItsPartsOn2SecondsApart()
     {
