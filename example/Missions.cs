@@ -132,8 +132,8 @@ public static class Missions
     }
 
     // Riders waiting down the road with their spawner and its trigger box across the road before them: the mission hands
-    // the spawner the riders of its group, which it hides just after the start (the build has nothing that calls them
-    // back when a player rides into the box).
+    // the spawner the riders of its group, which it hides just after the start and calls back when a player's bike
+    // rides into the box.
     static void Ambush(GameObject container, float bend, ActorPrefabs p, Weapon[] weapons)
     {
         GameObject ambush = Scenes.Obj("Ambush", container);

@@ -39,4 +39,14 @@ public class SpawnerScript : PimpedMonoBehaviour
 			}
 		}
 	}
+	
+	//a player's bike (not an AI's) enters our triggerbox: the objects come back, once
+	void OnTriggerEnter(Collider thingThatEnteredTrigger)
+	{
+		if(thingThatEnteredTrigger.GetComponent<TAGPlayer>())
+		{
+			collider.enabled = false;
+			ActivateSpawnableObjects();
+		}
+	}
 }

@@ -180,16 +180,21 @@ public class MissionTests
         Assert.Equal(8, Overseer.alphaBuildLevel);
     }
 
+    // The spawner hides the ambush's riders after the start; an AI rider entering its box leaves them hidden, the
+    // player's bike brings them back, riding.
     [Fact]
-    public void SpawnerHidesItsRidersAndShowsThemAgain()
+    public void SpawnerHidesItsRidersAndThePlayerNotAnAiRidingIntoItsBoxShowsThemAgain()
     {
         Play.StartLevel(7);
         SpawnerScript spawner = Object.FindObjectOfType<SpawnerScript>();
         Assert.Equal(new[] { "Ambusher1", "Ambusher2" }, spawner.objectsToSpawn.Select(o => o.name));
         Assert.All(spawner.objectsToSpawn, o => Assert.False(o.activeSelf));
 
-        spawner.ActivateSpawnableObjects();
-        Assert.All(spawner.objectsToSpawn, o => Assert.True(o.activeSelf));
+        RideInto(Play.Rider("Chaser1"), spawner);
+        Assert.All(spawner.objectsToSpawn, o => Assert.False(o.activeSelf));
+        RideInto(Play.Player(), spawner);
+        Engine.Frames(60);
+        Assert.All(spawner.objectsToSpawn, o => Assert.True(o.activeSelf && o.GetComponent<ActorReferencesScript>().myBikeScript.GetForwardSpeed() > 1f));
     }
 
     // Level 8's time trial: the finish zone reached in time wins, and the level after 8 is 1; when the clock runs out
