@@ -9,7 +9,7 @@ public static class Game
     public static void Prepare()
     {
         Engine.Reset();
-        LevelScenes.Ticked.Clear();
+        LevelScenes.Inspector.Clear();
         ProjectSettings.Apply();
         Scenes.RegisterAll();
     }

@@ -20,8 +20,9 @@
 //                                the main menu), e.g. the streaming test: `0 load StreamTest`
 //   connect                      a client connects to the uLink server (uLink_OnPlayerConnected)
 //   disconnect <n>               the n-th client to connect disconnects (uLink_OnPlayerDisconnected); his pad goes
-//   tick <checkbox>              tick a checkbox of the levels' scene controller, as in the inspector before Play: the
-//                                levels loaded from then on have it on, e.g. `0 tick isOnlineGame`
+//   set <Component>.<field> <value>   set an inspector value of the levels, as in the editor before Play: each such
+//                                component of the levels loaded from then on has it, e.g.
+//                                `0 set SceneControllerScript.isOnlineGame true`
 //   place <rider> beside <rider> <metres> [<frames>]   as in the editor's scene view: a rider's bike put beside
 //                                another's (right; left for negative metres), both standing (held so for the frames);
 //                                either may be a traffic car, car<n> (`print traffic`), which drives on
@@ -129,7 +130,7 @@ public class InputScript
             case "load": Engine.LoadScene(rest); break;
             case "connect": uLink.Network.HostConnectPlayer(); break;
             case "disconnect": uLink.Network.HostDisconnectPlayer(int.Parse(c.args[0])); break;
-            case "tick": LevelScenes.Ticked.Add(rest); break;
+            case "set": LevelScenes.Inspector.Add(new[] { c.args[0].Split('.')[0], c.args[0].Split('.')[1], c.args[1] }); break;
             case "place":
                 if (!CombatState.Place(c.args[0], c.args[2], Number(c.args[3]), c.args.Length > 4 ? int.Parse(c.args[4]) : 0))
                     output.WriteLine("[place] no rider or car named " + c.args[0] + " or " + c.args[2]);

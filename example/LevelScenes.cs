@@ -11,12 +11,15 @@
 //                                                     survival, 5 kill before the escape zone (no level picks it),
 //                                                     6 survival (level 10)
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public static class LevelScenes
 {
-    // The scene controller's checkboxes the input script ticked (`tick`), as one would in the inspector before Play.
-    public static readonly HashSet<string> Ticked = new HashSet<string>();
+    // The inspector values the input script set (`set`), as one would in the editor before Play: the component, its
+    // field, the value.
+    public static readonly List<string[]> Inspector = new List<string[]>();
 
     public static void BuildAlphaDressRehersal()
     {
@@ -91,7 +94,6 @@ public static class LevelScenes
             s.musicTracks = tracks;
             s.resetPositionDEBUG = Scenes.Obj("ResetPosition", controller, Road.Centre(Road.MarkerSpacing + 10f, bend) + Vector3.up).transform;
             s.bikeOnlineSpawnPoints = Online.SpawnPoints(controller, bend);
-            foreach (string box in Ticked) typeof(SceneControllerScript).GetField(box).SetValue(s, true);
         });
         Online.Server(controller);
         Hud.Setup(Serialized.Add<GUIScript>(controller));
@@ -110,5 +112,12 @@ public static class LevelScenes
         });
         Serialized.Add<RRSpawnPool>(controller);
         Pickups.Build(bend, all);
+        foreach (string[] set in Inspector)
+        {
+            System.Type type = typeof(SceneControllerScript).Assembly.GetType(set[0]);
+            FieldInfo field = type.GetField(set[1]);
+            foreach (Object c in Object.FindObjectsOfType(type))
+                field.SetValue(c, System.Convert.ChangeType(set[2], field.FieldType, CultureInfo.InvariantCulture));
+        }
     }
 }

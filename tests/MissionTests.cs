@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,11 +20,6 @@ public class MissionTests
     }
 
     static bool Shows(string text) { return Engine.ScreenList.Any(r => r.text == text); }
-
-    static void SetPrivate(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-    }
 
     [Fact]
     public void RaceWinnerGetsMoneyHisPlaceAndLevelTwoLoadsSixSecondsLater()
@@ -50,14 +44,13 @@ public class MissionTests
         Assert.IsType<RaceMissionScript>(Overseer.currentMissionPlaying);
     }
 
-    // The scene controller orders the racers by their place on the road; the HUD shows the player's place, the last
-    // place's image too.
+    // The scene controller orders the racers by their place on the road (every 5 frames); the HUD shows the player's
+    // place, the last place's image too.
     [Fact]
     public void PlaceImageShowsEveryPlaceUpToTheLast()
     {
         Play.StartLevel(1, "200 axis Gas (Mouse&KeyboardOnly) 1", "495 axis Gas (Mouse&KeyboardOnly) 0");
         RaceMissionScript race = Mission<RaceMissionScript>();
-        SceneControllerScript.sceneControllerScript.getRacerOrder();   // as the scene controller does every 5 frames
         AIBikeController player = Play.Player().myAIbikeControlScript;
         AIBikeController[] byPlace = race.ActorsInTheRace.OrderBy(a => a.currentRacePosition).ToArray();
         Assert.Equal(Enumerable.Range(1, 6), byPlace.Select(a => a.currentRacePosition));
@@ -151,9 +144,7 @@ public class MissionTests
         Assert.True(Shows("任务完成！"));
         Assert.Equal(7, Overseer.alphaBuildLevel);
 
-        Play.StartLevel(6);
-        mission = Mission<KillSpecificEnemiesBeforeTimeMission>();
-        SetPrivate(mission, "timeLeftInMission", 0.3f);
+        Play.StartLevel(6, "0 set KillSpecificEnemiesBeforeTimeMission.MissionDuration 0.3");   // in the inspector
         Engine.Frames(30);
         Assert.True(Shows("0.0") && Shows("时间到了。任务失败！"));
         Assert.Equal(6, Overseer.alphaBuildLevel);
@@ -213,9 +204,7 @@ public class MissionTests
         Engine.Frames(365);
         Assert.Equal("Alpha-dressRehersal", Application.loadedLevelName);
 
-        Play.StartLevel(8);
-        mission = Mission<TimeTrialMissionScript>();
-        SetPrivate(mission, "timeLeftInMission", 0.2f);
+        Play.StartLevel(8, "0 set TimeTrialMissionScript.MissionDuration 0.2");   // in the inspector
         Engine.Frames(20);
         Assert.True(Shows("0.0") && Shows("时间到了。任务失败！"));
         RideInto(Play.Player(), Object.FindObjectOfType<FinishZoneScript>());

@@ -34,7 +34,7 @@ public class NetworkAndHelpersTests
     [Fact]
     public void ALevelWhoseSceneControllerIsOnlineSetsTheNetworkEmulation()
     {
-        Play.Run("0 tick isOnlineGame", Menu1, Menu2, "170 end");   // ticked in the inspector
+        Play.Run("0 set SceneControllerScript.isOnlineGame true", Menu1, Menu2, "170 end");   // ticked in the inspector
 
         uLink.NetworkEmulation e = uLink.Network.emulation;
         Assert.Equal(new[] { 56f, 0.01f, 0.01f, 0.2f, 0.4f }, new[] { e.maxBandwidth, e.chanceOfLoss, e.chanceOfDuplicates, e.minLatency, e.maxLatency });
@@ -46,7 +46,7 @@ public class NetworkAndHelpersTests
     [Fact]
     public void TheLevelsHelpersTakeTheMarkersHideTheZonesTurnTheAiTextAndMakeTheCoupe()
     {
-        Play.Run("0 tick showAIStatesDEBUG", Menu1, Menu2, "200 end");
+        Play.Run("0 set SceneControllerScript.showAIStatesDEBUG true", Menu1, Menu2, "200 end");
 
         Assert.Equal(0, GameObject.Find("Markers").transform.childCount);
         Assert.Equal(Road.MarkerCount, AIGameController.AIGameControllerScript.orderedMarkerArray.Length);
