@@ -10,10 +10,17 @@
 //                                                     up"), 3 time trial ("all the vehicles hate you"), 4 car storm
 //                                                     survival, 5 kill before the escape zone (no level picks it),
 //                                                     6 survival (level 10)
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public static class LevelScenes
 {
+    // The inspector values the input script set (`set`), as one would in the editor before Play: the component, its
+    // field, the value.
+    public static readonly List<string[]> Inspector = new List<string[]>();
+
     public static void BuildAlphaDressRehersal()
     {
         const float bend = 30f;
@@ -76,6 +83,7 @@ public static class LevelScenes
             players[i] = ActorPrefabs.Actor("Player" + (i + 1), null, start, devices[i], AIBikeController.AIType.None, p.playerRiderModel, p);
             players[i].gameObject.tag = "玩家";
         }
+        p.aiStateTextMesh.GetComponent<LookAtCamera>().cameraToLookAt = players[0].cameraLocation;   // where his camera sits
 
         Serialized.Add<SceneControllerScript>(controller, s =>
         {
@@ -112,5 +120,12 @@ public static class LevelScenes
         });
         Serialized.Add<RRSpawnPool>(controller);
         Pickups.Build(bend, all);
+        foreach (string[] set in Inspector)
+        {
+            System.Type type = typeof(SceneControllerScript).Assembly.GetType(set[0]);
+            FieldInfo field = type.GetField(set[1]);
+            foreach (Object c in Object.FindObjectsOfType(type))
+                field.SetValue(c, System.Convert.ChangeType(set[2], field.FieldType, CultureInfo.InvariantCulture));
+        }
     }
 }

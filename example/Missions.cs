@@ -132,8 +132,8 @@ public static class Missions
     }
 
     // Riders waiting down the road with their spawner and its trigger box across the road before them: the mission hands
-    // the spawner the riders of its group, which it hides just after the start (the build has nothing that calls them
-    // back when a player rides into the box).
+    // the spawner the riders of its group, which it hides just after the start and calls back when a player's bike
+    // rides into the box.
     static void Ambush(GameObject container, float bend, ActorPrefabs p, Weapon[] weapons)
     {
         GameObject ambush = Scenes.Obj("Ambush", container);
@@ -148,10 +148,11 @@ public static class Missions
         return ActorPrefabs.Actor(name, container, position, InputManagerScript.EnumInputDevice.AI, ai, p.thugRiderModel, p, weapon);
     }
 
-    // A trigger across the road.
+    // A trigger across the road, with the mesh that marks it in the editor (hidden at start).
     static GameObject Zone(string name, GameObject parent, Vector3 position)
     {
-        GameObject go = Scenes.Obj(name, parent, position + new Vector3(0f, 2f, 0f));
+        GameObject go = Art.Model(name, parent, position + new Vector3(0f, 2f, 0f));
+        Scenes.Add<InvisibleOnStart>(go);
         Scenes.Add<BoxCollider>(go, c => { c.size = new Vector3(Road.Width + 20f, 6f, 4f); c.isTrigger = true; });
         return go;
     }

@@ -73,10 +73,10 @@ public class TrafficTests
     }
 
     [Fact]
-    public void TwoBatHitsOnADrivingCarsDoorMakeItFallOffWithTheCarsVelocityAndShowTheDriver()
+    public void TwoBatHitsOnADrivingCarsDoorMakeItFallOffWithTheCarsVelocityAndShowTheDriverUntilTheCarIsRepaired()
     {
         Play.Run(Play.LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "521 place Player1 beside car0 -2.2 80",
-            "522 button Attack Right (Mouse&KeyboardOnly)", "570 button Attack Right (Mouse&KeyboardOnly)", "590 end"));
+            "522 button Attack Right (Mouse&KeyboardOnly)", "570 button Attack Right (Mouse&KeyboardOnly)", "590 axis Gas (Mouse&KeyboardOnly) 0", "590 end"));
 
         UnityCarAIControlScript car = Cars()[0];
         HealthScriptCarPart door = Panel(car, "LeftDoor");
@@ -92,6 +92,33 @@ public class TrafficTests
         Assert.True(car.carTransform.Find("Driver").gameObject.activeSelf);
         Assert.Contains(debris, Traffic.activeCarMeshList);
         Assert.Equal(60f, Panel(car, "Hood").GetCurrentHP());
+
+        // the player stops; past the nodes the cars are kept between the car is taken off the road, repaired, and put back
+        for (int i = 0; i < 1500 && door.GetCurrentHP() == 0f; i++) Engine.Frame();
+        for (int i = 0; i < 300 && !car.isOnTrack; i++) Engine.Frame();
+        Assert.True(car.isOnTrack && door.GetCurrentHP() == 40f);
+        Assert.False(car.carTransform.Find("Driver").gameObject.activeSelf);
+    }
+
+    static Vector3 Flat(Vector3 v)
+    {
+        v.y = 0f;
+        return v;
+    }
+
+    // Level 8 sets the cars after the players: they steer at the nearest player's bike, the cars in the race direction
+    // turning round (level 1's keep their lanes: the first test). The player stands at the start.
+    [Fact]
+    public void Level8sCarsTurnToThePlayerAndCloseInOnHim()
+    {
+        Play.StartLevel(8, "700 end");
+        Vector3 bike = Play.Player().myBikeScript.transform.position;
+        List<UnityCarAIControlScript> chasing = Cars().Where(c => c.isOnTrack
+            && Vector3.Angle(Flat(c.carTransform.forward), Flat(bike - c.carTransform.position)) < 5f).ToList();
+        Assert.Contains(chasing, c => !c.driveCourseBackwards);
+        float[] before = chasing.Select(c => Vector3.Distance(c.carTransform.position, bike)).ToArray();
+        Engine.Frames(100);
+        Assert.All(chasing.Select((c, i) => before[i] - Vector3.Distance(c.carTransform.position, bike)), closer => Assert.True(closer > 20f));
     }
 
     // Before play the pool's cars wait below the ground; the rule is tried on two of them, as if they were on the road.
