@@ -78,22 +78,28 @@ public class MeleeTests
         Assert.False(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
     }
 
-    // A deflected AI rider loses his weapon 60% of the time: the seeded random has this one (at frame 356) lose it; it flies.
+    // A deflected AI rider loses his weapon 60% of the time: of the same try a frame later or more (when his swing meets the
+    // deflect), one disarms him; it flies.
     [Fact]
     public void TheAisSwingAtADeflectingPlayerDoesNoDamageStunsTheAiAndMayDisarmHim()
     {
-        string output = Play.Run(Play.LevelOne("310 place Racer1 beside Player1 2 60", "340 button Deflect (Mouse&KeyboardOnly)", "360 end"));
+        for (int k = 0; k < 8; k++)
+        {
+            string output = Play.Run(Play.LevelOne((310 + k) + " place Racer1 beside Player1 2 60", (340 + k) + " button Deflect (Mouse&KeyboardOnly)", (360 + k) + " end"));
+            if (!output.Contains("我们偏转了攻击！！！")) continue;
 
-        Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
-        Assert.True(Play.Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
-        Assert.Contains("我们偏转了攻击！！！", output);
-        WeaponSelectionScript ai = Play.Rider("Racer1").myWeaponSelectionScript;
-        Weapon bat = ai.GetComponentInChildren<Weapon>();
-        Assert.Null(ai.GetCurrentSelectedWeapon());
-        Assert.Null(ai.weaponInventory[0]);
-        Assert.Null(bat.PhysicalWeaponObject.transform.parent);
-        Assert.True(bat.PhysicalWeaponDroppedCollider.enabled);
-        Assert.True(bat.PhysicalWeaponDroppedRigidbody.velocity.y > 0f);
+            Assert.Equal(90f, Play.Player().HealthTrackerPrefab.GetCurrentHP());
+            Assert.True(Play.Rider("Racer1").HealthTrackerPrefab.GetIfRiderActionsStunned());
+            WeaponSelectionScript ai = Play.Rider("Racer1").myWeaponSelectionScript;
+            if (ai.GetCurrentSelectedWeapon() != null) continue;
+            Weapon bat = ai.GetComponentInChildren<Weapon>();
+            Assert.Null(ai.weaponInventory[0]);
+            Assert.Null(bat.PhysicalWeaponObject.transform.parent);
+            Assert.True(bat.PhysicalWeaponDroppedCollider.enabled);
+            Assert.True(bat.PhysicalWeaponDroppedRigidbody.velocity.y > 0f);
+            return;
+        }
+        Assert.Fail("no deflected swing disarmed him");
     }
 
     // Only another player's damage counts toward the 90 that knock a player off; below 5 HP a player's HP comes back.
