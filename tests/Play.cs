@@ -58,6 +58,18 @@ public static class Play
         return Run(lines.ToArray());
     }
 
+    // How far player 1's camera shake moves it, each of the frames run.
+    public static float[] CameraShakes(int frames)
+    {
+        float[] offsets = new float[frames];
+        for (int i = 0; i < frames; i++)
+        {
+            UnityEngine.Engine.Frame();
+            offsets[i] = Player().myCamera.GetComponent<CameraShakeScriptNoCoroutines>().currentShakeOffset.magnitude;
+        }
+        return offsets;
+    }
+
     public static ActorReferencesScript Player()
     {
         return SceneControllerScript.sceneControllerScript.playerActors[0];

@@ -272,13 +272,7 @@ public class RideTests
     {
         Play.Run(Play.LevelOne("300 place Player1 beside Racer1 -2 100", "301 button Attack Right (Mouse&KeyboardOnly)", "310 end"));
 
-        CameraShakeScriptNoCoroutines shake = Play.Player().myCamera.GetComponent<CameraShakeScriptNoCoroutines>();
-        float[] offsets = new float[30];
-        for (int i = 0; i < offsets.Length; i++)
-        {
-            Engine.Frame();
-            offsets[i] = shake.currentShakeOffset.magnitude;
-        }
+        float[] offsets = Play.CameraShakes(30);
         Assert.Equal(25f, Play.Rider("Racer1").HealthTrackerPrefab.GetCurrentHP());
         Assert.InRange(offsets.Max(), 0.05f, 0.0701f);          // the hit's shake strength
         Assert.True(offsets.Skip(System.Array.IndexOf(offsets, offsets.Max()) + 3).Max() < 0.05f);

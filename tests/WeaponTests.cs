@@ -66,18 +66,6 @@ public class WeaponTests
         Engine.Frame();
     }
 
-    // How far the camera's shake moves it, at most, over the frames.
-    static float MostShake(int frames)
-    {
-        float most = 0f;
-        for (int i = 0; i < frames; i++)
-        {
-            Engine.Frame();
-            most = Mathf.Max(most, Play.Player().myCamera.GetComponent<CameraShakeScriptNoCoroutines>().currentShakeOffset.magnitude);
-        }
-        return most;
-    }
-
     // What the game logs while the action runs.
     static string Log(System.Action action)
     {
@@ -166,7 +154,7 @@ public class WeaponTests
         ActorReferencesScript racer = Play.Rider("Racer1"), outside = Play.Rider("Racer2");
         PutBody(racer, bomb.transform.position + new Vector3(2f, 1.4f, 0f));
         PutBody(outside, bomb.transform.position + new Vector3(-7.5f, 1.4f, 0f));   // his bike's side 7.1 m off, beyond the 6 m radius
-        float far = MostShake(30);   // the fuse runs out at frame 575, the player 14 m on
+        float far = Play.CameraShakes(30).Max();   // the fuse runs out at frame 575, the player 14 m on
 
         Assert.NotNull(Object.FindObjectOfType<ExplosionScript>());
         Assert.True(racer.myBikeScript.bKnockedOffBike);
@@ -179,7 +167,7 @@ public class WeaponTests
         // the next bomb (in his hand 1.5 s after the drop) lit and held until it goes off: nearer, his camera shakes more
         Engine.Frames(60);
         Fire(1, null, PlayerIndex.One, "X");
-        float near = MostShake(190);
+        float near = Play.CameraShakes(190).Max();
         Assert.True(Play.Player().myBikeScript.bKnockedOffBike);
         Assert.True(far > 0f && near > far, far + " then " + near);
     }
