@@ -210,18 +210,18 @@ public class RideTests
         Assert.Null(player.riderPrefab.transform.parent);
         Assert.True(player.HealthTrackerPrefab.GetCurrentHP() < 90f);
 
-        Engine.Frames(130);                         // he lies still: so does the crash camera, on him
+        Engine.Frames(100);                         // he lies still: so does the crash camera, on him, until he respawns
         Assert.True((riderBody.position - fallAt).magnitude < 40f);
         Assert.True(Vector3.Distance(pivot.position, riderBody.position) < 1f);
         Vector3 cameraAt = camera.position;
         Vector3 lookingAlong = camera.forward;
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < 65; i++)
         {
             Engine.Frame();
             Assert.True(Vector3.Distance(camera.position, cameraAt) < 0.01f && Vector3.Angle(camera.forward, lookingAlong) < 1f);
         }
 
-        Engine.Frames(20);                          // 3 s after the fall
+        Engine.Frames(15);                          // 3 s after the fall
         Assert.False(bike.bKnockedOffBike);
         Assert.Same(player.MotorcyclePrefab.transform, player.riderPrefab.transform.parent);
         List<Vector3> markers = AIGameController.AIGameControllerScript.AIPathingRoadMarkers;

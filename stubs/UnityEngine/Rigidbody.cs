@@ -147,6 +147,11 @@ namespace UnityEngine
             if (isKinematic || Sleeps(dt))
             {
                 ClearPending();
+                if (!isKinematic)
+                {
+                    transform.position = position;  // a sleeping body keeps its pose, not carried by a parent body's move
+                    transform.rotation = rotation;
+                }
                 return;
             }
 
