@@ -129,7 +129,10 @@ public class InputScript
             case "pad": Pad(c.args, release); break;
             case "load": Engine.LoadScene(rest); break;
             case "connect": uLink.Network.HostConnectPlayer(); break;
-            case "disconnect": uLink.Network.HostDisconnectPlayer(int.Parse(c.args[0])); break;
+            case "disconnect":
+                if (!uLink.Network.HostDisconnectPlayer(int.Parse(c.args[0])))
+                    output.WriteLine("[disconnect] no connected client " + c.args[0]);
+                break;
             case "set": LevelScenes.Inspector.Add(new[] { c.args[0].Split('.')[0], c.args[0].Split('.')[1], c.args[1] }); break;
             case "place":
                 if (!CombatState.Place(c.args[0], c.args[2], Number(c.args[3]), c.args.Length > 4 ? int.Parse(c.args[4]) : 0))

@@ -25,7 +25,8 @@ public class NetworkAndHelpersTests
     [Fact]
     public void TheSecondOfThreeClientsDisconnectsHisPadGoesTheOthersStayAndTheServerCountsOneLess()
     {
-        Play.Run(Menu1, Menu2, "200 connect", "201 connect", "202 connect", "203 disconnect 2", "204 connect", "205 end");
+        // then a disconnect of a client who never connected, and of the one who already left: no one else is counted off
+        Play.Run(Menu1, Menu2, "200 connect", "201 connect", "202 connect", "203 disconnect 2", "204 disconnect 9", "205 disconnect 2", "206 connect", "207 end");
 
         Vector3[] points = SceneControllerScript.sceneControllerScript.bikeOnlineSpawnPoints.Select(g => g.transform.position).ToArray();
         Assert.Equal(new[] { points[0], points[2], points[2] }, Object.FindObjectsOfType<InputSender>().Select(p => p.transform.position));

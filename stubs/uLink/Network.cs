@@ -50,6 +50,9 @@ namespace uLink
 
         static int lastPlayerId;
 
+        // The ids of the clients connected now.
+        static readonly List<int> connected = new List<int>();
+
         // What each client owns (his objects from Instantiate), by player id.
         static readonly List<KeyValuePair<int, GameObject>> owned = new List<KeyValuePair<int, GameObject>>();
 
@@ -69,20 +72,27 @@ namespace uLink
         public static NetworkPlayer HostConnectPlayer()
         {
             NetworkPlayer player = new NetworkPlayer(++lastPlayerId);
+            connected.Add(player.id);
             Engine.SendToAll("uLink_OnPlayerConnected", player);
             return player;
         }
 
         // The client that connected n-th disconnects: every live script gets uLink_OnPlayerDisconnected(player), and
-        // the objects he owned (the owner's, which stand for the client's) go with him.
-        public static void HostDisconnectPlayer(int id)
+        // the objects he owned (the owner's, which stand for the client's) go with him. False, and nothing raised, when
+        // he is not connected (never was, or already left), as uLink raises it only for a connected player.
+        public static bool HostDisconnectPlayer(int id)
         {
+            if (!connected.Remove(id))
+            {
+                return false;
+            }
             Engine.SendToAll("uLink_OnPlayerDisconnected", new NetworkPlayer(id));
             foreach (KeyValuePair<int, GameObject> o in owned.FindAll(o => o.Key == id))
             {
                 Object.Destroy(o.Value);
             }
             owned.RemoveAll(o => o.Key == id);
+            return true;
         }
 
         [ModuleInitializer]
@@ -93,6 +103,7 @@ namespace uLink
                 emulation = new NetworkEmulation();
                 lastPlayerId = 0;
                 owned.Clear();
+                connected.Clear();
             });
         }
     }
