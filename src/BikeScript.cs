@@ -369,7 +369,7 @@ public class BikeScript : PimpedMonoBehaviour {
 		nitroHeldByGas &= bNitroOn;
 		
 		if (bNitroOn) {
-			playerResources.SubtractFromNitro(-NitroUsePerSecond * Time.deltaTime);		//like SubtractFromCurrentHP, it adds what it's given
+			playerResources.SubtractFromNitro(NitroUsePerSecond * Time.deltaTime);
 		}
 		
 		if (bNitroOn != nitroWasOn && cameraNitroScript) {

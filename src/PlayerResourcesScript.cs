@@ -34,7 +34,7 @@ public class PlayerResourcesScript : PimpedMonoBehaviour
 	
 	public void SubtractFromNitro(float nitroToRemove)
 	{
-		currentNitroValue += nitroToRemove;
+		currentNitroValue -= nitroToRemove;
 		currentNitroValue = Mathf.Clamp(currentNitroValue, 0, MaxNitro);
 		
 		NitroChangedForGUIPurposes = true;

@@ -125,7 +125,7 @@ public class RideTests
         bike.rigidbody.velocity = bike.transform.forward * 65f;
         Engine.Frame();
         Assert.True(bike.colliderRL.motorTorque > 0f);
-        player.myPlayerResourcesObj.SubtractFromNitro(-nitro);
+        player.myPlayerResourcesObj.SubtractFromNitro(nitro);
         Engine.Frame();
         Assert.False(bike.bNitroOn);
         bike.rigidbody.velocity = bike.transform.forward * 65f;
