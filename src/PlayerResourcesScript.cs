@@ -83,9 +83,9 @@ public class PlayerResourcesScript : PimpedMonoBehaviour
 	
 	IEnumerator SlowlyUpdateMoneyToDisplayOnGUI()
 	{
-		while (currentMoneyToDisplayOnGUI < currentMoney)
+		while (currentMoneyToDisplayOnGUI != currentMoney)
 		{
-			currentMoneyToDisplayOnGUI++;
+			currentMoneyToDisplayOnGUI += currentMoneyToDisplayOnGUI < currentMoney ? 1 : -1;
 			yield return new WaitForSeconds(TimeBetweenMoneyGUIIncrements);
 		}
 	}

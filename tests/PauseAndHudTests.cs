@@ -106,6 +106,12 @@ public class PauseAndHudTests
         float y = popup.transform.localPosition.y, alpha = popup.renderer.material.color.a;
         Engine.Frames(10);
         Assert.True(popup.transform.localPosition.y > y && popup.renderer.material.color.a < alpha);
+
+        player.myPlayerResourcesObj.AddToMoney(3);
+        Engine.Frames(10);
+        player.myPlayerResourcesObj.AddToMoney(-2);     // paid out: the money shown counts down too
+        Engine.Frames(10);
+        Assert.NotNull(Drawn("1.00"));
     }
 
     [Fact]
