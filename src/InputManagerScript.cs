@@ -324,6 +324,20 @@ public class InputManagerScript : PimpedMonoBehaviour
 
     void GetDigitalInputsFromMouseAndKeyboard()
     {
+        //If this object's drivercontroller or weaponscript shouldn't be enabled right now, nothing is pressed:
+        if (!inputCurrentlyEnabled)
+        {
+            nitro = false;
+            rightAttackPressed = false;
+            leftAttackPressed = false;
+            kickPressed = false;
+            deflectPressed = false;
+            chooseWeaponLeftPressed = false;
+            chooseWeaponUpPressed = false;
+            chooseWeaponRightPressed = false;
+            return;
+        }
+
         //Nitro has double tap functionality for Mouse & Keyboard only:
         GetNitroDoubleTapInput_MouseAndKeyboard();
         nitro = Input.GetButton(Input_Nitro);

@@ -37,7 +37,12 @@ public class MissionTests
         Assert.True(Shows("你排名于1st") && Shows("恭喜！你可以前往下一关卡！"));
         Assert.Equal(2, Overseer.alphaBuildLevel);
         Assert.Equal(0, Overseer.activePlayers);
-        Engine.Frames(350);
+        Engine.SetButton("Attack Right (Mouse&KeyboardOnly)", true);     // his input is off once he has finished
+        Engine.Frame();
+        Engine.SetButton("Attack Right (Mouse&KeyboardOnly)", false);
+        Engine.Frames(3);
+        Assert.False(Play.Player().myCombatObject.GetComponent<MeleeCombatScript>().currentlyExecutingAMove);
+        Engine.Frames(346);
         Assert.Equal("Alpha-dressRehersal", Application.loadedLevelName);
         Engine.Frames(15);
         Assert.Equal("WinterLevelTesting_02", Application.loadedLevelName);
