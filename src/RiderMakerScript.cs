@@ -205,9 +205,9 @@ public class RiderMakerScript : PimpedMonoBehaviour
 							y.SetValue(x, fbxTransforms[index].GetComponent(yy), null);
 						}
 					}
-					else if (objectName == gameObject.name)//HACK!
+					else if (objectName == gameObject.name && y.GetSetMethod() != null)//HACK!
 					{
-						y.SetValue(x, gameObject.GetComponent(yy), null);
+						y.SetValue(x, fbxToTurnIntoRider.GetComponent(yy), null);
 					}
 				}
 			}
@@ -302,9 +302,9 @@ public class RiderMakerScript : PimpedMonoBehaviour
 							y.SetValue(x, fbxTransforms[index].gameObject, null);
 						}
 					}
-					else if (objectName == gameObject.name)//HACK!
+					else if (objectName == gameObject.name && y.GetSetMethod() != null)//HACK!
 					{
-						y.SetValue(x, gameObject, null);
+						y.SetValue(x, fbxToTurnIntoRider, null);
 					}
 				}
 			}
