@@ -160,9 +160,9 @@ public class RiderMakerScript : PimpedMonoBehaviour
 				else if (yy.BaseType == typeof(System.Array))
 				{
 					System.Array yyy = (System.Array)y.GetValue(x);
-					if (yyy.Length > 0)
+					if (yyy != null && yyy.Length > 0)
 					{
-						System.Type yyyy = yyy.GetValue(0).GetType();
+						System.Type yyyy = yy.GetElementType();
 				
 						if (yyyy.IsSubclassOf(typeof(Component)) || yyyy.IsSubclassOf(typeof(Behaviour)))
 						{
@@ -257,9 +257,9 @@ public class RiderMakerScript : PimpedMonoBehaviour
 				else if (yy.BaseType == typeof(System.Array))
 				{
 					System.Array yyy = (System.Array)y.GetValue(x);
-					if (yyy.Length > 0)
+					if (yyy != null && yyy.Length > 0)
 					{
-						System.Type yyyy = yyy.GetValue(0).GetType();
+						System.Type yyyy = yy.GetElementType();
 				
 						if (yyyy == typeof(GameObject))
 						{

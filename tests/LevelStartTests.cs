@@ -89,4 +89,18 @@ public class LevelStartTests
         Assert.NotNull(bike.GetComponent<TAGBike>());
         Assert.Same(player.gameObject, bike.GetComponent<GameObjectReferenceScript>().myObject);
     }
+
+    // A rider template whose array's first slot is left empty in the inspector still makes the rider, its other slots his own.
+    [Fact]
+    public void ATemplateArrayWithItsFirstSlotEmptyIsMadeTheNewRidersToo()
+    {
+        Play.Run("1 end");
+        ActorPrefabs p = null;
+        Engine.Build(() => p = ActorPrefabs.Build("DustStorm"));
+        GameObject maker = Object.Instantiate(p.riderTemplate) as GameObject;
+        maker.GetComponent<RagDollControlScript>().ragDollRigidbodies[0] = null;
+
+        GameObject rider = maker.GetComponent<RiderMakerScript>().MakeNewRider(p.playerRiderModel);
+        Assert.All(rider.GetComponent<RagDollControlScript>().ragDollRigidbodies.Skip(1), b => Assert.True(b.transform.IsChildOf(rider.transform)));
+    }
 }
