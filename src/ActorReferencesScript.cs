@@ -176,6 +176,7 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 				MotorcyclePrefab = Instantiate(MotorcyclePrefab,motorcyclePrefabInstantiatePoint.position,motorcyclePrefabInstantiatePoint.rotation) as GameObject;
 			}else{
 				Debug.Log("WARNING!!!! The instantiation point for our motorcycle prefab is unassigned in the ActorReferences script!!",gameObject);	
+				MotorcyclePrefab = Instantiate(MotorcyclePrefab,transform.position,transform.rotation) as GameObject;
 			}
 			MotorcyclePrefab.transform.parent = transform;
 		}else{
@@ -217,7 +218,7 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	}
 	
 	void InstantiateRiderEquipmentPrefabs(){
-		if(helmetPrefab){
+		if(helmetPrefab && riderPrefab){
 			helmetPrefab = (Instantiate(helmetPrefab.gameObject) as GameObject).GetComponent<Helmet>();
 			helmetPrefab.transform.parent = riderPrefab.GetComponent<RiderAttributesScript>().HelmetAttach;
 			helmetPrefab.transform.position = riderPrefab.GetComponent<RiderAttributesScript>().HelmetAttach.position;
@@ -341,10 +342,12 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 			Debug.Log("WARNING!!! Your rider doesn't have a ragdoll control script!  Ragdoll stuff will be fucked up!",gameObject);
 		}
 		
-		HealthTrackerPrefab.SetActorReferencesScript(GetComponent<ActorReferencesScript>());
-		HealthTrackerPrefab.SetRiderAnimScript(myRiderAnimScript);
-		HealthTrackerPrefab.SetRiderAttributesScript(riderPrefab.GetComponent<RiderAttributesScript>());
-		HealthTrackerPrefab.SetMeleeCombatScript(myCombatObject.GetComponent<MeleeCombatScript>());
+		if(HealthTrackerPrefab){
+			HealthTrackerPrefab.SetActorReferencesScript(GetComponent<ActorReferencesScript>());
+			HealthTrackerPrefab.SetRiderAnimScript(myRiderAnimScript);
+			HealthTrackerPrefab.SetRiderAttributesScript(riderPrefab.GetComponent<RiderAttributesScript>());
+			HealthTrackerPrefab.SetMeleeCombatScript(myCombatObject.GetComponent<MeleeCombatScript>());
+		}
 		
 		if(myInputManager.inputDevice != InputManagerScript.EnumInputDevice.AI){
 			myCombatObject.GetComponent<GunCombatScript>().SetCamera(CameraPrefab.camera);
@@ -392,8 +395,8 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	}
 	
 	void SetRiderPosition(){
-		riderPrefab.transform.position = MotorcyclePrefab.GetComponent<BikeAttributesScript>().riderPivotPosition.position;
 		if(MotorcyclePrefab){
+			riderPrefab.transform.position = MotorcyclePrefab.GetComponent<BikeAttributesScript>().riderPivotPosition.position;
 			if(riderPrefab.GetComponent<RagDollControlScript>()){
 				riderPrefab.GetComponent<RagDollControlScript>().SetParentMotorcycle(MotorcyclePrefab.transform);	
 			}else{

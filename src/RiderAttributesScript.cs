@@ -59,12 +59,12 @@ public class RiderAttributesScript : PimpedMonoBehaviour {
 	}
 	
 	public void SetReferencesToBike(Rigidbody motorcycleBeingRidden){
-		if(this.mainBodyCollider){
+		if(this.mainBodyCollider && this.mainBodyCollider.GetComponent<HPColliderScript>()){
 			//the body collider can do damage to the bike when it is hit
 			this.mainBodyCollider.GetComponent<HPColliderScript>().SetAssociatedRigidbody(motorcycleBeingRidden);
 		}
 		
-		if(this.mainHeadCollider){
+		if(this.mainHeadCollider && this.mainHeadCollider.GetComponent<HPColliderScript>()){
 			//the head collider can do damage to the bike when it is hit
 			this.mainHeadCollider.GetComponent<HPColliderScript>().SetAssociatedRigidbody(motorcycleBeingRidden);
 		}
