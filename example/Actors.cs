@@ -93,9 +93,9 @@ public class ActorPrefabs
         Renderer mesh = Scenes.Obj("Biker_Mesh", root).AddComponent<SkinnedMeshRenderer>();
         Material[] wounds = System.Array.ConvertAll(new[] { "Bruise", "Cut", "Bullet Wound" }, n => new Material((Shader)null) { name = n });
         GameObject helmetAttach = Scenes.Obj("HelmetAttach", head, head.transform.position + new Vector3(0f, 0.12f, 0f));
-        Collider headCollider = HitZone("HeadCollider", head, new Vector3(0f, 0.1f, 0f), 10f, mesh, wounds);
+        Collider headCollider = HitZone("HeadCollider", head, new Vector3(0f, 0.1f, 0f), 1.4f, mesh, wounds);
         Scenes.Add<TAGSubstanceSkull>(headCollider.gameObject);
-        Collider bodyCollider = HitZone("BodyCollider", spine, new Vector3(0f, 0.2f, 0f), 0f, mesh, wounds);
+        Collider bodyCollider = HitZone("BodyCollider", spine, new Vector3(0f, 0.2f, 0f), 1f, mesh, wounds);
         Scenes.Add<TAGSubstanceClothing>(bodyCollider.gameObject);
         Scenes.Add<TAGAimAssistTarget>(bodyCollider.gameObject);   // what a gun's aim assist locks onto
         GameObject leftHand = Bone(bones, "Bip01 L Hand");
@@ -210,7 +210,7 @@ public class ActorPrefabs
         go.layer = ProjectSettings.Ragdoll;
         Scenes.Add<SphereCollider>(go, c => { c.radius = 0.17f; c.isTrigger = true; });
         Scenes.Add<Rigidbody>(go, r => { r.mass = 1.5f; r.isKinematic = true; });
-        Serialized.Add<HPColliderScript>(go, h => h.damageAmplifyFactor = 5f);
+        Serialized.Add<HPColliderScript>(go, h => h.damageAmplifyFactor = 1f);
         Scenes.Add<TAGSubstanceHelmet>(go);
         Helmet helmet = Serialized.Add<Helmet>(go, h => { h.StartingArmorHp = 20f; h.protectionPoints = 10f; });
         Engine.Prefab(go);

@@ -69,7 +69,7 @@ public class GeneralCombatScript : PimpedMonoBehaviour {
 	//based on what collider we hit, our method can alter the base damage, based on where we hit him
 	private float ModifyHPToRemoveBasedOnBodyPartofTarget (float baseHPToRemoveFromTarget, Collider targetColliderThatWeHit)
 	{
-		return (baseHPToRemoveFromTarget + targetColliderThatWeHit.GetComponent<HPColliderScript>().damageAmplifyFactor);
+		return (baseHPToRemoveFromTarget * targetColliderThatWeHit.GetComponent<HPColliderScript>().damageAmplifyFactor);
 	}
 	
 	public void HPSuccessfullyRemovedFromTarget(GameObject actorHPWasRemovedFrom){

@@ -61,10 +61,10 @@ public class MeleeTests
         Assert.Contains("timeScale 0", output.Substring(output.IndexOf(second)));
     }
 
-    // The bare head takes the weapon's damage plus its bonus (10), where the helmet (the first test) takes the weapon's own.
+    // The bare head takes the weapon's damage times its factor (1.4), where the helmet (the first test) takes the weapon's own.
     // The stun ends after 1 s.
     [Fact]
-    public void TheBareHeadTakesTheWeaponsDamagePlusItsBonus()
+    public void TheBareHeadTakesTheWeaponsDamageTimesItsFactor()
     {
         Play.Run(Play.LevelOne("300 end"));
         Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
