@@ -21,7 +21,7 @@ public class GeneralCombatScript : PimpedMonoBehaviour {
 		//deal with whether or not our target is wearing armor that needs consideration
 		if(targetColliderThatWeHit.GetComponent<Armor>()){
 			//modify our hp based on the effects of that armor
-			modifiedHPToRemoveFromTarget = targetColliderThatWeHit.GetComponent<Armor>().CalculateHPToRemoveAfterArmorHit(baseHPToRemoveFromTarget, currentWeapon.GetComponent<TAGSubstance>());
+			modifiedHPToRemoveFromTarget = targetColliderThatWeHit.GetComponent<Armor>().CalculateHPToRemoveAfterArmorHit(modifiedHPToRemoveFromTarget, currentWeapon.GetComponent<TAGSubstance>());
 			//damage the armor item that our target is wearing
 			targetColliderThatWeHit.GetComponent<Armor>().DamageArmorItself(baseHPToRemoveFromTarget, currentWeapon.GetComponent<TAGSubstance>());
 		}

@@ -78,6 +78,20 @@ public class MeleeTests
         Assert.False(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
     }
 
+    // A helmet whose factor is set to 0.8 takes the factored 20 of the nail bat's 25 (wood on a helmet keeps its damage).
+    [Fact]
+    public void AHelmetTakesTheWeaponsDamageTimesItsFactor()
+    {
+        Play.Run(Play.LevelOne("300 end"));
+        Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
+        ActorReferencesScript racer = Play.Rider("Racer2");
+        racer.helmetPrefab.GetComponent<HPColliderScript>().damageAmplifyFactor = 0.8f;
+
+        Play.Player().generalCombatScript.AttemptToDamageTarget(racer.helmetPrefab.collider, nailBat);
+
+        Assert.Equal(30f, racer.HealthTrackerPrefab.GetCurrentHP());
+    }
+
     // A deflected AI rider loses his weapon 60% of the time: of the same try a frame later or more (when his swing meets the
     // deflect), one disarms him; it flies.
     [Fact]
