@@ -6,8 +6,8 @@ using UnityEngine;
 //surface and pick its part of the texture atlas; there is no art here, so that part is left out.)
 public static class DecalStaticsScript
 {
-	//a decal projected along a ray (a bullet's): it lands on the collider that was hit, at the point nearest to the ray's
-	//start, which is just in front of the hit point
+	//a decal projected along a ray (from just in front of a bullet's hit point): it lands where the ray meets the collider
+	//that was hit
 	public static void CreateDecal(GameObject decalPrefab, bool parentToHitObject, Vector3 rayOrigin, Vector3 rayDirection, Collider colliderHit, Vector3 hitNormal)
 	{
 		if (decalPrefab == null)
@@ -16,7 +16,13 @@ public static class DecalStaticsScript
 		}
 		
 		Transform parent = parentToHitObject ? colliderHit.transform : null;
-		PlaceDecal(decalPrefab, parent, colliderHit.ClosestPointOnBounds(rayOrigin), hitNormal);
+		foreach (RaycastHit hit in Physics.RaycastAll(rayOrigin, rayDirection))
+		{
+			if (hit.collider == colliderHit)
+			{
+				PlaceDecal(decalPrefab, parent, hit.point, hitNormal);
+			}
+		}
 	}
 	
 	public static void CreateDecalSimple(DS_Decals decalPrefab, Transform parent, Vector3 point, Vector3 normal, Vector2 uvOffset, Vector2 uvScale)

@@ -265,6 +265,22 @@ public class WeaponTests
         Assert.Equal(11, Decals("BulletHoleDecal", road));
     }
 
+    // A bullet hole lies where the shot meets the road (the crosshair's line, 9 m ahead; the hole is projected along the
+    // camera's view from 0.5 m before it), not where the road is nearest to that point (0.44 m short).
+    [Fact]
+    public void ABulletHoleLiesWhereTheShotMeetsTheRoad()
+    {
+        Play.Run(Stopped("390 pad 1 press DPadUp", "392 end"));
+        Ray line = LineOfFire(Play.Player());
+        RaycastHit hit;
+        Physics.Raycast(line.origin, line.direction, out hit, 300f, Play.Player().myGunCombatScript.ShootableLayers);
+
+        Fire(1);
+
+        Vector3 hole = Object.FindObjectsOfType<DS_Decals>().Single(d => d.name == "BulletHoleDecal(Clone)").transform.position;
+        Assert.True(Vector3.Distance(hit.point, hole) < 0.1f, hit.point + " " + hole);
+    }
+
     // The rider's body, put beside the crosshair's line 8 m ahead, enters the camera pivot's aim assist trigger (the
     // player's own body, in it too, is kept out): 1.2 m aside is beyond the Uzi's 40 px, 0.4 m to the left within (the
     // crosshair's own line misses him).
