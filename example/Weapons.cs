@@ -96,7 +96,7 @@ public static class Weapons
             w.ClipSize = 6;
             w.TotalStartingBullets = 24;
             w.autoRearViewMirror = false;
-            w.physProjectileInitForce = new Vector3(0f, 300f, 1500f);
+            w.physProjectileInitForce = new Vector3(0f, 2.5f, 12.5f);
         });
         Scenes.Add<TAGSubstanceMetalBlunt>(root);
         Common(weapon, "Grenade Launcher", new Vector3(0.15f, 0.2f, 0.8f));

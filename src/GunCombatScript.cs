@@ -287,6 +287,6 @@ public class GunCombatScript : PimpedMonoBehaviour
 			cloneTransform.forward * currentWeaponCast.physProjectileInitForce.z;
 		
 		physProjectileClone.rigidbody.velocity = associatedBike.rigidbody.velocity;
-		physProjectileClone.rigidbody.AddForce(impulseToApply,ForceMode.Acceleration);
+		physProjectileClone.rigidbody.AddForce(impulseToApply,ForceMode.Impulse);
 	}
 }

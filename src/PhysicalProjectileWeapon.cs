@@ -5,6 +5,6 @@ public class PhysicalProjectileWeapon : ProjectileWeapon {
 	
 	[Hovertip("The projectile prefab fired.")]
 	public GameObject PhysicalProjectile;
-	[Hovertip("The push a fired projectile gets on top of the bike's velocity (an acceleration for one physics step), in the projectile's own axes (x right, y up, z forward).")]
+	[Hovertip("The push a fired projectile gets on top of the bike's velocity (an impulse: the velocity it adds is this over the projectile's mass), in the projectile's own axes (x right, y up, z forward).")]
 	public Vector3 physProjectileInitForce;
 }
