@@ -82,7 +82,7 @@ public static class Weapons
 
         weapon.fuseTextMesh = FuseText(name);
         weapon.fuseBurnEffect = Art.ParticlesPrefab(name + " Fuse Spark").gameObject;
-        weapon.fuseAudio = Engine.Prefab(new GameObject(name + " Fuse")).AddComponent<AudioSource>();
+        weapon.fuseAudio = Art.Sound(Engine.Prefab(new GameObject(name + " Fuse")), name + " Fuse", false);
         weapon.explosionObj = Explosion(name + " Explosion");
         return Asset(weapon);
     }
