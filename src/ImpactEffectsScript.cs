@@ -150,6 +150,7 @@ public class ImpactEffectsScript : PimpedMonoBehaviour {
 	private int visualEffectsGeneratedDuringCurrentHalfSecond;
 	private int DEBUGtotalVisualEffectsGenerated;
 	private int MaxVisualEffectsAllowedPerHalfSecond = 10;
+	private Dictionary<AudioSource, float> originalAudioVolumes = new Dictionary<AudioSource, float>();	//each impact sound's own volume, before the first impact scaled it
 	
 	// Use this for initialization
 	
@@ -653,7 +654,10 @@ public class ImpactEffectsScript : PimpedMonoBehaviour {
 		AudioSource effectAudio = RRStaticFunctions.ChooseRandomAudioSource(audioSourceArray);
 		if(effectAudio != null) {
 			effectAudio.transform.position = soundLocation;
-			float originalEffectAudioVolume = effectAudio.volume;
+			if(!originalAudioVolumes.ContainsKey(effectAudio)) {
+				originalAudioVolumes[effectAudio] = effectAudio.volume;	//not while it plays an earlier impact at its reduced volume
+			}
+			float originalEffectAudioVolume = originalAudioVolumes[effectAudio];
 			effectAudio.volume = .01f + (originalEffectAudioVolume * impactVelocity/impactVelocityForMaxVolume);
 			effectAudio.RRPlay(effectAudio.volume);
 			StartCoroutine(ResetAudioSourceVolume(effectAudio, originalEffectAudioVolume));
