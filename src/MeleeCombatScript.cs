@@ -533,7 +533,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 		
 		if(ToOurRight(potentialMeleeTargets[0]) != ToOurRight(potentialMeleeTargets[1]))
 		{
-			if(Vector3.Distance(potentialMeleeTargets[0].position, potentialMeleeTargets[1].position) <= TargetsDistanceDifference )
+			if(Mathf.Abs(Vector3.Distance(potentialMeleeTargets[0].position, transform.position) - Vector3.Distance(potentialMeleeTargets[1].position, transform.position)) <= TargetsDistanceDifference )
 			{
 				//The two targets are on flipped sides and within the specified distance, so we return true;
 				return true;
