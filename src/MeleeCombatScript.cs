@@ -846,6 +846,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 
 	public Transform GetClosestPotentialTarget()
 	{
+		RemoveDeactivatedFromMeleeTargetList();
 		if(potentialMeleeTargets.Count == 0)
 		{
 			return null;//Meaning there's nothing nearby to target.
