@@ -66,7 +66,9 @@ public static class CombatState
     static Transform Placeable(string name)
     {
         int car;
-        if (name.StartsWith("car") && int.TryParse(name.Substring(3), out car)) return TrafficControllerScript2.trafficControllerScript2.listOfAllActiveVehicles[car].transform;
+        TrafficControllerScript2 traffic = TrafficControllerScript2.trafficControllerScript2;
+        if (name.StartsWith("car") && int.TryParse(name.Substring(3), out car))
+            return traffic != null && car >= 0 && car < traffic.listOfAllActiveVehicles.Count ? traffic.listOfAllActiveVehicles[car].transform : null;
         ActorReferencesScript actor = Find(name);
         return actor != null ? actor.transform : null;
     }
