@@ -331,6 +331,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 		currentAttackCollider.enabled = false;//disable the melee attack collider when we've finished swinging
 		currentlyExecutingAMove = false;//allow ourselves to take new actions
 		attackTypeEnumBeingExecuted = AttackTypeEnum.NONE;
+		currentMoveBeingExecuted = null;
 				
 		if(currentMeleeWeapon && currentMeleeWeapon.GetComponent<WeaponTrailControlScript>())
 		{
@@ -533,7 +534,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 		
 		if(ToOurRight(potentialMeleeTargets[0]) != ToOurRight(potentialMeleeTargets[1]))
 		{
-			if(Vector3.Distance(potentialMeleeTargets[0].position, potentialMeleeTargets[1].position) <= TargetsDistanceDifference )
+			if(Mathf.Abs(Vector3.Distance(potentialMeleeTargets[0].position, transform.position) - Vector3.Distance(potentialMeleeTargets[1].position, transform.position)) <= TargetsDistanceDifference )
 			{
 				//The two targets are on flipped sides and within the specified distance, so we return true;
 				return true;
@@ -846,6 +847,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 
 	public Transform GetClosestPotentialTarget()
 	{
+		RemoveDeactivatedFromMeleeTargetList();
 		if(potentialMeleeTargets.Count == 0)
 		{
 			return null;//Meaning there's nothing nearby to target.

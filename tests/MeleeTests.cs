@@ -61,10 +61,10 @@ public class MeleeTests
         Assert.Contains("timeScale 0", output.Substring(output.IndexOf(second)));
     }
 
-    // The bare head takes the weapon's damage plus its bonus (10), where the helmet (the first test) takes the weapon's own.
+    // The bare head takes the weapon's damage times its factor (1.4), where the helmet (the first test) takes the weapon's own.
     // The stun ends after 1 s.
     [Fact]
-    public void TheBareHeadTakesTheWeaponsDamagePlusItsBonus()
+    public void TheBareHeadTakesTheWeaponsDamageTimesItsFactor()
     {
         Play.Run(Play.LevelOne("300 end"));
         Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
@@ -76,6 +76,20 @@ public class MeleeTests
         Assert.True(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
         Engine.Frames(60);
         Assert.False(head.HealthTrackerPrefab.GetIfRiderActionsStunned());
+    }
+
+    // A helmet whose factor is set to 0.8 takes the factored 20 of the nail bat's 25 (wood on a helmet keeps its damage).
+    [Fact]
+    public void AHelmetTakesTheWeaponsDamageTimesItsFactor()
+    {
+        Play.Run(Play.LevelOne("300 end"));
+        Weapon nailBat = Play.Player().myWeaponSelectionScript.GetCurrentSelectedWeapon();
+        ActorReferencesScript racer = Play.Rider("Racer2");
+        racer.helmetPrefab.GetComponent<HPColliderScript>().damageAmplifyFactor = 0.8f;
+
+        Play.Player().generalCombatScript.AttemptToDamageTarget(racer.helmetPrefab.collider, nailBat);
+
+        Assert.Equal(30f, racer.HealthTrackerPrefab.GetCurrentHP());
     }
 
     // A deflected AI rider loses his weapon 60% of the time: of the same try a frame later or more (when his swing meets the
