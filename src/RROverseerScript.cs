@@ -100,7 +100,6 @@ public class RROverseerScript : PimpedMonoBehaviour
 	void CheckForOtherOverSeerObjects()
 	{
 
-        PlayerPrefs.DeleteAll();
         playerInputs = new string[4];
 
         if (theOneTrueRROverseer != null)

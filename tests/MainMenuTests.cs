@@ -37,6 +37,14 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void TheSavedQualityIsKeptWhenTheGameStartsAgain()
+    {
+        Play.Run("10 ngui OptionsButton", "20 ngui VeryLowGraphicsCheckBox", "22 end");
+        Play.Restart("10 ngui PlayButton", "20 ngui OnePlayerButton", "180 end");
+        Assert.Equal(500f, Play.Player().myCamera.farClipPlane);
+    }
+
+    [Fact]
     public void EscapeOrRightMouseGoesBackFromASubMenu()
     {
         Play.Run("10 ngui PlayButton", "20 key Escape", "22 end");

@@ -27,8 +27,15 @@ public static class Play
         }
     }
 
-    // Plays the input script's lines from the start of the game; returns what the example prints.
+    // Plays the input script's lines from the start of the game, with no PlayerPrefs saved yet; returns what the example prints.
     public static string Run(params string[] lines)
+    {
+        File.Delete(Environment.GetEnvironmentVariable("RR_PLAYERPREFS"));
+        return Restart(lines);
+    }
+
+    // The same, started again after the run before: what it saved in PlayerPrefs is read back.
+    public static string Restart(params string[] lines)
     {
         foreach (KeyValuePair<FieldInfo, object> v in startValues)
             v.Key.SetValue(null, v.Value is Random ? new Random(0) : v.Value); // the same random traffic every run
