@@ -263,6 +263,7 @@ public class RROverseerScript : PimpedMonoBehaviour
 	void ChooseMissionForThisAlphaBuildLevel()
 	{
 		currentMissionPlaying = null;
+		if (SceneControllerScript.sceneControllerScript == null) return; //no scene controller, such as main menu: OverSeerSceneStartupMethods reports it
 		if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length == 0)
 		{
 			Debug.Log("WARNING!!!!!! Our RROverseer is trying to activate a mission in this scene in the scene controller, but the mission isn't listed in the SceneController script!",gameObject);
@@ -342,6 +343,7 @@ public class RROverseerScript : PimpedMonoBehaviour
 	//The Overseer Script tells Scene Controller what we're playing, so make sure we don't try to set any other mission objects in a scene to active, since they're inactive at start		
 	void DeactivateUnchosenMissionsInScene()
 	{
+		if (SceneControllerScript.sceneControllerScript == null) return;
 		foreach(MissionScript mission in SceneControllerScript.sceneControllerScript.AllMissionsInScene)
 		{
 			if (mission && mission != currentMissionPlaying) //if mission isn't the one we chose, deactivate it so its police objects and such don'et spawn on the scene while a different mission is playing.

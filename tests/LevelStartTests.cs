@@ -37,6 +37,16 @@ public class LevelStartTests
         Assert.DoesNotContain("[exception]", output);
     }
 
+    // The main menu loaded again, no scene controller in it: the overseer reports that and sets up no mission.
+    [Fact]
+    public void ASceneWithoutASceneControllerIsReportedNotSetUp()
+    {
+        string output = Play.Run("30 load Demo1_Down", "31 end");
+
+        Assert.Contains("目前场景中未找到场景控制器对象！！！！", output);
+        Assert.DoesNotContain("[exception]", output);
+    }
+
     [Fact]
     public void TwoPlayersSplitTheScreenTopAndBottom()
     {
