@@ -295,7 +295,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         }
         else if (alphaBuildLevel == 6)
         {
-            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 2)
+            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 3)
                 currentMissionPlaying = SceneControllerScript.sceneControllerScript.AllMissionsInScene[2];
         }
         else if (alphaBuildLevel == 7)
@@ -304,7 +304,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         }
         else if (alphaBuildLevel == 8)
         {
-            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 2)
+            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 4)
                 currentMissionPlaying = SceneControllerScript.sceneControllerScript.AllMissionsInScene[3];
         }
          else if (alphaBuildLevel == 9)
@@ -313,7 +313,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         }
         else if (alphaBuildLevel == 10)
         {
-            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 2)
+            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 7)
                 currentMissionPlaying = SceneControllerScript.sceneControllerScript.AllMissionsInScene[6];
         }
 
