@@ -852,7 +852,7 @@ public class GUIScript : PimpedMonoBehaviour
 			currentWarningXPosMultiplier = WarningXPosMultiplierLeft;	
 		}
 		
-		GUI.DrawTexture(new Rect(	myCamera.pixelRect.x + Screen.width * currentWarningXPosMultiplier,
+		GUI.DrawTexture(new Rect(	myCamera.pixelRect.x + myCamera.pixelWidth * currentWarningXPosMultiplier,
 							  		Screen.height - myCamera.pixelRect.y - myCamera.pixelHeight * WarningGuiYPosMultiplier, 
 							  		WarningTexWidth * myCamera.pixelHeight/720,
 							  		WarningTexHeight * myCamera.pixelHeight/720 ),

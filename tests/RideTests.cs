@@ -267,6 +267,24 @@ public class RideTests
         Assert.DoesNotContain(Engine.ScreenList, r => r.text == "OncomingObstacleWarning");
     }
 
+    // Three players: the third's view is the bottom right quarter of the screen, and his warning is drawn in it.
+    [Fact]
+    public void ASplitScreenPlayersWarningIsDrawnInHisOwnView()
+    {
+        Play.Run("10 ngui PlayButton", "20 ngui ThreePlayerButton", "171 key Return", "280 click 676 590",
+            "300 axis Camera Horizontal (Mouse&KeyboardOnly) -1", "360 end");
+
+        ActorReferencesScript third = SceneControllerScript.sceneControllerScript.playerActors[2];
+        Transform bike = third.myBikeScript.transform;
+        GameObject crate = new GameObject("Crate");
+        crate.layer = ProjectSettings.MeleeTarget;
+        crate.AddComponent<BoxCollider>();
+        crate.transform.position = bike.position + bike.forward * 15f + Vector3.up;
+        Engine.Frame();
+        Rect view = third.myCamera.pixelRect;
+        Assert.Contains(Engine.ScreenList, r => r.text == "OncomingObstacleWarning" && r.rect.x == view.x + 0.8f * view.width);
+    }
+
     [Fact]
     public void AMeleeHitShakesThePlayersCameraForAMomentThenItSettles()
     {
