@@ -86,7 +86,7 @@ public class EnemyIndicatorScript : PimpedMonoBehaviour
 	private void OnTriggerExit(Collider colliderThatExitedTrigger)
 	{
 		//if the thing that exited our trigger is a player
-		if (colliderThatExitedTrigger.GetComponent<TAGPlayer>() && nearbyPlayers.Contains(colliderThatExitedTrigger.gameObject))
+		if (colliderThatExitedTrigger.GetComponent<TAGPlayer>() && nearbyPlayers != null && nearbyPlayers.Contains(colliderThatExitedTrigger.gameObject))
 		{
 			nearbyPlayers.Remove(colliderThatExitedTrigger.gameObject);
 			
