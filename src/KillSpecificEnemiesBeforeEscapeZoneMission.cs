@@ -160,7 +160,7 @@ public class KillSpecificEnemiesBeforeEscapeZoneMission : MissionScript
 	
 	public override void EndZoneReached(ActorReferencesScript actorThatReachedEndzone)
 	{
-		if(RRStaticFunctions.IsValueInUnspecifiedTypeArray(enemiesToKill, actorThatReachedEndzone) == true)
+		if(RRStaticFunctions.IsValueInUnspecifiedTypeArray(enemiesToKill, actorThatReachedEndzone) == true && actorThatReachedEndzone.HealthTrackerPrefab.GetIfAlive())
 		{
 			EnemiesEscapedSoFar++;
 			SceneControllerScript.sceneControllerScript.destroyBiker(actorThatReachedEndzone.gameObject);
