@@ -88,7 +88,7 @@ public class MissionScript : PimpedMonoBehaviour
     private void RepositionPlayerForAlphaBuild()
     {
 
-        if(playerStartingPosition)
+        if(playerStartingPosition && SceneControllerScript.sceneControllerScript)
         {
             Debug.Log("该任务重新定位玩家起始位置 ", gameObject);
             foreach(ActorReferencesScript thisPlayer in SceneControllerScript.sceneControllerScript.playerActors)
