@@ -62,8 +62,8 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 																	//will be determined in SetupCameraPivotObject(), since the viewport width variable can only be gotten at runtime
 	private Vector2 crossHairScreenPosition;					//this is the screen position of our crosshair, at the center of our camera's viewport
 	[HovertipAttribute("Aim assist makes the camera rotation slow down when your crosshair is near a target.  This value can enhance that slowdown.")]
-	public float AimAssistMultiplier = 1f;								//how much closeness to an auto targetadditional lowers your aiming sensitivity.  This gets multiplied by the close
-																	//  crossHairDistPercent, which measures how close your crosshairs are to the closest target.
+	public float AimAssistMultiplier = 1f;								//how much closeness to an auto targetadditional lowers your aiming sensitivity.  The close
+																	//  crossHairDistPercent, which measures how close your crosshairs are to the closest target, gets divided by it.
 	
 	
 	
@@ -251,8 +251,8 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 			floatDEBUG1 = crossHairDistToClosestTarget;
 			
 			//because we need this percentage to decline as we get close to an auto-aim target, we have to invert our percentages:
-			float differenceFrom100PercentHorizontal = (1f - (Mathf.Clamp(crossHairDistToClosestTarget / MaxAutoAimCrossHairDist * AimAssistMultiplier, 0, 1))) * (1f - Mathf.Abs(inputScript.horizontalCamera));
-			float differenceFrom100PercentVertical = (1f - (Mathf.Clamp(crossHairDistToClosestTarget / MaxAutoAimCrossHairDist * AimAssistMultiplier, 0, 1))) * (1f - Mathf.Abs(inputScript.verticalCamera));
+			float differenceFrom100PercentHorizontal = (1f - (Mathf.Clamp(crossHairDistToClosestTarget / MaxAutoAimCrossHairDist / AimAssistMultiplier, 0, 1))) * (1f - Mathf.Abs(inputScript.horizontalCamera));
+			float differenceFrom100PercentVertical = (1f - (Mathf.Clamp(crossHairDistToClosestTarget / MaxAutoAimCrossHairDist / AimAssistMultiplier, 0, 1))) * (1f - Mathf.Abs(inputScript.verticalCamera));
 			
 			
 			
@@ -339,8 +339,8 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 			
 			//full conformation with the bike might not be aesthetically pleasing, so we have the option to not use it:
 			if (bAimConformToBikeRotationDelayDEBUG) { 
-				currentConformToBikeRotationY = Mathf.LerpAngle(currentConformToBikeRotationY, associatedBike.rotation.eulerAngles.y, BikeYawConformLerp);
-				currentConformToBikeRotationX = Mathf.LerpAngle(currentConformToBikeRotationX, associatedBike.rotation.eulerAngles.x, BikePitchConformLerp);
+				currentConformToBikeRotationY = Mathf.LerpAngle(currentConformToBikeRotationY, associatedBike.rotation.eulerAngles.y, BikeYawConformLerp * Time.deltaTime);
+				currentConformToBikeRotationX = Mathf.LerpAngle(currentConformToBikeRotationX, associatedBike.rotation.eulerAngles.x, BikePitchConformLerp * Time.deltaTime);
 			}
 			//free from conformation, which might look weird in certain aspects:
 			else {
