@@ -76,7 +76,7 @@ public static class Hud
         GameObject go = new GameObject("PopupTextMesh");
         Scenes.Add<TextMesh>(go);
         Scenes.Add<MeshRenderer>(go);
-        Serialized.Add<PopupIndicatorScript>(go, p => { p.FloatUpwardSpeed = 0.02f; p.FadeOutSpeed = 0.02f; });
+        Serialized.Add<PopupIndicatorScript>(go, p => { p.FloatUpwardSpeed = 1.2f; p.FadeOutSpeed = 1.2f; });
         return Engine.Prefab(go);
     }
 }

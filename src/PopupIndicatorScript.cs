@@ -33,9 +33,9 @@ public class PopupIndicatorScript : PimpedMonoBehaviour {
 
     void FloatUpAndFadeAway()
     {
-        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + FloatUpwardSpeed, transform.localPosition.z);
+        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + FloatUpwardSpeed * Time.deltaTime, transform.localPosition.z);
 
-        currentAlpha -= FadeOutSpeed;
+        currentAlpha -= FadeOutSpeed * Time.deltaTime;
         gameObject.GetComponent<MeshRenderer>().material.color = new Color(StartingColor.r, StartingColor.g, StartingColor.b, currentAlpha);
 
         return;
