@@ -608,11 +608,11 @@ public class SceneControllerScript : PimpedMonoBehaviour
             RestartScene();
         }
 
-        if (Input.GetKeyDown(KeyCode.H) && RROverseerScript.rrOverseerScript.alphaBuildLevel == 8)
+        if (Input.GetKeyDown(KeyCode.H) && RROverseerScript.rrOverseerScript != null && RROverseerScript.rrOverseerScript.alphaBuildLevel == 8)
         {
             RROverseerScript.rrOverseerScript.alphaBuildLevel = 1;
         }
-        else if (Input.GetKeyDown(KeyCode.H))
+        else if (Input.GetKeyDown(KeyCode.H) && RROverseerScript.rrOverseerScript != null)
         {
             RROverseerScript.rrOverseerScript.alphaBuildLevel += 1;
         }
