@@ -124,7 +124,7 @@ public class CameraScript : PimpedMonoBehaviour
 			//zoom our camera out
 			currentNitroCameraOffsetZ = Mathf.Lerp(currentNitroCameraOffsetZ, MaxCameraNitroPushBackDistance, CameraNitroPushBackLerpSpeed * Time.deltaTime);
 			
-			currentNitroCameraOffset = -transform.InverseTransformDirection(myBike.transform.forward * currentNitroCameraOffsetZ);
+			currentNitroCameraOffset = -myCameraPivotObject.InverseTransformDirection(myBike.transform.forward * currentNitroCameraOffsetZ);
 		}
 		else
 		{
@@ -132,7 +132,7 @@ public class CameraScript : PimpedMonoBehaviour
 			{
 				currentNitroCameraOffsetZ = Mathf.Lerp(currentNitroCameraOffsetZ, 0, CameraNitroOffReturnSpeed * Time.deltaTime);
 				
-				currentNitroCameraOffset = -transform.InverseTransformDirection(myBike.transform.forward * currentNitroCameraOffsetZ);
+				currentNitroCameraOffset = -myCameraPivotObject.InverseTransformDirection(myBike.transform.forward * currentNitroCameraOffsetZ);
 			}
 		}
 		
@@ -140,7 +140,7 @@ public class CameraScript : PimpedMonoBehaviour
 		
 		if(doDynamicZoomCameraReposition)
 		{
-			currentDynamicZoomDistance = Mathf.Lerp(currentDynamicZoomDistance, Mathf.Min(CameraDynamicZoomMaxDist, DistanceToFarthestActorInDynamicZone() - 1), CameraDynamicZoomLerpSpeed * Time.deltaTime);
+			currentDynamicZoomDistance = Mathf.Lerp(currentDynamicZoomDistance, Mathf.Clamp(DistanceToFarthestActorInDynamicZone() - 1, 0, CameraDynamicZoomMaxDist), CameraDynamicZoomLerpSpeed * Time.deltaTime);
 			
 			currentDynamicZoomCameraOffset = myCameraPivotObject.InverseTransformDirection(transform.forward) * currentDynamicZoomDistance;
 		}
