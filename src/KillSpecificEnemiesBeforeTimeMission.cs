@@ -155,7 +155,7 @@ public class KillSpecificEnemiesBeforeTimeMission : MissionScript
 	{
 		while(missionOver == false)
 		{
-			timeLeftInMission -= .1f;
+			timeLeftInMission -= Time.deltaTime;
 			
 			if(timeLeftInMission <= 0)
 			{
@@ -171,7 +171,7 @@ public class KillSpecificEnemiesBeforeTimeMission : MissionScript
 			
 			timeClockGUIString.text = RRStaticFunctions.ConvertTimeToSecondsAndDeciSecondsString(timeLeftInMission);
 			
-			yield return new WaitForSeconds(0.1f);
+			yield return null;
 		}
 	}
 	
