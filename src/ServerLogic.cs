@@ -12,7 +12,7 @@ public class ServerLogic : uLink.MonoBehaviour {
 	
 	void uLink_OnPlayerConnected (uLink.NetworkPlayer player)
 	{
-		uLink.Network.Instantiate(player, "multiplayerTest/Pad@Proxy", "multiplayerTest/Pad@Owner", "multiplayerTest/Pad@Creator", gameObjectSpawnLocation[connectedPlayerNumber].transform.position, new Quaternion(0,0,0,0), uLink.NetworkGroup.unassigned);
+		uLink.Network.Instantiate(player, "multiplayerTest/Pad@Proxy", "multiplayerTest/Pad@Owner", "multiplayerTest/Pad@Creator", gameObjectSpawnLocation[connectedPlayerNumber].transform.position, Quaternion.identity, uLink.NetworkGroup.unassigned);
 		connectedPlayerNumber++;
 	}
 	
