@@ -100,7 +100,6 @@ public class RROverseerScript : PimpedMonoBehaviour
 	void CheckForOtherOverSeerObjects()
 	{
 
-        PlayerPrefs.DeleteAll();
         playerInputs = new string[4];
 
         if (theOneTrueRROverseer != null)
@@ -264,6 +263,7 @@ public class RROverseerScript : PimpedMonoBehaviour
 	void ChooseMissionForThisAlphaBuildLevel()
 	{
 		currentMissionPlaying = null;
+		if (SceneControllerScript.sceneControllerScript == null) return; //no scene controller, such as main menu: OverSeerSceneStartupMethods reports it
 		if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length == 0)
 		{
 			Debug.Log("WARNING!!!!!! Our RROverseer is trying to activate a mission in this scene in the scene controller, but the mission isn't listed in the SceneController script!",gameObject);
@@ -295,7 +295,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         }
         else if (alphaBuildLevel == 6)
         {
-            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 2)
+            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 3)
                 currentMissionPlaying = SceneControllerScript.sceneControllerScript.AllMissionsInScene[2];
         }
         else if (alphaBuildLevel == 7)
@@ -304,7 +304,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         }
         else if (alphaBuildLevel == 8)
         {
-            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 2)
+            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 4)
                 currentMissionPlaying = SceneControllerScript.sceneControllerScript.AllMissionsInScene[3];
         }
          else if (alphaBuildLevel == 9)
@@ -313,7 +313,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         }
         else if (alphaBuildLevel == 10)
         {
-            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 2)
+            if (SceneControllerScript.sceneControllerScript.AllMissionsInScene.Length >= 7)
                 currentMissionPlaying = SceneControllerScript.sceneControllerScript.AllMissionsInScene[6];
         }
 
@@ -343,6 +343,7 @@ public class RROverseerScript : PimpedMonoBehaviour
 	//The Overseer Script tells Scene Controller what we're playing, so make sure we don't try to set any other mission objects in a scene to active, since they're inactive at start		
 	void DeactivateUnchosenMissionsInScene()
 	{
+		if (SceneControllerScript.sceneControllerScript == null) return;
 		foreach(MissionScript mission in SceneControllerScript.sceneControllerScript.AllMissionsInScene)
 		{
 			if (mission && mission != currentMissionPlaying) //if mission isn't the one we chose, deactivate it so its police objects and such don'et spawn on the scene while a different mission is playing.
