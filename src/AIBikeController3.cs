@@ -490,7 +490,7 @@ public partial class AIBikeController
             }
         }
 
-        if (turnAmountMeleeCombatMethod > 0f)
+        if (strafeAmountMeleeCombatMethod > 0f)
         {
             if ((toRightOfRoad) && (distanceFromCenterOfRoad > maxDriveableRoadRadius))
             {
@@ -499,7 +499,7 @@ public partial class AIBikeController
                 inMeleeRangeSweetspot = false;
             }
         }
-        else if (turnAmountMeleeCombatMethod < 0f)
+        else if (strafeAmountMeleeCombatMethod < 0f)
         {
             if ((!toRightOfRoad) && (distanceFromCenterOfRoad > maxDriveableRoadRadius))
             {

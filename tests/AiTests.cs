@@ -114,6 +114,23 @@ public class AiTests
         Assert.True(slowest > 38f, "slowed to " + slowest);
     }
 
+    // An AI beyond the road's drivable middle, the player further out beside him: he does not go for him there.
+    [Fact]
+    public void AnAiBeyondTheDrivableRoadDoesNotStrafeOutAtThePlayerBeyondHim()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController racer = Racer("Racer1");
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+        for (int frame = 0; frame < 30; frame++)
+        {
+            Place(player, 600f, 14f);
+            Place(racer.bikeScript.GetComponent<ActorReferencesScript>(), 600f, 8f);
+            Engine.Frame();
+        }
+        Assert.True(racer.toRightOfRoad && racer.distanceFromCenterOfRoad > racer.maxDriveableRoadRadius, "fromCentre " + racer.distanceFromCenterOfRoad);
+        Assert.False(racer.isInMeleeCombat, racer.currentSteeringAlgorithm);
+    }
+
     // Held beside the player, an attacking AI swings at him when he rides for another team, never when he is a team mate.
     [Fact]
     public void AnAiSwingsAtARiderOfAnotherTeamBesideHimButNotAtATeamMate()
