@@ -123,6 +123,13 @@ public partial class AIBikeController
 
         Transform targetPlayerOrAITransform = null;
 
+        calculateRubberbandingOrMagneting();    //lets go of a magnet target more than 70 m away
+        if (isMagnetingATarget)
+        {
+            distance = (targetTransformWeAreMagneting.position - this.currentPosition).magnitude;
+            alreadyTargetingATransform = true;
+            targetPlayerOrAITransform = targetTransformWeAreMagneting;
+        }
 
         if (!alreadyTargetingATransform)
         {

@@ -114,6 +114,22 @@ public class AiTests
         Assert.True(slowest > 38f, "slowed to " + slowest);
     }
 
+    // An AI who has made the player his magnet target lets him go once the player is over 70 m away, so that the AI the
+    // player then rides up behind can close in on him in turn.
+    [Fact]
+    public void AMagnetTargetFarAwayIsLetGoAndAnotherAiClosesInOnThePlayer()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController first = Racer("Racer1"), next = Racer("Racer5");
+        Assert.Equal(player.transform, first.targetTransformWeAreMagneting);
+
+        Place(first.bikeScript.GetComponent<ActorReferencesScript>(), next.bikeScript.transform.position.z - 110f, -4f);
+        Place(player, next.bikeScript.transform.position.z - 10f, 0f);
+        Engine.Frames(60);
+        Assert.Null(first.targetTransformWeAreMagneting);
+        Assert.Equal(player.transform, next.targetTransformWeAreMagneting);
+    }
+
     // An AI beyond the road's drivable middle, the player further out beside him: he does not go for him there.
     [Fact]
     public void AnAiBeyondTheDrivableRoadDoesNotStrafeOutAtThePlayerBeyondHim()
