@@ -73,8 +73,9 @@ public class BikeScriptAI : MonoBehaviour
 	
 	private void ApplyHorizontalDragForce()
 	{
-		float newHorizontalSpeed = bikeScript.horizontalSpeedInFixedUpdate * HorizontalDragMultiplier;
-		thisBikeRigidbody.velocity = thisBikeTransform.TransformDirection(new Vector3(newHorizontalSpeed, bikeScript.thisBikeLocalVelocity.y, bikeScript.thisBikeLocalVelocity.z));
+		Vector3 localVelocity = thisBikeTransform.InverseTransformDirection(thisBikeRigidbody.velocity);
+		float newHorizontalSpeed = localVelocity.x * HorizontalDragMultiplier;
+		thisBikeRigidbody.velocity = thisBikeTransform.TransformDirection(new Vector3(newHorizontalSpeed, localVelocity.y, localVelocity.z));
 	}
 
 	public void bikeBehaviorAISupplement()
@@ -157,7 +158,7 @@ public class BikeScriptAI : MonoBehaviour
 			if (aiBikeController.isInMeleeCombat &&
 			    aiBikeController.distanceFromCenterOfRoad < aiBikeController.maxDriveableRoadRadius)
 			{
-				Vector3 newLocalVelocity = Vector3.zero;
+				Vector3 newLocalVelocity = thisBikeTransform.InverseTransformDirection(thisBikeRigidbody.velocity);
 
 				bool isSquareMoveAlongWorldXZ = false;
 				

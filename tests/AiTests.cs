@@ -147,6 +147,26 @@ public class AiTests
         Assert.False(racer.isInMeleeCombat, racer.currentSteeringAlgorithm);
     }
 
+    // An AI in melee 3 m from the player, sliding sideways at 6 m/s: his sideways speed is held to 2.5 m/s there.
+    [Fact]
+    public void AnAiInMeleeSlidingSidewaysNearThePlayerIsSlowedTo2Point5()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController racer = Racer("Racer1");
+        ActorReferencesScript racerActor = racer.bikeScript.GetComponent<ActorReferencesScript>();
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+        for (int frame = 0; frame < 30; frame++)
+        {
+            Place(player, 600f, -4f);
+            Place(racerActor, 600f, -1f);
+            Engine.Frame();
+        }
+        Assert.True(racer.isInMeleeCombat, racer.currentSteeringAlgorithm);
+        racerActor.rigidbody.velocity = new Vector3(-6f, 0f, 0f);
+        Engine.Frame();
+        Assert.InRange(racerActor.rigidbody.velocity.x, -3f, 0f);
+    }
+
     // Held beside the player, an attacking AI swings at him when he rides for another team, never when he is a team mate.
     [Fact]
     public void AnAiSwingsAtARiderOfAnotherTeamBesideHimButNotAtATeamMate()
