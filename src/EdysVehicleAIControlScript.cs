@@ -99,7 +99,7 @@ public class EdysVehicleAIControlScript : CarExternalInput
         StartCoroutine(VehicleUpdate());
 
         //Re-find road nodes and distance from center of road
-        findRoadNodesBetweenBikeAIPathfinding(false);
+        findRoadNodesBetweenBikeAIPathfinding(true);
         distanceFromCenterOfRoad = Mathfx.getDistanceFromRoadCenter(roadNodeBehindBike, roadNodeInFrontOfBike, currentPosition, out directionToRoadCenter);
     }
 
