@@ -150,7 +150,7 @@ public class EdysVehicleAIControlScript : CarExternalInput
             m_CarControl.brakeInput = 0.0f;
             m_CarControl.motorInput = 0.0f;
 
-            yield return null;
+            yield break;
         }
 
 
