@@ -655,7 +655,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         }
         else
         {
-            carAIScript.laneDistanceFromRoadCenter = -RightLaneDistanceFromCenter[spawnInPosition];
+            carAIScript.laneDistanceFromRoadCenter = -LeftLaneDistanceFromCenter[spawnInPosition];
             carAIScript.shouldDriveOnRightSideOfRoad = false;
         }
 
@@ -737,7 +737,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         {
             if (trafficDirection == TrafficDirection.RightLaneOnly)
                 return;
-            carAIScript.laneDistanceFromRoadCenter = -RightLaneDistanceFromCenter[spawnInPosition];
+            carAIScript.laneDistanceFromRoadCenter = -LeftLaneDistanceFromCenter[spawnInPosition];
             carAIScript.shouldDriveOnRightSideOfRoad = false;
         }
 
@@ -821,6 +821,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         List<Vector3> pathfindingMarkers = AIGameController.AIGameControllerScript.AIPathingRoadMarkers;
         Vector3 sideVector;
         float sideSign = 1;
+        List<float> laneDistanceFromCenter = RightLaneDistanceFromCenter;
         if (rightSideOfTrack)
         {
             sideSign = 1;
@@ -828,6 +829,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         else
         {
             sideSign = -1;
+            laneDistanceFromCenter = LeftLaneDistanceFromCenter;
         }
 
 
@@ -854,13 +856,13 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
                 carAIScript.roadNodeInFrontOfBike = pathfindingMarkers[furthestVehicleSpawnLocationIndex];
                 carAIScript.roadNodeInFrontOfBikeIndex = furthestVehicleSpawnLocationIndex;
             }
-            Vector3 frontVector = pathfindingMarkers[furthestVehicleSpawnLocationIndex] - (sideVector * RightLaneDistanceFromCenter[lane] * sideSign);
+            Vector3 frontVector = pathfindingMarkers[furthestVehicleSpawnLocationIndex] - (sideVector * laneDistanceFromCenter[lane] * sideSign);
 
             if (areWeRainingCars)
             {
                 int rainSpawnIndex = furthestVehicleSpawnLocationIndex - 26;
                 sideVector = Vector3.Cross(pathfindingMarkers[rainSpawnIndex] - pathfindingMarkers[rainSpawnIndex - 1], Vector3.up).normalized;
-                frontVector = pathfindingMarkers[rainSpawnIndex] - (sideVector * RightLaneDistanceFromCenter[lane] * sideSign);
+                frontVector = pathfindingMarkers[rainSpawnIndex] - (sideVector * laneDistanceFromCenter[lane] * sideSign);
                 frontVector.y = frontVector.y + 75;
                 carAIScript.roadNodeBehindBike = pathfindingMarkers[rainSpawnIndex - 1];
                 carAIScript.roadNodeBehindBikeIndex = rainSpawnIndex - 1;
@@ -897,7 +899,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
                 carAIScript.roadNodeInFrontOfBike = pathfindingMarkers[earliestVehicleSpawnLocationIndex];
                 carAIScript.roadNodeInFrontOfBikeIndex = earliestVehicleSpawnLocationIndex;
             }
-            Vector3 backVector = pathfindingMarkers[earliestVehicleSpawnLocationIndex] - (sideVector * RightLaneDistanceFromCenter[lane] * sideSign);
+            Vector3 backVector = pathfindingMarkers[earliestVehicleSpawnLocationIndex] - (sideVector * laneDistanceFromCenter[lane] * sideSign);
 
             if (areWeRainingCars)
             {
