@@ -185,6 +185,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
                 if (vehiclesPoolCount.Length <= i)
                 {
                     Debug.LogError("车辆池计数长度没有车辆池车辆排列长。");
+                    break;
                 }
                 while (vehiclesPoolCount[i] != j)
                 {
