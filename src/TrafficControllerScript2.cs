@@ -286,7 +286,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
 
         foreach (RaycastHit hit in hitDetails)
         {
-            if (hit.distance > cache.distance)
+            if (hit.distance < cache.distance)
                 cache = hit;
         }
 
