@@ -421,8 +421,6 @@ public partial class AIBikeController : PimpedMonoBehaviour
             }
         }
 
-        iterator = start_index;
-
         if (start_index >= stop_index)
         {
             int temp_iterator = start_index;
@@ -434,6 +432,8 @@ public partial class AIBikeController : PimpedMonoBehaviour
                 return;
             }
         }
+
+        iterator = start_index;
 
         for (; iterator != (stop_index + 1); iterator++)
         {
