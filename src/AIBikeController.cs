@@ -130,7 +130,7 @@ public partial class AIBikeController : PimpedMonoBehaviour
 
     void CreateAIDebugTextMesh()
     {
-        GameObject TextMeshObject = (GameObject)Instantiate(textMeshPrefab, transform.TransformPoint(transform.localPosition + new Vector3(0, 5.0f, 0)), Quaternion.identity);
+        GameObject TextMeshObject = (GameObject)Instantiate(textMeshPrefab, transform.TransformPoint(new Vector3(0, 5.0f, 0)), Quaternion.identity);
         textMeshToShowAIState = TextMeshObject.GetComponent<TextMesh>();
         textMeshToShowAIState.text = "Test State";
         textMeshToShowAIState.color = Color.black;
