@@ -116,12 +116,6 @@ public class CarController : PimpedMonoBehaviour {
 			carRigidbody.angularVelocity = carTransform.up * yawSpeed + Vector3.Cross(carTransform.up, Vector3.up) * levelingStrength;
 			localVelocity.x = 0.0f;
 			carRigidbody.velocity = carTransform.TransformDirection(localVelocity);
-			
-			//the suspension carries the car's weight: once it has settled on its wheels it rolls along the road's surface
-			//instead of sinking into it
-			if (carRigidbody.velocity.y <= 0.0f) {
-				carRigidbody.AddForce(-Physics.gravity, ForceMode.Acceleration);
-			}
 		}
 	}
 	

@@ -100,6 +100,18 @@ public class TrafficTests
         Assert.False(car.carTransform.Find("Driver").gameObject.activeSelf);
     }
 
+    // A driving car that a bump has left 5 cm above the road (its wheels still within their suspension's reach) keeps its
+    // weight and settles back onto the road.
+    [Fact]
+    public void ACarBumpedOffTheRoadSettlesBackOnIt()
+    {
+        Play.Run(Play.LevelOne("290 axis Gas (Mouse&KeyboardOnly) 1", "560 end"));
+        Transform car = Cars().First(c => c.isOnTrack).carTransform;
+        car.position += new Vector3(0f, 0.05f, 0f);
+        Engine.Frames(30);
+        Assert.InRange(car.position.y, -0.005f, 0.005f);
+    }
+
     static Vector3 Flat(Vector3 v)
     {
         v.y = 0f;
