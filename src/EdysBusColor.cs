@@ -24,7 +24,7 @@ public static class EdysBusColor
 		DefaultGlassGreen = new Color(99.0f / 255, 128.0f / 255, 110.0f / 255, 112.0f / 255);
 		RedGlass = new Color(128.0f / 255, 99.0f  / 255, 99.0f  / 255, 112.0f / 255);
 		LightBlueGlass = new Color(43.0f  / 255,  85.0f / 255,  114.0f / 255, 112.0f / 255);
-		GreyBlueGlass = new Color(0.23555556f,  60.0f / 255,  81.0f  / 255, 255.0f / 255);
+		GreyBlueGlass = new Color(0.23555556f,  60.0f / 255,  81.0f  / 255, 112.0f / 255);
 		
 		GlassColors = new List<Color>(){GreyBlueGlass, DefaultGlassGreen, RedGlass, LightBlueGlass};
 		
