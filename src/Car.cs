@@ -15,6 +15,7 @@ public class Car : PimpedMonoBehaviour {
 	public bool limitYVelocity = true;
 	
 	Rigidbody carRigidbody;
+	float yVelocityLimitOffUntil;
 	
 	void Awake() {
 		thisCarTransform = transform;
@@ -50,8 +51,12 @@ public class Car : PimpedMonoBehaviour {
 	
 	//Lets the car fly (e.g. from an explosion) for a while
 	public IEnumerator DisableYVelocityLimitingForAwhile(float seconds) {
+		float until = Time.time + seconds;
+		yVelocityLimitOffUntil = Mathf.Max(yVelocityLimitOffUntil, until);
 		limitYVelocity = false;
 		yield return new WaitForSeconds(seconds);
-		limitYVelocity = true;
+		if (until >= yVelocityLimitOffUntil) {
+			limitYVelocity = true;
+		}
 	}
 }
