@@ -130,7 +130,7 @@ public partial class AIBikeController : PimpedMonoBehaviour
 
     void CreateAIDebugTextMesh()
     {
-        GameObject TextMeshObject = (GameObject)Instantiate(textMeshPrefab, transform.TransformPoint(transform.localPosition + new Vector3(0, 5.0f, 0)), Quaternion.identity);
+        GameObject TextMeshObject = (GameObject)Instantiate(textMeshPrefab, transform.TransformPoint(new Vector3(0, 5.0f, 0)), Quaternion.identity);
         textMeshToShowAIState = TextMeshObject.GetComponent<TextMesh>();
         textMeshToShowAIState.text = "Test State";
         textMeshToShowAIState.color = Color.black;
@@ -421,8 +421,6 @@ public partial class AIBikeController : PimpedMonoBehaviour
             }
         }
 
-        iterator = start_index;
-
         if (start_index >= stop_index)
         {
             int temp_iterator = start_index;
@@ -434,6 +432,8 @@ public partial class AIBikeController : PimpedMonoBehaviour
                 return;
             }
         }
+
+        iterator = start_index;
 
         for (; iterator != (stop_index + 1); iterator++)
         {

@@ -185,6 +185,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
                 if (vehiclesPoolCount.Length <= i)
                 {
                     Debug.LogError("车辆池计数长度没有车辆池车辆排列长。");
+                    break;
                 }
                 while (vehiclesPoolCount[i] != j)
                 {
@@ -285,7 +286,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
 
         foreach (RaycastHit hit in hitDetails)
         {
-            if (hit.distance > cache.distance)
+            if (hit.distance < cache.distance)
                 cache = hit;
         }
 
@@ -655,7 +656,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         }
         else
         {
-            carAIScript.laneDistanceFromRoadCenter = -RightLaneDistanceFromCenter[spawnInPosition];
+            carAIScript.laneDistanceFromRoadCenter = -LeftLaneDistanceFromCenter[spawnInPosition];
             carAIScript.shouldDriveOnRightSideOfRoad = false;
         }
 
@@ -737,7 +738,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         {
             if (trafficDirection == TrafficDirection.RightLaneOnly)
                 return;
-            carAIScript.laneDistanceFromRoadCenter = -RightLaneDistanceFromCenter[spawnInPosition];
+            carAIScript.laneDistanceFromRoadCenter = -LeftLaneDistanceFromCenter[spawnInPosition];
             carAIScript.shouldDriveOnRightSideOfRoad = false;
         }
 
@@ -821,6 +822,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         List<Vector3> pathfindingMarkers = AIGameController.AIGameControllerScript.AIPathingRoadMarkers;
         Vector3 sideVector;
         float sideSign = 1;
+        List<float> laneDistanceFromCenter = RightLaneDistanceFromCenter;
         if (rightSideOfTrack)
         {
             sideSign = 1;
@@ -828,6 +830,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         else
         {
             sideSign = -1;
+            laneDistanceFromCenter = LeftLaneDistanceFromCenter;
         }
 
 
@@ -854,13 +857,13 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
                 carAIScript.roadNodeInFrontOfBike = pathfindingMarkers[furthestVehicleSpawnLocationIndex];
                 carAIScript.roadNodeInFrontOfBikeIndex = furthestVehicleSpawnLocationIndex;
             }
-            Vector3 frontVector = pathfindingMarkers[furthestVehicleSpawnLocationIndex] - (sideVector * RightLaneDistanceFromCenter[lane] * sideSign);
+            Vector3 frontVector = pathfindingMarkers[furthestVehicleSpawnLocationIndex] - (sideVector * laneDistanceFromCenter[lane] * sideSign);
 
             if (areWeRainingCars)
             {
                 int rainSpawnIndex = furthestVehicleSpawnLocationIndex - 26;
                 sideVector = Vector3.Cross(pathfindingMarkers[rainSpawnIndex] - pathfindingMarkers[rainSpawnIndex - 1], Vector3.up).normalized;
-                frontVector = pathfindingMarkers[rainSpawnIndex] - (sideVector * RightLaneDistanceFromCenter[lane] * sideSign);
+                frontVector = pathfindingMarkers[rainSpawnIndex] - (sideVector * laneDistanceFromCenter[lane] * sideSign);
                 frontVector.y = frontVector.y + 75;
                 carAIScript.roadNodeBehindBike = pathfindingMarkers[rainSpawnIndex - 1];
                 carAIScript.roadNodeBehindBikeIndex = rainSpawnIndex - 1;
@@ -897,7 +900,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
                 carAIScript.roadNodeInFrontOfBike = pathfindingMarkers[earliestVehicleSpawnLocationIndex];
                 carAIScript.roadNodeInFrontOfBikeIndex = earliestVehicleSpawnLocationIndex;
             }
-            Vector3 backVector = pathfindingMarkers[earliestVehicleSpawnLocationIndex] - (sideVector * RightLaneDistanceFromCenter[lane] * sideSign);
+            Vector3 backVector = pathfindingMarkers[earliestVehicleSpawnLocationIndex] - (sideVector * laneDistanceFromCenter[lane] * sideSign);
 
             if (areWeRainingCars)
             {

@@ -114,6 +114,59 @@ public class AiTests
         Assert.True(slowest > 38f, "slowed to " + slowest);
     }
 
+    // An AI who has made the player his magnet target lets him go once the player is over 70 m away, so that the AI the
+    // player then rides up behind can close in on him in turn.
+    [Fact]
+    public void AMagnetTargetFarAwayIsLetGoAndAnotherAiClosesInOnThePlayer()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController first = Racer("Racer1"), next = Racer("Racer5");
+        Assert.Equal(player.transform, first.targetTransformWeAreMagneting);
+
+        Place(first.bikeScript.GetComponent<ActorReferencesScript>(), next.bikeScript.transform.position.z - 110f, -4f);
+        Place(player, next.bikeScript.transform.position.z - 10f, 0f);
+        Engine.Frames(60);
+        Assert.Null(first.targetTransformWeAreMagneting);
+        Assert.Equal(player.transform, next.targetTransformWeAreMagneting);
+    }
+
+    // An AI beyond the road's drivable middle, the player further out beside him: he does not go for him there.
+    [Fact]
+    public void AnAiBeyondTheDrivableRoadDoesNotStrafeOutAtThePlayerBeyondHim()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController racer = Racer("Racer1");
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+        for (int frame = 0; frame < 30; frame++)
+        {
+            Place(player, 600f, 14f);
+            Place(racer.bikeScript.GetComponent<ActorReferencesScript>(), 600f, 8f);
+            Engine.Frame();
+        }
+        Assert.True(racer.toRightOfRoad && racer.distanceFromCenterOfRoad > racer.maxDriveableRoadRadius, "fromCentre " + racer.distanceFromCenterOfRoad);
+        Assert.False(racer.isInMeleeCombat, racer.currentSteeringAlgorithm);
+    }
+
+    // An AI in melee 3 m from the player, sliding sideways at 6 m/s: his sideways speed is held to 2.5 m/s there.
+    [Fact]
+    public void AnAiInMeleeSlidingSidewaysNearThePlayerIsSlowedTo2Point5()
+    {
+        ActorReferencesScript player = StartRiding();
+        AIBikeController racer = Racer("Racer1");
+        ActorReferencesScript racerActor = racer.bikeScript.GetComponent<ActorReferencesScript>();
+        Engine.SetAxis("Gas (Mouse&KeyboardOnly)", 0f);
+        for (int frame = 0; frame < 30; frame++)
+        {
+            Place(player, 600f, -4f);
+            Place(racerActor, 600f, -1f);
+            Engine.Frame();
+        }
+        Assert.True(racer.isInMeleeCombat, racer.currentSteeringAlgorithm);
+        racerActor.rigidbody.velocity = new Vector3(-6f, 0f, 0f);
+        Engine.Frame();
+        Assert.InRange(racerActor.rigidbody.velocity.x, -3f, 0f);
+    }
+
     // Held beside the player, an attacking AI swings at him when he rides for another team, never when he is a team mate.
     [Fact]
     public void AnAiSwingsAtARiderOfAnotherTeamBesideHimButNotAtATeamMate()
