@@ -30,7 +30,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Store.ContainsKey(key); }
-        public static void DeleteAll() { Store.Clear(); }
 
         public static void Save()
         {
