@@ -331,7 +331,6 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 		currentAttackCollider.enabled = false;//disable the melee attack collider when we've finished swinging
 		currentlyExecutingAMove = false;//allow ourselves to take new actions
 		attackTypeEnumBeingExecuted = AttackTypeEnum.NONE;
-		currentMoveBeingExecuted = null;
 				
 		if(currentMeleeWeapon && currentMeleeWeapon.GetComponent<WeaponTrailControlScript>())
 		{

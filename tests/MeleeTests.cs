@@ -45,6 +45,16 @@ public class MeleeTests
         Assert.Equal(40f, Play.Player().myPlayerResourcesObj.GetCurrentNitro());
     }
 
+    // A swing begun 0.52 s after the one before lands: the first swing's end-of-swing safeguard runs out inside it.
+    [Fact]
+    public void ASecondSwingHalfASecondAfterTheFirstTakesTheHpOfTheRiderWithinReach()
+    {
+        Play.Run(Play.LevelOne("301 button Attack Right (Mouse&KeyboardOnly)", "331 place Player1 beside Racer2 -2 60",
+            "332 button Attack Right (Mouse&KeyboardOnly)", "360 end"));
+
+        Assert.Equal(25f, Play.Rider("Racer2").HealthTrackerPrefab.GetCurrentHP());
+    }
+
     [Fact]
     public void EachHitPlaysItsTwoSubstancesEffectsAndOnlyAHumansHitPausesTime()
     {
