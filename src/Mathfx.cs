@@ -7,7 +7,7 @@ namespace Pathfinding
 	{
 		//How far pos is from the road's centre line, the line through the road node behind and the one in front, measured
 		//in the horizontal plane (heights ignored).  The distance is not signed: the callers tell the side themselves
-		//(AIBikeController7 dots directionToRoadCenter with the road's side vector; TrafficControllerScript2 negates the
+		//(AIBikeController dots directionToRoadCenter with the road's side vector; TrafficControllerScript2 negates the
 		//left lanes' distances).  dirToRoadCenter: the horizontal unit vector from pos towards the
 		//nearest point of that line (zero when pos is on it).
 		public static float getDistanceFromRoadCenter(Vector3 nodeBehind, Vector3 nodeInFront, Vector3 pos, out Vector3 dirToRoadCenter)
