@@ -3,10 +3,10 @@ using System.Collections.Generic;
 
 public partial class AIBikeController : PimpedMonoBehaviour
 {
-    [Hovertip("Every AI Biker is on a team.  AI Bikers will not attack other bikers that are on the same team, but will attack everyone who's not on their team.  This goes for attacking other AI and Player team members.")]
+    [Tooltip("Every AI Biker is on a team.  AI Bikers will not attack other bikers that are on the same team, but will attack everyone who's not on their team.  This goes for attacking other AI and Player team members.")]
     public int AITeam;
 
-    [Hovertip("this will be used to display the current AI algorithm that is running.")]
+    [Tooltip("this will be used to display the current AI algorithm that is running.")]
     public GameObject textMeshPrefab;
 
     public enum AIType
@@ -36,18 +36,18 @@ public partial class AIBikeController : PimpedMonoBehaviour
         Hard,
         VeryHard
     }
-    [Hovertip("Changing this does nothing! This is only for debug purposes.")]
+    [Tooltip("Changing this does nothing! This is only for debug purposes.")]
     public AIDifficulty bikeDifficultyDebug;
     [HideInInspector]
     public BikeScriptAI bikeScriptAI;
-    [Hovertip("The script that takes inputs from gamepads and other input devices and translates them into recognizable button presses.")]
+    [Tooltip("The script that takes inputs from gamepads and other input devices and translates them into recognizable button presses.")]
     public InputManagerScript inputController;
-    [Hovertip("The main script that controls our bike movements.")]
+    [Tooltip("The main script that controls our bike movements.")]
     public BikeScript bikeScript;
 
     private Transform currentDestination;
 
-    [Hovertip("How far from the center of the bike our actor is able to kick.  The AI needs to know this so it knows when it can try to initiate a kick.")]
+    [Tooltip("How far from the center of the bike our actor is able to kick.  The AI needs to know this so it knows when it can try to initiate a kick.")]
     private float kickRange = 2f;
     private Vector3 currentBikeHeading = Vector3.zero;
 

@@ -12,10 +12,10 @@ public class AIGameController : PimpedMonoBehaviour
 	
 	public List<Vector3> AIPathingRoadMarkers = new List<Vector3>();
 	
-	[Hovertip("store the points between the last two markers because you can't spline these markers.")]
+	[Tooltip("store the points between the last two markers because you can't spline these markers.")]
 	public List<Vector3> AIPathingRoadMarkersLastMarkerPoints = new List<Vector3>();
 	
-	[Hovertip("store the straight line markers between two road markers, this is mostly for debug purposes.")]
+	[Tooltip("store the straight line markers between two road markers, this is mostly for debug purposes.")]
 	public List<Vector3> StraightLineRoadMarkers = new List<Vector3>();
 	
 	FinishLineRaceScript finishLineRaceScriptPrivate;
@@ -30,7 +30,7 @@ public class AIGameController : PimpedMonoBehaviour
 	[HideInInspector]
 	public BikeScript[] playerBikeScripts;
 	
-	[Hovertip("Draw the little numbers all over the road")]
+	[Tooltip("Draw the little numbers all over the road")]
 	public bool debugDrawPathfindingIndices = true;
 	
 	[HideInInspector]
@@ -42,7 +42,7 @@ public class AIGameController : PimpedMonoBehaviour
 	
 	public AIBikeController.AIDifficulty bikeDifficulty = AIBikeController.AIDifficulty.VeryHard;
 	
-	[Hovertip("AI Difficulty of how often AI trys to Parry")]
+	[Tooltip("AI Difficulty of how often AI trys to Parry")]
 	public AIBikeController.AIParryDifficulty bikeParryDifficulty = AIBikeController.AIParryDifficulty.VeryHard;
 	
 	public float ControlUpdateFrequencyInSeconds = 0.05f;

@@ -4,46 +4,46 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	
 	//prefab variables
 	
-	[Hovertip("The rider object.  It's the thing that actually animates on top of the bike.")]
+	[Tooltip("The rider object.  It's the thing that actually animates on top of the bike.")]
 	public GameObject riderPrefab;
 	
-	[Hovertip("If our riderPrefab is a rider generator, this is the fbx he'll use.")]
+	[Tooltip("If our riderPrefab is a rider generator, this is the fbx he'll use.")]
 	public GameObject riderFbxReplace;
 	
-	[Hovertip("The helmet that our rider will be wearing.  You can leave this empty if you want, and he won't wear a helmet!")]
+	[Tooltip("The helmet that our rider will be wearing.  You can leave this empty if you want, and he won't wear a helmet!")]
 	public Helmet helmetPrefab;
 	
-	[Hovertip("The body armor that our rider will be wearing.  You can leave this empty if you want, and he won't wear body armor!")]
+	[Tooltip("The body armor that our rider will be wearing.  You can leave this empty if you want, and he won't wear body armor!")]
 	public ProtectiveVest vestPrefab;
 	
-	[Hovertip("The actual bike the player will be riding.  The prefab contains all the meshes in addition to attributes such as top speed, acceleration, etc.")]
+	[Tooltip("The actual bike the player will be riding.  The prefab contains all the meshes in addition to attributes such as top speed, acceleration, etc.")]
 	public GameObject MotorcyclePrefab;
 	
-	[Hovertip("The camera, and all of its attaches scripts, for this actor.")]
+	[Tooltip("The camera, and all of its attaches scripts, for this actor.")]
 	public CameraScript CameraPrefab;
 	
-	[Hovertip("The health tracker object for this actor.  Specifies the type of health system this actor will be using (complex or simple), as well as his max hp, etc.")]
+	[Tooltip("The health tracker object for this actor.  Specifies the type of health system this actor will be using (complex or simple), as well as his max hp, etc.")]
 	public HealthScriptMotoRider HealthTrackerPrefab;
 	
-	[Hovertip("The items (money, health, nitro) that this particular actor will drop upon death.  It's ok to leave this slot empty.")]
+	[Tooltip("The items (money, health, nitro) that this particular actor will drop upon death.  It's ok to leave this slot empty.")]
 	public ItemDropScript ItemDropPrefab;
 	
-	[Hovertip("The weather effect that will follow this actor around, if he's player-controlled.  Example: sand in the desert, snow in the forrest, etc.")]
+	[Tooltip("The weather effect that will follow this actor around, if he's player-controlled.  Example: sand in the desert, snow in the forrest, etc.")]
 	public LocalEnvironEffectScript EnvironEffectsPrefab;
 	
-	[Hovertip("The particles that appear below our back tire, when we're driving off road")]
+	[Tooltip("The particles that appear below our back tire, when we're driving off road")]
 	public ParticleSystem OffRoadParticlePrefab;
 	
 	//prefab instantiation points, position holders
 	
-	[Hovertip("Where we'll create the instance of the motorcycle prefab.  We want this point to be close to the bottom of the motorcycle (where the wheels touch the ground)so when we lean on this pivot point, it will look natural")]
+	[Tooltip("Where we'll create the instance of the motorcycle prefab.  We want this point to be close to the bottom of the motorcycle (where the wheels touch the ground)so when we lean on this pivot point, it will look natural")]
 	public Transform motorcyclePrefabInstantiatePoint;
 	
 	public GameObject AIObject;
 	
 	//registrations of scripts
 	
-	[Hovertip("The script that control's this actor's AI behavior")]
+	[Tooltip("The script that control's this actor's AI behavior")]
 	public AIBikeController AIBikeControllerScript;
 	
 	public InputManagerScript myInputManager;  
@@ -51,10 +51,10 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	
 	
 	//various useful references
-	[Hovertip("Where we'll want our camera, which we generate from the camera prefab, to be located")]
+	[Tooltip("Where we'll want our camera, which we generate from the camera prefab, to be located")]
 	public Transform cameraLocation;
 	
-	[Hovertip("The location and rotation of the particle system that appears, near the bike's tires, when the bike drives offroad")]
+	[Tooltip("The location and rotation of the particle system that appears, near the bike's tires, when the bike drives offroad")]
 	public Transform offRoadParticleTransform;
 	
 	[HideInInspector]
@@ -66,7 +66,7 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	
 	
 	
-	[Hovertip("The camera pivot controls the rotation of the camera associated with this player.")]
+	[Tooltip("The camera pivot controls the rotation of the camera associated with this player.")]
 	public GameObject myCameraPivot;
 	
 	
@@ -79,10 +79,10 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	public BikeScript myBikeScript;
 	
 	
-	[Hovertip("Contains the scripts related to gun and melee combat and weapon selection.")]
+	[Tooltip("Contains the scripts related to gun and melee combat and weapon selection.")]
 	public GameObject myCombatObject;
 	
-	[Hovertip("Script that does the general functions, which are used by both the meleecombat script and the gun combat script")]
+	[Tooltip("Script that does the general functions, which are used by both the meleecombat script and the gun combat script")]
 	public GeneralCombatScript generalCombatScript;
 	public GunCombatScript myGunCombatScript;	
 	
@@ -90,11 +90,11 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	
 	
 	
-	[Hovertip("This object is for informing the player of 'oncoming obstacles!' if he's looking behind him")]
+	[Tooltip("This object is for informing the player of 'oncoming obstacles!' if he's looking behind him")]
 	public GameObject myLookAheadObject;
 	
 	
-	[Hovertip("The object that keeps track of things like nitro, cash, etc.")]
+	[Tooltip("The object that keeps track of things like nitro, cash, etc.")]
 	public PlayerResourcesScript myPlayerResourcesObj;
 	
 	
@@ -103,24 +103,24 @@ public class ActorReferencesScript : PimpedMonoBehaviour {
 	
 	
 	
-	[Hovertip("The triggerbox that we utilize to decide how far back to zoom the camera when enemies come near")]
+	[Tooltip("The triggerbox that we utilize to decide how far back to zoom the camera when enemies come near")]
 	public DynamicCameraZoneScript myDynamicCameraZone;
 	
-	[Hovertip("The script that keeps track of what's ahead of the player, so we can warn the player if he's looking backward and is about to hit something!")]
+	[Tooltip("The script that keeps track of what's ahead of the player, so we can warn the player if he's looking backward and is about to hit something!")]
 	public LookOutTriggerScript myLookOutTriggerScript;
 	
-	[Hovertip("The AI script of this bike")]
+	[Tooltip("The AI script of this bike")]
 	public AIBikeController myAIbikeControlScript;
 	
-	[Hovertip("This object gives us the Y location for where sparks will appear when one of our (really tall) bike colliders collides with something")]
+	[Tooltip("This object gives us the Y location for where sparks will appear when one of our (really tall) bike colliders collides with something")]
 	public Transform impactEffectLocationForBikeCollisions;
 	
 	
-	[Hovertip("The camera that displays the view behind our player's bike")]
+	[Tooltip("The camera that displays the view behind our player's bike")]
 	public RearviewMirrorCameraScript rearViewMirrorCamera;
 	private bool rearViewMirrorActive;
 	
-	[Hovertip("The name that will appear in the GUI when this character is killed.  It only has GUI purposes.  It's not referenced by any other part of code.")]
+	[Tooltip("The name that will appear in the GUI when this character is killed.  It only has GUI purposes.  It's not referenced by any other part of code.")]
 	public string nickNameForGUI = "埃文·史密斯";
 	
 	//internal status

@@ -1,13 +1,13 @@
 using UnityEngine;
 public class Armor : PimpedMonoBehaviour {
-	[HovertipAttribute("We're not using this yet, but it's going to determine how many points of protection this helmet offers")]
+	[TooltipAttribute("We're not using this yet, but it's going to determine how many points of protection this helmet offers")]
 	public float protectionPoints;
 	private float currentArmorHp;		//the amount of HP this helmet currently has.  If it gets smashed in combat, its helmet will drop to zero HP and it may fall apart.
 
 	protected RiderAttributesScript currentRider;	//if this armor is equipped, what rider does it belong to?
 	protected Rigidbody bikeRigidBody;		//the player's motorcycle's rigidbody
 	
-	[HovertipAttribute("This piece of armor has its own HP.  When it gets to zero, it might shatter, fall off of the rider, etc.")]
+	[TooltipAttribute("This piece of armor has its own HP.  When it gets to zero, it might shatter, fall off of the rider, etc.")]
 	public float StartingArmorHp = 20f;
 	
 	

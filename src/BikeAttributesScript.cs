@@ -3,6 +3,6 @@ using UnityEngine;
 //On a motorcycle model prefab: the points of the model the actor needs.
 public class BikeAttributesScript : PimpedMonoBehaviour {
 	
-	[Hovertip("Where the rider sits on this motorcycle.")]
+	[Tooltip("Where the rider sits on this motorcycle.")]
 	public Transform riderPivotPosition;
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 //bikes (camera zones, melee range, mission zones).
 public class BikeColliderScript : PimpedMonoBehaviour {
 	
-	[Hovertip("The colliders of the bike's body.")]
+	[Tooltip("The colliders of the bike's body.")]
 	public Collider[] bikeColliders;
 	
 	public void SetupBikeCollider() {

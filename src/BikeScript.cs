@@ -7,17 +7,17 @@ using System.Collections.Generic;
 public class BikeScript : PimpedMonoBehaviour {
 	
 	#region references
-	[Hovertip("The actor this bike belongs to.")]
+	[Tooltip("The actor this bike belongs to.")]
 	public ActorReferencesScript actorReferences;
-	[Hovertip("The input script of this actor: gas, brake, steering and nitro come from here (for AI actors, the AI writes into it).")]
+	[Tooltip("The input script of this actor: gas, brake, steering and nitro come from here (for AI actors, the AI writes into it).")]
 	public InputManagerScript inputScript;
 	[HideInInspector]
 	public Transform thisBikeTransform;
 	[HideInInspector]
 	public Rigidbody thisBikeRigidbody;
-	[Hovertip("The front wheel collider.  It steers.")]
+	[Tooltip("The front wheel collider.  It steers.")]
 	public WheelCollider colliderFL;
-	[Hovertip("The rear wheel collider.  The engine drives it.")]
+	[Tooltip("The rear wheel collider.  The engine drives it.")]
 	public WheelCollider colliderRL;
 	
 	private PlayerResourcesScript playerResources;				//our nitro
@@ -42,49 +42,49 @@ public class BikeScript : PimpedMonoBehaviour {
 	#endregion
 	
 	#region riding attributes
-	[Hovertip("The top speed (units per second) the engine can push the bike to.")]
+	[Tooltip("The top speed (units per second) the engine can push the bike to.")]
 	public float TopSpeed = 60f;
-	[Hovertip("The top speed while nitro is on.")]
+	[Tooltip("The top speed while nitro is on.")]
 	public float NitroTopSpeed = 85f;
-	[Hovertip("The rear wheel's motor torque at full gas, from standstill.  It falls off, down to what holds the bike against its rigidbody's drag at the top speed (and brakes past it).")]
+	[Tooltip("The rear wheel's motor torque at full gas, from standstill.  It falls off, down to what holds the bike against its rigidbody's drag at the top speed (and brakes past it).")]
 	public float MaxMotorTorque = 3000f;
-	[Hovertip("The brake torque on each wheel at full brake.")]
+	[Tooltip("The brake torque on each wheel at full brake.")]
 	public float MaxBrakeTorque = 1000f;
-	[Hovertip("The top speed backwards, in reverse gear.")]
+	[Tooltip("The top speed backwards, in reverse gear.")]
 	public float ReverseTopSpeed = 10f;
-	[Hovertip("Below this forward speed, holding the brake (and no gas) puts the bike in reverse gear.")]
+	[Tooltip("Below this forward speed, holding the brake (and no gas) puts the bike in reverse gear.")]
 	public float ReverseGearEngageSpeed = 1f;
-	[Hovertip("How far the front wheel turns at full steer.  Only for looks: the bike turns at TurnSpeed.")]
+	[Tooltip("How far the front wheel turns at full steer.  Only for looks: the bike turns at TurnSpeed.")]
 	public float MaxSteerAngle = 30f;
-	[Hovertip("How fast the bike turns (degrees per second) at full steer, once it goes MinForwardSpeedForFullTurn; the rigidbody's angular drag takes some of it away each physics step.")]
+	[Tooltip("How fast the bike turns (degrees per second) at full steer, once it goes MinForwardSpeedForFullTurn; the rigidbody's angular drag takes some of it away each physics step.")]
 	public float TurnSpeed = 90f;
-	[Hovertip("Below this speed the bike turns slower, and not at all standing still.")]
+	[Tooltip("Below this speed the bike turns slower, and not at all standing still.")]
 	public float MinForwardSpeedForFullTurn = 15f;
-	[Hovertip("How much of the bike's sideways sliding the tires take away each physics step (0 = on ice, 1 = on rails).")]
+	[Tooltip("How much of the bike's sideways sliding the tires take away each physics step (0 = on ice, 1 = on rails).")]
 	public float TireGrip = 0.2f;
-	[Hovertip("How far the bike model leans over (degrees) in a full turn.")]
+	[Tooltip("How far the bike model leans over (degrees) in a full turn.")]
 	public float MaxCosmeticLean = 30f;
-	[Hovertip("How quickly the bike model moves to its new lean.")]
+	[Tooltip("How quickly the bike model moves to its new lean.")]
 	public float CosmeticLeanLerp = 6f;
-	[Hovertip("How much nitro a second of nitro uses up.")]
+	[Tooltip("How much nitro a second of nitro uses up.")]
 	public float NitroUsePerSecond = 10f;
-	[Hovertip("The sideways speed a kick from another rider gives our bike.")]
+	[Tooltip("The sideways speed a kick from another rider gives our bike.")]
 	public float KickedSpeed = 6f;
-	[Hovertip("How long (seconds) a kicked bike can't be steered.")]
+	[Tooltip("How long (seconds) a kicked bike can't be steered.")]
 	public float KickedDuration = 0.5f;
-	[Hovertip("How far the bike model leans into one of our kicks, or away from a kick we take.")]
+	[Tooltip("How far the bike model leans into one of our kicks, or away from a kick we take.")]
 	public float KickLean = 20f;
-	[Hovertip("How fast an explosion throws the rider up off his bike.")]
+	[Tooltip("How fast an explosion throws the rider up off his bike.")]
 	public float ExplosionRiderThrowSpeed = 8f;
-	[Hovertip("How much of its speed (units per second) the bike must lose running into a car or something solid for it to be a crash: the rider loses HPLossOnCrash and is jostled in his seat.")]
+	[Tooltip("How much of its speed (units per second) the bike must lose running into a car or something solid for it to be a crash: the rider loses HPLossOnCrash and is jostled in his seat.")]
 	public float CrashSpeed = 10f;
-	[Hovertip("How long (seconds) after falling off the bike the rider respawns on the road.")]
+	[Tooltip("How long (seconds) after falling off the bike the rider respawns on the road.")]
 	public float RespawnDelay = 3f;
-	[Hovertip("How long (seconds) both wheels must be off the ground before the bike counts as in the air.")]
+	[Tooltip("How long (seconds) both wheels must be off the ground before the bike counts as in the air.")]
 	public float InAirTimeThreshold = 0.5f;
-	[Hovertip("How long (seconds) we must drive off road before the 'get back on track' sign shows.")]
+	[Tooltip("How long (seconds) we must drive off road before the 'get back on track' sign shows.")]
 	public float OffRoadTimeBeforeGUI = 2f;
-	[Hovertip("How far ahead of the bike something counts as directly in front of it.")]
+	[Tooltip("How far ahead of the bike something counts as directly in front of it.")]
 	public float ObjectInFrontCheckDistance = 3f;
 	#endregion
 	

@@ -6,9 +6,9 @@ using UnityEngine;
 //on, and it fades out by itself.
 public class BleedBehavior : PimpedMonoBehaviour {
 	
-	[Hovertip("How much blood covers the screen right after we're hurt (0 = none, 1 = all the overlay).")]
+	[Tooltip("How much blood covers the screen right after we're hurt (0 = none, 1 = all the overlay).")]
 	public float BloodAmountOnDamage = 1f;
-	[Hovertip("How much of the blood fades from the screen each second.")]
+	[Tooltip("How much of the blood fades from the screen each second.")]
 	public float BloodFadeOutPerSecond = 0.8f;
 	
 	[HideInInspector]

@@ -3,11 +3,11 @@ using UnityEngine;
 public class CameraScript : PimpedMonoBehaviour
 {
 
-	[HovertipAttribute("The player's bike.  We need to be able to compare its forward transform with our camera's to decide how to move the camera when we engage nitro.")]	
+	[TooltipAttribute("The player's bike.  We need to be able to compare its forward transform with our camera's to decide how to move the camera when we engage nitro.")]	
 	public Transform myBike;
-	[HovertipAttribute("The pivot object that this camera is attached to.  It should be the parent of this object, unless the developers changed somethign.")]	
+	[TooltipAttribute("The pivot object that this camera is attached to.  It should be the parent of this object, unless the developers changed somethign.")]	
 	public Transform myCameraPivotObject;
-	[HovertipAttribute("The zone around our bike that keeps track of enemies around us.  We'll use it to zoom the camera out automatically when enemies are on our sides.")]
+	[TooltipAttribute("The zone around our bike that keeps track of enemies around us.  We'll use it to zoom the camera out automatically when enemies are on our sides.")]
 	public DynamicCameraZoneScript dynamicZoomTriggerZone;
 	
 	public Transform Ball1DEBUG;
@@ -15,24 +15,24 @@ public class CameraScript : PimpedMonoBehaviour
 	public AmplifyMotionEffect myAmplifyMotionScript;
 	
 	
-	[HovertipAttribute("If this is true, the camera will shake when we use nitro.")]	
+	[TooltipAttribute("If this is true, the camera will shake when we use nitro.")]	
 	public bool nitroCameraShake;
-	[HovertipAttribute("The amount of motionscale we'll apply to our blur effect when using nitro")]	
+	[TooltipAttribute("The amount of motionscale we'll apply to our blur effect when using nitro")]	
 	public float NitroBlurMotionScale = 20.0f;
-	[HovertipAttribute("How far the camera should be knocked backward (based on its forward transform) when nitro is engaged, when the camera is tilted 100% behind the player.If the player happens to be pointing the camera in a different direction when he engages nitro, the pushback effect will be reduced.")]	
+	[TooltipAttribute("How far the camera should be knocked backward (based on its forward transform) when nitro is engaged, when the camera is tilted 100% behind the player.If the player happens to be pointing the camera in a different direction when he engages nitro, the pushback effect will be reduced.")]	
 	public float MaxCameraNitroPushBackDistance = 5.0f;
-	[HovertipAttribute("How fast the camera moves backward when we engage nitro.  Remember that this is multiplied by Time.deltaTime")]	
+	[TooltipAttribute("How fast the camera moves backward when we engage nitro.  Remember that this is multiplied by Time.deltaTime")]	
 	public float CameraNitroPushBackLerpSpeed = 10.0f;
-	[HovertipAttribute("How fast the camera returns to its default position when nitro is turned off.  Remember that this is multiplied by Time.deltaTime")]	
+	[TooltipAttribute("How fast the camera returns to its default position when nitro is turned off.  Remember that this is multiplied by Time.deltaTime")]	
 	public float CameraNitroOffReturnSpeed = 5.0f;
 	
-	[HovertipAttribute("The farthest back that the dynamic zoom can pull back the camera.  Note: the final sum of all camera manipulations might still move the camera backfarther than this")]	
+	[TooltipAttribute("The farthest back that the dynamic zoom can pull back the camera.  Note: the final sum of all camera manipulations might still move the camera backfarther than this")]	
 	public float CameraDynamicZoomMaxDist = 10.0f;
-	[HovertipAttribute("How fast the camera moves when it 'zooms' dynamically, when an enemy is nearby")]	
+	[TooltipAttribute("How fast the camera moves when it 'zooms' dynamically, when an enemy is nearby")]	
 	public float CameraDynamicZoomLerpSpeed = 4.0f;
-	[HovertipAttribute("How fast the camera removes the dynamic zoom, when there are no more nearby enemies in our trigger zone.")]	
+	[TooltipAttribute("How fast the camera removes the dynamic zoom, when there are no more nearby enemies in our trigger zone.")]	
 	public float CameraDynamicZoomEndLerpSpeed = 0.5f;
-	[HovertipAttribute("How many seconds we'll wait between checking to see who's in our dynamic camera trigger zone")]	
+	[TooltipAttribute("How many seconds we'll wait between checking to see who's in our dynamic camera trigger zone")]	
 	public float TimeBetweenNearbyEnemyChecks = 0.5f;
 	
 	private bool doNitroCameraReposition = false;

@@ -5,9 +5,9 @@ using System.Collections;
 //and the AI that drives it.
 public class Car : PimpedMonoBehaviour {
 	
-	[Hovertip("The AI script that drives this car.")]
+	[Tooltip("The AI script that drives this car.")]
 	public UnityCarAIControlScript carAIScript;
-	[Hovertip("The fastest this car may rise (meters a second), so that bumps and bikes don't send it flying.  Explosions lift the limit.")]
+	[Tooltip("The fastest this car may rise (meters a second), so that bumps and bikes don't send it flying.  Explosions lift the limit.")]
 	public float maxUpwardsVelocity = 4.0f;
 	[HideInInspector]
 	public Transform thisCarTransform;

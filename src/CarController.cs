@@ -6,19 +6,19 @@ using UnityEngine;
 //road, and repaired (panels back on, wheels, engine and steering working again) when it is taken off.
 public class CarController : PimpedMonoBehaviour {
 	
-	[Hovertip("Every mesh of this vehicle (body, wheels...), e.g. for switching motion blur on them.")]
+	[Tooltip("Every mesh of this vehicle (body, wheels...), e.g. for switching motion blur on them.")]
 	public GameObject[] allVehicleMeshes;
-	[Hovertip("The front wheels: they steer and brake.")]
+	[Tooltip("The front wheels: they steer and brake.")]
 	public WheelCollider[] frontWheels;
-	[Hovertip("The rear wheels: the engine drives them, and they brake.")]
+	[Tooltip("The rear wheels: the engine drives them, and they brake.")]
 	public WheelCollider[] rearWheels;
-	[Hovertip("The engine's torque on each rear wheel at full throttle.")]
+	[Tooltip("The engine's torque on each rear wheel at full throttle.")]
 	public float maxMotorTorque = 1000.0f;
-	[Hovertip("The brake torque on each wheel at full brake.")]
+	[Tooltip("The brake torque on each wheel at full brake.")]
 	public float maxBrakeTorque = 1500.0f;
-	[Hovertip("How far (degrees) the front wheels turn at full lock.")]
+	[Tooltip("How far (degrees) the front wheels turn at full lock.")]
 	public float maxSteerAngle = 30.0f;
-	[Hovertip("How quickly the suspension sets the car back on its wheels when it lands tilted.")]
+	[Tooltip("How quickly the suspension sets the car back on its wheels when it lands tilted.")]
 	public float levelingStrength = 4.0f;
 	
 	[HideInInspector]

@@ -6,7 +6,7 @@ using UnityEngine;
 public class ColliderScript : PimpedMonoBehaviour {
 	
 	
-	[HovertipAttribute("Feel free to leave this blank.  If we want to get the velocity of the thing that we hit, but it doesn't have a rigidbody, we may need this reference.  An example is the arm of a rider.")]
+	[TooltipAttribute("Feel free to leave this blank.  If we want to get the velocity of the thing that we hit, but it doesn't have a rigidbody, we may need this reference.  An example is the arm of a rider.")]
 	public Rigidbody associatedRigidbody;		//our collider for our arms, etc, is not attached to the riderto go all ragdollly on us.  When we get hit, we expect to get the velocity of our associated rigidbody, however, so we need this rigidbody
 
 	

@@ -3,7 +3,7 @@ using UnityEngine;
 public class DontHurtYourselfScript : PimpedMonoBehaviour {
 	
 	
-	[HovertipAttribute("Any objects in this array will not be able to be hit by this player's bullets or melee attacks.  We'll put our player's body and bikein this array at runtime, for example.")]
+	[TooltipAttribute("Any objects in this array will not be able to be hit by this player's bullets or melee attacks.  We'll put our player's body and bikein this array at runtime, for example.")]
 	public Collider[] selfColliders;
 	
 	

@@ -4,25 +4,25 @@ public class DroppableWeapon : Weapon
 {
 	#region variables
 
-	[HovertipAttribute("The text mesh that will show the player how much time is left on the fuse")]
+	[TooltipAttribute("The text mesh that will show the player how much time is left on the fuse")]
 	public TextMesh				fuseTextMesh;
 
 	
-	[HovertipAttribute("The little spark that will represent the burning fuse.  Leave this blank if the weapon doesn't have a fuse.")]
+	[TooltipAttribute("The little spark that will represent the burning fuse.  Leave this blank if the weapon doesn't have a fuse.")]
 	public GameObject				fuseBurnEffect;					//optional.  Displayed if our weapon has a fuse
 	
 	
 	
-	[HovertipAttribute("The sound that will play when our droppable fuse is burning / clock is ticking")]
+	[TooltipAttribute("The sound that will play when our droppable fuse is burning / clock is ticking")]
 	public AudioSource 			fuseAudio;
 
 	
-	[HovertipAttribute("How long the player can hold this weapon's physical object until it explodes (or does whatever it does)")]
+	[TooltipAttribute("How long the player can hold this weapon's physical object until it explodes (or does whatever it does)")]
 	public float					FuseTime = 2f;					//length of fuse   
 
 
 
-	[HovertipAttribute("The time between when we drop a copy of our weapon (ex: a pipe bomb), and when a new one appears in the rider's hand")]
+	[TooltipAttribute("The time between when we drop a copy of our weapon (ex: a pipe bomb), and when a new one appears in the rider's hand")]
 	public float					MinTimeBetweenDrops = 1.5f;		//time for rider to throw / drop copy of droppable weapon before being able to produce another
     
 

@@ -14,7 +14,7 @@ public class DroppablesCombatScript : PimpedMonoBehaviour
 
 	public ActorReferencesScript 	myActorReferences;						//our references to other components on our player or AI
 	
-	[HovertipAttribute("The physical motorcycle object.  We'll need this to give our droppable weapon and initial velocity when it's dropped")]
+	[TooltipAttribute("The physical motorcycle object.  We'll need this to give our droppable weapon and initial velocity when it's dropped")]
 	public Rigidbody 				bikeRigidbody;
 	
 	public InputManagerScript 		myInputManager; 						//used to determine if we'll can fire droppable weapons

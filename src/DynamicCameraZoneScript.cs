@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class DynamicCameraZoneScript : PimpedMonoBehaviour 
 {
-	[Hovertip("We need this reference to disable this object if this actor is AI-controlled")]
+	[Tooltip("We need this reference to disable this object if this actor is AI-controlled")]
 	public ActorReferencesScript actorReferences;
 
 	GameObject thingThatEnteredTriggerDEBUG;

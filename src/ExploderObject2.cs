@@ -5,9 +5,9 @@ public class ExploderObject2 : PimpedMonoBehaviour {
 	
 	public static ExploderObject2 exploderObject2;
 	
-	[Hovertip("The physic material of the pieces, or none.")]
+	[Tooltip("The physic material of the pieces, or none.")]
 	public PhysicMaterial physicsMaterial;
-	[Hovertip("The layer the pieces go on.")]
+	[Tooltip("The layer the pieces go on.")]
 	public int pieceOfMeshLayer;
 	
 	void Awake() {

@@ -9,20 +9,20 @@ public class ExplosionScript : PimpedMonoBehaviour
 	
 	private	Vector3 								vector3DEBUG1;
 	
-	[HovertipAttribute("How big our explosion is.  The farther a rigidbody is from the center, the less force it'll have applied to it.")]
+	[TooltipAttribute("How big our explosion is.  The farther a rigidbody is from the center, the less force it'll have applied to it.")]
 	public float ExplosionRadius 				= 2f;			//the raidus of our explostion
 	
-	[HovertipAttribute("The maximum force of our explosion (when a rigidbody is at the center of the explosion)")]
+	[TooltipAttribute("The maximum force of our explosion (when a rigidbody is at the center of the explosion)")]
 	public float MaxExplosionForce 			= 20;			//the force of our explosion 
 	
 	
-	[HovertipAttribute("The audio source that plays when our explosion is created")]
+	[TooltipAttribute("The audio source that plays when our explosion is created")]
 	public AudioSource 			explosionAudio;
 	
-	[HovertipAttribute("The sphere that checks to see if players are in the vicinity of the explosion, so we can make their cameras shake")]
+	[TooltipAttribute("The sphere that checks to see if players are in the vicinity of the explosion, so we can make their cameras shake")]
 	public float ExplosionCameraShakeRadius	= 30f;
 	
-	[HovertipAttribute("What layers do we want our 'camera shake sphere' to collide with?  It should only be the one that player bikes are on")]
+	[TooltipAttribute("What layers do we want our 'camera shake sphere' to collide with?  It should only be the one that player bikes are on")]
 	public LayerMask				cameraShakeCollisionLayers;
 	
 
@@ -32,11 +32,11 @@ public class ExplosionScript : PimpedMonoBehaviour
 	
 	
 	
-	[HovertipAttribute("We'll attach this to a car that's hit by our explosion, so it will seem as though the car is on fire when it lands.")]
+	[TooltipAttribute("We'll attach this to a car that's hit by our explosion, so it will seem as though the car is on fire when it lands.")]
 	public GameObject 				SmokeForCarPrefab;
 	
 		
-	[HovertipAttribute("We'll attach this to a motorcycle that's hit by our explosion, so it will seem as though the car is on fire when it lands.")]
+	[TooltipAttribute("We'll attach this to a motorcycle that's hit by our explosion, so it will seem as though the car is on fire when it lands.")]
 	public GameObject 				SmokeForBikePrefab;
 	
 	

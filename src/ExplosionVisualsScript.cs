@@ -12,7 +12,7 @@ public class ExplosionVisualsScript : PimpedMonoBehaviour
 	public GameObject		explosionChunk;
 	
 	
-	[HovertipAttribute("Create a plane with a distortion texture.  Disabling this fixes errors where we can't see the explosion when soft particles is turned on")]
+	[TooltipAttribute("Create a plane with a distortion texture.  Disabling this fixes errors where we can't see the explosion when soft particles is turned on")]
 	public bool			bCreateHeatwavePlane;
 	
 	

@@ -13,63 +13,63 @@ public class GUIScript : PimpedMonoBehaviour
 	
 	[HideInInspector] public static GUIScript guiScript;
 	
-	[Hovertip("The text mesh prefab that will appear above actors' heads when they take damage, receive HP, etc.")]
+	[Tooltip("The text mesh prefab that will appear above actors' heads when they take damage, receive HP, etc.")]
 	public GameObject PopupTextMeshPrefab;
-	[Hovertip("Show a big watermark on top of the screen.")]
+	[Tooltip("Show a big watermark on top of the screen.")]
 	public bool showWaterMark = true;
-	[Hovertip("The watermark that will appear over the screen if this is a test build of Road Redemption.")]
+	[Tooltip("The watermark that will appear over the screen if this is a test build of Road Redemption.")]
 	public SimpleGUITexture waterMarkTexture;
-	[Hovertip("Enable/disable the main HUD elements, but keeping the other GUI elements in tact.")]
+	[Tooltip("Enable/disable the main HUD elements, but keeping the other GUI elements in tact.")]
 	public bool showHUD = true;
-	[Hovertip("Enable/disable the HUD elements that are specific to our alpha build.")]
+	[Tooltip("Enable/disable the HUD elements that are specific to our alpha build.")]
 	public bool showAlphaBuildElements = true;
-	[Hovertip("The dpad GUI texture2d that represents the bottom layer of our weapon selection hud element.  Includes the semitransparent arrow icons and squares.The weapon icons themselves will appear ON TOP of this image.")]
+	[Tooltip("The dpad GUI texture2d that represents the bottom layer of our weapon selection hud element.  Includes the semitransparent arrow icons and squares.The weapon icons themselves will appear ON TOP of this image.")]
 	public SimpleGUITexture WeaponInventoryBaseGUITexture;
-	[Hovertip("The dpad GUI texture2d that represents the white borders of our dpad weapon selection thingy.  This will be drawn over the weapon icons themselves.")]
+	[Tooltip("The dpad GUI texture2d that represents the white borders of our dpad weapon selection thingy.  This will be drawn over the weapon icons themselves.")]
 	public SimpleGUITexture WeaponInventoryOverlayGUITexture;
-	[Hovertip("The texture for whatever weapon icon is in the LEFT inventory slot.  It will change during gameplay based on what weapon is held in that inventory position")]
+	[Tooltip("The texture for whatever weapon icon is in the LEFT inventory slot.  It will change during gameplay based on what weapon is held in that inventory position")]
 	public SimpleGUITexture WeaponLeftGUITexture;
-	[Hovertip("The texture for whatever weapon icon is in the RIGHT inventory slot.  It will change during gameplay based on what weapon is held in that inventory position")]
+	[Tooltip("The texture for whatever weapon icon is in the RIGHT inventory slot.  It will change during gameplay based on what weapon is held in that inventory position")]
 	public SimpleGUITexture WeaponRightGUITexture;
-	[Hovertip("The texture for whatever weapon icon is in the UP inventory slot.  It will change during gameplay based on what weapon is held in that inventory position")]
+	[Tooltip("The texture for whatever weapon icon is in the UP inventory slot.  It will change during gameplay based on what weapon is held in that inventory position")]
 	public SimpleGUITexture WeaponUpGUITexture;
-	[Hovertip("The dollar sign image that goes to the left of the amount of money a player has.")]
+	[Tooltip("The dollar sign image that goes to the left of the amount of money a player has.")]
 	public SimpleGUITexture dollarSignTexture;
-	[Hovertip("How much money a player currently has.  Obviously it's going to change during runtime.")]
+	[Tooltip("How much money a player currently has.  Obviously it's going to change during runtime.")]
 	public SimpleGUITextString moneyString;	
-	[Hovertip("The texture that is used to cover the screen with blackness.")]
+	[Tooltip("The texture that is used to cover the screen with blackness.")]
 	public SimpleGUITexture blackSquareTexture;
-	[Hovertip("The texture that explains the game's controls to the player if he's using an xbox gamepad.")]
+	[Tooltip("The texture that explains the game's controls to the player if he's using an xbox gamepad.")]
 	public SimpleGUITexture gamePadControlsOverlayTexture;
-	[Hovertip("The texture that explains the game's controls to the player if he's using a mouse and keyboard.")]
+	[Tooltip("The texture that explains the game's controls to the player if he's using a mouse and keyboard.")]
 	public SimpleGUITexture keyboardControlsOverlayTexture;
-	[Hovertip("The texture that shows the player how to get back on the track.")]
+	[Tooltip("The texture that shows the player how to get back on the track.")]
 	public SimpleGUITexture getBackOnTrackTexture;
-	[Hovertip("The textures that make up our nitro meter.")]
+	[Tooltip("The textures that make up our nitro meter.")]
 	public FillableMeterGUITexture NitroMeterElements;
-	[Hovertip("The textures that make up our health meter.")]
+	[Tooltip("The textures that make up our health meter.")]
 	public FillableMeterGUITexture HealthMeterElements;
-	[Hovertip("The crosshair that appears in the center of our screen.  Note: The X and Y values here will have NO effect.  It will always be positioned at the center of the screen.")]
+	[Tooltip("The crosshair that appears in the center of our screen.  Note: The X and Y values here will have NO effect.  It will always be positioned at the center of the screen.")]
 	public SimpleGUITexture CrosshairTexture;
-	[Hovertip("Our health and nitro meters will have this multiplied by their size, when the rearview mirror is out.  This allows them to fit on screen.")]
+	[Tooltip("Our health and nitro meters will have this multiplied by their size, when the rearview mirror is out.  This allows them to fit on screen.")]
 	public float RearViewMirrorShrinkMultiplier = 1f;
-	[Hovertip("How long it takes for the glow, which appears around some GUI elements at certain times, to fade to 0.")]
+	[Tooltip("How long it takes for the glow, which appears around some GUI elements at certain times, to fade to 0.")]
 	public float GUIElementFadeoutTime = 1f;
-	[Hovertip("The 'you killed ----'.  Obviously it's going to change during runtime.")]
+	[Tooltip("The 'you killed ----'.  Obviously it's going to change during runtime.")]
 	public SimpleGUITextString killPopupString;
-	[Hovertip("The 'you got weapon ----'.  Obviously it's going to change during runtime.")]
+	[Tooltip("The 'you got weapon ----'.  Obviously it's going to change during runtime.")]
 	public SimpleGUITextString weaponAcquiredString;
-	[Hovertip("The game over text.")]
+	[Tooltip("The game over text.")]
 	public SimpleGUITextString gameOverString;
-	[Hovertip("The game over text for multiplayer.")]
+	[Tooltip("The game over text for multiplayer.")]
 	public SimpleGUITextString multiPlayerGameOverString;
-	[Hovertip("Which level they are on.")]
+	[Tooltip("Which level they are on.")]
 	public SimpleGUITextString levelString;
-	[Hovertip("What build version this is.")]
+	[Tooltip("What build version this is.")]
 	public SimpleGUITextString alphaMessageString;
-	[Hovertip("Difficulty info about the level.")]
+	[Tooltip("Difficulty info about the level.")]
 	public SimpleGUITextString difficultyString;
-	[Hovertip("This shows the current graphics quality setting.  It will make it clear when people are streaming/you tubing at lower quality settings.")]
+	[Tooltip("This shows the current graphics quality setting.  It will make it clear when people are streaming/you tubing at lower quality settings.")]
 	public SimpleGUITextString graphicsQualityString;
 	public Texture2D WarningTexture;
 	public float WarningTexWidth;
@@ -93,15 +93,15 @@ public class GUIScript : PimpedMonoBehaviour
 	private SceneControllerScript myGameControllerScript;
 	private bool bAllGUIElementValuesChanged;
 	
-	[Hovertip("The audio source that holds the sound effect that plays when a player acquires more health")]
+	[Tooltip("The audio source that holds the sound effect that plays when a player acquires more health")]
 	public AudioSource HealthPickupAudio;
-	[Hovertip("The audio source that holds the sound effect that plays when a player acquires more nitro")]
+	[Tooltip("The audio source that holds the sound effect that plays when a player acquires more nitro")]
 	public AudioSource NitroPickupAudio;
-	[Hovertip("The audio source that holds the sound effect that plays when a player acquires money")]
+	[Tooltip("The audio source that holds the sound effect that plays when a player acquires money")]
 	public AudioSource MoneyPickupAudio;
 	
 	
-	[Hovertip("If this is true, we'll recompute all of our GUI elements every frame.  This is bad for performance, so we should only do that if we're fuckign with the size and positioning of GUI elements")]
+	[Tooltip("If this is true, we'll recompute all of our GUI elements every frame.  This is bad for performance, so we should only do that if we're fuckign with the size and positioning of GUI elements")]
 	public bool DEBUGRecomputeGUIEveryFrame;
 	private float DEBUGcurrentHealth;
 	

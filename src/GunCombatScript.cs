@@ -8,7 +8,7 @@ public class GunCombatScript : PimpedMonoBehaviour
 	string stringDEBUG1;
 	float floatDEBUG1;
 	
-	[Hovertip("Links to all the references for this player")]
+	[Tooltip("Links to all the references for this player")]
 	public ActorReferencesScript myActorReferences;
 	PlayerResourcesScript myResourcesScript;
 	DontHurtYourselfScript dontHurtSelfScript;

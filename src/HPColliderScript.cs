@@ -7,7 +7,7 @@ public class HPColliderScript : SimpleColliderScript {
 	
 	protected HealthTrackerScript actorHealthTracker;
 
-	[HovertipAttribute("How much the damage from an attack is amplified when it hits this particular collider.  For example, a baseballbat to the head collider will take off more HP thana baseball bat to the body collider.")]
+	[TooltipAttribute("How much the damage from an attack is amplified when it hits this particular collider.  For example, a baseballbat to the head collider will take off more HP thana baseball bat to the body collider.")]
     public float damageAmplifyFactor;
 	
 	

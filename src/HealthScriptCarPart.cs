@@ -6,15 +6,15 @@ using UnityEngine;
 /// </summary>
 public class HealthScriptCarPart : HealthTrackerScript {
 
-    [Hovertip("Whether the damaged mesh falls off when it's health reaches 0")]
+    [Tooltip("Whether the damaged mesh falls off when it's health reaches 0")]
 	public bool fallOffWhenDestroyed = false; 									//Whether or not this car mesh falls off when its destroyed
-    [Hovertip("Whether the damaged mesh falls off as soon as the non-damaged mesh dies")]
+    [Tooltip("Whether the damaged mesh falls off as soon as the non-damaged mesh dies")]
     public bool fallOffWhenDamagedMeshShows = false; //whether the mesh falls off and breaks into bits as soon as it's damaged version comes up and looks damaged
 
 	public GameObject damagedMesh;												//The mesh that gets activated when this hit's 0 health
 	Rigidbody damagedMeshRigidbody;												//its rigidbody associated w/ the damage mesh(we will set to drop appropriately)
 	Rigidbody carRigidbody;														//this car's rigidbody
-    [Hovertip("When the damaged mesh falls off we activate these gameObjects(Things inside the vehicle usually that were not visible before)")]
+    [Tooltip("When the damaged mesh falls off we activate these gameObjects(Things inside the vehicle usually that were not visible before)")]
     public GameObject[] gameObjectsToActivateWhenMeshFallsOff = null; //whenever the mesh falls off, we should make these non-player-to-bike components
         //visible to the player. 
 

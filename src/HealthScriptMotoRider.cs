@@ -4,10 +4,10 @@ using System.Collections;
 public class HealthScriptMotoRider : HealthTrackerScript
 {
 	
-	[HovertipAttribute("How long the actor will be invincible for, after he takes damage")]
+	[TooltipAttribute("How long the actor will be invincible for, after he takes damage")]
 	public float InvincibleAfterHitDuration = 0;
 
-	[HovertipAttribute("How much HP the actor loses when he crashes his bike by hitting a wall, truck, etc")]
+	[TooltipAttribute("How much HP the actor loses when he crashes his bike by hitting a wall, truck, etc")]
 	public float HPLossOnCrash = 20.0f;
 	
 	protected float momentOfLastDamageDealt = -9999.0f;

@@ -3,11 +3,11 @@ using System.Collections;
 
 public class HealthScriptMotoRiderComplex : HealthScriptMotoRider {
 	
-	[HovertipAttribute("How fast our health recharges (per second).  Note: Our health will only recharge until our currentHP is a bit past the current knocked-off line")]
+	[TooltipAttribute("How fast our health recharges (per second).  Note: Our health will only recharge until our currentHP is a bit past the current knocked-off line")]
 	public float HPRechargeSpeed = 1.0f;
-	[HovertipAttribute("How much health, from the current knocked-off line, should be eligible for recharging.  This way, if the player waits a second to recharge, his health will never be right on the knocked off line, where he'd be vulnerable of being knocked off his bike by a single hit.")]
+	[TooltipAttribute("How much health, from the current knocked-off line, should be eligible for recharging.  This way, if the player waits a second to recharge, his health will never be right on the knocked off line, where he'd be vulnerable of being knocked off his bike by a single hit.")]
 	public float RechargeHPThreshold = 5.0f;
-	[HovertipAttribute("If the player receives this much damage FROM ANOTHER PLAYER, he'll fall off of his bike.  This is to make players feel more powerful, which is why it only applies to damage received from other players")]
+	[TooltipAttribute("If the player receives this much damage FROM ANOTHER PLAYER, he'll fall off of his bike.  This is to make players feel more powerful, which is why it only applies to damage received from other players")]
 	public float OtherPlayerFalloffDamage = 90f;
 	
 	

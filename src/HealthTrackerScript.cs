@@ -6,11 +6,11 @@ using System.Collections;
 
 public class HealthTrackerScript : PimpedMonoBehaviour {
 	
-	[HovertipAttribute("The maximum health our actor can have (note: this can change based on what gear our player has equipped)")]
+	[TooltipAttribute("The maximum health our actor can have (note: this can change based on what gear our player has equipped)")]
 	public float MaxHP = 100.0f;
-	[HovertipAttribute("The amount of health we should start with.")]
+	[TooltipAttribute("The amount of health we should start with.")]
 	public float initialHP = 90.0f;
-	[HovertipAttribute("Do we show the little popup numbers when we lose hp?")]
+	[TooltipAttribute("Do we show the little popup numbers when we lose hp?")]
 	public bool displayHPPopupOnHealthChange = true;
 	
 	

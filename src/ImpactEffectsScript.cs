@@ -8,141 +8,141 @@ public class ImpactEffectsScript : PimpedMonoBehaviour {
 	public static ImpactEffectsScript impactEffectsScript;
 	
 	
-	[Hovertip("If this is true, we'll allow game objects to call a function which momentarily pauses the game, in orderto highlight big impacts.")]
+	[Tooltip("If this is true, we'll allow game objects to call a function which momentarily pauses the game, in orderto highlight big impacts.")]
 	public bool bAllowImpactPauses;
 	private bool bCurrentlyInImpactPause;
 	private float timeScaleBeforePause;
 	
 	
-	[Hovertip("Because easyroads lays the road right on top of the terrain, the only way to distinguish between the two is to do a raycast.  So here we wantthe road collision layer")]
+	[Tooltip("Because easyroads lays the road right on top of the terrain, the only way to distinguish between the two is to do a raycast.  So here we wantthe road collision layer")]
 	public LayerMask roadOnlyRayTraceMask;
 	
 	
-	[Hovertip("Blood splatter impact effect prefab")]
+	[Tooltip("Blood splatter impact effect prefab")]
 	public GameObject bloodSplatterPrefab;
 	
-	[Hovertip("The sparks that appear when a bullet hits something metal")]
+	[Tooltip("The sparks that appear when a bullet hits something metal")]
 	public GameObject impactBulletSparksPrefab;
 	
-	[Hovertip("The sparks and lens flair impact effect prefab for metal on metal melee collisions.")]
+	[Tooltip("The sparks and lens flair impact effect prefab for metal on metal melee collisions.")]
 	public GameObject impactSparksPrefab;
 	
-	[Hovertip("The image distortion wave effect prefab.")]
+	[Tooltip("The image distortion wave effect prefab.")]
 	public GameObject impactImageDistortPrefab;
 	
-	[Hovertip("The dust effect prefab when a melee weapon hits a person.")]
+	[Tooltip("The dust effect prefab when a melee weapon hits a person.")]
 	public GameObject impactBodyDustPrefab;
 	
-	[Hovertip("The spark effect that we get on certain impacts, like those involving vehicles")]
+	[Tooltip("The spark effect that we get on certain impacts, like those involving vehicles")]
 	public GameObject impactBigSparkPrefab;
 	
-	[Hovertip("We'll generate this in cases like when a ragdoll hits the road.")]
+	[Tooltip("We'll generate this in cases like when a ragdoll hits the road.")]
 	public GameObject impactGroundDirtCloud;
 	
-	[Hovertip("We'll generate this in cases like when a ragdoll hits snowy road.")]
+	[Tooltip("We'll generate this in cases like when a ragdoll hits snowy road.")]
 	public GameObject impactGroundSnowCloudLight;
 	
-	[Hovertip("We'll generate this in cases like when a ragdoll hits snowy terrain.")]
+	[Tooltip("We'll generate this in cases like when a ragdoll hits snowy terrain.")]
 	public GameObject impactGroundSnowCloudThick;
 	
-	[Hovertip("This will be for when we kick another bike.")]
+	[Tooltip("This will be for when we kick another bike.")]
 	public GameObject impactKickDust;
 	
-	[Hovertip("We'll generate this in cases like when a windshield bursts on collision.")]
+	[Tooltip("We'll generate this in cases like when a windshield bursts on collision.")]
 	public GameObject bigGlassShatter;
 	
-	[Hovertip("We'll generate this in cases like when a car crashes into the ground or another car,or when a bike crashes into a car.")]
+	[Tooltip("We'll generate this in cases like when a car crashes into the ground or another car,or when a bike crashes into a car.")]
 	public GameObject carDebris;
 	
-	[Hovertip("We'll generate this in cases when a bike collides with the road.")]
+	[Tooltip("We'll generate this in cases when a bike collides with the road.")]
 	public GameObject bikeOnRoadDebris;
 	
-	[Hovertip("We'll generate this in cases when a bike tire collides a dusty road.")]
+	[Tooltip("We'll generate this in cases when a bike tire collides a dusty road.")]
 	public GameObject bikeOnRoadDustCloud;
 	
-	[Hovertip("The impact effect that happens when bikes collide with eachother")]
+	[Tooltip("The impact effect that happens when bikes collide with eachother")]
 	public GameObject bikeImpactDirtCloud;
 	
-	[Hovertip("The impact effect that happens when one metalic weapon deflects another one")]
+	[Tooltip("The impact effect that happens when one metalic weapon deflects another one")]
 	public GameObject metalOnMetalDeflectPrefab;
 	
-	[Hovertip("The impact effect that happens when something hits a wooden object like a telephone pole or fence")]
+	[Tooltip("The impact effect that happens when something hits a wooden object like a telephone pole or fence")]
 	public GameObject impactWoodShatterObstacle;
 	
-	[Hovertip("The impact effect that happens when a wooden object is deflected by another weapon.")]
+	[Tooltip("The impact effect that happens when a wooden object is deflected by another weapon.")]
 	public GameObject impactWoodWeaponDeflect;
 	
-	[Hovertip("The impact effect that happens when a police baton is deflected by another weapon.")]
+	[Tooltip("The impact effect that happens when a police baton is deflected by another weapon.")]
 	public GameObject impactPoliceBatonDeflect;
 	
 	
-	[Hovertip("One of these audio sources will be randomly chosen when glass shatters.")]
+	[Tooltip("One of these audio sources will be randomly chosen when glass shatters.")]
 	public AudioSource[] glassShatterSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when we bang on something metal.")]
+	[Tooltip("One of these audio sources will be randomly chosen when we bang on something metal.")]
 	public AudioSource[] bangOnMetalSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when we hit a sword on something metal.")]
+	[Tooltip("One of these audio sources will be randomly chosen when we hit a sword on something metal.")]
 	public AudioSource[] swordOnMetalSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a sword hits the road")]
+	[Tooltip("One of these audio sources will be randomly chosen when a sword hits the road")]
 	public AudioSource[] swordOnRoadSounds;
 
-	[Hovertip("Sounds for when cars hit eachother")]
+	[Tooltip("Sounds for when cars hit eachother")]
 	public AudioSource[] carCrashSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when we hit a vehicle with another vehicle.")]
+	[Tooltip("One of these audio sources will be randomly chosen when we hit a vehicle with another vehicle.")]
 	public AudioSource[] vehicleOnVehicleSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a body part (such as a ragdoll) collides with the groud.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a body part (such as a ragdoll) collides with the groud.")]
 	public AudioSource[] bodyOnGroundSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a body part is stabbed.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a body part is stabbed.")]
 	public AudioSource[] stabbingSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a stabbing weapon (like a sword) collides with something like a helmet.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a stabbing weapon (like a sword) collides with something like a helmet.")]
 	public AudioSource[] stabHelmetSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a blunt weapon (like a sledgehammer) collides with something like a helmet.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a blunt weapon (like a sledgehammer) collides with something like a helmet.")]
 	public AudioSource[] bluntOnHelmetSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a blunt weapon (like a sledgehammer) collides with a rider's body.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a blunt weapon (like a sledgehammer) collides with a rider's body.")]
 	public AudioSource[] bluntOnBodySounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a blunt weapon (like a sledgehammer) collides with the road.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a blunt weapon (like a sledgehammer) collides with the road.")]
 	public AudioSource[] bluntOnRoadSounds;
 	
-	[Hovertip("One of these audiosources will be randomly chosen when a blunt metal weapon deflects another blunt metal weapon.")]
+	[Tooltip("One of these audiosources will be randomly chosen when a blunt metal weapon deflects another blunt metal weapon.")]
 	public AudioSource[] bluntMetalOnBluntMetalSounds;
 
-	[Hovertip("One of these audiosources will be randomly chosen when a sharp metal weapon collides with a wood weapon.")]
+	[Tooltip("One of these audiosources will be randomly chosen when a sharp metal weapon collides with a wood weapon.")]
 	public AudioSource[] swordOnWoodWeaponSounds;
 	
-	[Hovertip("One of these audiosources will be randomly chosen when a wood weapon collides with a baton or other wood weapon.")]
+	[Tooltip("One of these audiosources will be randomly chosen when a wood weapon collides with a baton or other wood weapon.")]
 	public AudioSource[] woodOnWoodWeaponSounds;
 	
-	[Hovertip("One of these audiosources will be randomly chosen when a wood weapon collides with a blunt metal weapon such as a pipe.")]
+	[Tooltip("One of these audiosources will be randomly chosen when a wood weapon collides with a blunt metal weapon such as a pipe.")]
 	public AudioSource[] metalBluntOnWoodWeaponSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a blunt METAL weapon (like a sledgehammer) collides with a rider's skull.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a blunt METAL weapon (like a sledgehammer) collides with a rider's skull.")]
 	public AudioSource[] skullCrackingSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when a wood weapon (like a baseball bat) collides with a rider's skull.")]
+	[Tooltip("One of these audio sources will be randomly chosen when a wood weapon (like a baseball bat) collides with a rider's skull.")]
 	public AudioSource[] woodWeaponOnSkullSounds;
 	
-	[Hovertip("One of these audio sources will be randomly chosen when kick hits a bike.")]
+	[Tooltip("One of these audio sources will be randomly chosen when kick hits a bike.")]
 	public AudioSource[] kickMetalSounds;
 
-	[Hovertip("One of these audio sources will play when a metal weapon deflects another metal weapon.")]
+	[Tooltip("One of these audio sources will play when a metal weapon deflects another metal weapon.")]
 	public AudioSource[] metalOnMetalDeflectSounds;
 	
-	[Hovertip("One of these audio sources will play when a bike smashes through a wooden fence.")]
+	[Tooltip("One of these audio sources will play when a bike smashes through a wooden fence.")]
 	public AudioSource[] woodShatterSounds;
 
-	[Hovertip("One of these audio sources will play when a helmet hits the road.")]
+	[Tooltip("One of these audio sources will play when a helmet hits the road.")]
 	public AudioSource[] helmetHitRoadSounds;
 
-	[Hovertip("One of these audio sources will play when a wooden weapon (like a baseball bat) hits the road.")]
+	[Tooltip("One of these audio sources will play when a wooden weapon (like a baseball bat) hits the road.")]
 	public AudioSource[] woodWeaponOnRoadSounds;
 
 	

@@ -5,7 +5,7 @@ using XInputDotNetPure; // Required in C#
 public class InputManagerScript : PimpedMonoBehaviour
 {
     //0,1,2,3 gamepad, 4 KM, 5 AI
-    [HovertipAttribute("What gamepad will be used to control this particular player, or if it's AI controlled.")]
+    [TooltipAttribute("What gamepad will be used to control this particular player, or if it's AI controlled.")]
     public EnumInputDevice inputDevice;
     bool boolDEBUG1 = false, boolDEBUG2 = false;
     float floatDEBUG1 = 0f;

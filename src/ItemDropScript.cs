@@ -3,10 +3,10 @@ using System.Collections;
 
 public class ItemDropScript : PimpedMonoBehaviour {
 
-	[Hovertip("The weapon that this actor will drop when he dies")]
+	[Tooltip("The weapon that this actor will drop when he dies")]
 	public Weapon weaponToDropPrefab;
 	
-	[Hovertip("The amount of health that this actor will drop when he dies")]
+	[Tooltip("The amount of health that this actor will drop when he dies")]
 	public float healthToDrop = 1.0f;
 
 	public float nitroToDrop = 1.0f;

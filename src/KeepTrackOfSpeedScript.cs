@@ -5,7 +5,7 @@ using System.Collections;
 public class KeepTrackOfSpeedScript : PimpedMonoBehaviour {
 
     private Vector3 currentSpeed;       //the weapon's speed
-    [Hovertip("The time, in seconds, between when we measure the object's position.  Obviously the smaller this value is, the more accurate our measurement's going to be")]
+    [Tooltip("The time, in seconds, between when we measure the object's position.  Obviously the smaller this value is, the more accurate our measurement's going to be")]
     public float timeBetweenDataPoints = .1f;   //the delta between our last positioning and now when measuring the object is aking its impact damage
 
 

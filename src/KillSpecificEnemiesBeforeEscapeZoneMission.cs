@@ -4,27 +4,27 @@ using System.Collections.Generic;
 
 public class KillSpecificEnemiesBeforeEscapeZoneMission : MissionScript
 {
-	[Hovertip("The triggerbox we'll use to determine when the mission is over.  When your targets reach this zone, they can no longer be killed.")]
+	[Tooltip("The triggerbox we'll use to determine when the mission is over.  When your targets reach this zone, they can no longer be killed.")]
 	public MissionEndZoneScript enemyEscapeZone;
 	
-	[Hovertip("The specific enemies that the player can kill to finish the mission")]
+	[Tooltip("The specific enemies that the player can kill to finish the mission")]
 	public ActorReferencesScript[] enemiesToKill;
 	
-	[Hovertip("The GUI Element style for the message thats displays when the mission ends, win or lose")]
+	[Tooltip("The GUI Element style for the message thats displays when the mission ends, win or lose")]
 	public SimpleGUITextString endMissionGUIString;
-	[Hovertip("The message thats displays when the mission ends in a win condition")]
+	[Tooltip("The message thats displays when the mission ends in a win condition")]
 	public string MissionWinText;
-	[Hovertip("The message thats displays when the mission ends in a fail condition")]
+	[Tooltip("The message thats displays when the mission ends in a fail condition")]
 	public string MissionFailText;
 	
-	[Hovertip("This GUI element will hold the image 'remaining:', to let a player know about how many enemies are remaining to kill.")]
+	[Tooltip("This GUI element will hold the image 'remaining:', to let a player know about how many enemies are remaining to kill.")]
 	public SimpleGUITexture enemiesRemainingBaseGUITexture;
-	[Hovertip("This GUI element will hold the image of the number of enemies remaining to be killed.")]
+	[Tooltip("This GUI element will hold the image of the number of enemies remaining to be killed.")]
 	public SimpleGUITexture enemiesRemainingNumberGUITexture;
-	[Hovertip("The images that will serve as the number of enemies left to kill")]
+	[Tooltip("The images that will serve as the number of enemies left to kill")]
 	public Texture2D[] numberTextures;
 	
-	[Hovertip("When this many of the enemies on our list of enemiesToKill die, you win the mission")]
+	[Tooltip("When this many of the enemies on our list of enemiesToKill die, you win the mission")]
 	public int RequiredKillsToWin = 1;
 	
 	List<ActorReferencesScript> EnemiesKilledSoFar;

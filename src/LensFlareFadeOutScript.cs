@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LensFlareFadeOutScript : PimpedMonoBehaviour
 {
-	[Hovertip("How much the brightness decreases every second")]
+	[Tooltip("How much the brightness decreases every second")]
 	public float FadeOutSpeed = 1;
 	LensFlare myLensFlare;
 	float initBrightness;

@@ -4,7 +4,7 @@ public class LightFadeScript : PimpedMonoBehaviour
 {
 	float initLightIntensity = -9999;
 	
-	[Hovertip("How quickly our light fades out.  Multiplied by Time.deltaTime.")]
+	[Tooltip("How quickly our light fades out.  Multiplied by Time.deltaTime.")]
 	public float IntensityDecreasePerSec = 1;
 	
 	void Awake()

@@ -4,7 +4,7 @@ using UnityEngine;
 //The owner's MeleeCombatScript switches these colliders on for the hit window of a swing, or for a deflect.
 public class MeleeColliderScript : PimpedMonoBehaviour {
 	
-	[Hovertip("The weapon this collider belongs to.  The physical weapon object gets moved from hand to hand, so we can't just look up through our parents to find it.")]
+	[Tooltip("The weapon this collider belongs to.  The physical weapon object gets moved from hand to hand, so we can't just look up through our parents to find it.")]
 	public Weapon myWeapon;
 	
 	//something entered our attack or deflect collider: the weapon tells its owner's melee combat script what we hit

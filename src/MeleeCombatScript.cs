@@ -15,7 +15,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 	Renderer rendererDEBUG1;
 	#endregion
 	
-	[Hovertip("Do we want the physical weapon to become purple when the attack collider is enabled?  For debug purposes only.")]
+	[Tooltip("Do we want the physical weapon to become purple when the attack collider is enabled?  For debug purposes only.")]
 	public bool DEBUGcolorChangeOnAttack;
 	
 	BikeScript bikeScript;
@@ -26,14 +26,14 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 	Collider kickLeftCollider;
 	Collider kickRightCollider;
 	
-	[Hovertip("One of these random sound effects will play when we initiate a kick")]
+	[Tooltip("One of these random sound effects will play when we initiate a kick")]
 	public AudioSource[] KickSounds;
-	[Hovertip("One of these random sound effects will play when we attempt to deflect an attack.")]
+	[Tooltip("One of these random sound effects will play when we attempt to deflect an attack.")]
 	public AudioSource[] DeflectAttemptSounds;
 	
 	public ActorReferencesScript actorReferences;
 	
-	[Hovertip("If there are two combatants, on either side of the player, then the difference between their two distances from the player, must be greater than this value, in order for the game to automatically swing the player's attack toward the closest combatant.")]
+	[Tooltip("If there are two combatants, on either side of the player, then the difference between their two distances from the player, must be greater than this value, in order for the game to automatically swing the player's attack toward the closest combatant.")]
 	public float TargetsDistanceDifference;
 	
 	public AttackType StandardWeaponAttack;
@@ -54,14 +54,14 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 	float timeDEBUG;
 	Collider currentAttackCollider;
 	
-	[Hovertip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
+	[Tooltip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
 	public float TimeTilFastAttackCancelable = 0.5f;
-	[Hovertip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
+	[Tooltip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
 	public float TimeTilSlowAttackCancelable = 0.5f;
-	[Hovertip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
+	[Tooltip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
 	public float TimeTilVerySlowAttackCancelable = 0.5f;
 	float CamShakeStrengthWeaponHitOtherBike = 0.07f;
-	[Hovertip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
+	[Tooltip("Time, after this type of attack starts, until we can cancel it with another move. note: there will be times when we can cancel it sooner")]
 	public float TimeTilKickAttackCancelable = 0.5f;
 	float CamShakeStrengthKickedOtherBike = 0.09f;
 	
@@ -70,7 +70,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 	
 	List<Transform> potentialMeleeTargets = new List<Transform>();
 	
-	[Hovertip("Do we want to disable the ability to block and weak attack for this rider?")]
+	[Tooltip("Do we want to disable the ability to block and weak attack for this rider?")]
 	public bool disableWeakAttackAndBlockDEBUG = true;
 	
 	public bool currentlyDeflecting; //To tell if we are currently going through the deflect animation
@@ -78,7 +78,7 @@ public class MeleeCombatScript : PimpedMonoBehaviour {
 	float DeflectDuration = 0.5f;
 	float DeflectCoolDownDuration = 0.2f; //This is the minimum time between deflect attempts
 
-	[Hovertip("When our attack is deflected by an enemy combatant, we can't execute any combat moves for this amount of time")]
+	[Tooltip("When our attack is deflected by an enemy combatant, we can't execute any combat moves for this amount of time")]
 	public float StunnedTimeWhenDeflected = 1.0f;
 	
 	public enum AttackSide

@@ -12,20 +12,20 @@ public class MeleeWeapon : Weapon
 		FAST
 	}
 	
-	[Hovertip("How fast is this weapon?  This value will influence animation speed, and other parameters")]
+	[Tooltip("How fast is this weapon?  This value will influence animation speed, and other parameters")]
 	public MeleeWeaponAttackSpeed weaponAttackSpeedCategory;
 	
 	public float WeaponBaseAttackDamagePts;
 
     public float weaponRange;
 	
-	[Hovertip("The collider that our weapon will use for attacks on the left side")]
+	[Tooltip("The collider that our weapon will use for attacks on the left side")]
 	public Collider leftSideMeleeCollider;
 	
-	[Hovertip("The collider that our weapon will use for attacks on the right side")]
+	[Tooltip("The collider that our weapon will use for attacks on the right side")]
 	public Collider rightSideMeleeCollider;
 	
-	[Hovertip("All of the different audio sources that can play when we throw an attack.  This way it won't be the same sound every time.")]
+	[Tooltip("All of the different audio sources that can play when we throw an attack.  This way it won't be the same sound every time.")]
 	public AudioSource[] AttackAudioSources;
 	
 	protected override void Start()

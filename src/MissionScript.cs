@@ -3,23 +3,23 @@ using System.Collections;
 using System.Collections.Generic;// needed for the lists, etc we use with waypoints.
 public class MissionScript : PimpedMonoBehaviour
 {
-    [Hovertip("The dummy game object that you can use as the parent of this mission and all its associated game object.  The RROverseer will activate the container when this mission is chosen,thereby automatically activating everything inside the container.")]
+    [Tooltip("The dummy game object that you can use as the parent of this mission and all its associated game object.  The RROverseer will activate the container when this mission is chosen,thereby automatically activating everything inside the container.")]
     public GameObject MissionContainer;
-    [Hovertip("A list of all actors in this mission.  These will all be added to the AllMotorcycleRiders list.")]
+    [Tooltip("A list of all actors in this mission.  These will all be added to the AllMotorcycleRiders list.")]
     public ActorReferencesScript[] actorsInMission;
-    [Hovertip("This GUI element will hold the data for diplaying a message when the race begins")]
+    [Tooltip("This GUI element will hold the data for diplaying a message when the race begins")]
     public SimpleGUITextString missionObjectiveGUIText;
-    [Hovertip("This GUI element will hold the data for diplaying the difficulty, graphics settings, etc for our ALPHA version.")]
+    [Tooltip("This GUI element will hold the data for diplaying the difficulty, graphics settings, etc for our ALPHA version.")]
     public SimpleGUITextString alphaSettingsGUIText;
-    [Hovertip("Where the player should start, when this missions starts up.  This parameter is OPTIONAL.  If nothing's here, the player actor will simply retains his position in the scene")]
+    [Tooltip("Where the player should start, when this missions starts up.  This parameter is OPTIONAL.  If nothing's here, the player actor will simply retains his position in the scene")]
     public Transform playerStartingPosition;
-    [Hovertip("This message will be added to the main tutorial script when this mission starts up.  Allows us to have specific tutorials that go with specific missions.")]
+    [Tooltip("This message will be added to the main tutorial script when this mission starts up.  Allows us to have specific tutorials that go with specific missions.")]
     public TutorialScript.TutorialMsg[] missionTutorialMsgs;
     protected GUIScript mainGUIScript;
     //what are we displaying to player.
     protected bool displayMissionObjective = false;
     //how long to show mission objective on the screen. this is when the game starts.
-    [Hovertip("How long the mission objective GUI element will display, after this mission object is created.")]
+    [Tooltip("How long the mission objective GUI element will display, after this mission object is created.")]
     public float DurationForTextMissionObjective = 5f;
 
 
@@ -27,7 +27,7 @@ public class MissionScript : PimpedMonoBehaviour
 
     //time after the finish line is reached, until the win sequence begins
     //If player loses, this is the time between game over being displayed, and the level restarting.
-    [Hovertip("how long, after the mission ends, before we restart our scene.")]
+    [Tooltip("how long, after the mission ends, before we restart our scene.")]
     public float TimeAfterOverBeforeRestart = 6f;
 
     //have we already restarted the game?

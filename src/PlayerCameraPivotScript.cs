@@ -16,14 +16,14 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	public Transform associatedBike;										//this is the motorcycle that corresponds to this Player Camera
 	private BikeScript bikeScript;
 	private Transform playerCamera;
-	[HovertipAttribute("Gets all the inputs associated with this character.  Also contains the variable that determines whetherthis character is AI-controlled.")]
+	[TooltipAttribute("Gets all the inputs associated with this character.  Also contains the variable that determines whetherthis character is AI-controlled.")]
 	private InputManagerScript inputScript;									//we can get our inputs out of this guy
-	[HovertipAttribute("This reference will get us access to the GunCombatScript")]
+	[TooltipAttribute("This reference will get us access to the GunCombatScript")]
 	public GameObject playerCombatObject;										//we get our weapon selection script from this object
-	[HovertipAttribute("The script in charge of the depth of field effect.  We need a reference so we can shift the focus to the ragdoll, when we crash.")]
+	[TooltipAttribute("The script in charge of the depth of field effect.  We need a reference so we can shift the focus to the ragdoll, when we crash.")]
 	public DepthOfFieldScatter depthOfFieldScript;								
 	private WeaponSelectionScript myWeaponSelectScript;
-	[HovertipAttribute("Should the global X and Z position (in world space) of this pivot object have a little lag rather than being rigid with the bike?")]
+	[TooltipAttribute("Should the global X and Z position (in world space) of this pivot object have a little lag rather than being rigid with the bike?")]
 	public bool xAndzAxisPositionDelay = false;							//used in SettingPosition
 	
 	
@@ -39,9 +39,9 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	
 	public bool bAimConformToBikeRotationDelayDEBUG;
 	
-	[HovertipAttribute("When the player isn't holding a gun, should the camera always try to face the front of the bike?")]
+	[TooltipAttribute("When the player isn't holding a gun, should the camera always try to face the front of the bike?")]
 	public bool bRecenterAimIfNoGunToggleDEBUG;
-	[HovertipAttribute("When the player is not using a gun, and we want the camera auto-recenter to the bike's front, this value determines how strongly we snap forward")]
+	[TooltipAttribute("When the player is not using a gun, and we want the camera auto-recenter to the bike's front, this value determines how strongly we snap forward")]
 	public float NoGunAimRecenterLerp;
 	
 	private float currentConformToBikeRotationY;					//gets passed into lerps to make this camera piovot object conform a little with our bike rotations.
@@ -57,11 +57,11 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 																					//  a certain distance of one of these targets, we lower our sensitivity, etc.  This script has
 																					//  no trigger overhead because we're already checking for triggers for our GUI.			
 	private Transform closestAutoAimTarget;						//the auto-aim target that was closest to our crosshair the last time we checked
-	[HovertipAttribute("How many pixels a potential target has to be from the screen position of our crosshair, before we stop autoaiming. This is the standard because it assumes a viewport width of 1280 for this camera")]
+	[TooltipAttribute("How many pixels a potential target has to be from the screen position of our crosshair, before we stop autoaiming. This is the standard because it assumes a viewport width of 1280 for this camera")]
 	public float MaxAutoAimCrossHairDistStandard = 200;			//same as max auto Aim, except this assumes our viewport width is 1280.  The actual max auto crosshair dist
 																	//will be determined in SetupCameraPivotObject(), since the viewport width variable can only be gotten at runtime
 	private Vector2 crossHairScreenPosition;					//this is the screen position of our crosshair, at the center of our camera's viewport
-	[HovertipAttribute("Aim assist makes the camera rotation slow down when your crosshair is near a target.  This value can enhance that slowdown.")]
+	[TooltipAttribute("Aim assist makes the camera rotation slow down when your crosshair is near a target.  This value can enhance that slowdown.")]
 	public float AimAssistMultiplier = 1f;								//how much closeness to an auto targetadditional lowers your aiming sensitivity.  The close
 																	//  crossHairDistPercent, which measures how close your crosshairs are to the closest target, gets divided by it.
 	
@@ -69,7 +69,7 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	
 	//falling/crashing/respawning behavior
 	private Transform riderToFollowWhenCrashed;			//non-alive camera will drift to this guy (pelvis) when he's not alive.
-	[HovertipAttribute("When our bike is in the air, we want to lower the pitch so we're pointing at the horizon.  The higher this number is, the stronger the pull will be.")]
+	[TooltipAttribute("When our bike is in the air, we want to lower the pitch so we're pointing at the horizon.  The higher this number is, the stronger the pull will be.")]
 	public float InAirRecenterPitchLerp = 0.05f;
 	
 	//bike is currently respawning: we should reposition our camera so it's behind our bike:
@@ -85,19 +85,19 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	private float currentYPosRelativeToBike;
 	private float currentXPosRelativeToBike;
 	private float currentZPosRelativeToBike;
-	[HovertipAttribute("Should the vertical position of this pivot object have a little lag behind changing its value, rather than being rigid with the bike?")]
+	[TooltipAttribute("Should the vertical position of this pivot object have a little lag behind changing its value, rather than being rigid with the bike?")]
 	public bool yAxisPositionDelay = true;
-	[HovertipAttribute("The idea is that the vertical position of the camera pivot (which also dictates the line of sight of our guns) has a little bit of a delay rather than staying in perfect lockstep with the bike's position.  This means that the camera isn't constantly being jerked aroudn when the bike bounces on the ground or on its own suspension.")]
+	[TooltipAttribute("The idea is that the vertical position of the camera pivot (which also dictates the line of sight of our guns) has a little bit of a delay rather than staying in perfect lockstep with the bike's position.  This means that the camera isn't constantly being jerked aroudn when the bike bounces on the ground or on its own suspension.")]
 	public float pivotYaxisPosLerp = 0.05f;
-	[HovertipAttribute("The idea is that the horizontal position of the camera pivot (which also dictates the line of sight of our guns) has a little bit of a delay rather than staying in perfect lockstep with the bike's position.  This means that the camera isn't constantly being jerked aroudn when the bike ")]
+	[TooltipAttribute("The idea is that the horizontal position of the camera pivot (which also dictates the line of sight of our guns) has a little bit of a delay rather than staying in perfect lockstep with the bike's position.  This means that the camera isn't constantly being jerked aroudn when the bike ")]
 	public float pivotXandZaxisPosLerp = 0.05f;
-	[HovertipAttribute("How tightly our camera will stick to our bike when it's crashed and (presumably) flying through the air.")]
+	[TooltipAttribute("How tightly our camera will stick to our bike when it's crashed and (presumably) flying through the air.")]
 	public float PositionLerpWhenCrashed = 0.8f;					//if our bike is knocked from its wheels, hovering in the air, in between wait periods as our riders are getting ready to exit the bike, what lerp speed should the camera use to track it's goalPos (which corresponds to the current rider's pelvis.
-	[HovertipAttribute("How tightly our camera will attempt to rotate so that it's looking at the bike, when the bike is crashed (riderless).")]
+	[TooltipAttribute("How tightly our camera will attempt to rotate so that it's looking at the bike, when the bike is crashed (riderless).")]
 	public float RotationLerpWhenCrashed = 0.5f;					//if our bike is knocked from its wheels, hovering in the air, in between wait periods as our riders are getting ready to exit the bike, we need a rotation lerp speed for our camera
-	[HovertipAttribute("How quickly our camera pivot object responds to changes in the bike's horizontal rotation.  Higher number means that it will try respond to changes in the bike's rotation faster.")]
+	[TooltipAttribute("How quickly our camera pivot object responds to changes in the bike's horizontal rotation.  Higher number means that it will try respond to changes in the bike's rotation faster.")]
 	public float BikeYawConformLerp = 2.6f;							//tells us how quickly our camera object responds to changes in our motorcycle's yaw
-	[HovertipAttribute("How quickly our camera pivot object responds to changes in the bike's vertical rotation.  Higher number means that it will try respond to changes in the bike's rotation faster.")]
+	[TooltipAttribute("How quickly our camera pivot object responds to changes in the bike's vertical rotation.  Higher number means that it will try respond to changes in the bike's rotation faster.")]
 	public float BikePitchConformLerp = 2f;							//tells us how quickly our camera object responds to changes in our motorcycle's pitch
 	//variable will determine how far above the bike our camera should hover:
 	float GoalDistanceAboveActor = 0.9f;

@@ -5,10 +5,10 @@ using System.Collections;
 // though it does not keep track of which weapon is currently equipped (WeaponSelectionScript does this currently).
 public class PlayerResourcesScript : PimpedMonoBehaviour 
 {	
-	[Hovertip("The most nitro that this actor can currently have, at any given time.")]
+	[Tooltip("The most nitro that this actor can currently have, at any given time.")]
 	public float MaxNitro;
 	
-	[Hovertip("The amount of nitro that the actor starts this level with (not what we are currently carrying into the next level).")]
+	[Tooltip("The amount of nitro that the actor starts this level with (not what we are currently carrying into the next level).")]
 	public float StartingNitro = 30;
 	float currentNitroValue;
 

@@ -33,13 +33,13 @@ public class PlayerRiderAnimScript : PimpedMonoBehaviour {
 	// our rider's animator
 	public Animator myAnimator;
 	
-	[Hovertip("If this is true, our rider will change pose based on the way that he's leaning (left joystick X axis)")]
+	[Tooltip("If this is true, our rider will change pose based on the way that he's leaning (left joystick X axis)")]
 	public bool allowLeaningPoses = false;
 	
-	[Hovertip("How far we'll lean, based on the tilt of our bike.  If this value is 1, we'll hit max lean when the bike is leaned 100% (roughly 45 degree angle).  If it's 2,we'll hit max lean when the bike is only leaned 50%, and so on.")]
+	[Tooltip("How far we'll lean, based on the tilt of our bike.  If this value is 1, we'll hit max lean when the bike is leaned 100% (roughly 45 degree angle).  If it's 2,we'll hit max lean when the bike is only leaned 50%, and so on.")]
 	public float LeaningMultiplier = 1.0f;
 	
-	[Hovertip("This value determines how quickly we'll allow our rider's leaning pose to change.  So if the rider seems to be snapping to a new leaning pose, lower this value.  It will be multipliedby Time.deltaTime. Don't forget!")]
+	[Tooltip("This value determines how quickly we'll allow our rider's leaning pose to change.  So if the rider seems to be snapping to a new leaning pose, lower this value.  It will be multipliedby Time.deltaTime. Don't forget!")]
 	public float LeaningLerpMagnitude = 2.0f;
 	
 	int delayInputParameterResetForXUpdates = 0;

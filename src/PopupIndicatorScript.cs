@@ -3,9 +3,9 @@ using UnityEngine;
 public class PopupIndicatorScript : PimpedMonoBehaviour {
 
     Color StartingColor;
-    [Hovertip("The speed that the icon will slowly float up toward the sky.")]
+    [Tooltip("The speed that the icon will slowly float up toward the sky.")]
     public float FloatUpwardSpeed = 0.1f;
-    [Hovertip ("How quickly the text mesh will fade to completely transparent.")]
+    [Tooltip ("How quickly the text mesh will fade to completely transparent.")]
     public float FadeOutSpeed = 0.1f;
     float currentAlpha = 1.0f;
     public float floatDEBUG1;

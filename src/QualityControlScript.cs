@@ -4,13 +4,13 @@ using UnityEngine;
 public class QualityControlScript : PimpedMonoBehaviour
 {
 	//choose settings in the inspectort to turn these effects on and off.
-	[Hovertip("Enable/disable the depth of field scripts on our cameras")]
+	[Tooltip("Enable/disable the depth of field scripts on our cameras")]
 	public bool depthOfField = false;
-	[Hovertip("Enable/disable the motion blur scripts on our cameras")]
+	[Tooltip("Enable/disable the motion blur scripts on our cameras")]
 	public bool motionBlur = false;
-	[Hovertip("Enable/disable a bunch of graphical effects on our camera")]
+	[Tooltip("Enable/disable a bunch of graphical effects on our camera")]
 	public bool bloomLensFlareVignettingAndDirtiness = false;
-	[Hovertip("Enable/disable the global fog scripts on our camera(s).  This should be enabled in situations with low cameraDrawDistance.")]
+	[Tooltip("Enable/disable the global fog scripts on our camera(s).  This should be enabled in situations with low cameraDrawDistance.")]
 	public bool globalFog = false;
 	private ActorReferencesScript[] players;
 	[HideInInspector]
@@ -19,23 +19,23 @@ public class QualityControlScript : PimpedMonoBehaviour
 	[HideInInspector]
 	public int choiceIndexForAntiAliasing=0;
 	private int antiAliasingLevel = 0;
-	[Hovertip("The absolute draw distance on our camera(s).  Anything past this distance won't be drawn at all.  Also known as the far clipping plane.")]
+	[Tooltip("The absolute draw distance on our camera(s).  Anything past this distance won't be drawn at all.  Also known as the far clipping plane.")]
 	public float cameraDrawDistance = 2000.0f;
-	[Hovertip("This is the distance from the camera, where the global fog starts fading in.")]
+	[Tooltip("This is the distance from the camera, where the global fog starts fading in.")]
 	public float globalFogStartDistance = 300.0f;
-	[Hovertip("The degree that the fog opacity gets thicker, as it gets farther from our camera.  So a very low value means that the fog stays thin, even when it's far away")]
+	[Tooltip("The degree that the fog opacity gets thicker, as it gets farther from our camera.  So a very low value means that the fog stays thin, even when it's far away")]
 	public float globalFogDensity = 5.0f;
-	[Hovertip("The worldspace Y coordinate, from our camera, where the fog starts to fade in.")]
+	[Tooltip("The worldspace Y coordinate, from our camera, where the fog starts to fade in.")]
 	public float globalFogHeightFromCamera = 30.0f;
-	[Hovertip("How quickly the fog density reduces, as we move away from our globalFogHeightFromCamera, in the Y coordinate.")]
+	[Tooltip("How quickly the fog density reduces, as we move away from our globalFogHeightFromCamera, in the Y coordinate.")]
 	public float globalFogHeightDensityReduction = 50.0f;
-	[Hovertip("How far out, from our camera, that shadows will still be visible from")]
+	[Tooltip("How far out, from our camera, that shadows will still be visible from")]
 	public float shadowDistance = 300.0f;
-	[Hovertip("How far out, from our camera, that high resolution terrain textures will be used.  Beyond this distance,low resolution terrain textures will be used instead.")]
+	[Tooltip("How far out, from our camera, that high resolution terrain textures will be used.  Beyond this distance,low resolution terrain textures will be used instead.")]
 	public float terrainBaseMapDistance = 1000.0f;
-	[Hovertip("How far out, from our camera, that terrain 'details' will be drawn.  Not sure what terrain details are, but apparentlythey're separate from trees.")]
+	[Tooltip("How far out, from our camera, that terrain 'details' will be drawn.  Not sure what terrain details are, but apparentlythey're separate from trees.")]
 	public float terrainDetailsDistance = 80.0f;
-	[Hovertip ("How far out, from our camera, that terrain trees will be meshes, rather than billboards.")]
+	[Tooltip ("How far out, from our camera, that terrain trees will be meshes, rather than billboards.")]
 	public float terrainTreeUseBillboardDistance  =50.0f;
 	private Resolution initResolution;
 

@@ -15,7 +15,7 @@ public class RROverseerScript : PimpedMonoBehaviour
 {
 	
 	
-	[Hovertip("Whether or not we should load levels from the overseer")] public bool shouldWeUseTheOverseer;
+	[Tooltip("Whether or not we should load levels from the overseer")] public bool shouldWeUseTheOverseer;
 
     public bool firstRun = true;
 
@@ -41,13 +41,13 @@ public class RROverseerScript : PimpedMonoBehaviour
 	
 
     //This tracks how many players are currently active in the scene.  Used for determining scene restarts.
-	[Hovertip("This tracks how many players are currently active in the scene.  Used for determining scene restarts.")] public int activePlayers = 1;
+	[Tooltip("This tracks how many players are currently active in the scene.  Used for determining scene restarts.")] public int activePlayers = 1;
     string graphicsQuality = string.Empty;
     GameObject killEnemiesMission;
     GameObject raceMission;
 
 
-    [Hovertip("Our alpha build has 10 or so levels.  This represents the level that we'll start on when we hit Play")]
+    [Tooltip("Our alpha build has 10 or so levels.  This represents the level that we'll start on when we hit Play")]
     public int alphaBuildLevel = 1;
 
 
@@ -165,7 +165,7 @@ public class RROverseerScript : PimpedMonoBehaviour
 
     public MissionScript currentMissionPlaying;
 
-    [Hovertip("used to show the control selection gui when the game first loads")]
+    [Tooltip("used to show the control selection gui when the game first loads")]
     public bool firstTimeShowingPauseMenu = true; //used to show the control selection gui when the game first loads
 
     private string[] DetermineConnectedInputDevices()

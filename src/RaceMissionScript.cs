@@ -8,24 +8,24 @@ using UnityEngine;
 /// </summary>
 public class RaceMissionScript : MissionScript
 {
-    [Hovertip("The triggerbox we'll use to determine when a rider has crossed the finish line")]
+    [Tooltip("The triggerbox we'll use to determine when a rider has crossed the finish line")]
     public FinishLineRaceScript raceFinishLineZone = null; //the trigger volume that the player has to ride through to indicate that they've finished the race
 
-    [Hovertip("A list of actors who are actually participating in the race (get a racing position).  So mission actors like cops woulnd't be included in this.")]
+    [Tooltip("A list of actors who are actually participating in the race (get a racing position).  So mission actors like cops woulnd't be included in this.")]
     public List<AIBikeController> ActorsInTheRace = new List<AIBikeController>(); //the actors racing eachother
 
-    [Hovertip("This GUI element will hold the data for diplaying the message that the race is over")]
+    [Tooltip("This GUI element will hold the data for diplaying the message that the race is over")]
     public SimpleGUITextString raceFinishedGUITextTop = null; //the gui text structure we'll use
-    [Hovertip("This GUI element will hold the data for diplaying a player's score")]
+    [Tooltip("This GUI element will hold the data for diplaying a player's score")]
     public SimpleGUITextString raceFinishedGUITextBottom = null; //the gui text structure we'll use
 
-    [Hovertip("This GUI element will hold a series of images, based on the racer's position in the race.")]
+    [Tooltip("This GUI element will hold a series of images, based on the racer's position in the race.")]
     public SimpleGUITexture racePositionGUITexture = null; //the gui texture we'll use to display a racer's place in the race
-    [Hovertip("The images that will go into the 2d texture slot of racePositionGUITexture")]
+    [Tooltip("The images that will go into the 2d texture slot of racePositionGUITexture")]
     public Texture2D[] racePositionTextures;    //the different 2d images that will go in our racePositioNTexture place, based on the racer's place.
     private int highScore = 0;                  //just some high score variable I put here as a warning, to maintain this highscore by keeping track of the final scores of players. 
 
-    [Hovertip("How long we wait after the start of the scene, until we display player positions in the race")]
+    [Tooltip("How long we wait after the start of the scene, until we display player positions in the race")]
     public float WaitTillDisplayRacerPositions = 5f;
     private bool displayCurrentRacerPlacesInRace = false;   //whether we're currently diplaying what place in the race every player is in.  Usually the game does this once
         //every player's starting position is determined. 

@@ -4,7 +4,7 @@ using UnityEngine;
 //ragdoll (thrown off: he leaves the bike with its velocity, limp, and his weapon falls from his hand).
 public class RagDollControlScript : PimpedMonoBehaviour {
 	
-	[Hovertip("The rigidbodies of the ragdoll's bones (pelvis, spine, head, arms, legs).  They're kinematic while the rider rides, and fall freely when he's thrown off.")]
+	[Tooltip("The rigidbodies of the ragdoll's bones (pelvis, spine, head, arms, legs).  They're kinematic while the rider rides, and fall freely when he's thrown off.")]
 	public Rigidbody[] ragDollRigidbodies;
 	
 	private Rigidbody bikeRigidbody;

@@ -2,28 +2,28 @@ using UnityEngine;
 
 public class RiderAttributesScript : PimpedMonoBehaviour {
 	
-	[Hovertip("The attach point of the left-handed weapon.  The left handed weapon will become its child.")]
+	[Tooltip("The attach point of the left-handed weapon.  The left handed weapon will become its child.")]
 	public Transform LeftHandWeaponAttach;
 
-	[Hovertip("The attach point of the right-handed weapon.  The right handed weapon will become its child.")]
+	[Tooltip("The attach point of the right-handed weapon.  The right handed weapon will become its child.")]
 	public Transform RightHandWeaponAttach;
 	
-	[Hovertip("The collider on the left foot that's activated when we activate a kick attack.")]
+	[Tooltip("The collider on the left foot that's activated when we activate a kick attack.")]
 	public Collider LeftKickCollider;
 	
-	[Hovertip("The collider on the right foot that's activated when we activate a kick attack.")]
+	[Tooltip("The collider on the right foot that's activated when we activate a kick attack.")]
 	public Collider RightKickCollider;
 	
-	[Hovertip("The attach point for helmets.  The helmet our rider is wearing will become this object's child.")]
+	[Tooltip("The attach point for helmets.  The helmet our rider is wearing will become this object's child.")]
 	public Transform HelmetAttach;
 	
-	[Hovertip("This represents the tip of our gun.  Guns are always held in the right hand.")]
+	[Tooltip("This represents the tip of our gun.  Guns are always held in the right hand.")]
 	public Transform GunWeaponLineOfFireOrigin;
 	
-	[Hovertip("This is the main body collider used for allowing our rider to take damage from bullets and melee weapons.  It is NOT involved in ragdolling.")]
+	[Tooltip("This is the main body collider used for allowing our rider to take damage from bullets and melee weapons.  It is NOT involved in ragdolling.")]
 	public Collider mainBodyCollider;
 	
-	[Hovertip("This is the head collider used for allowing our rider to take damage from bullets and melee weapons in the head (when not wearing a helmet).  It is NOT involved in ragdolling.")]
+	[Tooltip("This is the head collider used for allowing our rider to take damage from bullets and melee weapons in the head (when not wearing a helmet).  It is NOT involved in ragdolling.")]
 	public Collider mainHeadCollider;
 	
 	

@@ -5,7 +5,7 @@ public class RiderMakerScript : PimpedMonoBehaviour
 {
 	GameObject fbxToTurnIntoRider;
 	
-	[Hovertip("The skeletal system with all our ragdoll stuff and other objects.  We'll copy all of this stuff over to the new character that we base on our fbx.")]
+	[Tooltip("The skeletal system with all our ragdoll stuff and other objects.  We'll copy all of this stuff over to the new character that we base on our fbx.")]
 	public GameObject originalRootSkeleton;
 	
 	public GameObject MakeNewRider(GameObject newRiderFbx)

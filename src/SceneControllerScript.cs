@@ -12,17 +12,17 @@ public class SceneControllerScript : PimpedMonoBehaviour
 
     public static SceneControllerScript sceneControllerScript;
 
-    [Hovertip("Turn off to disable music")]
+    [Tooltip("Turn off to disable music")]
     public bool musicOn;
 	
-	[Hovertip(" SAM this variable shouldn't be public. Find a way to do a get set method so it doesn't appear in the inspector. ")]
+	[Tooltip(" SAM this variable shouldn't be public. Find a way to do a get set method so it doesn't appear in the inspector. ")]
 	public bool playHasStarted=true;
 	
 
-    [Hovertip("When the RROverseer moves from scene to scene, it will look to the GameController for a list of possible missions in each scene")]
+    [Tooltip("When the RROverseer moves from scene to scene, it will look to the GameController for a list of possible missions in each scene")]
     public MissionScript[] AllMissionsInScene;
 
-    [Hovertip("List of all entities (AI and player controlled) whose relative position we'll want to keep track of.  Used extensively for AI algorithms.  At runtime, the overseer will add other actors based on the current mission that's playing.")]
+    [Tooltip("List of all entities (AI and player controlled) whose relative position we'll want to keep track of.  Used extensively for AI algorithms.  At runtime, the overseer will add other actors based on the current mission that's playing.")]
     public List<ActorReferencesScript> AllMotorcycleRiders;
 
     public List<AIBikeController> AllMotorcycleRidersAIScripts;
@@ -31,7 +31,7 @@ public class SceneControllerScript : PimpedMonoBehaviour
     [HideInInspector]
     public List<ActorReferencesScript> playerActors;
 
-    [Hovertip("The dimensions for our rear-view mirror rectangle windows.  Note: These dimensions will change based on how we splitup the screen for splitscreen mode. X = x position of upper left corner (0-1), Y = y position of upper left corner (0-1), W = percentage of the camera width (0-1), H = percentage of the camera width (0-1)")]
+    [Tooltip("The dimensions for our rear-view mirror rectangle windows.  Note: These dimensions will change based on how we splitup the screen for splitscreen mode. X = x position of upper left corner (0-1), Y = y position of upper left corner (0-1), W = percentage of the camera width (0-1), H = percentage of the camera width (0-1)")]
     public Rect RearViewMirrorStandardDimensions;
 
     Camera playerOneCamera, playerTwoCamera, playerThreeCamera, playerFourCamera;
@@ -40,10 +40,10 @@ public class SceneControllerScript : PimpedMonoBehaviour
 
     string currentSceneDEBUG;
 
-    [Hovertip("If this is true, AI actors will have their current AI state display above their heads.  This is for debug purposes only")]
+    [Tooltip("If this is true, AI actors will have their current AI state display above their heads.  This is for debug purposes only")]
     public bool showAIStatesDEBUG;
 
-    [Hovertip("If this is true, in the editor, we'll see a line drawn from an AI to the actor that he's currently trying to match speeds with.  For debug purposes only.")]
+    [Tooltip("If this is true, in the editor, we'll see a line drawn from an AI to the actor that he's currently trying to match speeds with.  For debug purposes only.")]
     public bool showAIMagnetingDEBUG;
 
     [HideInInspector]
@@ -56,7 +56,7 @@ public class SceneControllerScript : PimpedMonoBehaviour
     [HideInInspector]
     public bool bCurrentlyInSplitscreen;
 
-    [Hovertip("Where, in the scene, our bikes will be repositioned if we press the 'R' key.  Just a little thing for game testing.")]
+    [Tooltip("Where, in the scene, our bikes will be repositioned if we press the 'R' key.  Just a little thing for game testing.")]
     public Transform resetPositionDEBUG;
 
     int currentSpawnPointIndex;
@@ -67,19 +67,19 @@ public class SceneControllerScript : PimpedMonoBehaviour
 
     float initFixedDeltaTimeDEBUG;
 
-    [Hovertip("The overseer object will choose a track from this list, at random, when it loads a level")]
+    [Tooltip("The overseer object will choose a track from this list, at random, when it loads a level")]
     public GameObject[] musicTracks;
 
-    [Hovertip("Ignore this for now.  Does something related to online code.")]
+    [Tooltip("Ignore this for now.  Does something related to online code.")]
     public GameObject[] bikeOnlineSpawnPoints;
 
-    [Hovertip("Ignore this for now")]
+    [Tooltip("Ignore this for now")]
     public bool isServer;
 
-    [Hovertip("Ignore this for now")]
+    [Tooltip("Ignore this for now")]
     public bool isOnlineGame;
     
-    [Hovertip("This is only used in code")]
+    [Tooltip("This is only used in code")]
     public bool isThisTheFirstRun;
 
     int DEBUGnumberOfSetupMethodCalls = 0;

@@ -3,10 +3,10 @@ using System.Collections;
 
 public class SpawnerScript : PimpedMonoBehaviour
 {
-	[Hovertip("Objects in the scene that we want to deactivate at startup and then reactivate a the player enters a triggerbox")]
+	[Tooltip("Objects in the scene that we want to deactivate at startup and then reactivate a the player enters a triggerbox")]
 	public GameObject[] objectsToSpawn;
 	
-	[Hovertip("How long we wait, after startup, to deactivate the objects that we're going to 'spawn'.  Usually you'll just want this to be 0.  That said, we'll keep the actor activatedfor at least the first frame.")]
+	[Tooltip("How long we wait, after startup, to deactivate the objects that we're going to 'spawn'.  Usually you'll just want this to be 0.  That said, we'll keep the actor activatedfor at least the first frame.")]
 	public float TimeUntilInitialDeactivateAfterFirstFrame;
 	
 	void Start() 

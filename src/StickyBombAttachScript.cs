@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StickyBombAttachScript : PimpedMonoBehaviour {
 	
-	[HovertipAttribute("When C4 attaches, it should take on the position and rotation of this transform.")]
+	[TooltipAttribute("When C4 attaches, it should take on the position and rotation of this transform.")]
 	public Transform AttachTransform;
 	
 	

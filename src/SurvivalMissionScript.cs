@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class SurvivalMissionScript : MissionScript
 {
-	[Hovertip("The triggerbox we'll use to determine when our player has finished the mission")]
+	[Tooltip("The triggerbox we'll use to determine when our player has finished the mission")]
 	public MissionEndZoneScript playerEscapeZone;
 
-	[Hovertip("This GUI element will hold the data for diplaying the message that the player has reached the escape zone.")]
+	[Tooltip("This GUI element will hold the data for diplaying the message that the player has reached the escape zone.")]
 	public SimpleGUITextString survivalMissionWinGUIString;
-	[Hovertip("The message thats displays when the mission ends in a win condition")]
+	[Tooltip("The message thats displays when the mission ends in a win condition")]
 	public string MissionWinText;
 	
 	bool displayMissionEndMessage = false;

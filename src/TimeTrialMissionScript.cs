@@ -5,17 +5,17 @@ using UnityEngine;
 //out wins and the game goes on to the next level; if it runs out first, the mission is failed and the level restarts.
 public class TimeTrialMissionScript : MissionScript {
 	
-	[Hovertip("The GUI Element style for the message thats displays when the mission ends, win or lose")]
+	[Tooltip("The GUI Element style for the message thats displays when the mission ends, win or lose")]
 	public SimpleGUITextString endMissionGUIString;
-	[Hovertip("The message thats displays when the finish line is reached in time")]
+	[Tooltip("The message thats displays when the finish line is reached in time")]
 	public string MissionWinText;
-	[Hovertip("The message thats displays when the time runs out before the finish line is reached")]
+	[Tooltip("The message thats displays when the time runs out before the finish line is reached")]
 	public string MissionFailText;
 	
-	[Hovertip("The GUI Element style for the amount of time left on the clock before the mission ends.")]
+	[Tooltip("The GUI Element style for the amount of time left on the clock before the mission ends.")]
 	public SimpleGUITextString timeClockGUIString;
 	
-	[Hovertip("How long the player has to reach the finish line before he fails the mission.")]
+	[Tooltip("How long the player has to reach the finish line before he fails the mission.")]
 	public float MissionDuration = 60;
 	
 	float timeLeftInMission;

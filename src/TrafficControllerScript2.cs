@@ -34,22 +34,22 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
 
     public ParticleSystem CarStormCloudEffect;
     public bool keepCarCollidersOnWhenFarFromPlayerDebug = false;
-    [Hovertip("how much traffic the race will have Note: this is currently all or none basically.  None will spawn no vehicles and all of the other enum settings spawn the exact same number and frequency of vehicles")]
+    [Tooltip("how much traffic the race will have Note: this is currently all or none basically.  None will spawn no vehicles and all of the other enum settings spawn the exact same number and frequency of vehicles")]
     public TrafficDensity trafficDensity;
     public TrafficDirection trafficDirection = TrafficDirection.AllOncoming;
-    [Hovertip("Are we raining cars?")]
+    [Tooltip("Are we raining cars?")]
     public bool isCarRainModeOn = false;
 
     public bool doVehiclesTargetThePlayer = false;
 
-    [Hovertip("What vehicles will be spawnable in the scene.")]
+    [Tooltip("What vehicles will be spawnable in the scene.")]
     public GameObject[] vehiclesPool;//this is an erray of prefabs that we can instantiate in the scene.
-    [Hovertip("each index of this connects to the corresponding index in the vehiclesPool, to tell how many vehicles of that type to put in the pool.")]
+    [Tooltip("each index of this connects to the corresponding index in the vehiclesPool, to tell how many vehicles of that type to put in the pool.")]
     public int[] vehiclesPoolCount;
 
-    [Hovertip("Array of invisible gameobjects that should be placed in the center of the lanes on the right side of the road's center (if we only have 1 left and right lane, you only need one element here.  The invisible object should be placed between the first and second pathfindingNodes of the road. The purpose is to let our right lane vehicles know where to be spawned.")]
+    [Tooltip("Array of invisible gameobjects that should be placed in the center of the lanes on the right side of the road's center (if we only have 1 left and right lane, you only need one element here.  The invisible object should be placed between the first and second pathfindingNodes of the road. The purpose is to let our right lane vehicles know where to be spawned.")]
     public GameObject[] rightSideLanePositions;
-    [Hovertip("Array of invisible gameobjects that should be placed in the center of the lanes on the left side of the road's center (if we only have 1 left and right lane, you only need one element here.  The invisible object should be placed between the first and second pathfindingNodes of the road. The purpose is to let our left lane vehicles know where to be spawned.")]
+    [Tooltip("Array of invisible gameobjects that should be placed in the center of the lanes on the left side of the road's center (if we only have 1 left and right lane, you only need one element here.  The invisible object should be placed between the first and second pathfindingNodes of the road. The purpose is to let our left lane vehicles know where to be spawned.")]
     public GameObject[] leftSideLanePositions;
 
     roadNodeDistances[] roadNodeInfo;

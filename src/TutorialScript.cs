@@ -11,7 +11,7 @@ using System.Collections;
 /// </summary>
 public class TutorialScript : PimpedMonoBehaviour
 {
-    [HovertipAttribute("Our tutorial messages will be displayed with this font, this screen position,etc")]
+    [TooltipAttribute("Our tutorial messages will be displayed with this font, this screen position,etc")]
     public SimpleGUITextString tutorialMessageFormat = null; //where on the screen our text will display, and the font it will display in if it is text
 
     //the actorReferences for each person that's playing the game.  We need this to determine what inputs there are associated with
@@ -30,7 +30,7 @@ public class TutorialScript : PimpedMonoBehaviour
         public SimpleGUITexture tutorialImage = null;   //the simple gui texture that will display this message. Can either be this, or text
     }
 
-    [HovertipAttribute("List of built-in tutorial messages that the game will display")]
+    [TooltipAttribute("List of built-in tutorial messages that the game will display")]
     public TutorialMsg[] builtInTutorialMessages = null; //our tutorial messages that will get read and displayed in runtime
 
     //what messages should be displayed during a certain time in the tutorial scene

@@ -7,11 +7,11 @@ using Pathfinding;
 //it off the track.
 public class UnityCarAIControlScript : PimpedMonoBehaviour {
 	
-	[Hovertip("The car's controller, which this script drives.")]
+	[Tooltip("The car's controller, which this script drives.")]
 	public CarController carControl;
-	[Hovertip("The car's root transform.")]
+	[Tooltip("The car's root transform.")]
 	public Transform carTransform;
-	[Hovertip("The car's rigidbody.")]
+	[Tooltip("The car's rigidbody.")]
 	public Rigidbody carRigidbody;
 	
 	[HideInInspector]

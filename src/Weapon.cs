@@ -2,34 +2,34 @@ using UnityEngine;
 public abstract class Weapon : PimpedMonoBehaviour {
 	
 	#region Variable Delarations	
-	[Hovertip("we'll use this to see if a weapon is already in our inventory, and for other reasons I'm sure.")]
+	[Tooltip("we'll use this to see if a weapon is already in our inventory, and for other reasons I'm sure.")]
 	public string weaponName;
 	
-	[Hovertip("The icon that will appear in our HUD, to show that this weapon is currently in the hands of the player.")]
+	[Tooltip("The icon that will appear in our HUD, to show that this weapon is currently in the hands of the player.")]
 	public Texture2D GUIIconSelected;
-	[Hovertip("The icon that will appear in our HUD, to show that this weapon is currently in our inventory but isn't selected.")]
+	[Tooltip("The icon that will appear in our HUD, to show that this weapon is currently in our inventory but isn't selected.")]
 	public Texture2D GUIIconUnselected;
 	
-	[Hovertip("The actual 3d model that will be held in the player's hand.")]
+	[Tooltip("The actual 3d model that will be held in the player's hand.")]
 	public GameObject PhysicalWeaponObject;
 	
-	[Hovertip("The collider that will be activated when the physical weapon object is dropped on the ground, when the rider is knocked off his bike.")]
+	[Tooltip("The collider that will be activated when the physical weapon object is dropped on the ground, when the rider is knocked off his bike.")]
 	public Collider PhysicalWeaponDroppedCollider;
-	[Hovertip("The rigidbody that will be set to nonkinematic when the physical weapon object is dropped on the ground, when the rider is knocked off his bike.")]
+	[Tooltip("The rigidbody that will be set to nonkinematic when the physical weapon object is dropped on the ground, when the rider is knocked off his bike.")]
 	public Rigidbody PhysicalWeaponDroppedRigidbody;
 
-	[Hovertip("The sound that plays when we select the weapon from our inventory")]
+	[Tooltip("The sound that plays when we select the weapon from our inventory")]
 	public AudioSource WeaponSelectedAudioSource;
 	
-	[Hovertip("If this is true, a player's rearview mirror will automatically popup when this weapon is selected")]
+	[Tooltip("If this is true, a player's rearview mirror will automatically popup when this weapon is selected")]
 	public bool autoRearViewMirror = false;
 	
 	protected GameObject ownerCombatObject;
 	
-	[Hovertip("The collider that our weapon will use for deflections on the left side")]
+	[Tooltip("The collider that our weapon will use for deflections on the left side")]
 	public Collider leftSideDeflectCollider;
 	
-	[Hovertip("The collider that our weapon will use for deflections on the right side")]
+	[Tooltip("The collider that our weapon will use for deflections on the right side")]
 	public Collider rightSideDeflectCollider;
 	
 	#endregion Variable Declarations

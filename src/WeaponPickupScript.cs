@@ -4,7 +4,7 @@ public class WeaponPickupScript : PimpedMonoBehaviour{
 
     public bool boolDEBUG1 = false;   //just for debuggin purposes.
 
-    [Hovertip("The weapon that the player will acquire when he touches this object")]
+    [Tooltip("The weapon that the player will acquire when he touches this object")]
     public Weapon AssociatedWeapon = null; //hold on we'll take a peak at that variable you set
 
 	// Use this for initialization

@@ -16,10 +16,10 @@ public class WeaponSelectionScript : PimpedMonoBehaviour
     
     
     #region Weapon Variables
-	[Hovertip("When weapons are instantiated, they'll be here.  Their child trigger boxes will therefore be in the correct location for doing melee attacks.")]
+	[Tooltip("When weapons are instantiated, they'll be here.  Their child trigger boxes will therefore be in the correct location for doing melee attacks.")]
 	public Transform weaponStandardTransform;
 	
-	[Hovertip("The 3 weapon slots located on screen, which represent our currently possessed weapons.  0 = left weapon, 1 = up weapon, = 2 = right weapon.")]
+	[Tooltip("The 3 weapon slots located on screen, which represent our currently possessed weapons.  0 = left weapon, 1 = up weapon, = 2 = right weapon.")]
 	public Weapon[] weaponInventory = new Weapon[3];
 	
 	
@@ -55,7 +55,7 @@ public class WeaponSelectionScript : PimpedMonoBehaviour
 	
 	private bool rightWeaponButtonPressInitiated = false;
 	
-	[Hovertip("how long we have to hold one of the dpad buttons down before our player drops the weapon in the corresponding slot.")]
+	[Tooltip("how long we have to hold one of the dpad buttons down before our player drops the weapon in the corresponding slot.")]
 	public float ButtonHoldTimeTilWeaponDrop = 0.9f;	//how long we have to hold one of the dpad buttons down before our player drops the weapon in the corresponding slot.
 	private float momentButtonWasPressed;	//the moment the button was pressed - to calculate button press duration
 	
@@ -66,7 +66,7 @@ public class WeaponSelectionScript : PimpedMonoBehaviour
 	private float KnockWeaponUpOnDisarmForce = 6.0f;
 	private float PhysicalWeaponDropSpinTorque = 10f;
 
-	[Hovertip("How long our GUI message informing the player that he's acquired a weapon, will display")]
+	[Tooltip("How long our GUI message informing the player that he's acquired a weapon, will display")]
     public float TimeToDisplayWpnAcquiredGUIMessageFor = 4.0f;	//during this time we have a message we need to display to our gui, saying we've acquired a weapon.
 	#endregion Variable Declarations
 	

@@ -12,14 +12,14 @@ using System.Collections;
 /// </summary>
 public class WeaponTrailControlScript : PimpedMonoBehaviour {
 
-    [Hovertip("The weapontrail object associated with this weapon.")]
+    [Tooltip("The weapontrail object associated with this weapon.")]
     public WeaponTrail myWeaponTrail;   //the weapon trail object that will actually be going through the motions of creating a trail. 
 
     Transform myActorForTrailToFollow = null; //the actor we're attached to
 
     bool drawTrail = false; //whether we should draw the trail meesh in question
 
-    [Hovertip("How long an individual section of our trail mesh will last before disappearing.")]
+    [Tooltip("How long an individual section of our trail mesh will last before disappearing.")]
     public float TrailSectionLifetime = 0.2f; //how long an individual piece of our trail mesh will last. 
  
     bool freeStanding = true;   //a placeholder variable to indicate whether we should use the 'followActor' update list, or just have us on the standalone update

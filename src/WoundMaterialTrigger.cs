@@ -4,13 +4,13 @@ using UnityEngine;
 //A blade leaves a cut, a bullet a bullet wound, a blunt weapon a bruise.  If we have no wound for that kind of weapon, nothing changes.
 public class WoundMaterialTrigger : PimpedMonoBehaviour {
 	
-	[Hovertip("The renderer of the body part that shows the wound (the collider itself usually has no renderer).")]
+	[Tooltip("The renderer of the body part that shows the wound (the collider itself usually has no renderer).")]
 	public Renderer woundedRenderer;
-	[Hovertip("The material the body part gets when a blunt weapon (bat, police baton, wooden weapon) hits it.  Leave blank for no wound.")]
+	[Tooltip("The material the body part gets when a blunt weapon (bat, police baton, wooden weapon) hits it.  Leave blank for no wound.")]
 	public Material bruiseWoundMaterial;
-	[Hovertip("The material the body part gets when a sharp weapon (sword, spear...) hits it.  Leave blank for no wound.")]
+	[Tooltip("The material the body part gets when a sharp weapon (sword, spear...) hits it.  Leave blank for no wound.")]
 	public Material cutWoundMaterial;
-	[Hovertip("The material the body part gets when a bullet hits it.  Leave blank for no wound.")]
+	[Tooltip("The material the body part gets when a bullet hits it.  Leave blank for no wound.")]
 	public Material bulletWoundMaterial;
 	
 	public void TriggerWoundMaterial(TAGSubstance substanceOfWeapon) {

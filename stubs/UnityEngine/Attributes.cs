@@ -12,4 +12,15 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute
     {
     }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public readonly string tooltip;
+
+        public TooltipAttribute(string tooltip)
+        {
+            this.tooltip = tooltip;
+        }
+    }
 }
