@@ -129,85 +129,85 @@ public class RiderMakerScript : PimpedMonoBehaviour
 		
 		Component[] riderFbxComponents = fbxToTurnIntoRider.GetComponentsInChildren<Component>();
 		
-		foreach (Component x in riderFbxComponents)
+		foreach (Component component in riderFbxComponents)
 		{
-			FieldInfo[] fields = x.GetType().GetFields();
-			PropertyInfo[] properties = x.GetType().GetProperties();
+			FieldInfo[] fields = component.GetType().GetFields();
+			PropertyInfo[] properties = component.GetType().GetProperties();
 			
-			foreach (FieldInfo y in fields)
+			foreach (FieldInfo field in fields)
 			{
-				System.Type yy = y.FieldType;
-				if (yy.IsSubclassOf(typeof(Component)) || yy.IsSubclassOf(typeof(Behaviour)))
+				System.Type fieldType = field.FieldType;
+				if (fieldType.IsSubclassOf(typeof(Component)) || fieldType.IsSubclassOf(typeof(Behaviour)))
 				{
-					if (y.GetValue(x) as Component != null)
+					if (field.GetValue(component) as Component != null)
 					{
-						string objectName = (y.GetValue(x) as Component).gameObject.name;
+						string objectName = (field.GetValue(component) as Component).gameObject.name;
 				
 						int index = RRStaticFunctions.FindIndexOfValueInArray(fbxNames, objectName);
 				
 						if (index != -1)
 						{
-							y.SetValue(x, fbxTransforms[index].GetComponent(yy));
+							field.SetValue(component, fbxTransforms[index].GetComponent(fieldType));
 					
 						}
 						else if (objectName == gameObject.name)//HACK!
 						{
-							y.SetValue(x, fbxToTurnIntoRider.GetComponent(yy));
+							field.SetValue(component, fbxToTurnIntoRider.GetComponent(fieldType));
 					
 						}
 					}
 				}
-				else if (yy.BaseType == typeof(System.Array))
+				else if (fieldType.BaseType == typeof(System.Array))
 				{
-					System.Array yyy = (System.Array)y.GetValue(x);
-					if (yyy != null && yyy.Length > 0)
+					System.Array array = (System.Array)field.GetValue(component);
+					if (array != null && array.Length > 0)
 					{
-						System.Type yyyy = yy.GetElementType();
+						System.Type elementType = fieldType.GetElementType();
 				
-						if (yyyy.IsSubclassOf(typeof(Component)) || yyyy.IsSubclassOf(typeof(Behaviour)))
+						if (elementType.IsSubclassOf(typeof(Component)) || elementType.IsSubclassOf(typeof(Behaviour)))
 						{
-							for (int i = 0; i < yyy.Length; i++)
+							for (int i = 0; i < array.Length; i++)
 							{
-								if (yyy.GetValue(i) != null)
+								if (array.GetValue(i) != null)
 								{
-									string objectName = (yyy.GetValue(i) as Component).gameObject.name;
+									string objectName = (array.GetValue(i) as Component).gameObject.name;
 						
 									int index = 
 										RRStaticFunctions.FindIndexOfValueInArray(fbxNames, objectName);
 						
 									if (index != -1)
 									{
-										yyy.SetValue(fbxTransforms[index].GetComponent(yyyy), i);
+										array.SetValue(fbxTransforms[index].GetComponent(elementType), i);
 									}
 								}
 							}
 					
-							y.SetValue(x, yyy);
+							field.SetValue(component, array);
 						}
 					}
 				}
 			}
 			
-			foreach (PropertyInfo y in properties)
+			foreach (PropertyInfo property in properties)
 			{	
-				System.Type yy = y.PropertyType;
+				System.Type propertyType = property.PropertyType;
 				
-				if (yy.IsSubclassOf(typeof(Component)) && y.GetValue(x,null) as Component != null)
+				if (propertyType.IsSubclassOf(typeof(Component)) && property.GetValue(component,null) as Component != null)
 				{
-					string objectName = (y.GetValue(x,null) as Component).gameObject.name;
+					string objectName = (property.GetValue(component,null) as Component).gameObject.name;
 				
 					int index = RRStaticFunctions.FindIndexOfValueInArray(fbxNames, objectName);
 			
 					if (index != -1)
 					{
-						if (y.GetSetMethod() != null)
+						if (property.GetSetMethod() != null)
 						{
-							y.SetValue(x, fbxTransforms[index].GetComponent(yy), null);
+							property.SetValue(component, fbxTransforms[index].GetComponent(propertyType), null);
 						}
 					}
-					else if (objectName == gameObject.name && y.GetSetMethod() != null)//HACK!
+					else if (objectName == gameObject.name && property.GetSetMethod() != null)//HACK!
 					{
-						y.SetValue(x, fbxToTurnIntoRider.GetComponent(yy), null);
+						property.SetValue(component, fbxToTurnIntoRider.GetComponent(propertyType), null);
 					}
 				}
 			}
@@ -226,85 +226,85 @@ public class RiderMakerScript : PimpedMonoBehaviour
 		
 		Component[] riderFbxComponents = fbxToTurnIntoRider.GetComponentsInChildren<Component>();
 		
-		foreach (Component x in riderFbxComponents)
+		foreach (Component component in riderFbxComponents)
 		{
-			FieldInfo[] fields = x.GetType().GetFields();
-			PropertyInfo[] properties = x.GetType().GetProperties();
+			FieldInfo[] fields = component.GetType().GetFields();
+			PropertyInfo[] properties = component.GetType().GetProperties();
 			
-			foreach (FieldInfo y in fields)
+			foreach (FieldInfo field in fields)
 			{
-				System.Type yy = y.FieldType;
-				if (yy == typeof(GameObject))
+				System.Type fieldType = field.FieldType;
+				if (fieldType == typeof(GameObject))
 				{
-					if ((y.GetValue(x) as GameObject) != null)
+					if ((field.GetValue(component) as GameObject) != null)
 					{
-						string objectName = (y.GetValue(x) as GameObject).name;
+						string objectName = (field.GetValue(component) as GameObject).name;
 				
 						int index = RRStaticFunctions.FindIndexOfValueInArray(fbxNames, objectName);
 				
 						if (index != -1)
 						{
-							y.SetValue(x, fbxTransforms[index].gameObject);
+							field.SetValue(component, fbxTransforms[index].gameObject);
 					
 						}
 						else if (objectName == gameObject.name)//HACK!
 						{
-							y.SetValue(x, fbxToTurnIntoRider.gameObject);
+							field.SetValue(component, fbxToTurnIntoRider.gameObject);
 					
 						}
 					}
 				}
-				else if (yy.BaseType == typeof(System.Array))
+				else if (fieldType.BaseType == typeof(System.Array))
 				{
-					System.Array yyy = (System.Array)y.GetValue(x);
-					if (yyy != null && yyy.Length > 0)
+					System.Array array = (System.Array)field.GetValue(component);
+					if (array != null && array.Length > 0)
 					{
-						System.Type yyyy = yy.GetElementType();
+						System.Type elementType = fieldType.GetElementType();
 				
-						if (yyyy == typeof(GameObject))
+						if (elementType == typeof(GameObject))
 						{
-							for (int i = 0; i < yyy.Length; i++)
+							for (int i = 0; i < array.Length; i++)
 							{
-								if (yyy.GetValue(i) != null)
+								if (array.GetValue(i) != null)
 								{
-									string objectName = (yyy.GetValue(i) as GameObject).name;
+									string objectName = (array.GetValue(i) as GameObject).name;
 						
 									int index = 
 										RRStaticFunctions.FindIndexOfValueInArray(fbxNames, objectName);
 						
 									if (index != -1)
 									{
-										yyy.SetValue(fbxTransforms[index].gameObject, i);
+										array.SetValue(fbxTransforms[index].gameObject, i);
 									}
 								}
 							}
 					
-							y.SetValue(x, yyy);
+							field.SetValue(component, array);
 						}
 					}
 				}
 			}
 			
-			foreach (PropertyInfo y in properties)
+			foreach (PropertyInfo property in properties)
 			{	
-				System.Type yy = y.PropertyType;
+				System.Type propertyType = property.PropertyType;
 				
-				if (yy == typeof(GameObject) && y.GetValue(x,null) as GameObject != null)
+				if (propertyType == typeof(GameObject) && property.GetValue(component,null) as GameObject != null)
 				{
-					string objectName = (y.GetValue(x,null) as GameObject).name;
+					string objectName = (property.GetValue(component,null) as GameObject).name;
 				
 					int index = RRStaticFunctions.FindIndexOfValueInArray(fbxNames, objectName);
 			
 					if (index != -1)
 					{
-						if (y.GetSetMethod() != null)
+						if (property.GetSetMethod() != null)
 						{
-							y.SetValue(x, fbxTransforms[index].gameObject, null);
+							property.SetValue(component, fbxTransforms[index].gameObject, null);
 						}
 					}
-					else if (objectName == gameObject.name && y.GetSetMethod() != null)//HACK!
+					else if (objectName == gameObject.name && property.GetSetMethod() != null)//HACK!
 					{
-						y.SetValue(x, fbxToTurnIntoRider, null);
+						property.SetValue(component, fbxToTurnIntoRider, null);
 					}
 				}
 			}
@@ -339,10 +339,7 @@ public class RiderMakerScript : PimpedMonoBehaviour
 							(originalComponents[i] as Animator).StartPlayback();
 						}
 						
-						System.Object tempObjectHolder = 
-							property.GetValue(originalComponents[i], null);
-			
-						property.SetValue(copy, tempObjectHolder, null);
+						property.SetValue(copy, property.GetValue(originalComponents[i], null), null);
 					}
 				}
 			}
