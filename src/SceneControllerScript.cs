@@ -208,7 +208,7 @@ public class SceneControllerScript : PimpedMonoBehaviour
         }
 		StartupActors();
 		
-		if ((bool)TrafficControllerScript2.trafficControllerScript2)
+		if (TrafficControllerScript2.trafficControllerScript2)
         {
         	TrafficControllerScript2.trafficControllerScript2.StartupTraffic();
         }
@@ -459,35 +459,35 @@ public class SceneControllerScript : PimpedMonoBehaviour
         {
             return;
         }
-        int i3 = 0;
-        float newFloat;
-        bool lolbool = false;
+        int i = 0;
+        float distanceToNextRacer;
+        bool nextRacerIsAhead = false;
         
         
         // find any with tied checkpoint numbers
         // if tied, loop through the two tied and decide who is first with vector3.transform.position
-        for (; i3 + 1 != racerScripts.Count; i3++)
+        for (; i + 1 != racerScripts.Count; i++)
         {
-            if (racerScripts[i3].roadNodeBehindBikeIndex == racerScripts[i3 + 1].roadNodeBehindBikeIndex) //if theres 3+ tied, this'll break
+            if (racerScripts[i].roadNodeBehindBikeIndex == racerScripts[i + 1].roadNodeBehindBikeIndex) //if theres 3+ tied, this'll break
             {
-                lolbool = RRStaticFunctions.isTargetVector3InFrontOfTransform(racerScripts[i3].transform, racerScripts[i3 + 1].transform, racerScripts[i3 + 1], racerScripts[i3].AIRoadMarkers, racerScripts[i3].roadNodeInFrontOfBikeIndex, racerScripts[i3].roadNodeBehindBikeIndex, racerScripts[i3].distanceFromCenterOfRoad, racerScripts[i3].directionToRoadCenter, out newFloat);
-                if (lolbool)
+                nextRacerIsAhead = RRStaticFunctions.isTargetVector3InFrontOfTransform(racerScripts[i].transform, racerScripts[i + 1].transform, racerScripts[i + 1], racerScripts[i].AIRoadMarkers, racerScripts[i].roadNodeInFrontOfBikeIndex, racerScripts[i].roadNodeBehindBikeIndex, racerScripts[i].distanceFromCenterOfRoad, racerScripts[i].directionToRoadCenter, out distanceToNextRacer);
+                if (nextRacerIsAhead)
                 {
-                    AIBikeController tempBikeController = racerScripts[i3];
-                    racerScripts[i3] = racerScripts[i3 + 1];
-                    racerScripts[i3 + 1] = tempBikeController;
+                    AIBikeController tempBikeController = racerScripts[i];
+                    racerScripts[i] = racerScripts[i + 1];
+                    racerScripts[i + 1] = tempBikeController;
                 }
             }
         }
         // set them in their race position
-        i3 = 1;
+        i = 1;
         foreach (AIBikeController myAI in racerScripts)
         {
             if (!myAI.lockRacerPosition)
             {
-                myAI.currentRacePosition = i3;
+                myAI.currentRacePosition = i;
             }
-            i3++;
+            i++;
         }
     }
 
