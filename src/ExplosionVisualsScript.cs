@@ -78,12 +78,12 @@ public class ExplosionVisualsScript : PimpedMonoBehaviour
 	
 	private void CreateExplosionChunks()
 	{
-		for (int xddd = 0; xddd < numberOfChunks; xddd++)
+		for (int i = 0; i < numberOfChunks; i++)
 		{
 			Vector3 randomUnitDir							= Random.onUnitSphere * chunkEmitSphereRadius;
-			GameObject money								= Instantiate(explosionChunk, transform.position + randomUnitDir , transform.rotation) as GameObject;
+			GameObject chunk								= Instantiate(explosionChunk, transform.position + randomUnitDir , transform.rotation) as GameObject;
 			
-			money.rigidbody.velocity						= randomUnitDir.normalized * chunkInitVelocity;
+			chunk.rigidbody.velocity						= randomUnitDir.normalized * chunkInitVelocity;
 		}
 	}
 	
