@@ -44,8 +44,8 @@ public class BikeScriptAI : MonoBehaviour
 
 	public void Awake()
 	{
-		thisBikeTransform = base.transform;
-		thisBikeRigidbody = base.rigidbody;
+		thisBikeTransform = transform;
+		thisBikeRigidbody = rigidbody;
 
 		bikeScript = transform.GetComponent<BikeScript>();
 		
@@ -128,20 +128,20 @@ public class BikeScriptAI : MonoBehaviour
 
 		if (strafingFactorOneToNegativeOne != 0 || turningFactorOneToNegativeOne != 0)
 		{
-			float torqueMagnitude;
 			float strafeMagnitude;
+			float torqueMagnitude;
 			
 			if (bikeScript.colliderFL.rpm > 50f)
 			{
 				float ratioOfForwardVelocityToMax = Mathf.Clamp01(bikeScript.GetForwardSpeed() / MinForwardSpeedForFullStrafe);
 				
-				torqueMagnitude = strafingFactorOneToNegativeOne * MinForwardSpeedForFullEffect * ratioOfForwardVelocityToMax;
-				strafeMagnitude = turningFactorOneToNegativeOne * angleChangeForFullEffect * ratioOfForwardVelocityToMax;
+				strafeMagnitude = strafingFactorOneToNegativeOne * MinForwardSpeedForFullEffect * ratioOfForwardVelocityToMax;
+				torqueMagnitude = turningFactorOneToNegativeOne * angleChangeForFullEffect * ratioOfForwardVelocityToMax;
 			}
 			else
 			{
-				torqueMagnitude = 0f;
 				strafeMagnitude = 0f;
+				torqueMagnitude = 0f;
 			}
 			
 			float torqueFactorToMakeTransformMovementNotSuperLinear = 1f;
@@ -150,9 +150,9 @@ public class BikeScriptAI : MonoBehaviour
 			{
 				torqueFactorToMakeTransformMovementNotSuperLinear = 2f;
 			}
-			else if (torqueMagnitude != 0f)
+			else if (strafeMagnitude != 0f)
 			{
-				thisBikeRigidbody.AddForce(2f * dirForPushingBikeDirectly * torqueMagnitude, ForceMode.Acceleration);
+				thisBikeRigidbody.AddForce(2f * dirForPushingBikeDirectly * strafeMagnitude, ForceMode.Acceleration);
 			}
 			
 			if (aiBikeController.isInMeleeCombat &&
@@ -160,7 +160,7 @@ public class BikeScriptAI : MonoBehaviour
 			{
 				Vector3 newLocalVelocity = thisBikeTransform.InverseTransformDirection(thisBikeRigidbody.velocity);
 
-				bool isSquareMoveAlongWorldXZ = false;
+				bool sidewaysSpeedClamped = false;
 				
 				float sqrTargetMovementDistance = (bikeScript.thisBikePosition - aiBikeController.targetOfMeleeCombat.transform.position).sqrMagnitude;
 				
@@ -173,7 +173,7 @@ public class BikeScriptAI : MonoBehaviour
 				}
 				else
 				{
-					thisBikeRigidbody.AddRelativeTorque(Vector3.up * 2.5f*strafeMagnitude, ForceMode.Acceleration);
+					thisBikeRigidbody.AddRelativeTorque(Vector3.up * 2.5f*torqueMagnitude, ForceMode.Acceleration);
 				}
 				
 				if (Mathf.Abs(newLocalVelocity.x) > 2f &&
@@ -188,7 +188,7 @@ public class BikeScriptAI : MonoBehaviour
 						newLocalVelocity.x = -2f;
 					}
 
-					isSquareMoveAlongWorldXZ = true;
+					sidewaysSpeedClamped = true;
 				}
 				else if (Mathf.Abs(newLocalVelocity.x) > 2.5 && 
 				    		sqrTargetMovementDistance < (3.5f)*(3.5f))
@@ -202,7 +202,7 @@ public class BikeScriptAI : MonoBehaviour
 						newLocalVelocity.x = -2.5f;
 					}
 
-					isSquareMoveAlongWorldXZ = true;
+					sidewaysSpeedClamped = true;
 				}
 				else if (Mathf.Abs(newLocalVelocity.x) > 3f && 
 				    		sqrTargetMovementDistance < (4.5f)*(4.5f))
@@ -216,7 +216,7 @@ public class BikeScriptAI : MonoBehaviour
 						newLocalVelocity.x = -3f;
 					}
 
-					isSquareMoveAlongWorldXZ = true;
+					sidewaysSpeedClamped = true;
 				}
 				else if (Mathf.Abs(newLocalVelocity.x) > 4f)
 				{
@@ -229,22 +229,22 @@ public class BikeScriptAI : MonoBehaviour
 						newLocalVelocity.x = -4f;
 					}
 
-					isSquareMoveAlongWorldXZ = true;
+					sidewaysSpeedClamped = true;
 				}
 				
-				if (isSquareMoveAlongWorldXZ)
+				if (sidewaysSpeedClamped)
 				{
 					thisBikeRigidbody.velocity = thisBikeTransform.TransformDirection(newLocalVelocity);
 				}
 			}
-			else if(strafeMagnitude != 0f)
+			else if(torqueMagnitude != 0f)
 			{
 				if (doubleTurnSpeed)
 				{
 					torqueFactorToMakeTransformMovementNotSuperLinear = 2f;
 				}
 
-				thisBikeRigidbody.AddRelativeTorque(Vector3.up * torqueFactorToMakeTransformMovementNotSuperLinear * strafeMagnitude, ForceMode.Acceleration);
+				thisBikeRigidbody.AddRelativeTorque(Vector3.up * torqueFactorToMakeTransformMovementNotSuperLinear * torqueMagnitude, ForceMode.Acceleration);
 			}
 		}
 
@@ -256,16 +256,15 @@ public class BikeScriptAI : MonoBehaviour
 		float currentMotorTorque;
 		
 		float baseTorque = 3000f;
-		float reverseTorque = baseTorque;
 		
-		currentMotorTorque = (1f - bikeScript.GetForwardSpeed()*0.01f)*reverseTorque;
+		currentMotorTorque = (1f - bikeScript.GetForwardSpeed()*0.01f)*baseTorque;
 		if (inputScript.gasPedal > 0.05f)
 		{
 			this.currentMotorTorque = currentMotorTorque*inputScript.gasPedal;
 		}
 		else
 		{
-			this.currentMotorTorque = -inputScript.brakePedal*reverseTorque*0.5f;
+			this.currentMotorTorque = -inputScript.brakePedal*baseTorque*0.5f;
 		}
 		
 		if (bikeScript.isObjectDirectlyInFrontOfBike && this.currentMotorTorque > 0)
@@ -298,16 +297,14 @@ public class BikeScriptAI : MonoBehaviour
 				return;
 			}
 
-			BikeScript playerBikeScript = nearestPlayerBikeScript;
-		
-			if (playerBikeScript.bNitroOn)
+			if (nearestPlayerBikeScript.bNitroOn)
 			{
 				return;
 			}
 			
 			Vector3 attractionMagnitude = Vector3.zero;
 			float attractionDampingFactor = 0.5f;
-			float playerForwardSpeed = playerBikeScript.GetForwardSpeed();
+			float playerForwardSpeed = nearestPlayerBikeScript.GetForwardSpeed();
 		
 			if (isInTargetPursuit)
 			{
