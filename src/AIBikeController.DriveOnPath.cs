@@ -60,8 +60,6 @@ public partial class AIBikeController
 
         unitVecTowardTarget = unitVecTowardTarget.normalized;
 
-        Vector3 pathingLocalSpace = vectorTowardTarget.normalized;
-
         float horOffset = 0f;
 
         horOffset = unitVecTowardTarget.x * 5f;

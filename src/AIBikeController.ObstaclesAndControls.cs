@@ -19,7 +19,7 @@ public partial class AIBikeController
                                                                     directionTo4thRoadNodeAhead,
                                                                     out forwardRayCastResults.forwardHitInfo.hitInfo,
                                                                     traceDistance,
-                                                                    (int)ObstacleLayer);
+                                                                    ObstacleLayer);
 
         if (!forwardRayCastResults.forwardHitInfo.hit)
         {
@@ -35,7 +35,7 @@ public partial class AIBikeController
                                                                             directionTo4thRoadNodeAhead,
                                                                             out forwardRayCastResults.leftHitInfoArray[0].hitInfo,
                                                                             traceDistance,
-                                                                            (int)ObstacleLayer);
+                                                                            ObstacleLayer);
 
         var iterator = 1;
         var raytraceIterator = 8;
@@ -53,7 +53,7 @@ public partial class AIBikeController
                                                                                        directionTo4thRoadNodeAhead,
                                                                                        out forwardRayCastResults.leftHitInfoArray[iterator].hitInfo,
                                                                                        traceDistance,
-                                                                                       (int)ObstacleLayer);
+                                                                                       ObstacleLayer);
             raytraceIterator--;
         }
 
@@ -71,7 +71,7 @@ public partial class AIBikeController
                                                                                         directionTo4thRoadNodeAhead,
                                                                                         out forwardRayCastResults.rightHitInfoArray[iterator].hitInfo,
                                                                                         traceDistance,
-                                                                                        (int)ObstacleLayer);
+                                                                                        ObstacleLayer);
             raytraceIterator--;
         }
     }
@@ -179,13 +179,13 @@ public partial class AIBikeController
                     return;
                 }
 
-                differenceOfHorizontalDirectionOfCarAndBiker = -base.transform.InverseTransformDirection(carAIScriptObject.carRigidbody.velocity).x;
+                differenceOfHorizontalDirectionOfCarAndBiker = -transform.InverseTransformDirection(carAIScriptObject.carRigidbody.velocity).x;
                 headingTowardsCar = true;
             }
             else
             {
                 differenceOfHorizontalDirectionOfCarAndBiker =
-                                    base.transform.InverseTransformDirection(bikeVelocity).x;
+                                    transform.InverseTransformDirection(bikeVelocity).x;
             }
             distToCollider = 0f;
             distToCollider = forwardRayCastResults.forwardHitInfo.hitInfo.distance;
@@ -285,14 +285,14 @@ public partial class AIBikeController
                     closeObject = true;
                 }
 
-                bool ColliderRelativeToOurBike = false;
+                bool carIsComingTowardsUs = false;
                 if (headingTowardsCar)
                 {
                     Transform targetCarTransform = obstaclesCarObject.thisCarTransform;
 
                     if (Vector3.Angle(targetCarTransform.forward, currentPosition - targetCarTransform.position) < 70f)
                     {
-                        ColliderRelativeToOurBike = true;
+                        carIsComingTowardsUs = true;
                     }
                 }
 
@@ -303,7 +303,7 @@ public partial class AIBikeController
                     aITurningCoefficient = 1.3f;
                 }
 
-                if (ColliderRelativeToOurBike == true)
+                if (carIsComingTowardsUs == true)
                 {
                     //modify turn value based on time to collide!
 

@@ -132,7 +132,7 @@ public partial class AIBikeController
         //Logic to determine the distance between the many forward sensory raytaces to the left and right of bike.
         forwardRaytraceSpacing = bikeWidth * 0.4f;
 
-        hitInfoArray = Physics.RaycastAll(currentPosition, directionToNextRoadNode, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
+        hitInfoArray = Physics.RaycastAll(currentPosition, directionToNextRoadNode, traceDistance, ObstacleAndMeleeAndShootableLayers);
 
         sensoryForwardRayCastResults.forwardHitInfo.hit = false;
 
@@ -163,7 +163,7 @@ public partial class AIBikeController
                 Debug.DrawRay(currentEndpoint, (directionToNextRoadNode * traceDistance), Color.cyan, ControlUpdateFrequencyInSeconds);
             }
 
-            hitInfoArray = Physics.RaycastAll(currentEndpoint, directionToNextRoadNode, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
+            hitInfoArray = Physics.RaycastAll(currentEndpoint, directionToNextRoadNode, traceDistance, ObstacleAndMeleeAndShootableLayers);
 
             sensoryForwardRayCastResults.leftHitInfoArray[iterator].hit = false;
 
@@ -188,7 +188,7 @@ public partial class AIBikeController
                 Debug.DrawRay(currentEndpoint, (directionToNextRoadNode * traceDistance), Color.grey, ControlUpdateFrequencyInSeconds);
             }
 
-            hitInfoArray = Physics.RaycastAll(currentEndpoint, directionToNextRoadNode, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
+            hitInfoArray = Physics.RaycastAll(currentEndpoint, directionToNextRoadNode, traceDistance, ObstacleAndMeleeAndShootableLayers);
 
             sensoryForwardRayCastResults.rightHitInfoArray[iterator].hit = false;
 
@@ -212,16 +212,16 @@ public partial class AIBikeController
         rightRelativeToRoadTraceDistance = 0f;
         leftRelativeToRoadWasHit = false;
         rightRelativeToRoadWasHit = false;
-        bool bikeBehind = false, bikeRightBehind = false;
+        bool bikeLeftBehind = false, bikeRightBehind = false;
 
         RaycastHit[] hits;
 
-        hits = Physics.RaycastAll((currentPosition + (base.transform.forward * bikeLength * 0.5f)), leftVectorRelativeToNextRoadNode.normalized, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
-        Debug.DrawRay((currentPosition + (base.transform.forward * bikeLength * 0.5f)), (leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.green, ControlUpdateFrequencyInSeconds);
+        hits = Physics.RaycastAll((currentPosition + (transform.forward * bikeLength * 0.5f)), leftVectorRelativeToNextRoadNode.normalized, traceDistance, ObstacleAndMeleeAndShootableLayers);
+        Debug.DrawRay((currentPosition + (transform.forward * bikeLength * 0.5f)), (leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.green, ControlUpdateFrequencyInSeconds);
 
         foreach (RaycastHit hit in hits)
         {
-            if (hit.collider.transform.root != base.transform.root)
+            if (hit.collider.transform.root != transform.root)
             {
                 leftRelativeToRoadWasHit = true;
                 leftRelativeToRoadRayCastResultsFront = hit;
@@ -235,21 +235,21 @@ public partial class AIBikeController
             leftRelativeToRoadHitRayCastResult = leftRelativeToRoadRayCastResultsFront;
         }
 
-        hits = Physics.RaycastAll((currentPosition - (base.transform.forward * bikeLength * 0.5f)), leftVectorRelativeToNextRoadNode.normalized, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
-        Debug.DrawRay((currentPosition - (base.transform.forward * bikeLength * 0.5f)), (leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.blue, ControlUpdateFrequencyInSeconds);
+        hits = Physics.RaycastAll((currentPosition - (transform.forward * bikeLength * 0.5f)), leftVectorRelativeToNextRoadNode.normalized, traceDistance, ObstacleAndMeleeAndShootableLayers);
+        Debug.DrawRay((currentPosition - (transform.forward * bikeLength * 0.5f)), (leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.blue, ControlUpdateFrequencyInSeconds);
 
         foreach (RaycastHit hit in hits)
         {
-            if (hit.collider.transform.root != base.transform.root)
+            if (hit.collider.transform.root != transform.root)
             {
-                bikeBehind = true;
+                bikeLeftBehind = true;
                 leftRelativeToRoadWasHit = true;
                 leftRelativeToRoadRayCastResultsBack = hit;
                 break;
             }
         }
 
-        if (bikeBehind)
+        if (bikeLeftBehind)
         {
             if (leftRelativeToRoadTraceDistance > leftRelativeToRoadRayCastResultsBack.distance || leftRelativeToRoadTraceDistance == 0f)
             {
@@ -258,12 +258,12 @@ public partial class AIBikeController
             }
         }
 
-        hits = Physics.RaycastAll((currentPosition + (base.transform.forward * bikeLength * 0.5f)), -leftVectorRelativeToNextRoadNode.normalized, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
-        Debug.DrawRay((currentPosition + (base.transform.forward * bikeLength * 0.5f)), -(leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.red, ControlUpdateFrequencyInSeconds);
+        hits = Physics.RaycastAll((currentPosition + (transform.forward * bikeLength * 0.5f)), -leftVectorRelativeToNextRoadNode.normalized, traceDistance, ObstacleAndMeleeAndShootableLayers);
+        Debug.DrawRay((currentPosition + (transform.forward * bikeLength * 0.5f)), -(leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.red, ControlUpdateFrequencyInSeconds);
 
         foreach (RaycastHit hit in hits)
         {
-            if (hit.collider.transform.root != base.transform.root)
+            if (hit.collider.transform.root != transform.root)
             {
                 rightRelativeToRoadWasHit = true;
                 rightRelativeToRoadRayCastResultsFront = hit;
@@ -276,12 +276,12 @@ public partial class AIBikeController
             rightRelativeToRoadHitRayCastResult = rightRelativeToRoadRayCastResultsFront;
         }
 
-        hits = Physics.RaycastAll((currentPosition - (base.transform.forward * bikeLength * 0.5f)), -leftVectorRelativeToNextRoadNode.normalized, traceDistance, (int)ObstacleAndMeleeAndShootableLayers);
-        Debug.DrawRay((currentPosition - (base.transform.forward * bikeLength * 0.5f)), -(leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.black, ControlUpdateFrequencyInSeconds);
+        hits = Physics.RaycastAll((currentPosition - (transform.forward * bikeLength * 0.5f)), -leftVectorRelativeToNextRoadNode.normalized, traceDistance, ObstacleAndMeleeAndShootableLayers);
+        Debug.DrawRay((currentPosition - (transform.forward * bikeLength * 0.5f)), -(leftVectorRelativeToNextRoadNode.normalized * traceDistance), Color.black, ControlUpdateFrequencyInSeconds);
 
         foreach (RaycastHit hit in hits)
         {
-            if (hit.collider.transform.root != base.transform.root)
+            if (hit.collider.transform.root != transform.root)
             {
                 rightRelativeToRoadWasHit = true;
                 bikeRightBehind = true;
@@ -477,12 +477,12 @@ public partial class AIBikeController
                 {
                     inMeleeRangeSweetspot = true;
 
-                    float otherBikeHorVelocity = bikeScript.horizontalSpeedInFixedUpdate;
-                    if (otherBikeHorVelocity > 0.07f)
+                    float bikeHorVelocity = bikeScript.horizontalSpeedInFixedUpdate;
+                    if (bikeHorVelocity > 0.07f)
                     {
                         strafeAmountMeleeCombatMethod = -0.1f;
                     }
-                    else if (otherBikeHorVelocity < -0.07f)
+                    else if (bikeHorVelocity < -0.07f)
                     {
                         strafeAmountMeleeCombatMethod = 0.1f;
                     }

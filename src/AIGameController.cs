@@ -436,9 +436,7 @@ public class AIGameController : PimpedMonoBehaviour
 			{
 				roadNodeInfoForAIPathing[i] = new roadNodeDistances();
 
-				Vector3 pointLocation = this.AIPathingRoadMarkers[i];
-
-				roadNodeInfoForAIPathing[i].roadNodeLocation = pointLocation;
+				roadNodeInfoForAIPathing[i].roadNodeLocation = AIPathingRoadMarkers[i];
 				roadNodeInfoForAIPathing[i].NodeIndex = i;
 
 				i++;
@@ -448,7 +446,7 @@ public class AIGameController : PimpedMonoBehaviour
 
     public Vector3 GetClosestMarkerPosition(Vector3 myPosition, out int myPositionMarkerIndex)
     {
-        float closestMarkerDistanceInMeters = 999999.0f;
+        float closestMarkerSqrDistance = 999999.0f;
         Vector3 closestMarkerPosition = new Vector3(0, 0, 0);
 
         int loopNum = 0;
@@ -459,11 +457,11 @@ public class AIGameController : PimpedMonoBehaviour
         {
         	foreach(Vector3 roadMarker in AIPathingRoadMarkers)
 	        {
-	            float distance = (myPosition - roadMarker).sqrMagnitude;
+	            float sqrDistance = (myPosition - roadMarker).sqrMagnitude;
 	
-	            if (distance < closestMarkerDistanceInMeters)
+	            if (sqrDistance < closestMarkerSqrDistance)
 	            {
-	                closestMarkerDistanceInMeters = distance;
+	                closestMarkerSqrDistance = sqrDistance;
 	                closestMarkerPosition = roadMarker;
 	                myPositionMarkerIndex = loopNum;
 	            }

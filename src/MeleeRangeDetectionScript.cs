@@ -142,10 +142,10 @@ public class MeleeRangeDetectionScript : MonoBehaviour
 		if(other.transform.GetComponent<ActorReferencesScript>() != null)
 		{			
 			ActorReferencesScript AIComponents = other.transform.GetComponent<ActorReferencesScript>();
-			int myTeamID = AIComponents.myAIbikeControlScript.AITeam;
+			int teamIDOfBikeInRange = AIComponents.myAIbikeControlScript.AITeam;
 			
 			//if its an enemy that we can attack, then do the following...
-			if(myTeamID != aiBikeController.AITeam && myTeamID != 999)
+			if(teamIDOfBikeInRange != aiBikeController.AITeam && teamIDOfBikeInRange != 999)
 			{
 				recalculateDifficulty();
 				
