@@ -131,15 +131,15 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         }
 
         //populate the rightLane and leftLaneDistanceArrays
-        foreach (GameObject obj in rightSideLanePositions)
+        foreach (GameObject lanePosition in rightSideLanePositions)
         {
-            if (obj != null)
+            if (lanePosition != null)
             {
                 int roadNodeInFrontOfBikeIndexHolder;
                 int roadNodeBehindBikeIndexHolder;
-                findRoadNodesBetweenPointForLanePositioning(obj.transform.position, obj.transform.forward, out roadNodeInFrontOfBikeIndexHolder, out roadNodeBehindBikeIndexHolder);
+                findRoadNodesBetweenPointForLanePositioning(lanePosition.transform.position, lanePosition.transform.forward, out roadNodeInFrontOfBikeIndexHolder, out roadNodeBehindBikeIndexHolder);
                 Vector3 discardVector;
-                RightLaneDistanceFromCenter.Add(Pathfinding.Mathfx.getDistanceFromRoadCenter(pathfindingMarkers[roadNodeBehindBikeIndexHolder], pathfindingMarkers[roadNodeInFrontOfBikeIndexHolder], obj.transform.position, out discardVector));   
+                RightLaneDistanceFromCenter.Add(Pathfinding.Mathfx.getDistanceFromRoadCenter(pathfindingMarkers[roadNodeBehindBikeIndexHolder], pathfindingMarkers[roadNodeInFrontOfBikeIndexHolder], lanePosition.transform.position, out discardVector));   
             }
             else
             {
@@ -149,15 +149,15 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         }
 
         //same as above for left lanes now
-        foreach (GameObject obj in leftSideLanePositions)
+        foreach (GameObject lanePosition in leftSideLanePositions)
         {
-            if (obj != null)
+            if (lanePosition != null)
             {
                 int roadNodeInFrontOfBikeIndexHolder;
                 int roadNodeBehindBikeIndexHolder;
-                findRoadNodesBetweenPointForLanePositioning(obj.transform.position, obj.transform.forward, out roadNodeInFrontOfBikeIndexHolder, out roadNodeBehindBikeIndexHolder);
+                findRoadNodesBetweenPointForLanePositioning(lanePosition.transform.position, lanePosition.transform.forward, out roadNodeInFrontOfBikeIndexHolder, out roadNodeBehindBikeIndexHolder);
                 Vector3 discardVector;
-                LeftLaneDistanceFromCenter.Add(Pathfinding.Mathfx.getDistanceFromRoadCenter(pathfindingMarkers[roadNodeBehindBikeIndexHolder], pathfindingMarkers[roadNodeInFrontOfBikeIndexHolder], obj.transform.position, out discardVector));   
+                LeftLaneDistanceFromCenter.Add(Pathfinding.Mathfx.getDistanceFromRoadCenter(pathfindingMarkers[roadNodeBehindBikeIndexHolder], pathfindingMarkers[roadNodeInFrontOfBikeIndexHolder], lanePosition.transform.position, out discardVector));   
             }
             else
             {
@@ -214,11 +214,11 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
             roadNodeInfo[i].roadNodeDistanceToBike = (currentPosition - roadNodeInfo[i].roadNodeLocation).sqrMagnitude;
         }
 
-        roadNodeDistances[] twoClosestRoadNodes = RRStaticFunctions.getClosestRoadNodes(roadNodeInfo, 4, iterationStart, iterationEnd);
+        roadNodeDistances[] currentClosestRoadNodes = RRStaticFunctions.getClosestRoadNodes(roadNodeInfo, 4, iterationStart, iterationEnd);
 
         i = 0;
         int lowestScore = iterationEnd;
-        foreach (roadNodeDistances d in twoClosestRoadNodes)
+        foreach (roadNodeDistances d in currentClosestRoadNodes)
         {
             if (lowestScore > d.NodeIndex)
                 lowestScore = d.NodeIndex;
@@ -226,8 +226,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
 
 
         //take our two closest nodes on the path and figure out the direction from one to the other.  That tells us our direction home on the current path
-        Vector3 temporaryPathDirection3 = (roadNodeInfo[(lowestScore + 1)].roadNodeLocation) - (roadNodeInfo[(lowestScore)].roadNodeLocation);
-        currentHeading = (temporaryPathDirection3).normalized;
+        currentHeading = (roadNodeInfo[(lowestScore + 1)].roadNodeLocation - roadNodeInfo[(lowestScore)].roadNodeLocation).normalized;
 
         bool foundNodeInFrontOfBike = false;
         bool foundNodeBehindBike = false;
@@ -237,17 +236,17 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         Vector3 foundNodeBehindBikeVector3 = Vector3.zero;
         roadNodeBehindBikeIndex = 0;
 
-        int closestNodeToBike = twoClosestRoadNodes[0].NodeIndex;
+        int closestNodeToBike = currentClosestRoadNodes[0].NodeIndex;
 
-        while (i != twoClosestRoadNodes.Length)
+        while (i != currentClosestRoadNodes.Length)
         {
 
-            if (Vector3.Angle(currentHeading, (twoClosestRoadNodes[i].roadNodeLocation - currentPosition)) > 90)
+            if (Vector3.Angle(currentHeading, (currentClosestRoadNodes[i].roadNodeLocation - currentPosition)) > 90)
             {
                 if (foundNodeBehindBike == false)
                 {
-                    foundNodeBehindBikeVector3 = twoClosestRoadNodes[i].roadNodeLocation;
-                    roadNodeBehindBikeIndex = twoClosestRoadNodes[i].NodeIndex;
+                    foundNodeBehindBikeVector3 = currentClosestRoadNodes[i].roadNodeLocation;
+                    roadNodeBehindBikeIndex = currentClosestRoadNodes[i].NodeIndex;
                     foundNodeBehindBike = true;
                 }
             }
@@ -255,8 +254,8 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
             {
                 if (foundNodeInFrontOfBike == false)
                 {
-                    foundNodeInFrontOfBikeVector3 = twoClosestRoadNodes[i].roadNodeLocation;
-                    roadNodeInFrontOfBikeIndex = twoClosestRoadNodes[i].NodeIndex;
+                    foundNodeInFrontOfBikeVector3 = currentClosestRoadNodes[i].roadNodeLocation;
+                    roadNodeInFrontOfBikeIndex = currentClosestRoadNodes[i].NodeIndex;
                     foundNodeInFrontOfBike = true;
                 }
             }
@@ -276,7 +275,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         //first thing that we need to do is raycast down to figure out the y position of the road at this exact position, because otherwise if the road is
         // on top of something else, it could trigger false casts of the proximity (by seeing a vehicle that isnt really in the same lane but seems to be because
         // it's on a different lane above or below)
-        RaycastHit[] hitDetails = Physics.RaycastAll(pos, Vector3.down, 100.0f, (int)GroundLayers);
+        RaycastHit[] hitDetails = Physics.RaycastAll(pos, Vector3.down, 100.0f, GroundLayers);
         Vector3 newPos = Vector3.zero;
         RaycastHit cache;
         cache = new RaycastHit();
@@ -292,7 +291,7 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
 
         newPos = cache.point;
 
-        Collider[] cols = Physics.OverlapSphere(newPos, 8.0f, (int)VehicleLayers);
+        Collider[] cols = Physics.OverlapSphere(newPos, 8.0f, VehicleLayers);
         foreach (Collider col in cols)
         {
             return true;
@@ -399,9 +398,9 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
     bool getAVehicleToSpawnOnTheTrack(out UnityCarAIControlScript AIcontrolScript)
     {
         AIcontrolScript = null;
-        foreach (GameObject obj in listOfAllActiveVehicles)
+        foreach (GameObject vehicle in listOfAllActiveVehicles)
         {
-            UnityCarAIControlScript script = obj.GetComponent<Car>().carAIScript;
+            UnityCarAIControlScript script = vehicle.GetComponent<Car>().carAIScript;
             if (!script.isOnTrack)
             {
                 AIcontrolScript = script;
@@ -794,11 +793,11 @@ public class TrafficControllerScript2 : PimpedMonoBehaviour
         if (!isCarRainModeOn)
             return;
 
-        int cloudTargetNetworkVarIndex = furthestVehicleSpawnLocationIndex - 50;
+        int cloudTargetMarkerIndex = furthestVehicleSpawnLocationIndex - 50;
 
-        if (pathfindingMarkers.Count > cloudTargetNetworkVarIndex && -1 < cloudTargetNetworkVarIndex)
+        if (pathfindingMarkers.Count > cloudTargetMarkerIndex && -1 < cloudTargetMarkerIndex)
         {
-            Vector3 targetPoint = pathfindingMarkers[cloudTargetNetworkVarIndex];
+            Vector3 targetPoint = pathfindingMarkers[cloudTargetMarkerIndex];
             targetPoint.y = targetPoint.y + 45;
             Vector3 adjustingVector = targetPoint - carStormTransform.position;
 
