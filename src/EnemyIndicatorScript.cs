@@ -118,7 +118,6 @@ public class EnemyIndicatorScript : PimpedMonoBehaviour
 	private IEnumerator FollowActor()
 	{	
 		Transform actorTransform = associatedActor.transform;
-		HealthTrackerScript myHealthTracker = associatedActor.HealthTrackerPrefab;
 		
 		DEBUGrunningCoroutine++;
 		

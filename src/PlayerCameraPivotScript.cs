@@ -155,7 +155,7 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	//converts our 2D position on the viewport to a normal 2D position on our screen
 	public void DetermineCrossHairScreenPos() {
 		Camera activeCamera = playerCamera.camera;
-		crossHairScreenPosition = new Vector2((float) activeCamera.pixelRect.x + (activeCamera.pixelWidth / 2), (float) Screen.height - activeCamera.pixelRect.y - (activeCamera.pixelHeight / 2));
+		crossHairScreenPosition = new Vector2(activeCamera.pixelRect.x + (activeCamera.pixelWidth / 2), Screen.height - activeCamera.pixelRect.y - (activeCamera.pixelHeight / 2));
 	}
 	
 	//the camera pivot object starts out as a child of its associated bike in the hierarchy.
@@ -268,7 +268,7 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 	
 	//compares all the distances to  autoAim targets to see what the closest one is to our crosshair.
 	public float DetermineClosestTargetToCrossHair() {
-		float peakCrossHairDistance = 99999f;
+		float closestCrossHairDistance = 99999f;
 		
 		foreach (Transform currentTarget in potentialAutoAimTargets) {
 			Vector3 autoTargetScreenPos = playerCamera.camera.WorldToScreenPoint(currentTarget.position);
@@ -278,14 +278,14 @@ public class PlayerCameraPivotScript : PimpedMonoBehaviour {
 			//also note that the y coordinate flips when we convert from 3D to 2D:
 			float crossHairDistance = Vector2.Distance(crossHairScreenPosition, new Vector2(autoTargetScreenPos.x, Screen.height - autoTargetScreenPos.y));
 			
-			if (crossHairDistance < peakCrossHairDistance) {
-				peakCrossHairDistance = crossHairDistance;
+			if (crossHairDistance < closestCrossHairDistance) {
+				closestCrossHairDistance = crossHairDistance;
 				closestAutoAimTarget = currentTarget;
 			}
 		}
 		
 		
-		return peakCrossHairDistance;
+		return closestCrossHairDistance;
 	}
 	
 	public Transform GetClosestTargetToCrossHair() {

@@ -16,8 +16,7 @@ public class nodeController : MonoBehaviour {
             nodes = new GameObject[childCount];
             for (; i != childCount; i++)
             {
-                Transform tran = transform.GetChild(i);
-                nodes[i] = tran.gameObject;
+                nodes[i] = transform.GetChild(i).gameObject;
             }
             i = 0;
             for (; i != childCount; i++)
