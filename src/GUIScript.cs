@@ -406,7 +406,7 @@ public class GUIScript : PimpedMonoBehaviour
 	{
 		GUI.depth = 30;
 		
-		GUI.color = new Color(0,0,0,1);
+		GUI.color = Color.black;
 		GUI.DrawTexture( new Rect(0,0, Screen.width, Screen.height), this.blackSquareTexture.texture);
 		
 		GUI.depth = 1;
@@ -486,9 +486,9 @@ public class GUIScript : PimpedMonoBehaviour
 		//set the x/y
 		float xStart = .15f;
 		float buttonWidth = 150.00f;
-		float buttonHeight = .88f;
+		float yStart = .88f;
 		
-		if (GUI.Button (new Rect((Screen.width * xStart), Screen.height * buttonHeight , buttonWidth, 50), "重新开始本关")) 
+		if (GUI.Button (new Rect((Screen.width * xStart), Screen.height * yStart , buttonWidth, 50), "重新开始本关")) 
 		{
 			Time.timeScale = 1;
 			//我们必须要同联队的RROverseer在重新开始本关卡游戏之前，做一些附加步骤。 
@@ -508,9 +508,9 @@ public class GUIScript : PimpedMonoBehaviour
 		//set the x/y
 		float xStart = .05f;
 		float buttonWidth = 100f;
-		float buttonHeight = .88f;
+		float yStart = .88f;
 		
-		if (GUI.Button (new Rect((Screen.width * xStart), Screen.height * buttonHeight , buttonWidth, 50), "退出阿尔法")) 
+		if (GUI.Button (new Rect((Screen.width * xStart), Screen.height * yStart , buttonWidth, 50), "退出阿尔法")) 
 		{
 			Application.Quit();
 		}
@@ -756,12 +756,12 @@ public class GUIScript : PimpedMonoBehaviour
 			healthMeterFillRectShrunk = new Rect(healthMeterFillRectShrunk.x, healthMeterFillRectShrunk.y, healthMeterFillRectShrunk.width*this.RearViewMirrorShrinkMultiplier, healthMeterFillRectShrunk.height*this.RearViewMirrorShrinkMultiplier);
 			
 			
-			GUI.DrawTexture(healthMeterRectShrunk, HealthMeterElements.meterBackdropTexture, 0 ,true);
+			GUI.DrawTexture(healthMeterRectShrunk, HealthMeterElements.meterBackdropTexture, ScaleMode.StretchToFill ,true);
 			GUI.DrawTextureWithTexCoords(healthMeterFillRectShrunk, HealthMeterElements.meterFillTexture, new Rect (0,0, myHealthTracker.GetCurrentHP()/myHealthTracker.GetMaxHP(), 1) );
 		}
 		else //draw the hp meter in full size x) 
 		{
-			GUI.DrawTexture(myGUISizesAndPositions.HealthMeterAndGlowSizeAndPos, HealthMeterElements.meterBackdropTexture, 0, true);
+			GUI.DrawTexture(myGUISizesAndPositions.HealthMeterAndGlowSizeAndPos, HealthMeterElements.meterBackdropTexture, ScaleMode.StretchToFill, true);
 			GUI.DrawTextureWithTexCoords(myGUISizesAndPositions.HealthMeterFillSizeAndPos, HealthMeterElements.meterFillTexture, new Rect (0,0, myHealthTracker.GetCurrentHP()/myHealthTracker.GetMaxHP(), 1) );
 		}
 	}
@@ -778,13 +778,13 @@ public class GUIScript : PimpedMonoBehaviour
 			nitroMeterRectShrunk = new Rect(nitroMeterRectShrunk.x, nitroMeterRectShrunk.y, nitroMeterRectShrunk.width*this.RearViewMirrorShrinkMultiplier, nitroMeterRectShrunk.height*this.RearViewMirrorShrinkMultiplier);
 			nitroMeterFillRectShrunk = new Rect(nitroMeterFillRectShrunk.x, nitroMeterFillRectShrunk.y, nitroMeterFillRectShrunk.width*this.RearViewMirrorShrinkMultiplier, nitroMeterFillRectShrunk.height*this.RearViewMirrorShrinkMultiplier);
 			
-			GUI.DrawTexture(nitroMeterRectShrunk, NitroMeterElements.meterBackdropTexture, 0, true);
+			GUI.DrawTexture(nitroMeterRectShrunk, NitroMeterElements.meterBackdropTexture, ScaleMode.StretchToFill, true);
 			GUI.DrawTextureWithTexCoords(nitroMeterFillRectShrunk, NitroMeterElements.meterFillTexture, new Rect (0,0, myNitroScript.GetCurrentNitro()/myNitroScript.GetMaxNitroValue() ,1) );
 		}
 		else
 		{
 
-			GUI.DrawTexture(myGUISizesAndPositions.NitroMeterAndGlowSizeAndPos, NitroMeterElements.meterBackdropTexture, 0, true);
+			GUI.DrawTexture(myGUISizesAndPositions.NitroMeterAndGlowSizeAndPos, NitroMeterElements.meterBackdropTexture, ScaleMode.StretchToFill, true);
 			GUI.DrawTextureWithTexCoords(myGUISizesAndPositions.NitroMeterFillSizeAndPos, NitroMeterElements.meterFillTexture, new Rect (0,0, myNitroScript.GetCurrentNitro()/myNitroScript.GetMaxNitroValue() ,1), true);
 		}
 	}
@@ -795,45 +795,45 @@ public class GUIScript : PimpedMonoBehaviour
 		int selectedWeaponIndex = myWeaponSelectScript.GetWeaponInventorySlotSelected();
 		
 		//weapon on left is a memer of the player's weapon inventory
-		if (myWeaponSelectScript.weaponInventory[0])
+		if (myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.LEFT])
 		{
 			//determine which texture to use
-			if (selectedWeaponIndex == 0)
+			if (selectedWeaponIndex == (int)WeaponSelectionScript.WEAPONSLOT.LEFT)
 			{
-				WeaponLeftGUITexture.texture = myWeaponSelectScript.weaponInventory[0].GUIIconSelected;
+				WeaponLeftGUITexture.texture = myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.LEFT].GUIIconSelected;
 			}
 			else
 			{
-				WeaponLeftGUITexture.texture = myWeaponSelectScript.weaponInventory[0].GUIIconUnselected;	
+				WeaponLeftGUITexture.texture = myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.LEFT].GUIIconUnselected;	
 			}
 			
 			GUI.DrawTexture(myGUISizesAndPositions.WeaponLeftSizeAndPos, WeaponLeftGUITexture.texture);
 		}
 		//then do the same for other directions
-		if (myWeaponSelectScript.weaponInventory[1])
+		if (myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.UP])
 		{
 			//determine which texture to use
-			if (selectedWeaponIndex == 1)
+			if (selectedWeaponIndex == (int)WeaponSelectionScript.WEAPONSLOT.UP)
 			{
-				WeaponUpGUITexture.texture = myWeaponSelectScript.weaponInventory[1].GUIIconSelected;
+				WeaponUpGUITexture.texture = myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.UP].GUIIconSelected;
 			}
 			else
 			{
-				WeaponUpGUITexture.texture = myWeaponSelectScript.weaponInventory[1].GUIIconUnselected;	
+				WeaponUpGUITexture.texture = myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.UP].GUIIconUnselected;	
 			}
 			
 			GUI.DrawTexture(myGUISizesAndPositions.WeaponUpSizeAndPos, WeaponUpGUITexture.texture);
 		}
-		if (myWeaponSelectScript.weaponInventory[2])
+		if (myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.RIGHT])
 		{
 			//determine which texture to use
-			if (selectedWeaponIndex == 2)
+			if (selectedWeaponIndex == (int)WeaponSelectionScript.WEAPONSLOT.RIGHT)
 			{
-				WeaponRightGUITexture.texture = myWeaponSelectScript.weaponInventory[2].GUIIconSelected;
+				WeaponRightGUITexture.texture = myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.RIGHT].GUIIconSelected;
 			}
 			else
 			{
-				WeaponRightGUITexture.texture = myWeaponSelectScript.weaponInventory[2].GUIIconUnselected;	
+				WeaponRightGUITexture.texture = myWeaponSelectScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.RIGHT].GUIIconUnselected;	
 			}
 			
 			GUI.DrawTexture(myGUISizesAndPositions.WeaponRightSizeAndPos, WeaponRightGUITexture.texture);
@@ -908,10 +908,7 @@ public class GUIScript : PimpedMonoBehaviour
 		
 	private string ComposeMoneyString(ActorReferencesScript playerToExamine)
 	{
-		string moneyStringToReturn;
-		
-		moneyStringToReturn =  playerToExamine.myPlayerResourcesObj.GetCurrentMoneyForGUI().ToString() + ".00";
-		return moneyStringToReturn;
+		return playerToExamine.myPlayerResourcesObj.GetCurrentMoneyForGUI().ToString() + ".00";
 	}
 	
 	private void CheckForScreenSizeChange()

@@ -551,13 +551,13 @@ public class ImpactEffectsScript : PimpedMonoBehaviour {
 				PlayImpactAudio(bodyOnGroundSounds, effectLocation, impactVelocity, 80f);
 				
 			} else if(substanceTag2 is TAGSubstanceDesertTerrain) {
-				if(!Physics.Raycast(((Component)substanceTag1).transform.position, Vector3.down, 5f, roadOnlyRayTraceMask)) {
+				if(!Physics.Raycast(substanceTag1.transform.position, Vector3.down, 5f, roadOnlyRayTraceMask)) {
 					GenerateEffect(impactGroundDirtCloud, thingEffectShouldStickTo, effectLocation, effectRotation, impactVelocity);
 					PlayImpactAudio(bodyOnGroundSounds, effectLocation, impactVelocity, 80f);
 				}
 				
 			} else if(substanceTag2 is TAGSubstanceSnowyTerrain) {
-				if(!Physics.Raycast(((Component)substanceTag1).transform.position, Vector3.down, 5f, roadOnlyRayTraceMask)) {
+				if(!Physics.Raycast(substanceTag1.transform.position, Vector3.down, 5f, roadOnlyRayTraceMask)) {
 					GenerateEffect(impactGroundSnowCloudThick, thingEffectShouldStickTo, effectLocation, effectRotation, impactVelocity);
 					PlayImpactAudio(bodyOnGroundSounds, effectLocation, impactVelocity, 80f);
 				}
@@ -596,10 +596,10 @@ public class ImpactEffectsScript : PimpedMonoBehaviour {
 			//Check to see if we actually have a collider script and a rigidbody,
 			//because maybe we want to have a visual effect stick to a gameObect
 			//which has no collider script.
-			if(((Component)thingEffectShouldStickTo).GetComponent<ColliderScript>() && ((Component)thingEffectShouldStickTo).GetComponent<ColliderScript>().GetAssociatedRigidbody()) {
+			if(thingEffectShouldStickTo.GetComponent<ColliderScript>() && thingEffectShouldStickTo.GetComponent<ColliderScript>().GetAssociatedRigidbody()) {
 
 				//just grabbing the velocity this way so I don't have to pass it in as another parameter.
-				Vector3 velocityOfAssociatedRigidbody = ((Component)thingEffectShouldStickTo).GetComponent<ColliderScript>().GetAssociatedRigidbody().velocity;
+				Vector3 velocityOfAssociatedRigidbody = thingEffectShouldStickTo.GetComponent<ColliderScript>().GetAssociatedRigidbody().velocity;
 				//if the impact effect is something like a cloud of dust, we want it to use a constant velocity script (I know this is repetitive - it sucks, but what can ya do?)
 				//That way, when the cloud of dust flies off the screen, we can tell it to stop generating
 				

@@ -5,6 +5,6 @@ public class InvisibleOnStart : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         //oh yes this is such a hack job. oh well. no time to look for and set up a "invisible on start" script
-        ((MeshRenderer)GetComponent<MeshRenderer>()).enabled = false; 
+        GetComponent<MeshRenderer>().enabled = false; 
 	}
 }
