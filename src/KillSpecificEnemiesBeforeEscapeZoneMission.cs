@@ -138,8 +138,8 @@ public class KillSpecificEnemiesBeforeEscapeZoneMission : MissionScript
 			{
 				EnemiesKilledSoFar.Add(enemiesToKill[i]);
 				
-				int numbAgainstreqtowin = Mathf.Max(0,RequiredKillsToWin - EnemiesKilledSoFar.Count);
-				enemiesRemainingNumberGUITexture.texture = numberTextures[numbAgainstreqtowin];
+				int killsStillRequired = Mathf.Max(0,RequiredKillsToWin - EnemiesKilledSoFar.Count);
+				enemiesRemainingNumberGUITexture.texture = numberTextures[killsStillRequired];
 			}
 		}
 	}

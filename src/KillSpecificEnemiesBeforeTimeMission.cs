@@ -130,9 +130,9 @@ public class KillSpecificEnemiesBeforeTimeMission : MissionScript
 			{
 				EnemiesKilledSoFar.Add(enemiesToKill[i]);
 				
-				int numbAgainstreqtowin = Mathf.Max(0,RequiredKillsToWin - EnemiesKilledSoFar.Count);
+				int killsStillRequired = Mathf.Max(0,RequiredKillsToWin - EnemiesKilledSoFar.Count);
 				
-				enemiesRemainingNumberGUITexture.texture = numberTextures[numbAgainstreqtowin];
+				enemiesRemainingNumberGUITexture.texture = numberTextures[killsStillRequired];
 			}
 		}
 	}

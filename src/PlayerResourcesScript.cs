@@ -48,23 +48,23 @@ public class PlayerResourcesScript : PimpedMonoBehaviour
 	
 	IEnumerator SlowlyAddToNitro(float nitroToAdd)
 	{
-		float addInstances = 0;
+		float nitroAddedSoFar = 0;
 		float nitroToAddEachIncrement = 0.5f;
 		
-		while (addInstances < nitroToAdd && currentNitroValue < MaxNitro)
+		while (nitroAddedSoFar < nitroToAdd && currentNitroValue < MaxNitro)
 		{
 			NitroChangedForGUIPurposes = true;
 			
-			if (addInstances + nitroToAddEachIncrement > nitroToAdd)
+			if (nitroAddedSoFar + nitroToAddEachIncrement > nitroToAdd)
 			{
-				currentNitroValue += nitroToAdd - addInstances;
+				currentNitroValue += nitroToAdd - nitroAddedSoFar;
 			}
 			else
 			{
 				currentNitroValue += nitroToAddEachIncrement;
 			}
 		
-			addInstances += nitroToAddEachIncrement;
+			nitroAddedSoFar += nitroToAddEachIncrement;
 			
 			yield return new WaitForSeconds(TimeBetweenNitroIncrements);
 		}

@@ -119,7 +119,7 @@ public class PlayerRiderAnimScript : PimpedMonoBehaviour {
 	string switchWeaponParm = "SwitchWeapon";
 	
 	// the name of the Animator parameter used to control the speed multiplier for the melee attack anim speed we're in right now
-	string currentMeleeAnimSpeed = "MeleeAttackAnimSpeed";
+	string meleeAttackAnimSpeedParm = "MeleeAttackAnimSpeed";
 	
 	// animator parms for our gun
 	string gunSelectedParm = "GunSelected";

@@ -100,8 +100,7 @@ public class QualityControlScript : PimpedMonoBehaviour
 
         if (RROverseerScript.rrOverseerScript != null)
         {
-	        GUIScript tempgui =  GetComponent<GUIScript>();
-	        tempgui.graphicsQualityString.text= ("图形环境： " + RROverseerScript.rrOverseerScript.GetSavedGraphicsQuality());
+	        GetComponent<GUIScript>().graphicsQualityString.text= ("图形环境： " + RROverseerScript.rrOverseerScript.GetSavedGraphicsQuality());
         }
 
 

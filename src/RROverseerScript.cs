@@ -382,8 +382,7 @@ public class RROverseerScript : PimpedMonoBehaviour
         {
             GameObject[] musicTracksArray = SceneControllerScript.sceneControllerScript.musicTracks;
             //pick a random track and turn it to true, so it plays when the level starts up.
-            int temp = Random.Range(0, musicTracksArray.Length);
-            musicTracksArray[temp].SetActive(true);
+            musicTracksArray[Random.Range(0, musicTracksArray.Length)].SetActive(true);
         }
         else
         {

@@ -91,11 +91,11 @@ public class RaceMissionScript : MissionScript
         //all players when they cross the finish line.  We'll keep track to the point where each player will take a different time to get through the race and still have a position
         //indicating where that player placed in the race.  In the case that a second player has a better time than another (cross the finish line later), the 2nd place spot goes to
         // the guy with the faster time now.
-        foreach (ActorReferencesScript AllMotorcyleRidersinScene in SceneControllerScript.sceneControllerScript.AllMotorcycleRiders)
+        foreach (ActorReferencesScript currentRider in SceneControllerScript.sceneControllerScript.AllMotorcycleRiders)
         {
-            if (AllMotorcyleRidersinScene.myInputManager.inputDevice != InputManagerScript.EnumInputDevice.AI)
+            if (currentRider.myInputManager.inputDevice != InputManagerScript.EnumInputDevice.AI)
             {
-                ActorsInTheRace.Add(AllMotorcyleRidersinScene.AIBikeControllerScript);
+                ActorsInTheRace.Add(currentRider.AIBikeControllerScript);
             }
         }
 

@@ -135,7 +135,7 @@ public class WeaponSelectionScript : PimpedMonoBehaviour
 		projectileWeaponSelected.MuzzleFlashSystem = Instantiate(projectileWeaponSelected.MuzzleFlashPrefab) as ParticleSystem;
 		projectileWeaponSelected.MuzzleFlashSystem.transform.parent = lineOfFireOrigin;
 		projectileWeaponSelected.MuzzleFlashSystem.transform.position = lineOfFireOrigin.position;
-		projectileWeaponSelected.MuzzleFlashSystem.transform.localScale = new Vector3(1, 1, 1);
+		projectileWeaponSelected.MuzzleFlashSystem.transform.localScale = Vector3.one;
 		
 		projectileWeaponSelected.MuzzleFlashSystem.Stop();
 		
