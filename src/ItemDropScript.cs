@@ -27,7 +27,7 @@ public class ItemDropScript : PimpedMonoBehaviour {
 
         if(weaponSelectionScript != null && transferWeaponWeAreHolding){//this is necessary for our rider - the bike doesn't hold the weapon
             //findout the weapon that we're holding
-            this.weaponToDropPrefab = weaponSelectionScript.weaponInventory[0];
+            this.weaponToDropPrefab = weaponSelectionScript.weaponInventory[(int)WeaponSelectionScript.WEAPONSLOT.LEFT];
         }
         
         if(recipient)
