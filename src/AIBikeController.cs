@@ -292,17 +292,17 @@ public partial class AIBikeController : PimpedMonoBehaviour
         }
         else
         {
-            if (slot == 0)
+            if (slot == (int)WeaponSelectionScript.WEAPONSLOT.LEFT)
             {
                 inputController.chooseWeaponLeftPressed = true;
                 inputController.chooseWeaponLeftReleased = true;
             }
-            else if (slot == 1)
+            else if (slot == (int)WeaponSelectionScript.WEAPONSLOT.UP)
             {
                 inputController.chooseWeaponUpPressed = true;
                 inputController.chooseWeaponUpReleased = true;
             }
-            else if (slot == 2)
+            else if (slot == (int)WeaponSelectionScript.WEAPONSLOT.RIGHT)
             {
                 inputController.chooseWeaponRightPressed = true;
                 inputController.chooseWeaponRightReleased = true;
